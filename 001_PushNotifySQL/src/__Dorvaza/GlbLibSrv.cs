@@ -1,0 +1,349 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+
+public partial class GlbLibSrv
+{
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public double Frac(double value)
+    {
+        return value - (long)value;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public double Bolme(double pay, double payda)
+    {
+        if (pay == 0.0 || payda == 0.0)
+        {
+            return 0.0;
+        }
+        return pay / payda;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public double Power(double value1, double value2)
+    {
+        return Math.Pow(value1, value2);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public double RoundTo(double value, int digit)
+    {
+        return Math.Round(value, digit);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal double RoundMoney(double value)
+    {
+        return RoundByFormat(value, (string)LookupString(2124));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal double RoundByFormat(double value, string format)
+    {
+        double num = value;
+        string text;
+        try
+        {
+            num = ParseDouble(num.ToString());
+            text = num.ToString();
+        }
+        catch (Exception)
+        {
+            text = (string)LookupString(1036);
+        }
+        if (format == (string)LookupString(2124))
+        {
+            num *= 100.0;
+            if (Frac(num) >= 0.49999)
+            {
+                num = num - Frac(num) + 1.0;
+            }
+            else
+            {
+                num = ToInt(num);
+            }
+            num /= 100.0;
+            text = num.ToString();
+        }
+        if (text.IndexOf(DecimalSeperator()) > -1)
+        {
+            return num;
+        }
+        return ParseDouble(text);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetServerPeriodID()
+    {
+        dsTemp = GetDataTable((string)LookupString(2132) + Companyid);
+        if (KayıtVarmi(dsTemp))
+        {
+            Cperiodid = FieldToInt(dsTemp.Rows[0][(string)LookupString(2230)]);
+        }
+        dsTemp = GetDataTable((string)LookupString(2252) + Companyid);
+        if (KayıtVarmi(dsTemp))
+        {
+            SystemDoviz = dsTemp.Rows[0][(string)LookupString(1282)].ToString();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetSystemIni()
+    {
+        Invoker invoker = new Invoker();
+        ServerName = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2374));
+        DatabaseName = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2398));
+        Sqluser = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2418));
+        Sqlpass = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2444));
+        ApiKey = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2470));
+        xlspath = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2486));
+        tema = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2498));
+        VCashID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2510)));
+        VDepotID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2528)));
+        Companyid = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2230)));
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetSystemIni1()
+    {
+        ServerName = XmlDegerAl((string)LookupString(2350), (string)LookupString(2374));
+        DatabaseName = XmlDegerAl((string)LookupString(2350), (string)LookupString(2398));
+        Sqluser = XmlDegerAl((string)LookupString(2350), (string)LookupString(2418));
+        Sqlpass = XmlDegerAl((string)LookupString(2350), (string)LookupString(2444));
+        ApiKey = XmlDegerAl((string)LookupString(2350), (string)LookupString(2470));
+        xlspath = XmlDegerAl((string)LookupString(2350), (string)LookupString(2486));
+        tema = XmlDegerAl((string)LookupString(2350), (string)LookupString(2498));
+        VCashID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2510)));
+        VDepotID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2528)));
+        Companyid = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2230)));
+        RECEIPTYPETUBORG = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2548)));
+        RECEIPTYPEULUDAG = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2584)));
+        RECEIPTYPENESTLE = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2620)));
+        RECEIPTYPETAHSILAT = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2656)));
+        RECEIPTYPEIADE = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2696)));
+        if (XmlDegerAl((string)LookupString(2350), (string)LookupString(2728)) == (string)LookupString(2742))
+        {
+            VRoot = 103;
+        }
+        else
+        {
+            VRoot = 101;
+        }
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public string DecimalSeperator()
+    {
+        return CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal double RoundHalfUp(double value, int digits)
+    {
+        double num = value * Power(10.0, digits);
+        if (RoundTo(Frac(num), 1) < 0.5)
+        {
+            num -= Frac(num);
+        }
+        else
+        {
+            num = num - Frac(num) + 1.0;
+        }
+        num /= Power(10.0, digits);
+        return num;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal double ChainDiscount(double amount, double[] rates)
+    {
+        double num2 = 0.0;
+        for (int num = 0; num < rates.Length; num++)
+        {
+            num2 += (amount - num2) * rates[num] / 100.0;
+        }
+        return RoundMoney(num2);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal bool IsNearlyEqual(double first, double second)
+    {
+        bool result;
+        try
+        {
+            if (second != 0.0)
+            {
+                if (first == second)
+                {
+                    result = true;
+                }
+                else
+                {
+                    result = Math.Abs(1.0 - first / second) <= 1E-07;
+                }
+            }
+            else if (first == second)
+            {
+                result = true;
+            }
+            else
+            {
+                result = Math.Abs(1.0 - second / first) <= 1E-07;
+            }
+        }
+        catch (Exception)
+        {
+            result = false;
+        }
+        return result;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal double RemovePercent(double amount, double rate)
+    {
+        double result;
+        if (rate > 0.0)
+        {
+            result = amount / ((100.0 + rate) / 100.0);
+        }
+        else
+        {
+            result = amount;
+        }
+        return result;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal double PercentOf(double amount, double rate)
+    {
+        if (amount > 0.0 && rate > 0.0)
+        {
+            return amount * rate / 100.0;
+        }
+        return 0.0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal double PercentOfValue(object amount, double rate)
+    {
+        return PercentOf(StrToFloat(amount.ToString()), rate);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetActId(string VActNo)
+    {
+        DataTable dataTable = GetDataTable((string)LookupString(2760) + CompanyWhere() + (string)LookupString(2842) + EscapeSqlText(VActNo) + (string)LookupString(68));
+        try
+        {
+            int result = 0;
+            if (KayıtVarmi(dataTable))
+            {
+                result = FieldToInt(dataTable.Rows[0][(string)LookupString(2872)].ToString());
+            }
+            return result;
+        }
+        finally
+        {
+            if (dataTable != null)
+            {
+                dataTable.Dispose();
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetBankId(string VBankName)
+    {
+        DataTable dataTable = GetDataTable((string)LookupString(2886) + CompanyWhere() + (string)LookupString(2950) + EscapeSqlText(VBankName) + (string)LookupString(68));
+        try
+        {
+            int result = 0;
+            if (KayıtVarmi(dataTable))
+            {
+                result = FieldToInt(dataTable.Rows[0][(string)LookupString(2988)].ToString());
+            }
+            return result;
+        }
+        finally
+        {
+            if (dataTable != null)
+            {
+                dataTable.Dispose();
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public string GetEmployeeNO(string VEmployeName)
+    {
+        DataTable dataTable = GetDataTable((string)LookupString(3004) + CompanyWhere() + (string)LookupString(3084) + EscapeSqlText(VEmployeName) + (string)LookupString(68));
+        try
+        {
+            string result = "";
+            if (KayıtVarmi(dataTable))
+            {
+                result = dataTable.Rows[0][(string)LookupString(3130)].ToString();
+            }
+            return result;
+        }
+        finally
+        {
+            if (dataTable != null)
+            {
+                dataTable.Dispose();
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetStockId(string VStokNo)
+    {
+        DataTable dataTable = GetDataTable((string)LookupString(3154) + CompanyWhere() + (string)LookupString(3222) + EscapeSqlText(VStokNo) + (string)LookupString(68));
+        try
+        {
+            int result = 0;
+            if (KayıtVarmi(dataTable))
+            {
+                result = FieldToInt(dataTable.Rows[0][(string)LookupString(3258)].ToString());
+            }
+            return result;
+        }
+        finally
+        {
+            if (dataTable != null)
+            {
+                dataTable.Dispose();
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private string LookupCompanyValue(string key)
+    {
+        DataTable dataTable = GetDataTable((string)LookupString(3276) + Companyid + (string)LookupString(3526) + EscapeSqlText(key));
+        if (KayıtVarmi(dataTable))
+        {
+            return dataTable.Rows[0][(string)LookupString(3564)].ToString();
+        }
+        return (string)LookupString(3584);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetUnitId(int StockID)
+    {
+        DataTable dataTable = GetDataTable((string)LookupString(3592) + StockID + (string)LookupString(3690) + CompanyWhere());
+        if (dataTable.Rows.Count > 0)
+        {
+            return FieldToInt(dataTable.Rows[0][0]);
+        }
+        return 0;
+    }
+
+    private static string EscapeSqlText(string value)
+    {
+        return value == null ? null : value.Replace("'", "''");
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Windows.Forms;
+using Collections2;
+using HtmlAgilityPack;
+
+namespace VelnoVik
+{
+    public partial class Form1 : Form
+    {
+        private void InitializeMessages()
+        {
+            categoryCombo.Items.Add(new AppSettings(301, (string)GetLookupValue(21498)));
+            categoryCombo.Items.Add(new AppSettings(401, (string)GetLookupValue(21522)));
+            categoryCombo.Items.Add(new AppSettings(302, (string)GetLookupValue(21546)));
+            categoryCombo.Items.Add(new AppSettings(303, (string)GetLookupValue(21580)));
+            categoryCombo.Items.Add(new AppSettings(304, (string)GetLookupValue(21614)));
+            categoryCombo.Items.Add(new AppSettings(325, (string)GetLookupValue(21654)));
+            categoryCombo.Items.Add(new AppSettings(315, (string)GetLookupValue(21698)));
+            categoryCombo.Items.Add(new AppSettings(101, (string)GetLookupValue(21736)));
+            categoryCombo.Items.Add(new AppSettings(102, (string)GetLookupValue(21768)));
+            categoryCombo.Items.Add(new AppSettings(103, (string)GetLookupValue(21804)));
+            categoryCombo.Items.Add(new AppSettings(104, (string)GetLookupValue(21836)));
+            categoryCombo.Items.Add(new AppSettings(120, (string)GetLookupValue(21860)));
+            categoryCombo.Items.Add(new AppSettings(111, (string)GetLookupValue(21906)));
+            categoryCombo.Items.Add(new AppSettings(99997, (string)GetLookupValue(21936)));
+            categoryCombo.Items.Add(new AppSettings(201, (string)GetLookupValue(21970)));
+            categoryCombo.Items.Add(new AppSettings(202, (string)GetLookupValue(22010)));
+            categoryCombo.Items.Add(new AppSettings(203, (string)GetLookupValue(22050)));
+            categoryCombo.Items.Add(new AppSettings(204, (string)GetLookupValue(22088)));
+            categoryCombo.Items.Add(new AppSettings(220, (string)GetLookupValue(22120)));
+            categoryCombo.Items.Add(new AppSettings(328, (string)GetLookupValue(22174)));
+            categoryCombo.Items.Add(new AppSettings(99999, (string)GetLookupValue(22198)));
+            categoryCombo.Items.Add(new AppSettings(99998, (string)GetLookupValue(22208)));
+            categoryCombo.Items.Add(new AppSettings(406, (string)GetLookupValue(22228)));
+            categoryCombo.Items.Add(new AppSettings(605, (string)GetLookupValue(22260)));
+            categoryCombo.Items.Add(new AppSettings(403, (string)GetLookupValue(22296)));
+            categoryCombo.Items.Add(new AppSettings(606, (string)GetLookupValue(22322)));
+            categoryCombo.Items.Add(new AppSettings(8092, (string)GetLookupValue(22352)));
+            categoryCombo.Items.Add(new AppSettings(99996, (string)GetLookupValue(22386)));
+
+            // Transactions
+            messagesByCode.Add(301, "Transaction/Save");
+            messagesByCode.Add(302, "Transaction/SaveMulti");
+            messagesByCode.Add(303, "Transaction/Rollback");
+            messagesByCode.Add(304, "Transaction/SaveAll");
+
+            messagesByCode.Add(325, "Media/Upload");
+            messagesByCode.Add(328, (string)GetLookupValue(22584));
+
+            messagesByCode.Add(315, "Content");
+
+            // Authentication
+            messagesByCode.Add(101, "RemoteDevice/Register");
+            messagesByCode.Add(102, "RemoteDevice/Activation");
+            messagesByCode.Add(103, "RemoteDevice/Register/Anonymous");
+            messagesByCode.Add(104, "RemoteDevice/Activation/Anonymous");
+            messagesByCode.Add(120, "User/LogoutAll");
+            messagesByCode.Add(111, "RemoteDevice/Users");
+
+            // Application
+            messagesByCode.Add(201, "Application/Login");
+            messagesByCode.Add(202, "Application/Logout");
+            messagesByCode.Add(203, "Application/Refresh");
+            messagesByCode.Add(204, "Application/Error/Send");
+            messagesByCode.Add(220, (string)GetLookupValue(23058));
+
+            messagesByCode.Add(401, "Print/LetterHead");
+            messagesByCode.Add(406, "Print/GetEmail");
+            messagesByCode.Add(605, "Report/Data");
+            messagesByCode.Add(403, "Print/GetPDF");
+            messagesByCode.Add(606, "Report/Result");
+
+            messagesByCode.Add(99999, "Debug/Trace");
+            messagesByCode.Add(99998, "Debug/Exception");
+            messagesByCode.Add(99997, "Debug/Echo");
+            messagesByCode.Add(8092, (string)GetLookupValue(23322));
+            messagesByCode.Add(99996, "Debug/DateTime");
+        }
+    }
+}

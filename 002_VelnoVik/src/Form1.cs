@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Windows.Forms;
+using HtmlAgilityPack;
+using System.Data;
+using Collections2;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using BribeRo.src;
+
+using VelnoVik.Properties;
+
+using Microsoft.Data.ConnectionUI;
+using Microsoft.Data.ConnectionUI.Dialog;
+using Stimulsoft.Report.Design;
+
+namespace VelnoVik
+{
+    public partial class Form1 : Form
+    {
+        private CheckedListBox filterListBox = new CheckedListBox();
+        private GlbLibSrv dataService = new GlbLibSrv();
+        private UserAutModel currentUser;
+        private bool dataLoaded;
+        private string baseUrl = "";
+        private DataTable pageTable;
+        private DataTable userTable;
+        private DataTable detailTable = new DataTable();
+        private Dictionary<int, string> messagesByCode = new Dictionary<int, string>();
+        private AppSettings settings;
+        private int retryCount;
+        private IContainer components;
+        private TabControlExtender tabExtender;
+        private TabPage firstTab;
+        private TabPage secondTab;
+        private StatusStrip statusBar;
+        private SplitContainer mainSplitter;
+        private CheckedListBox ColumnList;
+        private TabControl mainTabs;
+        private TabPage homeTab;
+        private TableLayoutPanel homeLayout;
+        private ComboBox pageComboBox;
+        private Label regionLabel;
+        private TabPage reportTab;
+        private TableLayoutPanel headerPanel2;
+        private Label reportTitleLabel;
+        private DataGridView mainGrid;
+        private Button exportButton;
+        private Label exportLabel;
+        private Button refreshButton;
+        private Label periodLabel;
+        private ComboBox categoryCombo2;
+        private Label statusLabel;
+        private ComboBox categoryCombo;
+        private TextBox searchTextBox;
+        private CheckBox extraCheckBox;
+        private TabPage detailTab;
+        private Button addButton;
+        private Button editButton;
+        private Button deleteButton;
+        private Button saveButton;
+        private Label detailLabel;
+        private Button closeButton;
+        private CheckedListBox columnListBox;
+        private Label noteLabel;
+        private Panel topPanel;
+        private Panel middlePanel;
+        private Panel bottomPanel;
+        private ContextMenuStrip rowContextMenu;
+        private ToolStripMenuItem rowCopyItem;
+        private Panel filterPanel;
+        private ComboBox departmentComboBox;
+        private TabPage optionsTab;
+        private CheckBox DetailsCheckBox;
+        private CheckBox SummaryCheckBox;
+        private Button applyButton;
+        private TableLayoutPanel detailPanel;
+        private Panel logoPanel;
+        private TextBox NameTextBox;
+        private Button browseButton;
+        private DataGridView DataGrid;
+        private Button clearButton;
+        private Button testButton;
+        private Label serverLabel;
+        private Label timeoutLabel;
+        private CheckBox ActiveCheckBox;
+        private Panel previewPanel;
+        private PictureBox logoPictureBox;
+        private Panel headerPanel;
+        private Panel colorPanel;
+        private Label colorLabel;
+        private TextBox CodeTextBox;
+        private Panel footerPanel;
+        private Button pickColorButton;
+        private TextBox filterBox;
+        private Label pathLabel;
+        private Label userLabel;
+        private ComboBox TypeComboBox;
+        private ToolStripSplitButton exportSplitButton;
+        private DataGridViewTextBoxColumn nameColumn;
+        private DataGridViewCheckBoxColumn activeColumn;
+        private Button printButton;
+        private ToolStripStatusLabel statusLabel2;
+        private ToolStrip mainToolStrip;
+        private ContextMenuStrip gridContextMenu;
+        private ToolStripMenuItem copyMenuItem;
+        private DataGridViewTextBoxColumn idColumn;
+        private DataGridViewTextBoxColumn descriptionColumn;
+        private DataGridViewCheckBoxColumn selectedColumn;
+        private CheckBox PrintCheckBox;
+        private Label titleLabel;
+        private TextBox TitleTextBox;
+        private Button searchButton;
+        private Button resetButton;
+        private Label codeLabel;
+        private TextBox codeTextBox;
+        private Label nameLabel;
+        private TextBox nameTextBox;
+        private ToolStripMenuItem editMenuItem;
+        private CheckBox ExportCheckBox;
+        private ToolStripMenuItem deleteMenuItem;
+        private CheckBox HeaderCheckBox;
+        private Label priorityLabel;
+        private ComboBox StatusComboBox;
+        private CheckBox ApprovedCheckBox;
+        private CheckBox ReviewCheckBox;
+        private CheckBox ArchiveCheckBox;
+        private CheckBox LockCheckBox;
+        private CheckBox NotifyCheckBox;
+        private TabControl dataTabs;
+        private TabPage gridTab;
+        private TabPage chartTab;
+        private TabPage logTab;
+        private DataGridView detailGrid;
+        private DataGridViewTextBoxColumn timeColumn;
+        private DataGridViewTextBoxColumn messageColumn;
+        private DataGridViewButtonColumn actionColumn;
+        private Button exportLogButton;
+        private TextBox filePathTextBox;
+        private CheckBox HiddenCheckBox;
+        private Label fileLabel;
+        private TextBox AmountTextBox;
+        private TabPage aboutTab;
+        private TextBox DateTextBox;
+        private Label versionLabel;
+        private TextBox OwnerTextBox;
+        private Label authorLabel;
+        private TextBox RemarksTextBox;
+        private Label copyrightLabel;
+        private TextBox ReferenceTextBox;
+        private Label websiteLabel;
+        private TextBox QuantityTextBox;
+        private Label emailLabel;
+        private TextBox ContactTextBox;
+        private Label licenseLabel;
+        private TextBox AddressTextBox;
+        private Label supportLabel;
+        private CheckBox EnabledCheckBox;
+        private CheckBox VisibleCheckBox;
+        private CheckBox ReadOnlyCheckBox;
+        private CheckBox RequiredCheckBox;
+
+        public Form1()
+        {
+            InitializeComponent();
+            AddSavingReportHandler(new StiSavingObjectEventHandler(OnSavingReport));
+            SetDontAskSaveReport(false);
+            object mainMenuService = GetMainMenuService();
+            SetShowFileReportNew(mainMenuService, false);
+            SetShowFileReportOpen(mainMenuService, true);
+        }
+
+        private static void ReplaceBitmapColor(Bitmap Bmp, Color CurColor, Color NewColor)
+        {
+            LockBitmap Obj = null;
+            int x, y;
+            Color CCol;
+
+            Obj = new LockBitmap(Bmp);
+            Obj.LockBits();
+            for (x = 0; x <= (Obj.Height - 1); x++) {
+                for (y = 0; y <= (Obj.Width - 1); y++) {
+                    CCol = Obj.GetPixel(y, x);
+                    if (CCol.Name == CurColor.Name) {
+                        Obj.SetPixel(y, x, NewColor);
+                    }
+                }
+            }
+            Obj.UnlockBits();
+        }
+
+        private void FetchRecordsFromWeb()
+        {
+            string bannerDirectory = GetStartupPath() + GetLookupValue(15792);
+            if (!Directory.Exists(bannerDirectory)) {
+                Directory.CreateDirectory(bannerDirectory);
+            }
+            try {
+                WebClient client = new WebClient();
+                string html = client.DownloadString(GetLookupValue(15806)
+                    + categoryCombo2.Text.Replace(GetLookupValue(15872), GetLookupValue(4382)));
+
+                HtmlAgilityPack.HtmlDocument document = new HtmlAgilityPack.HtmlDocument();
+                document.LoadHtml(html);
+
+                IEnumerable<HtmlNode> documentNodes = document.DocumentNode
+                    .SelectSingleNode(GetLookupValue(15878))
+                    .SelectNodes(GetLookupValue(15940));
+                foreach (var documentNode in documentNodes) {
+                    foreach (var node in documentNode.SelectNodes(GetLookupValue(15952))) {
+                        var url = node.InnerHtml.Split('=');
+                        client.DownloadFile(url[1].Replace(GetLookupValue(15964), "").Replace(GetLookupValue(15970), "")
+                            , GetStartupPath() + GetLookupValue(15976) + categoryCombo2.Text + GetLookupValue(15992));
+                        return;
+                    }
+                }
+            } catch { }
+        }
+
+        private void RefreshLogoImage(object sender, EventArgs e)
+        {
+            Bitmap logo = null;
+            try {
+                logo = new Bitmap(GetStartupPath() + GetLookupValue(15976) + categoryCombo2.Text + GetLookupValue(15992));
+                ReplaceBitmapColor(logo, Color.FromArgb(0, 0, 0, 0), GetControlBackColor(colorPanel));
+                logoPictureBox.Image = logo;
+            } catch {
+            }
+        }
+    }
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using System.Collections;
+using Collections2;
+using System.Data;
+
+namespace VelnoVik
+{
+    public partial class Form1 : Form
+    {
+        private void OnSearchClick(object o, EventArgs p)
+        {
+            try
+            {
+                TVId6Byog1 = GetSelectedComboItem(categoryCombo) as AppSettings;
+                SetControlText(searchTextBox, GetKeyValueItemValue(TVId6Byog1));
+                if (GetSelectedTabIndex(tabExtender) == 1)
+                {
+                    if (GetKeyValueItemKey(TVId6Byog1) == 99999 || GetKeyValueItemKey(TVId6Byog1) == 8092)
+                    {
+                        ShowMessageWithButtons(ConcatStrings(GetKeyValueItemValue(TVId6Byog1), GetLookupValue(23382)), GetLookupValue(23452), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        SetListSelectedIndex(categoryCombo, 0);
+                        return;
+                    }
+                    SetAutoGenerateColumns(DataGrid, false);
+                    userTable = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(TVId6Byog1).ToString(), GetLookupValue(23548)));
+                    SetGridDataSource(DataGrid, userTable);
+                    SetControlText(NameTextBox, "");
+                    SetControlEnabled(NameTextBox, true);
+                    if (GetKeyValueItemKey(TVId6Byog1) == 401)
+                    {
+                        SetControlText(NameTextBox, GetLookupValue(23578));
+                        SetControlEnabled(NameTextBox, false);
+                    }
+                }
+
+                string message = "";
+                messagesByCode.TryGetValue(GetKeyValueItemKey(TVId6Byog1), out message);
+
+                ClearListItems(GetCheckedListItems(ColumnList));
+                AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23620));
+                AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23632));
+                AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23642));
+                if (TextContains(message, GetLookupValue(23660)))
+                {
+                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23690));
+                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23730));
+                }
+                if (GetKeyValueItemKey(TVId6Byog1) == 99999)
+                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23776));
+                if (GetKeyValueItemKey(TVId6Byog1) == 301)
+                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23832));
+                if (GetKeyValueItemKey(TVId6Byog1) == 401)
+                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23882));
+
+                CreateDataRow(pageTable);
+                DataRow[] FuReB0bj = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
+                {
+                    (string)GetLookupValue(23922),
+                    GetKeyValueItemKey(TVId6Byog1).ToString(),
+                    (string)GetLookupValue(23938),
+                    ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
+                    (string)GetLookupValue(84)
+                }));
+                if (FuReB0bj.Length == 0)
+                    return;
+
+                int rowIndex = GetDataRowIndex(GetDataRows(pageTable), FuReB0bj[0]);
+                SetBandSelected(GetGridRowAt(GetGridRows(mainGrid), rowIndex), true);
+                SetFirstDisplayedRowIndex(mainGrid, GetBandIndex(GetSelectedGridRowAt(GetSelectedGridRows(mainGrid), 0)));
+
+                currentUser = JsonConvert.DeserializeObject<UserAutModel>(GetDataRowValue(FuReB0bj[0], GetLookupValue(23972)).ToString());
+                SetCheckedListItem(ColumnList, 0, CanAddUser(currentUser));
+                SetCheckedListItem(ColumnList, 1, CanDeleteUser(currentUser));
+                SetCheckedListItem(ColumnList, 2, CanEditUser(currentUser));
+                SetControlText(departmentComboBox, GetUserFolder(currentUser));
+
+                if (GetUserButtonHtmlColor(currentUser) != null && IsTextDifferent(GetUserButtonHtmlColor(currentUser), ""))
+                {
+                    SetControlBackColor(colorPanel, ParseHtmlColor(GetUserButtonHtmlColor(currentUser)));
+                    SetControlTag(colorPanel, GetUserButtonHtmlColor(currentUser));
+                }
+                else
+                {
+                    SetControlBackColor(colorPanel, ParseHtmlColor(GetLookupValue(23982)));
+                    SetControlTag(colorPanel, GetLookupValue(23982));
+                }
+
+                if (GetKeyValueItemKey(TVId6Byog1) == 99999)
+                    SetCheckedListItem(ColumnList, 3, GetUserCrmAllAct(currentUser));
+                if (GetKeyValueItemKey(TVId6Byog1) == 301)
+                    SetCheckedListItem(ColumnList, 3, GetUserBuyPriceView(currentUser));
+                if (GetKeyValueItemKey(TVId6Byog1) == 401)
+                    SetCheckedListItem(ColumnList, 3, GetUserActRemView(currentUser));
+                if (TextContains(message, GetLookupValue(23660)))
+                {
+                    SetCheckedListItem(ColumnList, 3, GetUserCanDiscount(currentUser));
+                    SetCheckedListItem(ColumnList, 4, GetUserCanChangePrice(currentUser));
+                }
+
+                SetControlText(categoryCombo2, GetDataRowValue(FuReB0bj[0], GetLookupValue(24004)).ToString());
+                SetCheckBoxChecked(YSswriHtOb, ConvertFieldToBool(dataService, GetDataRowValue(FuReB0bj[0], GetLookupValue(24016))));
+            }
+            catch { }
+        }
+        private void OnSaveClick(object o, EventArgs p)
+        {
+            if (GetListSelectedIndex(categoryCombo2) == -1)
+            {
+                ShowMessage(GetLookupValue(24036));
+                return;
+            }
+
+            UserAutModel bBFA59CnG = new UserAutModel();
+            SetUserAddAllowed(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 0));
+            SetUserDeleteAllowed(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 1));
+            SetUserEditAllowed(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 2));
+            if (GetControlTag(colorPanel) != null)
+                SetUserButtonHtmlColor(bBFA59CnG, GetControlTag(colorPanel).ToString());
+
+            string page = "";
+            messagesByCode.TryGetValue(GetKeyValueItemKey(TVId6Byog1), out page);
+            if (TextContains(page, GetLookupValue(23660)))
+            {
+                SetUserCanDiscount(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
+                SetUserCanChangePrice(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 4));
+            }
+            if (GetKeyValueItemKey(TVId6Byog1) == 99999)
+                SetUserCrmAllAct(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
+            if (GetKeyValueItemKey(TVId6Byog1) == 301)
+                SetUserBuyPriceView(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
+            if (GetKeyValueItemKey(TVId6Byog1) == 401)
+                SetUserActRemView(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
+            SetUserFolder(bBFA59CnG, GetControlText(departmentComboBox));
+
+            DataRow pbD7dlMDJ = (DataRow)CreateDataRow(pageTable);
+            DataRow[] mFyW9Eyvh = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
+            {
+                (string)GetLookupValue(23922),
+                GetKeyValueItemKey(TVId6Byog1).ToString(),
+                (string)GetLookupValue(23938),
+                ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
+                (string)GetLookupValue(84)
+            }));
+            if (mFyW9Eyvh.Length != 0)
+                pbD7dlMDJ = mFyW9Eyvh[0];
+
+            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24104), ConvertToInt(GetSelectedValue(pageComboBox)));
+            SetDataRowValue(pbD7dlMDJ, GetLookupValue(20044), GetKeyValueItemKey(TVId6Byog1));
+            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24016), GetCheckBoxChecked(YSswriHtOb));
+            SetDataRowValue(pbD7dlMDJ, GetLookupValue(20152), GetControlText(searchTextBox));
+            string pageName = "";
+            messagesByCode.TryGetValue(GetKeyValueItemKey(TVId6Byog1), out pageName);
+            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24120), pageName);
+            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24004), GetControlText(categoryCombo2));
+            SetDataRowValue(pbD7dlMDJ, GetLookupValue(23972), SerializeToJson(bBFA59CnG, Formatting.None));
+
+            if (mFyW9Eyvh.Length == 0)
+                AddDataRow(GetDataRows(pageTable), pbD7dlMDJ);
+            else
+                AcceptTableChanges(pageTable);
+
+            RunDatabaseCommand(dataService, ConcatStrings(GetLookupValue(24140), ConvertToInt(GetSelectedValue(pageComboBox)).ToString()), null);
+
+            ArrayList mJTBIJCPNMojWRrlKYV = new ArrayList();
+            for (int rowIndex = 0; rowIndex < GetCollectionCount2(GetDataRows(pageTable)); rowIndex++)
+            {
+                ClearArrayList(mJTBIJCPNMojWRrlKYV);
+                for (int columnIndex = 0; columnIndex < GetCollectionCount2(GetTableColumns(pageTable)); columnIndex++)
+                {
+                    if (IsTextDifferent(GetDataRowValue(GetDataRowAt(GetDataRows(pageTable), rowIndex), GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex))).ToString(), ""))
+                        AddQueryParams(dataService, mJTBIJCPNMojWRrlKYV, GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex)), GetDataRowValue(GetDataRowAt(GetDataRows(pageTable), rowIndex), GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex))));
+                }
+                InsertTableRows(dataService, GetLookupValue(17160), mJTBIJCPNMojWRrlKYV);
+            }
+        }
+    }
+}

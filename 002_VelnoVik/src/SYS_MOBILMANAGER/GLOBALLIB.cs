@@ -1,0 +1,379 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+using System.Diagnostics;
+using System.Collections;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Drawing.Imaging;
+using HtmlAgilityPack;
+using Newtonsoft.Json;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json.Linq;
+
+public partial class GlbLibSrv
+{
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public string GetTarihFormatliDk(string VSn)
+    {
+        string GetTarihFormatliDk2 = "";
+        int G2 = 0;
+        int S2 = 0;
+        int DK = 0;
+        if (VSn == "")
+        {
+            return GetTarihFormatliDk2;
+        }
+
+        G2 = StrToInt((StrToInt(VSn.ToString()) / 86400).ToString());
+        S2 = StrToInt(((StrToInt(VSn.ToString()) - G2 * 86400) / 3600).ToString());
+        DK = StrToInt(((StrToInt(VSn.ToString()) - G2 * 86400 - S2 * 3600) / 60).ToString());
+        this.StrToInt(VSn);
+        if (G2 > 0)
+        {
+            GetTarihFormatliDk2 = G2.ToString() + GetLocalizedString(5828);
+        }
+
+        if (S2 > 0)
+        {
+            GetTarihFormatliDk2 += GetLocalizedString(5836) + S2.ToString() + GetLocalizedString(5842);
+        }
+
+        if (DK > 0)
+        {
+            GetTarihFormatliDk2 += GetLocalizedString(5836) + DK.ToString() + GetLocalizedString(5852);
+        }
+
+        return GetTarihFormatliDk2;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool FloatKarsilastir(double Deger1, double Deger2, int HaneSayi)
+    {
+        switch (HaneSayi)
+        {
+            case 1:
+                return Deger1.ToString(GetLocalizedString(5872)) == Deger2.ToString(GetLocalizedString(5872));
+            case 2:
+                return Deger1.ToString(GetLocalizedString(5882)) == Deger2.ToString(GetLocalizedString(5882));
+            case 3:
+                return Deger1.ToString(GetLocalizedString(5894)) == Deger2.ToString(GetLocalizedString(5894));
+            case 4:
+                return Deger1.ToString(GetLocalizedString(5908)) == Deger2.ToString(GetLocalizedString(5908));
+            case 5:
+                return Deger1.ToString(GetLocalizedString(5924)) == Deger2.ToString(GetLocalizedString(5924));
+            case 6:
+                return Deger1.ToString(GetLocalizedString(5942)) == Deger2.ToString(GetLocalizedString(5942));
+            case 7:
+                return Deger1.ToString(GetLocalizedString(5962)) == Deger2.ToString(GetLocalizedString(5962));
+            case 8:
+                return Deger1.ToString(GetLocalizedString(5984)) == Deger2.ToString(GetLocalizedString(5984));
+            default:
+                return false;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public byte[] imageToByteArray(Image imageIn)
+    {
+        var ms = new MemoryStream();
+        imageIn.Save(ms, ImageFormat.Gif);
+        return ms.ToArray();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public double StrToFloatWithDesSep(string str)
+    {
+        double strret;
+        if (str == null)
+        {
+            str = "";
+        }
+
+        try
+        {
+            if (str == GetLocalizedString(4382) || str == GetLocalizedString(6008))
+            {
+                str = GetLocalizedString(688);
+            }
+
+            str = str.Trim();
+            str = str.Replace(GetLocalizedString(4388), DecimalSeperator());
+            str = str.Replace(GetLocalizedString(6016), DecimalSeperator());
+            if (str == "" | str == GetLocalizedString(6022))
+            {
+                strret = 0.0;
+            }
+            else
+            {
+                strret = Convert.ToDouble(str);
+            }
+        }
+        catch
+        {
+            strret = 0.0;
+        }
+
+        return strret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public double StrToFloat(string str)
+    {
+        double strret;
+        try
+        {
+            if (str == "")
+            {
+                strret = 0.0;
+            }
+            else
+            {
+                strret = Convert.ToDouble(str);
+            }
+        }
+        catch
+        {
+            strret = 0.0;
+        }
+
+        return strret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GradeEkle(int StockId, string GradeName)
+    {
+        int GradeIdRet;
+        DataTable dt;
+        ArrayList Params;
+        GradeIdRet = 0;
+        dt = GetDataTable(string.Concat(new string[] { "SELECT * from Items_Grade where CompanyId=", Companyid.ToString(), " and GradeName='", (GradeName ?? "").Replace("'", "''"), "'" }));
+        Params = new ArrayList();
+        if (dt.Rows.Count != 0)
+        {
+            GradeIdRet = StrToInt(dt.Rows[0]["GradeId"].ToString());
+        }
+        else
+        {
+            Params.Clear();
+            GradeIdRet = GetTableMaxValue("Items_Grade", "GradeId", "");
+            AddParams(Params, "CompanyId", Companyid);
+            AddParams(Params, "GradeId", GradeIdRet);
+            AddParams(Params, "GradeName", GradeName);
+            AddParams(Params, GetLocalizedString(6278), -8);
+            AddParams(Params, "CreateUserId", GetCurrentTime());
+            InsertTable("Items_Grade", Params);
+        }
+
+        dt = GetDataTable(string.Concat(new string[] { GetLocalizedString(6306), Companyid.ToString(), " and StockId=", StockId.ToString(), " and GradeId=", GradeIdRet.ToString() }));
+        if (dt.Rows.Count != 0)
+        {
+            GradeIdRet = StrToInt(dt.Rows[0]["GradeId"].ToString());
+            return GradeIdRet;
+        }
+
+        Params.Clear();
+        AddParams(Params, "CompanyId", Companyid);
+        AddParams(Params, "StockId", StockId);
+        AddParams(Params, "GradeId", GradeIdRet);
+        AddParams(Params, GetLocalizedString(6494), 0);
+        AddParams(Params, GetLocalizedString(6278), -8);
+        AddParams(Params, "CreateUserId", GetCurrentTime());
+        InsertTable("ItemsGradeCardF", Params);
+        return GradeIdRet;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool BulkInsert(DataTable dt, string KaydedilecekTAbloAdı, SqlConnection Connection)
+    {
+        var bulkCopy = new SqlBulkCopy(Connection);
+        try
+        {
+            bulkCopy.DestinationTableName = KaydedilecekTAbloAdı;
+            try
+            {
+                bulkCopy.WriteToServer(dt);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+        finally
+        {
+            if (bulkCopy is object)
+                bulkCopy.Close();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int StokLotEkle(int StockId, int GradeId, string LotNo, string oppLotNo, string BatchNo, DateTime EntryDate, string Desc, int EntryExit)
+    {
+        try
+        {
+            DataTable DT;
+            DT = GetDataTable(string.Concat(new string[] { "Select * from StockLot where CompanyId=", Companyid.ToString(), " and StockId=", StockId.ToString(), " and GradeId=", GradeId.ToString(), " and LotNo='", (LotNo ?? "").Replace("'", "''"), "'" }));
+            if (DT.Rows.Count == 0)
+            {
+                var Params = new ArrayList();
+                int LotIdRet;
+                LotIdRet = GetTableMaxValue(GetLocalizedString(6666), "LotId", "");
+                AddParams(Params, "CompanyId", Companyid);
+                AddParams(Params, "LotId", LotIdRet);
+                AddParams(Params, "StockId", StockId);
+                AddParams(Params, "LotNo", LotNo);
+                AddParams(Params, "GradeId", GradeId);
+                AddParams(Params, "oppLotNo", oppLotNo);
+                AddParams(Params, "BatchNo", BatchNo);
+                AddParams(Params, "ProdNo", "");
+                AddParams(Params, "prodDate", "");
+                AddParams(Params, "EntryDate", EntryDate);
+                AddParams(Params, "ExpireDate", 0);
+                AddParams(Params, "ShortDesc", Desc);
+                AddParams(Params, "EntryExit", EntryExit);
+                AddParams(Params, "LotRetailPrice", 0);
+                AddParams(Params, "LotWholeSalePrice", 0);
+                AddParams(Params, "LotCost", 0);
+                AddParams(Params, "LotMultiExchangeRate", 0);
+                AddParams(Params, "LotExchangeRate", 0);
+                AddParams(Params, "LotExchangeRate2", 0);
+                AddParams(Params, "LotPurchaseTaxRate", 0);
+                AddParams(Params, GetLocalizedString(6278), -8);
+                AddParams(Params, "CreateUserId", GetCurrentTime());
+                AddParams(Params, "recStatus", 0);
+                InsertTable(GetLocalizedString(6666), Params);
+                return LotIdRet;
+            }
+            else
+            {
+                return StrToInt(DT.Rows[0]["LotId"].ToString());
+            }
+        }
+        catch (SqlException ex)
+        {
+            throw new Exception("Stoğa Lot Eklenirken SQL Hatası!" + ex.Message);
+        }
+        catch (Exception ex)
+        {
+            throw new Exception("Stoğa Lot Kartı Eklenirken Hata - Routine : StokLotEkle" + ex.Message);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public decimal StrToDecimal(string str)
+    {
+        decimal strret;
+        try
+        {
+            if (str == "")
+            {
+                strret = decimal.Zero;
+            }
+            else
+            {
+                strret = Convert.ToDecimal(str);
+            }
+        }
+        catch
+        {
+            strret = decimal.Zero;
+        }
+
+        return strret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public decimal FloatToDecimal(double str)
+    {
+        try
+        {
+            return Convert.ToDecimal(str);
+        }
+        catch
+        {
+            return decimal.Zero;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ExceptionLog(Exception ex, bool ShowMessage, string UserMesaj)
+    {
+        string LogMsg;
+        int H;
+        var sT2 = new StackTrace(ex, true);
+        StackFrame[] sF;
+        sF = sT2.GetFrames();
+        H = 0;
+        this.WriteLog(UserMesaj);
+        for (int I = 0; I < sF.Length; I++)
+        {
+            StackFrame sF1 = sF[I];
+            H += 1;
+            LogMsg = string.Concat(new string[] { "Ex Level :", H.ToString(), "-->Method Name :", sF1.GetFileName(), ", file name :", sF1.GetMethod().Name, ", Line No :", sF1.GetFileLineNumber().ToString(), ", Column No :", sF1.GetFileColumnNumber().ToString() });
+            this.WriteLog("Error:" + ex.Message + "-->" + LogMsg);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SqlExceptionLog(Exception ex, bool ShowMessage, string UserMesaj)
+    {
+        string LogMsg;
+        int H;
+        var sT2 = new StackTrace(ex, true);
+        StackFrame[] sF;
+        sF = sT2.GetFrames();
+        H = 0;
+        int I = 0;
+        while (I < sF.Length)
+        {
+            StackFrame sF1 = sF[I];
+            H += 1;
+            LogMsg = string.Concat(new string[] { "Ex Level :", H.ToString(), "-->Method Name :", sF1.GetFileName(), ", file name :", sF1.GetMethod().Name, ", Line No :", sF1.GetFileLineNumber().ToString(), ", Column No :", sF1.GetFileColumnNumber().ToString() });
+            this.WriteLog("Error:" + ex.Message + "-->" + LogMsg);
+            I += 1;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool StrToBool(string str)
+    {
+        bool strret;
+        try
+        {
+            strret = Convert.ToBoolean(str);
+            return strret;
+        }
+        catch
+        {
+            strret = false;
+            return strret;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int StrToInt(string str)
+    {
+        int strret;
+        try
+        {
+            double Doubleret;
+            if (str == "")
+            {
+                strret = 0;
+            }
+            else
+            {
+                Doubleret = StrToFloat(str);
+                strret = Convert.ToInt32(Doubleret.ToString("0"));
+            }
+        }
+        catch
+        {
+            strret = 0;
+        }
+
+        return strret;
+    }
+}
