@@ -66,12 +66,12 @@ namespace VelnoVik
             return Application.StartupPath;
         }
 
-        internal static object GetLookupValue(int index)
+        internal string GetLookupValue(int index)
         {
-            return Lookup.IndexLookup.GetValue(index);
+            return Lookup.IndexLookup.GetString(index);
         }
 
-        internal static object ConcatStrings(object first, object second)
+        internal object ConcatStrings(object first, object second)
         {
             return string.Concat((string)first, (string)second);
         }
@@ -131,7 +131,7 @@ namespace VelnoVik
             return ((string)text).Split((char[])separators);
         }
 
-        internal static object ConcatFourStrings(object first, object second, object third, object fourth)
+        internal object ConcatFourStrings(object first, object second, object third, object fourth)
         {
             return string.Concat((string)first, (string)second, (string)third, (string)fourth);
         }
@@ -186,7 +186,7 @@ namespace VelnoVik
             ((LockBitmap)bitmap).UnlockBits();
         }
 
-        internal static Color GetBlackColor()
+        internal Color GetBlackColor()
         {
             return Color.Black;
         }
@@ -203,7 +203,7 @@ namespace VelnoVik
 
         internal static void SetControlColors(object target, Color oldColor, Color newColor)
         {
-            ReplaceBitmapColor(target, oldColor, newColor);
+            ReplaceBitmapColor((Bitmap)target, oldColor, newColor);
         }
 
         internal static void SetPictureBoxImage(object pictureBox, object image)
@@ -246,7 +246,7 @@ namespace VelnoVik
             return ((GlbLibSrv)library).TabloVarmi((string)tableName);
         }
 
-        internal static object RunDatabaseCommand(object library, object commandText, object parameters)
+        internal object RunDatabaseCommand(object library, object commandText, object parameters)
         {
             return ((GlbLibSrv)library).RunCommand((string)commandText, (ArrayList)parameters);
         }
@@ -271,7 +271,7 @@ namespace VelnoVik
             Application.Exit();
         }
 
-        internal static object GetDataTableByName(object library, object query)
+        internal object GetDataTableByName(object library, object query)
         {
             return ((GlbLibSrv)library).GetDataTable((string)query);
         }
@@ -281,7 +281,7 @@ namespace VelnoVik
             ((DataGridView)grid).AutoGenerateColumns = value;
         }
 
-        internal static void SetGridDataSource(object grid, object dataSource)
+        internal void SetGridDataSource(object grid, object dataSource)
         {
             ((DataGridView)grid).DataSource = dataSource;
         }
@@ -291,7 +291,7 @@ namespace VelnoVik
             return Microsoft.Data.ConnectionUI.DataSource.SqlDataSource;
         }
 
-        internal static void SetControlText(object control, object text)
+        internal void SetControlText(object control, object text)
         {
             ((Control)control).Text = (string)text;
         }
@@ -426,12 +426,12 @@ namespace VelnoVik
             return ((Collections2.AppSettings)item).Value;
         }
 
-        internal static int GetSelectedTabIndex(object tabControl)
+        internal int GetSelectedTabIndex(object tabControl)
         {
             return ((TabControl)tabControl).SelectedIndex;
         }
 
-        internal static int GetKeyValueItemKey(object item)
+        internal int GetKeyValueItemKey(object item)
         {
             return ((Collections2.AppSettings)item).Key;
         }
@@ -441,12 +441,12 @@ namespace VelnoVik
             return MessageBox.Show((string)text, (string)caption, buttons, icon);
         }
 
-        internal static void SetListSelectedIndex(object listControl, int index)
+        internal void SetListSelectedIndex(object listControl, int index)
         {
             ((ListControl)listControl).SelectedIndex = index;
         }
 
-        internal static object ConcatThreeStrings(object first, object second, object third)
+        internal object ConcatThreeStrings(object first, object second, object third)
         {
             return string.Concat((string)first, (string)second, (string)third);
         }
@@ -471,7 +471,7 @@ namespace VelnoVik
             return ((ListBox.ObjectCollection)items).Add(item);
         }
 
-        internal static bool TextContains(object text, object value)
+        internal bool TextContains(object text, object value)
         {
             return ((string)text).Contains((string)value);
         }

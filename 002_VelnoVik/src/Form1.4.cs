@@ -34,7 +34,7 @@ namespace VelnoVik
             return ((Form1.UserAutModel)o).buttonhtmlcolor;
         }
 
-        internal static System.Drawing.Color ParseHtmlColor(object o)
+        internal System.Drawing.Color ParseHtmlColor(object o)
         {
             return System.Drawing.ColorTranslator.FromHtml((string)o);
         }
@@ -74,7 +74,7 @@ namespace VelnoVik
             return ((Form1.UserAutModel)o).isAbleChangePrice;
         }
 
-        internal static bool ConvertFieldToBool(object o, object p)
+        internal bool ConvertFieldToBool(object o, object p)
         {
             return ((GlbLibSrv)o).FieldToBoolean(p);
         }
@@ -224,12 +224,12 @@ namespace VelnoVik
             ((System.Data.DataRowCollection)o).RemoveAt(p);
         }
 
-        internal static IntPtr GetControlHandle(object o)
+        internal IntPtr GetControlHandle(object o)
         {
             return ((System.Windows.Forms.Control)o).Handle;
         }
 
-        internal static void LockScreenHandle(object o, IntPtr mhandle)
+        internal void LockScreenHandle(object o, IntPtr mhandle)
         {
             ((GlbLibSrv)o).LockScreen(mhandle);
         }
@@ -249,7 +249,7 @@ namespace VelnoVik
             return ((System.Windows.Forms.ComboBox.ObjectCollection)o)[p];
         }
 
-        internal static void SetComboSelectedItem(object o, object p)
+        internal void SetComboSelectedItem(object o, object p)
         {
             ((System.Windows.Forms.ComboBox)o).SelectedItem = p;
         }
@@ -264,22 +264,22 @@ namespace VelnoVik
             return ((System.Windows.Forms.ComboBox.ObjectCollection)o).Count;
         }
 
-        internal static void UnlockScreen(object o)
+        internal void UnlockScreen(object o)
         {
             ((GlbLibSrv)o).UnLockScreen();
         }
 
-        internal static void SetSplitPanel2Collapsed(object o, bool p)
+        internal void SetSplitPanel2Collapsed(object o, bool p)
         {
             ((System.Windows.Forms.SplitContainer)o).Panel2Collapsed = p;
         }
 
-        internal static bool RecordExists(object o, object p)
+        internal bool RecordExists(object o, object p)
         {
             return ((GlbLibSrv)o).KayıtVarmi((System.Data.DataTable)p);
         }
 
-        internal static void SetTabSelectedIndex(object o, int p)
+        internal void SetTabSelectedIndex(object o, int p)
         {
             ((System.Windows.Forms.TabControl)o).SelectedIndex = p;
         }
@@ -324,7 +324,7 @@ namespace VelnoVik
             return ((System.Windows.Forms.ToolStripItem)o).Text;
         }
 
-        internal static bool AreStringsEqual(object o, object p)
+        internal bool AreStringsEqual(object o, object p)
         {
             return (string)o == (string)p;
         }

@@ -7,8 +7,6 @@ using Stimulsoft.Report;
 using Stimulsoft.Base;
 using Microsoft.Win32;
 using System.Xml.Serialization;
-using Stimulsoft.Report.Export;
-using Stimulsoft.Report.Engine;
 using System.ServiceProcess;
 using System.Linq.Expressions;
 using HtmlAgilityPack;

@@ -8,14 +8,13 @@ using System.Windows.Forms;
 using HtmlAgilityPack;
 using System.Data;
 using Collections2;
+using Fenvivex.Library.Windows.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using BribeRo.src;
 
 using VelnoVik.Properties;
 
 using Microsoft.Data.ConnectionUI;
-using Microsoft.Data.ConnectionUI.Dialog;
 using Stimulsoft.Report.Design;
 
 namespace VelnoVik

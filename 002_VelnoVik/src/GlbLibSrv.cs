@@ -7,7 +7,7 @@ public partial class GlbLibSrv
 	/// <summary>
 	/// Cari Hareket ana tablo kaydı oluşturur
 	/// </summary>
-	void InsertCurrentAccountRecord(CurrentAccountRecord o)
+	void InsertCurrentAccountRecord(Cheque o)
 	{
 		ArrayList items = new ArrayList();
 		AddParams(items, (string)GetLocalizedString(1882), Companyid);

@@ -1,16 +1,6 @@
-using Controls;
-using PushNotifySQL;
 using System.Data;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using static Controls.CtrlLibSrv;
-using static Controls.CtrlProcSrv;
-using static Controls.CtrlUIObjects;
-using static Controls.GlbMessages;
-using static PushNotifySQL.GlbProc;
-using static extrinterop.libgeneric;
-using static extrinterop.libinterop;
-using static extrinterop.libstring;
 public partial class GlbLibSrv
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -32,14 +22,14 @@ public partial class GlbLibSrv
 
 		blnSistemDovizi = StringEquals(SystemDoviz, GetRowValue(drBaslik, LookupString(1282)).ToString());
 
-		for (i = 0; i < GetCollectionCount(GetRows(dtFisDetay)); i++)
+		for (i = 0; i < GetCount(GetRows(dtFisDetay)); i++)
 		{
 			drSatir = GetRowAt(GetRows(dtFisDetay), i);
 			blnOranVar = false;
 			dblTutar = StrToFloat(GetRowValue(drSatir, LookupString(1302)).ToString());
 			dblBrutToplam += dblTutar;
 			double[] dizVergiler = new double[] { FieldToFloat(GetRowValue(drSatir, LookupString(1316))), FieldToFloat(GetRowValue(drSatir, LookupString(1338))), FieldToFloat(GetRowValue(drSatir, LookupString(1360))), FieldToFloat(GetRowValue(drSatir, LookupString(1382))), FieldToFloat(GetRowValue(drSatir, LookupString(1404))), FieldToFloat(GetRowValue(drSatir, LookupString(1426))) };
-			dblIndirimToplam += vfcrO1NVb(dblTutar, dizVergiler);
+			dblIndirimToplam += ChainDiscount(dblTutar, dizVergiler);
 
 			for (j = 0; j < 4; j++)
 			{
@@ -63,23 +53,23 @@ public partial class GlbLibSrv
 		}
 		SetRowValue(drBaslik, LookupString(1458), dblBrutToplam);
 
-		dblIndirimToplam = Cqt9fVdXO(dblIndirimToplam);
+		dblIndirimToplam = RoundMoney(dblIndirimToplam);
 		dblOncekiIndirim = dblIndirimToplam;
 		dblKalan = dblBrutToplam - dblIndirimToplam - FieldToFloat(GetRowValue(drBaslik, LookupString(1482)));
-		dblIndirimToplam = Cqt9fVdXO(dblIndirimToplam + FieldToFloat(GetRowValue(drBaslik, LookupString(1482))));
-		dblTutar = Cqt9fVdXO(dblKalan * FieldToFloat(GetRowValue(drBaslik, LookupString(1316))) / 100d);
+		dblIndirimToplam = RoundMoney(dblIndirimToplam + FieldToFloat(GetRowValue(drBaslik, LookupString(1482))));
+		dblTutar = RoundMoney(dblKalan * FieldToFloat(GetRowValue(drBaslik, LookupString(1316))) / 100d);
 		dblKalan -= dblTutar;
 		dblIndirimToplam += dblTutar;
-		dblTutar = Cqt9fVdXO(dblKalan * FieldToFloat(GetRowValue(drBaslik, LookupString(1338))) / 100d);
+		dblTutar = RoundMoney(dblKalan * FieldToFloat(GetRowValue(drBaslik, LookupString(1338))) / 100d);
 		dblIndirimToplam = dblIndirimToplam + dblTutar + FieldToFloat(GetRowValue(drBaslik, LookupString(1514)));
-		SetRowValue(drBaslik, LookupString(1546), Cqt9fVdXO(dblIndirimToplam));
+		SetRowValue(drBaslik, LookupString(1546), RoundMoney(dblIndirimToplam));
 
-		for (i = 0; i < GetCollectionCount(GetRows(dtFisDetay)); i++)
+		for (i = 0; i < GetCount(GetRows(dtFisDetay)); i++)
 		{
 			drSatir = GetRowAt(GetRows(dtFisDetay), i);
 			dblTutar = FieldToFloat(GetRowValue(drSatir, LookupString(1302)));
 			double[] dizSatirVergiler = new double[] { FieldToFloat(GetRowValue(drSatir, LookupString(1316))), FieldToFloat(GetRowValue(drSatir, LookupString(1338))), FieldToFloat(GetRowValue(drSatir, LookupString(1360))), FieldToFloat(GetRowValue(drSatir, LookupString(1382))), FieldToFloat(GetRowValue(drSatir, LookupString(1404))), FieldToFloat(GetRowValue(drSatir, LookupString(1426))) };
-			dblSatirIndirim = vfcrO1NVb(dblTutar, dizSatirVergiler);
+			dblSatirIndirim = ChainDiscount(dblTutar, dizSatirVergiler);
 			dblTutar -= dblSatirIndirim;
 			SetRowValue(drSatir, LookupString(1572), dblTutar);
 
@@ -87,7 +77,7 @@ public partial class GlbLibSrv
 			{
 				dblSatirIndirim += dblTutar * FieldToFloat(GetRowValue(drBaslik, LookupString(1482)).ToString()) / (FieldToFloat(GetRowValue(drBaslik, LookupString(1458))) - dblOncekiIndirim);
 			}
-			else if (GetCollectionCount(GetRows(dtFisDetay)) == 1 && !auhcsJlVM(FieldToFloat(GetRowValue(drBaslik, LookupString(1458))), dblOncekiIndirim))
+			else if (GetCount(GetRows(dtFisDetay)) == 1 && !IsNearlyEqual(FieldToFloat(GetRowValue(drBaslik, LookupString(1458))), dblOncekiIndirim))
 			{
 				dblSatirIndirim += dblTutar * FieldToFloat(GetRowValue(drBaslik, LookupString(1482))) / (FieldToFloat(GetRowValue(drBaslik, LookupString(1458))) - dblOncekiIndirim);
 			}
@@ -117,40 +107,40 @@ public partial class GlbLibSrv
 			{
 				if (FieldToBoolean(GetRowValue(drSatir, LookupString(1612))))
 				{
-					SetRowValue(drSatir, LookupString(1632), UMIqF0hMY(dblNetTutar / FieldToFloat(GetRowValue(drSatir, LookupString(1592))), FieldToFloat(GetRowValue(drSatir, LookupString(1448)))));
+					SetRowValue(drSatir, LookupString(1632), RemovePercent(dblNetTutar / FieldToFloat(GetRowValue(drSatir, LookupString(1592))), FieldToFloat(GetRowValue(drSatir, LookupString(1448)))));
 				}
 				else
 				{
 					SetRowValue(drSatir, LookupString(1632), Bolme(dblNetTutar, FieldToFloat(GetRowValue(drSatir, LookupString(1592)))));
 				}
-				SetRowValue(drSatir, LookupString(1572), Cqt9fVdXO(FieldToFloat(GetRowValue(drSatir, LookupString(1632))) * FieldToFloat(GetRowValue(drSatir, LookupString(1592)))));
-				dblEkVergi = Cqt9fVdXO(TomiURN7V(GetRowValue(drSatir, LookupString(1572)), FieldToFloat(GetRowValue(drSatir, LookupString(1652)))));
+				SetRowValue(drSatir, LookupString(1572), RoundMoney(FieldToFloat(GetRowValue(drSatir, LookupString(1632))) * FieldToFloat(GetRowValue(drSatir, LookupString(1592)))));
+				dblEkVergi = RoundMoney(PercentOfValue(GetRowValue(drSatir, LookupString(1572)), FieldToFloat(GetRowValue(drSatir, LookupString(1652)))));
 				if ((FieldToFloat(GetRowValue(drSatir, LookupString(1632))) * FieldToFloat(GetRowValue(drSatir, LookupString(1592))) + dblEkVergi) * FieldToFloat(GetRowValue(drSatir, LookupString(1448))) < 0.5)
 				{
 					dblSatirKdv = 0d;
 				}
 				else
 				{
-					dblSatirKdv = Cqt9fVdXO((FieldToFloat(GetRowValue(drSatir, LookupString(1572))) + dblEkVergi) * FieldToFloat(GetRowValue(drSatir, LookupString(1448))) / 100d);
+					dblSatirKdv = RoundMoney((FieldToFloat(GetRowValue(drSatir, LookupString(1572))) + dblEkVergi) * FieldToFloat(GetRowValue(drSatir, LookupString(1448))) / 100d);
 				}
 			}
 			else
 			{
 				if (FieldToBoolean(GetRowValue(drSatir, LookupString(1612))))
 				{
-					SetRowValue(drSatir, LookupString(1572), UMIqF0hMY(dblNetTutar, FieldToFloat(GetRowValue(drSatir, LookupString(1448)))));
+					SetRowValue(drSatir, LookupString(1572), RemovePercent(dblNetTutar, FieldToFloat(GetRowValue(drSatir, LookupString(1448)))));
 				}
 				else
 				{
 					SetRowValue(drSatir, LookupString(1572), dblNetTutar);
 				}
-				dblEkVergi = Cqt9fVdXO(TomiURN7V(GetRowValue(drSatir, LookupString(1572)), FieldToFloat(GetRowValue(drSatir, LookupString(1652)))));
-				dblSatirKdv = Cqt9fVdXO((FieldToFloat(GetRowValue(drSatir, LookupString(1572))) + dblEkVergi) * FieldToFloat(GetRowValue(drSatir, LookupString(1448))) / 100d);
+				dblEkVergi = RoundMoney(PercentOfValue(GetRowValue(drSatir, LookupString(1572)), FieldToFloat(GetRowValue(drSatir, LookupString(1652)))));
+				dblSatirKdv = RoundMoney((FieldToFloat(GetRowValue(drSatir, LookupString(1572))) + dblEkVergi) * FieldToFloat(GetRowValue(drSatir, LookupString(1448))) / 100d);
 			}
 
 			SetRowValue(drSatir, LookupString(1676), dblEkVergi);
-			SetRowValue(drSatir, LookupString(1710), Cqt9fVdXO(dblSatirKdv));
-			SetRowValue(drSatir, LookupString(1730), Cqt9fVdXO(dblSatirIndirim));
+			SetRowValue(drSatir, LookupString(1710), RoundMoney(dblSatirKdv));
+			SetRowValue(drSatir, LookupString(1730), RoundMoney(dblSatirIndirim));
 			dblSatirIndirimToplam += FieldToFloat(GetRowValue(drSatir, LookupString(1730)));
 			if (FieldToFloat(GetRowValue(drSatir, LookupString(1760))) > 0d)
 			{
@@ -165,7 +155,7 @@ public partial class GlbLibSrv
 
 			if (blnSistemDovizi)
 			{
-				SetRowValue(drSatir, LookupString(1856), Cqt9fVdXO(FieldToFloat(GetRowValue(drSatir, LookupString(1856)))));
+				SetRowValue(drSatir, LookupString(1856), RoundMoney(FieldToFloat(GetRowValue(drSatir, LookupString(1856)))));
 				dblDovizToplam += FieldToFloat(GetRowValue(drSatir, LookupString(1856)));
 			}
 
@@ -188,7 +178,7 @@ public partial class GlbLibSrv
 						dizMatrah[j] = dizMatrah[j] + FieldToFloat(GetRowValue(drSatir, LookupString(1572))) + dblEkVergi;
 					}
 					dizSatirMatrah[j] = dizSatirMatrah[j] + FieldToFloat(GetRowValue(drSatir, LookupString(1572))) + dblEkVergi;
-					dizSatirKdv[j] = Cqt9fVdXO(dizSatirKdv[j] + FieldToFloat(GetRowValue(drSatir, LookupString(1710))));
+					dizSatirKdv[j] = RoundMoney(dizSatirKdv[j] + FieldToFloat(GetRowValue(drSatir, LookupString(1710))));
 				}
 			}
 
@@ -207,10 +197,10 @@ public partial class GlbLibSrv
 			}
 		}
 
-		SetRowValue(drBaslik, LookupString(1546), Cqt9fVdXO(dblDagitilanIndirim));
+		SetRowValue(drBaslik, LookupString(1546), RoundMoney(dblDagitilanIndirim));
 		if (dblSatirIndirimToplam != FieldToFloat(GetRowValue(drBaslik, LookupString(1546))))
 		{
-			for (i = 0; i < GetCollectionCount(GetRows(dtFisDetay)); i++)
+			for (i = 0; i < GetCount(GetRows(dtFisDetay)); i++)
 			{
 				if (dblSatirIndirimToplam == FieldToFloat(GetRowValue(drBaslik, LookupString(1546))))
 				{
@@ -228,8 +218,8 @@ public partial class GlbLibSrv
 
 		for (j = 0; j < 4; j++)
 		{
-			dblKdvToplam += Cqt9fVdXO(dizMatrah[j] * dizKdvOranlari[j] / 100d);
-			dizHesaplananKdv[j] = Cqt9fVdXO(dizMatrah[j] * dizKdvOranlari[j] / 100d);
+			dblKdvToplam += RoundMoney(dizMatrah[j] * dizKdvOranlari[j] / 100d);
+			dizHesaplananKdv[j] = RoundMoney(dizMatrah[j] * dizKdvOranlari[j] / 100d);
 		}
 
 		for (iTur = 1; iTur < 3; iTur++)
@@ -241,11 +231,11 @@ public partial class GlbLibSrv
 					continue;
 				}
 				i = 0;
-				while (i < GetCollectionCount(GetRows(dtFisDetay)))
+				while (i < GetCount(GetRows(dtFisDetay)))
 				{
 					drSatir = GetRowAt(GetRows(dtFisDetay), i);
 					if ((FieldToFloat(GetRowValue(drSatir, LookupString(1710))) <= 0d && iTur == 1 && !FieldToBoolean(GetRowValue(drSatir, LookupString(1612))))
-						|| Cqt9fVdXO(dizHesaplananKdv[j]) == Cqt9fVdXO(dizSatirKdv[j]))
+						|| RoundMoney(dizHesaplananKdv[j]) == RoundMoney(dizSatirKdv[j]))
 					{
 						i += 2;
 						continue;
@@ -273,7 +263,7 @@ public partial class GlbLibSrv
 						}
 					}
 
-					if (Cqt9fVdXO(dizHesaplananKdv[j]) == Cqt9fVdXO(dizSatirKdv[j]))
+					if (RoundMoney(dizHesaplananKdv[j]) == RoundMoney(dizSatirKdv[j]))
 					{
 						break;
 					}
@@ -288,10 +278,10 @@ public partial class GlbLibSrv
 			{
 				continue;
 			}
-			for (i = GetCollectionCount(GetRows(dtFisDetay)) - 1; i > -1; i--)
+			for (i = GetCount(GetRows(dtFisDetay)) - 1; i > -1; i--)
 			{
 				drSatir = GetRowAt(GetRows(dtFisDetay), i);
-				if (Cqt9fVdXO(dizSatirMatrah[j]) != Cqt9fVdXO(dizMatrah[j])
+				if (RoundMoney(dizSatirMatrah[j]) != RoundMoney(dizMatrah[j])
 					&& dizKdvOranlari[j] == FieldToFloat(GetRowValue(drSatir, LookupString(1448)))
 					&& dizHesaplananKdv[j] != 0d)
 				{
@@ -312,7 +302,7 @@ public partial class GlbLibSrv
 		SetRowValue(drBaslik, LookupString(1914), dblKdvToplam);
 		SetRowValue(drBaslik, LookupString(1930), FieldToFloat(GetRowValue(drBaslik, LookupString(1458))) - FieldToFloat(GetRowValue(drBaslik, LookupString(1546))));
 
-		for (i = 0; i < GetCollectionCount(GetRows(dtFisDetay)); i++)
+		for (i = 0; i < GetCount(GetRows(dtFisDetay)); i++)
 		{
 			drSatir = GetRowAt(GetRows(dtFisDetay), i);
 			if (FieldToBoolean(GetRowValue(drSatir, LookupString(1612))))
@@ -326,7 +316,7 @@ public partial class GlbLibSrv
 		}
 
 		i = 0;
-		while (!auhcsJlVM(dblSatirToplam, FieldToFloat(GetRowValue(drBaslik, LookupString(1930)))) && i < GetCollectionCount(GetRows(dtFisDetay)))
+		while (!IsNearlyEqual(dblSatirToplam, FieldToFloat(GetRowValue(drBaslik, LookupString(1930)))) && i < GetCount(GetRows(dtFisDetay)))
 		{
 			drSatir = GetRowAt(GetRows(dtFisDetay), i);
 			i++;
@@ -348,7 +338,7 @@ public partial class GlbLibSrv
 		SetRowValue(drBaslik, LookupString(1954), dblEkVergiToplam);
 		if (dblKdvToplam > 0d && FieldToFloat(GetRowValue(drBaslik, LookupString(1984))) > 0d)
 		{
-			SetRowValue(drBaslik, LookupString(2006), Cqt9fVdXO(dblKdvToplam * (FieldToFloat(GetRowValue(drBaslik, LookupString(2034))) / FieldToFloat(GetRowValue(drBaslik, LookupString(1984))))));
+			SetRowValue(drBaslik, LookupString(2006), RoundMoney(dblKdvToplam * (FieldToFloat(GetRowValue(drBaslik, LookupString(2034))) / FieldToFloat(GetRowValue(drBaslik, LookupString(1984))))));
 		}
 		else
 		{
@@ -357,7 +347,7 @@ public partial class GlbLibSrv
 
 		if (FieldToFloat(GetRowValue(drBaslik, LookupString(2058))) > 0d)
 		{
-			SetRowValue(drBaslik, LookupString(2082), Cqt9fVdXO(dblBrutToplam * FieldToFloat(GetRowValue(drBaslik, LookupString(2058))) / 100d));
+			SetRowValue(drBaslik, LookupString(2082), RoundMoney(dblBrutToplam * FieldToFloat(GetRowValue(drBaslik, LookupString(2058))) / 100d));
 		}
 		else
 		{
@@ -383,7 +373,7 @@ public partial class GlbLibSrv
 			+ FieldToFloat(GetRowValue(drBaslik, LookupString(1954)))
 			- (FieldToFloat(GetRowValue(drBaslik, LookupString(2006))) + FieldToFloat(GetRowValue(drBaslik, LookupString(2082))));
 
-		SetRowValue(drBaslik, LookupString(1302), wCiL8nng3(FieldToFloat(GetRowValue(drBaslik, LookupString(1302))), 2));
+		SetRowValue(drBaslik, LookupString(1302), RoundHalfUp(FieldToFloat(GetRowValue(drBaslik, LookupString(1302))), 2));
 
 		if (StringEquals(GetRowValue(drBaslik, LookupString(1282)).ToString(), SystemDoviz))
 		{
@@ -391,7 +381,7 @@ public partial class GlbLibSrv
 		}
 		else if (FieldToFloat(GetRowValue(drBaslik, LookupString(1760))) > 0d)
 		{
-			SetRowValue(drBaslik, LookupString(1856), wCiL8nng3(dblDovizNet, 2) / FieldToFloat(GetRowValue(drBaslik, LookupString(1760))));
+			SetRowValue(drBaslik, LookupString(1856), RoundHalfUp(dblDovizNet, 2) / FieldToFloat(GetRowValue(drBaslik, LookupString(1760))));
 		}
 	}
 }

@@ -92,14 +92,14 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetSystemIni()
     {
-        Invoker invoker = new Invoker();
-        ServerName = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2374));
-        DatabaseName = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2398));
-        Sqluser = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2418));
-        Sqlpass = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2444));
-        ApiKey = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2470));
-        xlspath = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2486));
-        tema = (string)InvokeMethod(invoker, LookupString(2350), LookupString(2498));
+        Configuration.XmlSettingsStore invoker = new Configuration.XmlSettingsStore();
+        ServerName = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2374));
+        DatabaseName = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2398));
+        Sqluser = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2418));
+        Sqlpass = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2444));
+        ApiKey = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2470));
+        xlspath = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2486));
+        tema = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2498));
         VCashID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2510)));
         VDepotID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2528)));
         Companyid = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2230)));

@@ -13,22 +13,22 @@ namespace VelnoVik
         {
             try
             {
-                TVId6Byog1 = GetSelectedComboItem(categoryCombo) as AppSettings;
-                SetControlText(searchTextBox, GetKeyValueItemValue(TVId6Byog1));
+                settings = GetSelectedComboItem(categoryCombo) as AppSettings;
+                SetControlText(searchTextBox, GetKeyValueItemValue(settings));
                 if (GetSelectedTabIndex(tabExtender) == 1)
                 {
-                    if (GetKeyValueItemKey(TVId6Byog1) == 99999 || GetKeyValueItemKey(TVId6Byog1) == 8092)
+                    if (GetKeyValueItemKey(settings) == 99999 || GetKeyValueItemKey(settings) == 8092)
                     {
-                        ShowMessageWithButtons(ConcatStrings(GetKeyValueItemValue(TVId6Byog1), GetLookupValue(23382)), GetLookupValue(23452), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        ShowMessageWithButtons(ConcatStrings(GetKeyValueItemValue(settings), GetLookupValue(23382)), GetLookupValue(23452), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         SetListSelectedIndex(categoryCombo, 0);
                         return;
                     }
                     SetAutoGenerateColumns(DataGrid, false);
-                    userTable = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(TVId6Byog1).ToString(), GetLookupValue(23548)));
+                    userTable = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(settings).ToString(), GetLookupValue(23548)));
                     SetGridDataSource(DataGrid, userTable);
                     SetControlText(NameTextBox, "");
                     SetControlEnabled(NameTextBox, true);
-                    if (GetKeyValueItemKey(TVId6Byog1) == 401)
+                    if (GetKeyValueItemKey(settings) == 401)
                     {
                         SetControlText(NameTextBox, GetLookupValue(23578));
                         SetControlEnabled(NameTextBox, false);
@@ -36,7 +36,7 @@ namespace VelnoVik
                 }
 
                 string message = "";
-                messagesByCode.TryGetValue(GetKeyValueItemKey(TVId6Byog1), out message);
+                messagesByCode.TryGetValue(GetKeyValueItemKey(settings), out message);
 
                 ClearListItems(GetCheckedListItems(ColumnList));
                 AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23620));
@@ -47,18 +47,18 @@ namespace VelnoVik
                     AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23690));
                     AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23730));
                 }
-                if (GetKeyValueItemKey(TVId6Byog1) == 99999)
+                if (GetKeyValueItemKey(settings) == 99999)
                     AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23776));
-                if (GetKeyValueItemKey(TVId6Byog1) == 301)
+                if (GetKeyValueItemKey(settings) == 301)
                     AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23832));
-                if (GetKeyValueItemKey(TVId6Byog1) == 401)
+                if (GetKeyValueItemKey(settings) == 401)
                     AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23882));
 
                 CreateDataRow(pageTable);
                 DataRow[] FuReB0bj = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
                 {
                     (string)GetLookupValue(23922),
-                    GetKeyValueItemKey(TVId6Byog1).ToString(),
+                    GetKeyValueItemKey(settings).ToString(),
                     (string)GetLookupValue(23938),
                     ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
                     (string)GetLookupValue(84)
@@ -87,11 +87,11 @@ namespace VelnoVik
                     SetControlTag(colorPanel, GetLookupValue(23982));
                 }
 
-                if (GetKeyValueItemKey(TVId6Byog1) == 99999)
+                if (GetKeyValueItemKey(settings) == 99999)
                     SetCheckedListItem(ColumnList, 3, GetUserCrmAllAct(currentUser));
-                if (GetKeyValueItemKey(TVId6Byog1) == 301)
+                if (GetKeyValueItemKey(settings) == 301)
                     SetCheckedListItem(ColumnList, 3, GetUserBuyPriceView(currentUser));
-                if (GetKeyValueItemKey(TVId6Byog1) == 401)
+                if (GetKeyValueItemKey(settings) == 401)
                     SetCheckedListItem(ColumnList, 3, GetUserActRemView(currentUser));
                 if (TextContains(message, GetLookupValue(23660)))
                 {
@@ -100,7 +100,7 @@ namespace VelnoVik
                 }
 
                 SetControlText(categoryCombo2, GetDataRowValue(FuReB0bj[0], GetLookupValue(24004)).ToString());
-                SetCheckBoxChecked(YSswriHtOb, ConvertFieldToBool(dataService, GetDataRowValue(FuReB0bj[0], GetLookupValue(24016))));
+                SetCheckBoxChecked(VisibleCheckBox, ConvertFieldToBool(dataService, GetDataRowValue(FuReB0bj[0], GetLookupValue(24016))));
             }
             catch { }
         }
@@ -120,17 +120,17 @@ namespace VelnoVik
                 SetUserButtonHtmlColor(bBFA59CnG, GetControlTag(colorPanel).ToString());
 
             string page = "";
-            messagesByCode.TryGetValue(GetKeyValueItemKey(TVId6Byog1), out page);
+            messagesByCode.TryGetValue(GetKeyValueItemKey(settings), out page);
             if (TextContains(page, GetLookupValue(23660)))
             {
                 SetUserCanDiscount(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
                 SetUserCanChangePrice(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 4));
             }
-            if (GetKeyValueItemKey(TVId6Byog1) == 99999)
+            if (GetKeyValueItemKey(settings) == 99999)
                 SetUserCrmAllAct(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
-            if (GetKeyValueItemKey(TVId6Byog1) == 301)
+            if (GetKeyValueItemKey(settings) == 301)
                 SetUserBuyPriceView(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
-            if (GetKeyValueItemKey(TVId6Byog1) == 401)
+            if (GetKeyValueItemKey(settings) == 401)
                 SetUserActRemView(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
             SetUserFolder(bBFA59CnG, GetControlText(departmentComboBox));
 
@@ -138,7 +138,7 @@ namespace VelnoVik
             DataRow[] mFyW9Eyvh = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
             {
                 (string)GetLookupValue(23922),
-                GetKeyValueItemKey(TVId6Byog1).ToString(),
+                GetKeyValueItemKey(settings).ToString(),
                 (string)GetLookupValue(23938),
                 ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
                 (string)GetLookupValue(84)
@@ -147,11 +147,11 @@ namespace VelnoVik
                 pbD7dlMDJ = mFyW9Eyvh[0];
 
             SetDataRowValue(pbD7dlMDJ, GetLookupValue(24104), ConvertToInt(GetSelectedValue(pageComboBox)));
-            SetDataRowValue(pbD7dlMDJ, GetLookupValue(20044), GetKeyValueItemKey(TVId6Byog1));
-            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24016), GetCheckBoxChecked(YSswriHtOb));
+            SetDataRowValue(pbD7dlMDJ, GetLookupValue(20044), GetKeyValueItemKey(settings));
+            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24016), GetCheckBoxChecked(VisibleCheckBox));
             SetDataRowValue(pbD7dlMDJ, GetLookupValue(20152), GetControlText(searchTextBox));
             string pageName = "";
-            messagesByCode.TryGetValue(GetKeyValueItemKey(TVId6Byog1), out pageName);
+            messagesByCode.TryGetValue(GetKeyValueItemKey(settings), out pageName);
             SetDataRowValue(pbD7dlMDJ, GetLookupValue(24120), pageName);
             SetDataRowValue(pbD7dlMDJ, GetLookupValue(24004), GetControlText(categoryCombo2));
             SetDataRowValue(pbD7dlMDJ, GetLookupValue(23972), SerializeToJson(bBFA59CnG, Formatting.None));

@@ -8,10 +8,10 @@ using Stimulsoft.Report;
 using System.Data.SqlClient;
 using Microsoft.Win32;
 using Newtonsoft.Json;
+using PushBulletSQL;
 using Microsoft.Data.ConnectionUI;
 using System.Runtime.CompilerServices;
 
-using Teldalin_Fenvivex.Library;
 
 
 namespace VelnoVik
@@ -204,7 +204,7 @@ namespace VelnoVik
             return System.Drawing.ColorTranslator.ToHtml(param_0);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static bool AreColorsEqual(Color param_0, Color param_1)
+        internal bool AreColorsEqual(Color param_0, Color param_1)
         {
             return param_0 == param_1;
         }
@@ -219,17 +219,17 @@ namespace VelnoVik
             ((System.Windows.Forms.ListBox)param_0).EndUpdate();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void RestartApplication()
+        internal void RestartApplication()
         {
             System.Windows.Forms.Application.Restart();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetNewLine()
+        internal object GetNewLine()
         {
             return System.Environment.NewLine;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceValue()
+        internal object GetResourceValue()
         {
             return VelnoVik.Properties.Resources.GetResourceString();
         }
@@ -239,12 +239,12 @@ namespace VelnoVik
             return System.DateTime.Now;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static double ParseDouble(object param_0)
+        internal double ParseDouble(object param_0)
         {
             return System.Convert.ToDouble((string)param_0);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static double RoundDouble(double param_0, int param_1)
+        internal double RoundDouble(double param_0, int param_1)
         {
             return System.Math.Round(param_0, param_1);
         }
@@ -254,7 +254,7 @@ namespace VelnoVik
             ((System.Windows.Forms.ToolStripItem)param_0).Text = (string)param_1;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void LoadUnAuthorizedUsers(object param_0)
+        internal void LoadUnAuthorizedUsers(object param_0)
         {
             ((frmUnAutUsers)param_0).KullaniciYukle();
         }
@@ -264,7 +264,7 @@ namespace VelnoVik
             return ((System.Windows.Forms.Form)param_0).ShowDialog();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetUnAuthUserId(object param_0, object param_1)
+        internal void SetUnAuthUserId(object param_0, object param_1)
         {
             ((Form1.UnAutUser)param_0).UserId = (string)param_1;
         }
@@ -296,7 +296,7 @@ namespace VelnoVik
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetXmlValue(object param_0, object param_1, object param_2)
         {
-            return ((Teldalin_Fenvivex.Library.GlbLibSrv)param_0).XmlDegerAl((string)param_1, (string)param_2);
+            return ((GlbLibSrv)param_0).XmlDegerAl((string)param_1, (string)param_2);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetRowCells(object param_0)
@@ -326,7 +326,7 @@ namespace VelnoVik
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void DisposeForm(object param_0, bool param_1)
         {
-            ((System.Windows.Forms.Form)param_0).Dispose(param_1);
+            if (param_1) ((System.Windows.Forms.Form)param_0).Dispose();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SuspendControlLayout(object param_0)

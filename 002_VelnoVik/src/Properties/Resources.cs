@@ -71,7 +71,7 @@ namespace VelnoVik.Properties
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object BoxInt(int o)
         {
-            return Lookup.IndexLookup.xjxGCTcIwN(o);
+            return Lookup.IndexLookup.GetString(o);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,94 +14,9 @@ using static System.Windows.Forms.VisualStyles.VisualStyleElement.ListView;
 
 public partial class GlbLibSrv
 {
-    public void KarsilikliAlanYaz(DataTable SrcDt, DataTable DestDt, DataRow Source, DataRow Dest)
-    {
-        for (int j = 0; j <= DestDt.Columns.Count - 1; j++)
-        {
-            string destalanadi = (string)DestDt.Columns[j].ColumnName;
-            string tipadi = DestDt.Columns[j].DataType.Name;
-
-            if (tipadi == (string)GetLocalizedString(13304))
-            {
-                Dest[destalanadi] = 0;
-            }
-
-            if (tipadi == (string)GetLocalizedString(13318))
-            {
-                Dest[destalanadi] = 0;
-            }
-
-            if (tipadi == (string)GetLocalizedString(13332))
-            {
-                Dest[destalanadi] = 0;
-            }
-
-            if (tipadi == (string)GetLocalizedString(13346))
-            {
-                Dest[destalanadi] = 0;
-            }
-
-            if (tipadi == (string)GetLocalizedString(13356))
-            {
-                Dest[destalanadi] = 0;
-            }
-
-            if (tipadi == (string)GetLocalizedString(13370))
-            {
-                Dest[destalanadi] = 0;
-            }
-
-            if (tipadi == (string)GetLocalizedString(13384))
-            {
-                Dest[destalanadi] = 0;
-            }
-
-            if (tipadi == (string)GetLocalizedString(13400))
-            {
-                Dest[destalanadi] = 0;
-            }
-
-            if (tipadi == (string)GetLocalizedString(13418))
-            {
-                Dest[destalanadi] = "";
-            }
-        }
-
-        for (int i = 0; i <= SrcDt.Columns.Count - 1; i++)
-        {
-            string srcalanadi = (string)SrcDt.Columns[i].ColumnName;
-            for (int j = 0; j <= DestDt.Columns.Count - 1; j++)
-            {
-                string destalanadi = (string)DestDt.Columns[j].ColumnName;
-                if (destalanadi == srcalanadi)
-                {
-                    Dest[srcalanadi] = Source[srcalanadi];
-                }
-            }
-        }
-    }
-
-    public GlbLibSrv()
-    {
-        this.rootList = new RootList();
-        AppName = "OverAll..";
-        PworkstationNo = "";
-        Deviceid = "DeviceID";
-        this.MirrorServer = "";
-        this.ProgramPath = "";
-        this.SystemDoviz = "";
-        this.ServerZaman = DateTime.Now;
-        this.puunGx46o = DateTime.Now;
-    }
-
     internal static bool StringEquals(object o, object p)
     {
         return (string)o == (string)p;
-    }
-
-    internal static object GetLocalizedString(int o)
-    {
-        return Lookup.IndexLookup.xjxGCTcIwN(o);
     }
 
     internal static char GetCharAt(object o, int p)
@@ -109,7 +24,7 @@ public partial class GlbLibSrv
         return ((string)o)[p];
     }
 
-    internal static object ConcatStrings(object o, object p)
+    internal object ConcatStrings(object o, object p)
     {
         return string.Concat((string)o, (string)p);
     }
@@ -124,7 +39,7 @@ public partial class GlbLibSrv
         return ((PropertyInfo)o).GetValue(p, (object[])v);
     }
 
-    internal static object ConcatThreeStrings(object o, object p, object v)
+    internal object ConcatThreeStrings(object o, object p, object v)
     {
         return string.Concat((string)o, (string)p, (string)v);
     }
@@ -169,7 +84,7 @@ public partial class GlbLibSrv
         return ((Exception)o).Message;
     }
 
-    internal static object ConcatFourStrings(object o, object p, object v, object w)
+    internal object ConcatFourStrings(object o, object p, object v, object w)
     {
         return string.Concat((string)o, (string)p, (string)v, (string)w);
     }
@@ -234,7 +149,7 @@ public partial class GlbLibSrv
         return Math.Round(o, p);
     }
 
-    internal static double ParseDouble(object o)
+    internal double ParseDouble(object o)
     {
         return Convert.ToDouble((string)o);
     }

@@ -21,7 +21,7 @@ namespace VelnoVik
             existingUser = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[]
             {
                 (string)GetLookupValue(25090),
-                GetKeyValueItemKey(TVId6Byog1).ToString(),
+                GetKeyValueItemKey(settings).ToString(),
                 (string)GetLookupValue(25176),
                 NameTextBox.Text.Replace("'", "''"),
                 (string)GetLookupValue(84)
@@ -33,7 +33,7 @@ namespace VelnoVik
 
                 ClearArrayList(parameters);
 
-                AddQueryParams(dataService, parameters, GetLookupValue(20044), GetKeyValueItemKey(TVId6Byog1));
+                AddQueryParams(dataService, parameters, GetLookupValue(20044), GetKeyValueItemKey(settings));
                 AddQueryParams(dataService, parameters, GetLookupValue(25220), ActiveCheckBox.Checked);
                 AddQueryParams(dataService, parameters, GetLookupValue(20152), NameTextBox.Text);
 
@@ -42,7 +42,7 @@ namespace VelnoVik
                     UpdateTableRows(dataService, GetLookupValue(7568), parameters, ConcatStringArray(new string[]
                     {
                         (string)GetLookupValue(25236),
-                        GetKeyValueItemKey(TVId6Byog1).ToString(),
+                        GetKeyValueItemKey(settings).ToString(),
                         (string)GetLookupValue(25176),
                         NameTextBox.Text.Replace("'", "''"),
                         (string)GetLookupValue(84)
@@ -59,7 +59,7 @@ namespace VelnoVik
                     DisposeObject(existingUser);
             }
 
-            userTable = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(TVId6Byog1).ToString(), GetLookupValue(25254)));
+            userTable = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(settings).ToString(), GetLookupValue(25254)));
 
             SetGridDataSource(DataGrid, userTable);
         }
@@ -185,7 +185,7 @@ namespace VelnoVik
             AddQueryParams(dataService, parameters, GetLookupValue(19298), QuantityTextBox.Text);
             AddQueryParams(dataService, parameters, GetLookupValue(19326), AddressTextBox.Text);
 
-            AddQueryParams(dataService, parameters, GetLookupValue(19408), k23hirlPdX.Checked);
+            AddQueryParams(dataService, parameters, GetLookupValue(19408), extraCheckBox.Checked);
             AddQueryParams(dataService, parameters, GetLookupValue(19368), ReadOnlyCheckBox.Checked);
             AddQueryParams(dataService, parameters, GetLookupValue(19444), RequiredCheckBox.Checked);
             AddQueryParams(dataService, parameters, GetLookupValue(18866), ArchiveCheckBox.Checked);

@@ -19,7 +19,7 @@ namespace VelnoVik
 				ShowMessage(GetLookupValue(25924));
 				return;
 			}
-			string documentType = GetErrorMessage(GetKeyValueItemKey(ReportTypeList));
+			string documentType = GetErrorMessage(GetKeyValueItemKey(settings));
 			string keyField = (string)GetLookupValue(8546);
 			if (AreStringsEqual(documentType, GetLookupValue(25394)))
 			{

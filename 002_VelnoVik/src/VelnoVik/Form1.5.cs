@@ -44,7 +44,7 @@ namespace VelnoVik
                         SetControlText(QuantityTextBox, GetDataRowValue(GetDataRowAt(GetDataRows(Dt_Parametros), 0), GetLookupValue(19298)).ToString());
                         SetControlText(AddressTextBox, GetDataRowValue(GetDataRowAt(GetDataRows(Dt_Parametros), 0), GetLookupValue(19326)).ToString());
 
-                        SetCheckBoxChecked(OptionCheckBox, ConvertFieldToBool(dataService, GetDataRowValue(GetDataRowAt(GetDataRows(Dt_Parametros), 0), GetLookupValue(19408))));
+                        SetCheckBoxChecked(extraCheckBox, ConvertFieldToBool(dataService, GetDataRowValue(GetDataRowAt(GetDataRows(Dt_Parametros), 0), GetLookupValue(19408))));
                         SetCheckBoxChecked(ReadOnlyCheckBox, ConvertFieldToBool(dataService, GetDataRowValue(GetDataRowAt(GetDataRows(Dt_Parametros), 0), GetLookupValue(19368))));
                         SetCheckBoxChecked(RequiredCheckBox, ConvertFieldToBool(dataService, GetDataRowValue(GetDataRowAt(GetDataRows(Dt_Parametros), 0), GetLookupValue(19444))));
 

@@ -1,12 +1,12 @@
 using System; using System.Data; using System.Data.SqlClient; using System.Collections; using System.IO; public partial class GlbLibSrv {
 	public bool getsystemini() {
-		DAxen92lv = new StreamReader((string)ConcatStrings(ProgramPath, LookupString(3704)));
-		ServerName = (string)ReadLine2(DAxen92lv);
-		DatabaseName = (string)ReadLine2(DAxen92lv);
-		Sqluser = (string)ReadLine2(DAxen92lv);
-		Sqlpass = (string)ReadLine2(DAxen92lv);
-		Companyid = StrToInt((string)ReadLine2(DAxen92lv));
-		Cperiodid = StrToInt((string)ReadLine2(DAxen92lv));
+		readIniFile = new StreamReader((string)ConcatStrings(ProgramPath, LookupString(3704)));
+		ServerName = (string)ReadLine2(readIniFile);
+		DatabaseName = (string)ReadLine2(readIniFile);
+		Sqluser = (string)ReadLine2(readIniFile);
+		Sqlpass = (string)ReadLine2(readIniFile);
+		Companyid = StrToInt((string)ReadLine2(readIniFile));
+		Cperiodid = StrToInt((string)ReadLine2(readIniFile));
 		return true;
 	}
 	// Methods
@@ -111,19 +111,19 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 			DataTable dt = GetDataTable((string)ConcatFourStrings(LookupString(4210), Companyid.ToString(), LookupString(4310), PworkstationId.ToString()));
 			System.Collections.ArrayList alWhere = new System.Collections.ArrayList();
 
-			if (GetCollectionCount(GetRows(dt)) > 0)
+			if (GetCount(GetRows(dt)) > 0)
 			{
 				int id = GetTableMaxValue((string)LookupString(4358), (string)LookupString(4382), "");
-				ClearArrayList(alWhere);
+				ClearList(alWhere);
 				AddParams(alWhere, (string)LookupString(2230), Companyid);
 				AddParams(alWhere, (string)LookupString(4382), id);
 				AddParams(alWhere, (string)LookupString(4404), Mesaj);
 				AddParams(alWhere, (string)LookupString(4422), 0);
 				AddParams(alWhere, (string)LookupString(4448), 2);
-				AddParams(alWhere, (string)LookupString(4464), GetNow());
+				AddParams(alWhere, (string)LookupString(4464), GetCurrentTime());
 				InsertTable((string)LookupString(4488), alWhere);
 
-				ClearArrayList(alWhere);
+				ClearList(alWhere);
 				AddParams(alWhere, (string)LookupString(2230), Companyid);
 				AddParams(alWhere, (string)LookupString(4382), id);
 				AddParams(alWhere, (string)LookupString(4506), StrToInt(GetRowValue(GetRowAt(GetRows(dt), 0), LookupString(4506)).ToString()));
@@ -131,7 +131,7 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 				AddParams(alWhere, (string)LookupString(4526), 0);
 				AddParams(alWhere, (string)LookupString(4542), pid);
 				AddParams(alWhere, (string)LookupString(4552), PidRefresh);
-				AddParams(alWhere, (string)LookupString(4464), GetNow());
+				AddParams(alWhere, (string)LookupString(4464), GetCurrentTime());
 				InsertTable((string)LookupString(4576), alWhere);
 				return true;
 			}
@@ -199,7 +199,7 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 	public DateTime StrToDateTime(string Tarih) {
 		try
 		{
-			ReplaceString(Tarih, LookupString(4730), LookupString(4736));
+			ReplaceText(Tarih, LookupString(4730), LookupString(4736));
 			return ParseDateTime(Tarih);
 		}
 		catch
@@ -214,7 +214,7 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 			string safeNo = (PSTOPCAUSENO ?? "").Replace("'", "''");
 			pstopCauseTable = GetDataTable((string)ConcatThreeStrings(LookupString(4742), safeNo, LookupString(68)));
 
-			if (GetCollectionCount(GetRows(pstopCauseTable)) > 0) {
+			if (GetCount(GetRows(pstopCauseTable)) > 0) {
 				return StrToInt(GetRowValue(GetRowAt(GetRows(pstopCauseTable), 0), LookupString(4862)).ToString());
 			}
 			return -999;
@@ -235,7 +235,7 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 			string Where = (string)ConcatThreeStrings(LookupString(4968), Companyid.ToString(), LookupString(5140));
 			bool vardiyaUygun = false;
 			pendingTable = GetDataTable(Where);
-			for (int i = 0; i < GetCollectionCount(GetRows(pendingTable)); i++)
+			for (int i = 0; i < GetCount(GetRows(pendingTable)); i++)
 			{
 				if (vardiyaUygun) { continue; }
 				object row = GetRowAt(GetRows(pendingTable), i);

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Newtonsoft.Json;
+using PushBulletSQL;
 
 namespace VelnoVik
 {
@@ -32,12 +33,12 @@ namespace VelnoVik
 				this.RunDatabaseCommand(this.dataService, string.Concat(new string[]
 				{
 					(string)this.GetLookupValue(29950),
-					this.GetKeyValueItemKey(this.TVId6Byog1).ToString(),
+					this.GetKeyValueItemKey(this.settings).ToString(),
 					(string)this.GetLookupValue(30028),
 					this.NameTextBox.Text.Replace("'", "''"),
 					(string)this.GetLookupValue(84)
 				}), null);
-				this.userTable = (DataTable)this.GetDataTableByName(this.dataService, string.Concat((string)this.GetLookupValue(23466), this.GetKeyValueItemKey(this.TVId6Byog1).ToString(), (string)this.GetLookupValue(25254)));
+				this.userTable = (DataTable)this.GetDataTableByName(this.dataService, string.Concat((string)this.GetLookupValue(23466), this.GetKeyValueItemKey(this.settings).ToString(), (string)this.GetLookupValue(25254)));
 				this.DataGrid.DataSource = this.userTable;
 			}
 		}
@@ -76,19 +77,19 @@ namespace VelnoVik
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void ToggleColorPreview(object sender, global::System.EventArgs e)
 		{
-			global::System.Windows.Forms.PictureBox pictureBox = this.eOuwme0sw3;
-			bool v = this.AreColorsEqual(this.eOuwme0sw3.BackColor, this.ParseHtmlColor(this.GetLookupValue(30068)));
+			global::System.Windows.Forms.PictureBox pictureBox = this.logoPictureBox;
+			bool v = this.AreColorsEqual(this.logoPictureBox.BackColor, this.ParseHtmlColor(this.GetLookupValue(30068)));
 			global::System.Drawing.Color backColor;
 			if (!v)
 			{
 				global::System.Drawing.Color color = this.ParseHtmlColor(this.GetLookupValue(30068));
-				this.eOuwme0sw3.BackColor = color;
+				this.logoPictureBox.BackColor = color;
 				backColor = color;
 			}
 			else
 			{
 				System.Drawing.Color color2 = this.GetBlackColor();
-				this.eOuwme0sw3.BackColor = color2;
+				this.logoPictureBox.BackColor = color2;
 				backColor = color2;
 			}
 			pictureBox.BackColor = backColor;

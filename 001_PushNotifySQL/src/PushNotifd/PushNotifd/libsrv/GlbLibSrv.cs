@@ -18,7 +18,7 @@ public partial class GlbLibSrv
 			{
 				continue;
 			}
-			result += ((char)(((byte[])eOfXWKaREDVFtKE5DFJ(Op5rE1aUVYZ9xmTEpEI(), p))[i] - HexNumber)).ToString();
+			result += ((char)(System.Text.Encoding.ASCII.GetBytes(p)[i] - HexNumber)).ToString();
 		}
 		return result;
 	}
@@ -51,7 +51,7 @@ public partial class GlbLibSrv
 		for (int i = 0; i < DestDt.Columns.Count - 1; i++)
 		{
 			string text = DestDt.Columns[i].ColumnName;
-			string typeName = (string)u6DDNaRmDCxxScbrfFR(CKVfccFMCWFnXy7PrZ9(DestDt.Columns[i]));
+			string typeName = DestDt.Columns[i].DataType.Name;
 			if (typeName == (string)StringResources.AkHK2nKgUT(13504))
 			{
 				Dest[text] = 0;

@@ -122,13 +122,13 @@ public partial class GlbLibSrv
             }
         }
 
-        if (mtarih > puunGx46o.AddSeconds(10))
+        if (mtarih > savedDateTime.AddSeconds(10))
         {
             SetServerSnFarki();
         }
         else
         {
-            if (mtarih < puunGx46o.AddSeconds(-10))
+            if (mtarih < savedDateTime.AddSeconds(-10))
             {
                 SetServerSnFarki();
             }
@@ -138,7 +138,7 @@ public partial class GlbLibSrv
                             + " " + mtarih.Hour
                             + ":" + mtarih.Minute
                             + ":" + mtarih.Second);
-        puunGx46o = mtarih;
+        savedDateTime = mtarih;
         return mtarih;
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -157,22 +157,22 @@ public partial class GlbLibSrv
             }
         }
 
-        if (mtarih > puunGx46o.AddSeconds(10))
+        if (mtarih > savedDateTime.AddSeconds(10))
         {
             SetServerSnFarki();
-            WriteLog("TarihAyarla» " + puunGx46o.ToString() + ">" + mtarih.ToString());
+            WriteLog("TarihAyarla» " + savedDateTime.ToString() + ">" + mtarih.ToString());
         }
         else
         {
-            if (mtarih < puunGx46o.AddSeconds(-10))
+            if (mtarih < savedDateTime.AddSeconds(-10))
             {
                 SetServerSnFarki();
 
-                WriteLog("TarihAyarla« " + puunGx46o.ToString() + ">" + mtarih.ToString());
+                WriteLog("TarihAyarla« " + savedDateTime.ToString() + ">" + mtarih.ToString());
             }
         }
 
-        puunGx46o = mtarih;
+        savedDateTime = mtarih;
         return mtarih;
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -304,7 +304,7 @@ public partial class GlbLibSrv
             return false;
         }
 
-        if (MyStrToInt(tbl.Rows[0]["AdCount"].ToString()) <= 0)
+        if (StrToInt(tbl.Rows[0]["AdCount"].ToString()) <= 0)
         {
             return false;
         }

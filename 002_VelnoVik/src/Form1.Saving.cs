@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Stimulsoft.Report.Design;
+
+namespace VelnoVik
+{
+    public partial class Form1
+    {
+        // Tasarımcının kaydı: "Farklı Kaydet" ise dosyaya, değilse düzen, değişkenler ve veri kaynakları seçili rapor satırına.
+        private void OnSavingReport(object sender, StiSavingObjectEventArgs e)
+        {
+            object report = GetDesignerReport(sender);
+            if (GetSaveAsFlag(e))
+            {
+                SaveFileDialog dialog = new SaveFileDialog();
+                SetFileDialogDefaultExt(dialog, "mrt");
+                SetDialogFileName(dialog, GetFileStemName(GetDesignerReportFileName(sender) ?? ""));
+                if (ShowCommonDialog(dialog) == DialogResult.OK)
+                {
+                    SaveReport(report, GetDialogFileName(dialog));
+                    SetDesignerReportFileName(sender, GetDialogFileName(dialog));
+                }
+                SetSavingProcessed(e, true);
+                return;
+            }
+
+            Reportvd reportvd = new Reportvd { Variables = new List<RaportVariables>(), dataSources = new List<RaportDataSource>() };
+            object dictionary = GetReportDictionary(report);
+            object dataSources = GetDictionaryDataSources(dictionary);
+            object variables = GetDictionaryVariables(dictionary);
+            for (int i = 0; i < GetCollectionCount(variables); i++)
+            {
+                object variable = GetVariableAt(variables, i);
+                RaportVariables item = new RaportVariables();
+                SetVariableName2(item, GetVariableName(variable));
+                SetVariableAlias2(item, GetVariableAlias(variable));
+                SetVariableTypeName(item, GetVariableType(variable).Name);
+                SetVariableValue(item, GetExpressionValue(variable));
+                object dialogInfo = GetVariableDialogInfo(variable);
+                if (dialogInfo != null)
+                {
+                    SetVariableValueColumn(item, GetDialogValuesColumn(dialogInfo));
+                    SetVariableKeyColumn(item, GetDialogKeysColumn(dialogInfo));
+                }
+                string keyColumn = (string)(GetVariableKeyColumn(item) ?? GetVariableValueColumn(item)) ?? "";
+                object source = keyColumn.Contains(".") ? GetDataSourceByName(dataSources, keyColumn.Substring(0, keyColumn.IndexOf('.'))) : null;
+                if (source is Stimulsoft.Report.Dictionary.StiSqlSource)
+                    SetVariableBindingSql(item, GetSqlCommand(source));
+                SetVariableAddOn(item, GetVariableDescription(variable));
+                reportvd.Variables.Add(item);
+            }
+            for (int i = 0; i < GetCollectionCount(dataSources); i++)
+            {
+                object source = GetDataSourceAt(dataSources, i);
+                RaportDataSource item = new RaportDataSource();
+                SetDataSourceName(item, GetDataSourceName(source));
+                if (source is Stimulsoft.Report.Dictionary.StiSqlSource)
+                    SetDataSourceSql(item, GetSqlCommand(source));
+                reportvd.dataSources.Add(item);
+            }
+
+            baseUrl = Base64Encode((string)ReportToJson(report));
+            RunDatabaseCommand(dataService, string.Concat(new string[] {
+                "UPDATE REPORTDEFS SET REPORTFILE = '", baseUrl, "', REPORTVD = '", ((string)SerializeToJson(reportvd)).Replace("'", "''"),
+                "' WHERE CATEGORY = ", GetKeyValueItemKey(settings).ToString(), " AND REPORTNAME = '", NameTextBox.Text.Replace("'", "''"), "'" }), null);
+            SetSavingProcessed(e, true);
+        }
+    }
+}
