@@ -1,0 +1,580 @@
+// Stand-in for Microsoft SQL Server (written for this project, SQLite underneath):
+// one SQLite connection per client session; runs parsed T-SQL statements and hands results to the TDS reply.
+using System.Globalization;
+using System.Text;
+using Microsoft.Data.Sqlite;
+using SQLitePCL;
+
+namespace SqlServerStandIn;
+
+sealed class SqlError : Exception
+{
+    public int Number;
+    public SqlError(string message, int number = 50000) : base(message) { Number = number; }
+}
+
+sealed class ReturnSignal : Exception { }
+
+sealed class ResultSet
+{
+    public List<string> Names = new();
+    public List<string> Decls = new();
+    public List<object[]> Rows = new();
+}
+
+sealed partial class Engine : IDisposable
+{
+    public static string DataDir = ".";
+    static long lastDescriptor;
+    static readonly object fileLock = new();
+
+    readonly SqliteConnection conn;
+    readonly sqlite3 db;
+    readonly HashSet<string> attached = new(StringComparer.OrdinalIgnoreCase);
+    public readonly string DbName;
+    public readonly int Spid;
+    public bool NoCount;
+    public int TranCount;
+    public long Descriptor;
+    Dictionary<string, object> vars = new(StringComparer.OrdinalIgnoreCase);
+
+    public const ushort CmdSelect = 0xC1, CmdInsert = 0xC3, CmdDelete = 0xC4, CmdUpdate = 0xC5;
+
+    public Engine(string dbName, int spid)
+    {
+        DbName = string.IsNullOrWhiteSpace(dbName) ? "master" : dbName;
+        Spid = spid;
+        Directory.CreateDirectory(DataDir);
+        conn = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = FilePath(DbName), Pooling = false }.ToString());
+        conn.Open();
+        db = conn.Handle;
+        raw.sqlite3_busy_timeout(db, 60000);
+        Exec("PRAGMA journal_mode=WAL");
+        RegisterFunctions();
+        RefreshViews();
+    }
+
+    public void Dispose()
+    {
+        try { if (raw.sqlite3_get_autocommit(db) == 0) Exec("ROLLBACK"); } catch { }
+        conn.Dispose();
+    }
+
+    /// <summary>&lt;dir&gt;/&lt;database&gt;.db; a schema other than dbo is &lt;dir&gt;/&lt;database&gt;.&lt;schema&gt;.db, attached under its name.</summary>
+    string FilePath(string database, string schema = null)
+    {
+        static string Safe(string name) => string.Concat(name.Select(c => char.IsLetterOrDigit(c) || c == '_' || c == '-' ? c : '_'));
+        return Path.Combine(DataDir, Safe(database) + (schema == null ? "" : "." + Safe(schema)) + ".db");
+    }
+
+    void Exec(string sql)
+    {
+        if (raw.sqlite3_exec(db, sql, out string err) != 0) throw new SqlError(err ?? raw.sqlite3_errmsg(db).utf8_to_string());
+    }
+
+    // ---- schemas (attached databases) and the catalog views ----
+
+    /// <summary>Attaches the schema file if "name." names a schema; returns whether it does.</summary>
+    bool EnsureSchema(string name, bool create)
+    {
+        if (attached.Contains(name) || name.Equals("main", StringComparison.OrdinalIgnoreCase) || name.Equals("temp", StringComparison.OrdinalIgnoreCase)) return true;
+        if (name.Equals(DbName, StringComparison.OrdinalIgnoreCase) || name.Length == 0) return false;
+        string path = FilePath(DbName, name);
+        lock (fileLock)
+        {
+            if (!File.Exists(path) && !create) return false;
+            Exec("ATTACH DATABASE '" + path.Replace("'", "''") + "' AS \"" + name + "\"");
+        }
+        attached.Add(name);
+        try { Exec("PRAGMA \"" + name + "\".journal_mode=WAL"); } catch (SqlError) { }
+        RefreshViews();
+        return true;
+    }
+
+    void RefreshViews()
+    {
+        var schemas = new List<string> { "main" };
+        schemas.AddRange(attached);
+        string Union(Func<string, string, string> part) => string.Join(" UNION ALL ", schemas.Select(s => part(s, s == "main" ? "dbo" : s)));
+        string db = "'" + DbName.Replace("'", "''") + "'";
+        const string userTables = " WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite~_%' ESCAPE '~' AND m.name NOT LIKE '~_~_%' ESCAPE '~'";
+        string Key(string schema) => schema == "dbo" ? "objkey(m.name)" : "objkey('" + schema + ".' || m.name)";
+        var sql = new StringBuilder();
+        foreach (var v in new[] { "INFORMATION_SCHEMA_TABLES", "INFORMATION_SCHEMA_COLUMNS", "sysobjects", "syscolumns", "sys_objects", "sys_tables", "sys_columns", "sys_schemas" })
+            sql.Append("DROP VIEW IF EXISTS temp.\"" + v + "\";");
+        sql.Append("CREATE TEMP VIEW INFORMATION_SCHEMA_TABLES AS " + Union((s, sch) =>
+            $"SELECT {db} AS TABLE_CATALOG, '{sch}' AS TABLE_SCHEMA, m.name COLLATE NOCASE AS TABLE_NAME, CASE m.type WHEN 'view' THEN 'VIEW' ELSE 'BASE TABLE' END AS TABLE_TYPE FROM \"{s}\".sqlite_master m{userTables}") + ";");
+        sql.Append("CREATE TEMP VIEW INFORMATION_SCHEMA_COLUMNS AS " + Union((s, sch) =>
+            $"SELECT {db} AS TABLE_CATALOG, '{sch}' AS TABLE_SCHEMA, m.name COLLATE NOCASE AS TABLE_NAME, p.name COLLATE NOCASE AS COLUMN_NAME, p.cid + 1 AS ORDINAL_POSITION, " +
+            "p.dflt_value AS COLUMN_DEFAULT, CASE WHEN p.\"notnull\" THEN 'NO' ELSE 'YES' END AS IS_NULLABLE, sqltype(p.type) AS DATA_TYPE, " +
+            "charlen(p.type) AS CHARACTER_MAXIMUM_LENGTH, numprec(p.type) AS NUMERIC_PRECISION, numscale(p.type) AS NUMERIC_SCALE " +
+            $"FROM \"{s}\".sqlite_master m JOIN pragma_table_info(m.name, '{s}') p{userTables}") + ";");
+        sql.Append("CREATE TEMP VIEW sysobjects AS " + Union((s, sch) =>
+            $"SELECT {Key(sch)} AS id, m.name COLLATE NOCASE AS name, CASE m.type WHEN 'view' THEN 'V' ELSE 'U' END AS xtype, CASE m.type WHEN 'view' THEN 'V' ELSE 'U' END AS type, '{sch}' AS schema_name FROM \"{s}\".sqlite_master m{userTables}") + ";");
+        sql.Append("CREATE TEMP VIEW syscolumns AS " + Union((s, sch) =>
+            $"SELECT {Key(sch)} AS id, p.name COLLATE NOCASE AS name, p.cid + 1 AS colid, collength(p.type) AS length, sqltype(p.type) AS type_name, CASE WHEN p.\"notnull\" THEN 0 ELSE 1 END AS isnullable " +
+            $"FROM \"{s}\".sqlite_master m JOIN pragma_table_info(m.name, '{s}') p{userTables}") + ";");
+        sql.Append("CREATE TEMP VIEW sys_objects AS SELECT id AS object_id, name, type, CASE type WHEN 'V' THEN 'VIEW' ELSE 'USER_TABLE' END AS type_desc, schema_name FROM sysobjects;");
+        sql.Append("CREATE TEMP VIEW sys_tables AS SELECT id AS object_id, name, schema_name FROM sysobjects WHERE type = 'U';");
+        sql.Append("CREATE TEMP VIEW sys_columns AS SELECT id AS object_id, name, colid AS column_id, isnullable AS is_nullable FROM syscolumns;");
+        Exec(sql.ToString());
+    }
+
+    // ---- SQL functions that T-SQL has and SQLite lacks ----
+
+    static string Str(object o) => o is null or DBNull ? null : o is byte[] b ? Encoding.UTF8.GetString(b) : Convert.ToString(o, CultureInfo.InvariantCulture);
+
+    /// <summary>Case folding for comparisons: SQL Server compares case-insensitively, also for Turkish letters.</summary>
+    static string Fold(string s) => s.ToUpperInvariant().Replace('\u0130', 'I');
+
+    static readonly Dictionary<(string, string), System.Text.RegularExpressions.Regex> likeCache = new();
+
+    /// <summary>T-SQL LIKE: % _ [abc] [a-z] [^a], optional ESCAPE, case-insensitive.</summary>
+    static object Like(object pattern, object value, string escape)
+    {
+        if (Str(pattern) is not string p || Str(value) is not string v) return null;
+        System.Text.RegularExpressions.Regex re;
+        lock (likeCache)
+        {
+            if (!likeCache.TryGetValue((p, escape), out re))
+            {
+                var sb = new StringBuilder("^");
+                string fp = Fold(p);
+                for (int i = 0; i < fp.Length; i++)
+                {
+                    char c = fp[i];
+                    if (escape != null && escape.Length > 0 && c == escape[0] && i + 1 < fp.Length) { sb.Append(System.Text.RegularExpressions.Regex.Escape(fp[++i].ToString())); continue; }
+                    if (c == '%') sb.Append(".*");
+                    else if (c == '_') sb.Append('.');
+                    else if (c == '[' && fp.IndexOf(']', i + 1) > i + 1)
+                    {
+                        int close = fp.IndexOf(']', i + 1);
+                        string cls = fp.Substring(i + 1, close - i - 1);
+                        sb.Append('[').Append(cls.StartsWith('^') ? "^" + cls.Substring(1).Replace("\\", "\\\\") : cls.Replace("\\", "\\\\")).Append(']');
+                        i = close;
+                    }
+                    else sb.Append(System.Text.RegularExpressions.Regex.Escape(c.ToString()));
+                }
+                re = new System.Text.RegularExpressions.Regex(sb.Append('$').ToString(), System.Text.RegularExpressions.RegexOptions.Singleline);
+                if (likeCache.Count > 1000) likeCache.Clear();
+                likeCache[(p, escape)] = re;
+            }
+        }
+        return re.IsMatch(Fold(v)) ? 1L : 0L;
+    }
+
+    void RegisterFunctions()
+    {
+        conn.CreateCollation("NOCASE", (a, b) => string.CompareOrdinal(Fold(a), Fold(b)));
+        conn.CreateFunction("like", (object p, object v) => Like(p, v, null));
+        conn.CreateFunction("like", (object p, object v, string e) => Like(p, v, e));
+        conn.CreateFunction("upper", (object o) => Str(o)?.ToUpperInvariant());
+        conn.CreateFunction("lower", (object o) => Str(o)?.ToLowerInvariant());
+        conn.CreateFunction("getdate", () => DateTime.Now.ToString(Types.DateFormat, CultureInfo.InvariantCulture), false);
+        conn.CreateFunction("sysdatetime", () => DateTime.Now.ToString(Types.DateFormat, CultureInfo.InvariantCulture), false);
+        conn.CreateFunction("getutcdate", () => DateTime.UtcNow.ToString(Types.DateFormat, CultureInfo.InvariantCulture), false);
+        conn.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
+        conn.CreateFunction("trancount", () => (long)TranCount, false);
+        conn.CreateFunction("spid", () => (long)Spid, false);
+        conn.CreateFunction("objkey", (object o) => ObjKey(Str(o)));
+        conn.CreateFunction("sqltype", (object o) => Types.SqlTypeName(Str(o)));
+        conn.CreateFunction("charlen", (object o) => Types.CharLength(Str(o)));
+        conn.CreateFunction("collength", (object o) => Types.ByteLength(Str(o)));
+        conn.CreateFunction("numprec", (object o) => Types.Precision(Str(o)));
+        conn.CreateFunction("numscale", (object o) => Types.Scale(Str(o)));
+        conn.CreateFunction("normdate", (object o) => (o is string s ? s : o is long l && l >= 17530101 && l <= 99991231 ? l.ToString(CultureInfo.InvariantCulture) : null) is string text
+            && Types.TryParseDate(text, out var d) ? d.ToString(Types.DateFormat, CultureInfo.InvariantCulture) : o);
+        conn.CreateFunction("datalength", (object o) => o switch { null or DBNull => null, byte[] b => (object)(long)b.Length, string s => (long)s.Length * 2, double => 8L, _ => 8L });
+        conn.CreateFunction("normbit", (object o) => o is string s ? (object)(Types.ToBool(s) is bool b ? (b ? 1L : 0L) : s) : o is double dd ? (dd != 0 ? 1L : 0L) : o is long l ? (l != 0 ? 1L : 0L) : o);
+        conn.CreateFunction("tsql_len", (object o) => Str(o) is string s ? (object)(long)s.TrimEnd(' ').Length : null);
+        conn.CreateFunction("tsql_left", (object o, long n) => Str(o) is string s ? s.Substring(0, (int)Math.Clamp(n, 0, s.Length)) : null);
+        conn.CreateFunction("tsql_right", (object o, long n) => Str(o) is string s ? s.Substring(s.Length - (int)Math.Clamp(n, 0, s.Length)) : null);
+        conn.CreateFunction("tsql_charindex", (object f, object o) => CharIndex(Str(f), Str(o), 1));
+        conn.CreateFunction("tsql_charindex", (object f, object o, long start) => CharIndex(Str(f), Str(o), start));
+        conn.CreateFunction("tsql_convert", (string type, object v) => Types.ConvertTo(type, v, 0));
+        conn.CreateFunction("tsql_convert", (string type, object v, long style) => Types.ConvertTo(type, v, style));
+        conn.CreateFunction("dateadd", (string part, double n, object d) => Types.DateAdd(part, n, d));
+        conn.CreateFunction("datediff", (string part, object a, object b) => Types.DateDiff(part, a, b));
+        conn.CreateFunction("datepart", (string part, object d) => Types.DatePart(part, d));
+        conn.CreateFunction("year", (object d) => Types.DatePart("year", d));
+        conn.CreateFunction("month", (object d) => Types.DatePart("month", d));
+        conn.CreateFunction("day", (object d) => Types.DatePart("day", d));
+    }
+
+    static object CharIndex(string find, string s, long start)
+    {
+        if (find == null || s == null) return null;
+        int from = (int)Math.Clamp(start - 1, 0, s.Length);
+        return (long)(s.IndexOf(find, from, StringComparison.OrdinalIgnoreCase) + 1);
+    }
+
+    /// <summary>The key that OBJECT_ID and sysobjects.id share: schema-qualified unless dbo, lower case.</summary>
+    static string ObjKey(string name)
+    {
+        if (name == null) return null;
+        var parts = name.Split('.').Select(p => p.Trim().Trim('[', ']', '"')).ToList();
+        string last = parts[^1];
+        string schema = parts.Count >= 2 ? parts[^2] : "";
+        if (schema.Length == 0 || schema.Equals("dbo", StringComparison.OrdinalIgnoreCase)) return last.ToLowerInvariant();
+        return (schema + "." + last).ToLowerInvariant();
+    }
+
+    // ---- running SQLite statements ----
+
+    void Bind(sqlite3_stmt stmt)
+    {
+        int n = raw.sqlite3_bind_parameter_count(stmt);
+        for (int i = 1; i <= n; i++)
+        {
+            string name = raw.sqlite3_bind_parameter_name(stmt, i).utf8_to_string();
+            if (name == null || !vars.TryGetValue(name, out object v))
+                throw new SqlError($"Must declare the scalar variable \"{name}\".", 137);
+            switch (v)
+            {
+                case null: case DBNull: raw.sqlite3_bind_null(stmt, i); break;
+                case long l: raw.sqlite3_bind_int64(stmt, i, l); break;
+                case int n32: raw.sqlite3_bind_int64(stmt, i, n32); break;
+                case bool b: raw.sqlite3_bind_int64(stmt, i, b ? 1 : 0); break;
+                case double d: raw.sqlite3_bind_double(stmt, i, d); break;
+                case byte[] bytes: raw.sqlite3_bind_blob(stmt, i, bytes); break;
+                default: raw.sqlite3_bind_text(stmt, i, Convert.ToString(v, CultureInfo.InvariantCulture)); break;
+            }
+        }
+    }
+
+    /// <summary>Runs one SQLite statement; returns its rows if it has columns, else null with the changed-row count.</summary>
+    ResultSet Query(string sql, out int changes)
+    {
+        changes = 0;
+        if (raw.sqlite3_prepare_v2(db, sql, out sqlite3_stmt stmt) != 0)
+            throw Error(raw.sqlite3_errmsg(db).utf8_to_string());
+        using (stmt)
+        {
+            if (stmt == null || stmt.IsInvalid) return null;
+            Bind(stmt);
+            int n = raw.sqlite3_column_count(stmt);
+            ResultSet rs = null;
+            if (n > 0)
+            {
+                rs = new ResultSet();
+                for (int i = 0; i < n; i++)
+                {
+                    rs.Names.Add(raw.sqlite3_column_name(stmt, i).utf8_to_string() ?? "");
+                    rs.Decls.Add(raw.sqlite3_column_decltype(stmt, i).utf8_to_string());
+                }
+            }
+            while (true)
+            {
+                int rc = raw.sqlite3_step(stmt);
+                if (rc == raw.SQLITE_DONE) break;
+                if (rc != raw.SQLITE_ROW) throw Error(raw.sqlite3_errmsg(db).utf8_to_string());
+                if (rs == null) continue;
+                var row = new object[n];
+                for (int i = 0; i < n; i++)
+                {
+                    row[i] = raw.sqlite3_column_type(stmt, i) switch
+                    {
+                        raw.SQLITE_INTEGER => raw.sqlite3_column_int64(stmt, i),
+                        raw.SQLITE_FLOAT => raw.sqlite3_column_double(stmt, i),
+                        raw.SQLITE_TEXT => raw.sqlite3_column_text(stmt, i).utf8_to_string(),
+                        raw.SQLITE_BLOB => raw.sqlite3_column_blob(stmt, i).ToArray(),
+                        _ => null
+                    };
+                }
+                rs.Rows.Add(row);
+            }
+            changes = raw.sqlite3_changes(db);
+            return rs;
+        }
+    }
+
+    static SqlError Error(string msg)
+    {
+        int number = msg switch
+        {
+            _ when msg.StartsWith("no such table") => 208,
+            _ when msg.StartsWith("no such column") || msg.Contains("has no column named") => 207,
+            _ when msg.StartsWith("UNIQUE constraint") => 2627,
+            _ when msg.Contains("syntax error") => 102,
+            _ when msg.StartsWith("table") && msg.Contains("already exists") => 2714,
+            _ when msg.StartsWith("duplicate column") => 2705,
+            _ when msg.StartsWith("NOT NULL constraint") => 515,
+            _ => 50000
+        };
+        return new SqlError(msg, number);
+    }
+
+    object Scalar(List<Tok> expr)
+    {
+        var rs = Query("SELECT " + Translate.Join(Rewrite(expr)), out _);
+        return rs != null && rs.Rows.Count > 0 ? rs.Rows[0][0] : null;
+    }
+
+    bool CondValue(List<Tok> cond)
+    {
+        var rs = Query("SELECT CASE WHEN " + Translate.Join(Rewrite(cond)) + " THEN 1 ELSE 0 END", out _);
+        return rs != null && rs.Rows.Count > 0 && rs.Rows[0][0] is long l && l == 1;
+    }
+
+    List<Tok> Rewrite(List<Tok> t) => Translate.Rewrite(t, s => EnsureSchema(s, false), DbName);
+
+    // ---- transactions ----
+
+    public long BeginTran(Reply reply)
+    {
+        if (TranCount == 0)
+        {
+            Exec("BEGIN IMMEDIATE");
+            Descriptor = Interlocked.Increment(ref lastDescriptor);
+            reply.EnvChange(8, Descriptor, 0);
+        }
+        TranCount++;
+        return Descriptor;
+    }
+
+    public void CommitTran(Reply reply)
+    {
+        if (TranCount == 0) throw new SqlError("The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.", 3902);
+        if (--TranCount > 0) return;
+        try { Exec("COMMIT"); }
+        finally { if (raw.sqlite3_get_autocommit(db) != 0) { reply.EnvChange(9, 0, Descriptor); Descriptor = 0; } else TranCount = 1; }
+    }
+
+    public void RollbackTran(Reply reply, string savepoint = null)
+    {
+        if (!string.IsNullOrEmpty(savepoint) && TranCount > 0)
+        {
+            try { Exec("ROLLBACK TO \"" + savepoint + "\""); return; } catch (SqlError) { }
+        }
+        if (TranCount == 0 && raw.sqlite3_get_autocommit(db) != 0)
+            throw new SqlError("The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.", 3903);
+        if (raw.sqlite3_get_autocommit(db) == 0) Exec("ROLLBACK");
+        TranCount = 0;
+        reply.EnvChange(10, 0, Descriptor);
+        Descriptor = 0;
+    }
+
+    public void Interrupt() => raw.sqlite3_interrupt(db);
+
+    /// <summary>After a request: SQLite may have ended a transaction on its own (an interrupt, an error); tell the client.</summary>
+    public void SyncTransaction(Reply reply)
+    {
+        if (TranCount > 0 && raw.sqlite3_get_autocommit(db) != 0)
+        {
+            TranCount = 0;
+            reply.EnvChange(10, 0, Descriptor);
+            Descriptor = 0;
+        }
+    }
+
+    public void SaveTran(string name) { if (TranCount > 0) Exec("SAVEPOINT \"" + name + "\""); }
+
+    /// <summary>sp_reset_connection: what a pooled connection gets before it is reused.</summary>
+    public void Reset()
+    {
+        if (raw.sqlite3_get_autocommit(db) == 0) { try { Exec("ROLLBACK"); } catch (SqlError) { } }
+        TranCount = 0; Descriptor = 0; NoCount = false;
+    }
+
+    // ---- batches ----
+
+    public void ExecuteBatch(string sql, Dictionary<string, object> parameters, Reply reply)
+    {
+        vars = new Dictionary<string, object>(parameters ?? new(), StringComparer.OrdinalIgnoreCase);
+        try
+        {
+            foreach (var s in Parser.Parse(Lexer.Lex(sql))) Exec(s, reply);
+        }
+        catch (ReturnSignal) { }
+        catch (SqlError e)
+        {
+            reply.Error(e.Number, e.Message);
+        }
+    }
+
+    void Exec(Stmt s, Reply reply)
+    {
+        switch (s)
+        {
+            case BlockStmt b: foreach (var x in b.Body) Exec(x, reply); break;
+            case IfStmt i:
+                if (CondValue(i.Cond)) { if (i.Then != null) Exec(i.Then, reply); }
+                else if (i.Else != null) Exec(i.Else, reply);
+                break;
+            case SimpleStmt simple: ExecSimple(simple.Toks, reply); break;
+        }
+    }
+
+    static string Up(List<Tok> t, int k) => k < t.Count && t[k].Kind == TK.Word ? t[k].Text.ToUpperInvariant() : "";
+
+    void ExecSimple(List<Tok> t, Reply reply)
+    {
+        if (t.Count == 0) return;
+        string w0 = Up(t, 0), w1 = Up(t, 1);
+        switch (w0)
+        {
+            case "SET":
+                if (t.Count > 2 && t[1].Kind == TK.Var && !t[1].Text.StartsWith("@@")) { Assign(t[1].Text, t[2].Text, t.GetRange(3, t.Count - 3)); return; }
+                if (w1 == "NOCOUNT") NoCount = Up(t, 2) == "ON";
+                return; // other SET options do not apply to SQLite
+            case "DECLARE": Declare(t); return;
+            case "PRINT": case "USE": case "GRANT": case "DENY": case "REVOKE": case "GO": case "DBCC": case "CHECKPOINT": return;
+            case "RETURN": throw new ReturnSignal();
+            case "RAISERROR": case "THROW":
+                {
+                    var msg = t.FirstOrDefault(x => x.Kind == TK.Str)?.Text ?? "Error raised.";
+                    throw new SqlError(msg, 50000);
+                }
+            case "BEGIN": BeginTran(reply); return;
+            case "COMMIT": CommitTran(reply); return;
+            case "ROLLBACK":
+                {
+                    int k = 1;
+                    if (w1 is "TRAN" or "TRANSACTION" or "WORK") k++;
+                    RollbackTran(reply, k < t.Count ? t[k].Text : null);
+                    return;
+                }
+            case "SAVE": if (t.Count > 2) SaveTran(t[2].Text); return;
+            case "EXEC": case "EXECUTE": ExecProcedure(t, reply); return;
+            case "WHILE": throw new SqlError("WHILE is not supported by the SQL Server stand-in.");
+            case "TRUNCATE":
+                t = new List<Tok>(t); t.RemoveRange(0, 2); t.InsertRange(0, new[] { new Tok(TK.Word, "DELETE"), new Tok(TK.Word, "FROM") });
+                Run(t, reply);
+                return;
+            case "CREATE":
+                {
+                    int k = 1;
+                    if (w1 == "OR" && Up(t, 2) == "ALTER") k = 3;
+                    switch (Up(t, k))
+                    {
+                        case "DATABASE": reply.Done(0, 0, false); return;
+                        case "SCHEMA": EnsureSchema(t[k + 1].Text, true); reply.Done(0, 0, false); return;
+                        case "TABLE": CreateTable(t, reply); return;
+                        case "PROCEDURE": case "PROC": CreateProcedure(t, k, reply); return;
+                        case "UNIQUE": case "CLUSTERED": case "NONCLUSTERED": case "INDEX": CreateIndex(t, reply); return;
+                        case "FUNCTION": case "TRIGGER": throw new SqlError("CREATE " + Up(t, k) + " is not supported by the SQL Server stand-in.");
+                    }
+                    break;
+                }
+            case "ALTER":
+                switch (w1)
+                {
+                    case "TABLE": AlterTable(t, reply); return;
+                    case "DATABASE": return;
+                    case "PROCEDURE": case "PROC": CreateProcedure(t, 1, reply); return;
+                }
+                break;
+            case "DROP":
+                switch (w1)
+                {
+                    case "DATABASE": case "SCHEMA": return;
+                    case "PROCEDURE": case "PROC": DropProcedure(t, reply); return;
+                    case "INDEX":
+                        {
+                            int on = t.FindIndex(x => x.Is("ON"));
+                            if (on > 0) t = t.GetRange(0, on);
+                            break;
+                        }
+                }
+                break;
+            case "SELECT":
+                if (t.Count > 2 && t[1].Kind == TK.Var && t[2].Is("=")) { SelectAssign(t); return; }
+                break;
+        }
+        Run(t, reply);
+    }
+
+    /// <summary>The general path: rewrite, run on SQLite, reply with rows or a count.</summary>
+    void Run(List<Tok> t, Reply reply)
+    {
+        string w0 = Up(t, 0);
+        ushort cmd = w0 switch { "SELECT" => CmdSelect, "INSERT" => CmdInsert, "DELETE" => CmdDelete, "UPDATE" => CmdUpdate, _ => (ushort)0 };
+        if (w0 == "WITH")
+        {
+            int depth = 0;
+            foreach (var x in t)
+            {
+                if (x.Is("(")) depth++; else if (x.Is(")")) depth--;
+                else if (depth == 0 && (x.Is("INSERT") || x.Is("UPDATE") || x.Is("DELETE"))) { cmd = x.Is("INSERT") ? CmdInsert : x.Is("UPDATE") ? CmdUpdate : CmdDelete; break; }
+            }
+        }
+        RunSql(Translate.Join(Rewrite(t)), cmd, reply);
+    }
+
+    void RunSql(string sql, ushort cmd, Reply reply)
+    {
+        var rs = Query(sql, out int changes);
+        if (rs != null) { reply.Rows(rs); reply.Done(CmdSelect, rs.Rows.Count, !NoCount); }
+        else reply.Done(cmd, changes, !NoCount && cmd is CmdInsert or CmdUpdate or CmdDelete);
+    }
+
+    // ---- variables ----
+
+    void Declare(List<Tok> t)
+    {
+        int k = 1;
+        while (k < t.Count)
+        {
+            if (t[k].Kind != TK.Var) throw new SqlError("DECLARE of this kind is not supported by the SQL Server stand-in.");
+            string name = t[k++].Text;
+            if (k < t.Count && t[k].Is("AS")) k++;
+            string type = k < t.Count ? t[k].Text : "sql_variant";
+            if (type.Equals("TABLE", StringComparison.OrdinalIgnoreCase) || type.Equals("CURSOR", StringComparison.OrdinalIgnoreCase))
+                throw new SqlError("DECLARE ... " + type.ToUpperInvariant() + " is not supported by the SQL Server stand-in.");
+            int depth = 0;
+            List<Tok> expr = null;
+            for (; k < t.Count; k++)
+            {
+                if (t[k].Is("(")) depth++;
+                if (t[k].Is(")")) depth--;
+                if (depth == 0 && t[k].Is(",")) { k++; break; }
+                if (depth == 0 && t[k].Is("=") && expr == null) { expr = new List<Tok>(); continue; }
+                expr?.Add(t[k]);
+            }
+            vars[name] = expr == null ? null : Types.ForVariable(type, Scalar(expr));
+            types[name] = type;
+        }
+    }
+
+    readonly Dictionary<string, string> types = new(StringComparer.OrdinalIgnoreCase);
+
+    void Assign(string name, string op, List<Tok> expr)
+    {
+        if (!vars.ContainsKey(name)) throw new SqlError($"Must declare the scalar variable \"{name}\".", 137);
+        if (op != "=")
+        {
+            // SET @x += expr
+            var e = new List<Tok> { new(TK.Var, name), new(TK.Op, op.Substring(0, 1)), new(TK.Op, "(") };
+            e.AddRange(expr); e.Add(new Tok(TK.Op, ")"));
+            expr = e;
+        }
+        types.TryGetValue(name, out string type);
+        vars[name] = Types.ForVariable(type, Scalar(expr));
+    }
+
+    /// <summary>SELECT @a = expr, @b = expr FROM ...: the last row's values go to the variables.</summary>
+    void SelectAssign(List<Tok> t)
+    {
+        var targets = new List<string>();
+        var q = new List<Tok> { t[0] };
+        int depth = 0;
+        for (int k = 1; k < t.Count; k++)
+        {
+            if (t[k].Is("(")) depth++;
+            if (t[k].Is(")")) depth--;
+            if (depth == 0 && t[k].Kind == TK.Var && k + 1 < t.Count && t[k + 1].Is("=") && (t[k - 1].Is("SELECT") || t[k - 1].Is(",")))
+            {
+                targets.Add(t[k].Text); k++; continue;
+            }
+            q.Add(t[k]);
+        }
+        var rs = Query(Translate.Join(Rewrite(q)), out _);
+        if (rs == null || rs.Rows.Count == 0) return;
+        var last = rs.Rows[^1];
+        for (int i = 0; i < targets.Count && i < last.Length; i++)
+        {
+            types.TryGetValue(targets[i], out string type);
+            vars[targets[i]] = Types.ForVariable(type, last[i]);
+        }
+    }
+}

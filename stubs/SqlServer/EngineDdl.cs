@@ -1,0 +1,362 @@
+// Stand-in for Microsoft SQL Server (written for this project, SQLite underneath):
+// CREATE/ALTER TABLE, indexes and stored procedures turned into what SQLite can keep.
+using System.Text;
+using SQLitePCL;
+
+namespace SqlServerStandIn;
+
+sealed partial class Engine
+{
+    sealed class ColumnDef
+    {
+        public string Name, Type = "";
+        public bool Identity, NotNull, Pk, Unique;
+        public List<Tok> Default, Computed;
+    }
+
+    static string Q(string name) => "\"" + name.Replace("\"", "\"\"") + "\"";
+
+    static bool IsConstraintStart(List<Tok> e) => e.Count > 0 && (e[0].Is("CONSTRAINT") || e[0].Is("PRIMARY") || e[0].Is("UNIQUE")
+        || e[0].Is("FOREIGN") || e[0].Is("CHECK") || e[0].Is("INDEX") || e[0].Is("PERIOD"));
+
+    static ColumnDef ParseColumn(List<Tok> e)
+    {
+        var c = new ColumnDef { Name = e[0].Text };
+        int k = 1;
+        if (k < e.Count && e[k].Is("AS"))
+        {
+            c.Computed = e.Skip(k + 1).Where(x => !x.Is("PERSISTED")).ToList();
+            return c;
+        }
+        if (k < e.Count && e[k].IsName && !e[k].Is("NOT") && !e[k].Is("NULL") && !e[k].Is("IDENTITY"))
+        {
+            c.Type = e[k++].Text;
+            if (k < e.Count && e[k].Is("PRECISION")) { c.Type += " precision"; k++; }
+            if (k < e.Count && e[k].Is("("))
+            {
+                int close = Translate.Close(e, k);
+                var args = string.Concat(e.Skip(k + 1).Take(close - k - 1).Select(x => x.Text));
+                c.Type += "(" + (args.Equals("max", StringComparison.OrdinalIgnoreCase) ? "-1" : args) + ")";
+                k = close + 1;
+            }
+        }
+        while (k < e.Count)
+        {
+            var x = e[k];
+            if (x.Is("IDENTITY")) { c.Identity = true; k++; if (k < e.Count && e[k].Is("(")) k = Translate.Close(e, k) + 1; }
+            else if (x.Is("NOT") && k + 1 < e.Count && e[k + 1].Is("NULL")) { c.NotNull = true; k += 2; }
+            else if (x.Is("NOT") && k + 1 < e.Count && e[k + 1].Is("FOR")) k += 3; // NOT FOR REPLICATION
+            else if (x.Is("CONSTRAINT")) k += 2;
+            else if (x.Is("DEFAULT"))
+            {
+                k++;
+                int st = k;
+                if (k < e.Count && e[k].Is("(")) k = Translate.Close(e, k) + 1;
+                else if (k < e.Count && (e[k].Is("-") || e[k].Is("+"))) k += 2;
+                else if (k + 1 < e.Count && e[k].Kind == TK.Word && e[k + 1].Is("(")) k = Translate.Close(e, k + 1) + 1;
+                else k++;
+                c.Default = e.GetRange(st, Math.Min(k, e.Count) - st);
+            }
+            else if (x.Is("PRIMARY")) { c.Pk = true; k += 2; }
+            else if (x.Is("UNIQUE")) { c.Unique = true; k++; }
+            else if (x.Is("COLLATE")) k += 2;
+            else if (x.Is("CHECK") || x.Is("REFERENCES") || x.Is("FOREIGN"))
+            {
+                // not kept: SQLite does not enforce foreign keys by default, checks are dropped
+                k++;
+                while (k < e.Count && !(e[k].Is("NOT") || e[k].Is("NULL") || e[k].Is("DEFAULT") || e[k].Is("CONSTRAINT") || e[k].Is("PRIMARY") || e[k].Is("UNIQUE") || e[k].Is("IDENTITY") || e[k].Is("CHECK")))
+                    k = e[k].Is("(") ? Translate.Close(e, k) + 1 : k + 1;
+            }
+            else k++; // CLUSTERED, NONCLUSTERED, ASC, DESC, ROWGUIDCOL, SPARSE, NULL ...
+        }
+        return c;
+    }
+
+    string EmitColumn(ColumnDef c, bool autoIncrement, bool forAdd)
+    {
+        if (c.Computed != null) return Q(c.Name) + " AS (" + Translate.Join(Rewrite(c.Computed)) + ")";
+        if (autoIncrement) return Q(c.Name) + " INTEGER PRIMARY KEY AUTOINCREMENT";
+        var sb = new StringBuilder(Q(c.Name));
+        if (c.Type.Length > 0) sb.Append(' ').Append(c.Type);
+        if (c.Pk && !forAdd) sb.Append(" PRIMARY KEY");
+        if (c.NotNull) sb.Append(" NOT NULL");
+        string def = null;
+        if (c.Default != null)
+        {
+            def = Translate.Join(Rewrite(c.Default));
+            if (forAdd && c.Default.Any(x => x.Kind == TK.Word && !x.Is("NULL")))
+                def = Types.Literal(Scalar(c.Default)); // SQLite's ADD COLUMN takes constant defaults only
+        }
+        else if (forAdd && c.NotNull) def = Types.ZeroLiteral(c.Type);
+        if (def != null) sb.Append(" DEFAULT (").Append(def).Append(')');
+        if (c.Unique && !forAdd) sb.Append(" UNIQUE");
+        if (Types.IsText(c.Type)) sb.Append(" COLLATE NOCASE");
+        return sb.ToString();
+    }
+
+    /// <summary>Reads "[schema.]name" at k; returns the index after it.</summary>
+    int TableName(List<Tok> t, int k, out string schema, out string name, bool create)
+    {
+        schema = null;
+        if (k + 2 < t.Count && t[k + 1].Is(".") && t[k + 2].IsName)
+        {
+            schema = t[k].Text; name = t[k + 2].Text;
+            EnsureSchema(schema, create);
+            return k + 3;
+        }
+        name = k < t.Count ? t[k].Text : "";
+        return k + 1;
+    }
+
+    static string Qualified(string schema, string name) => (schema != null ? Q(schema) + "." : "") + Q(name);
+
+    void CreateTable(List<Tok> src, Reply reply)
+    {
+        var t = Rewrite(src);
+        int k = Array.FindIndex(t.ToArray(), x => x.Is("TABLE")) + 1;
+        k = TableName(t, k, out string schema, out string name, true);
+        if (k >= t.Count || !t[k].Is("(")) throw new SqlError("Incorrect syntax near '" + name + "'.", 102);
+        bool temp = name.StartsWith('#');
+        if (temp) schema = null;
+        var elements = Translate.Args(t, k, out _);
+        var cols = new List<ColumnDef>();
+        var constraints = new List<string>();
+        List<string> pk = null;
+        foreach (var e in elements)
+        {
+            if (e.Count == 0) continue;
+            if (!IsConstraintStart(e)) { cols.Add(ParseColumn(e)); continue; }
+            int j = e[0].Is("CONSTRAINT") ? 2 : 0;
+            if (j >= e.Count) continue;
+            bool isPk = e[j].Is("PRIMARY"), isUnique = e[j].Is("UNIQUE");
+            if (!isPk && !isUnique) continue; // FOREIGN KEY, CHECK, INDEX: not kept
+            int open = e.FindIndex(j, x => x.Is("("));
+            if (open < 0) continue;
+            var names = Translate.Args(e, open, out _).Select(a => a[0].Text).ToList();
+            if (isPk) pk = names;
+            else constraints.Add("UNIQUE (" + string.Join(", ", names.Select(Q)) + ")");
+        }
+        var identity = cols.FirstOrDefault(c => c.Identity);
+        if (identity != null)
+        {
+            if (pk != null && !(pk.Count == 1 && pk[0].Equals(identity.Name, StringComparison.OrdinalIgnoreCase)))
+                constraints.Add("UNIQUE (" + string.Join(", ", pk.Select(Q)) + ")");
+            pk = null;
+            foreach (var c in cols) if (c.Pk && c != identity) { c.Pk = false; c.Unique = true; }
+        }
+        var defs = cols.Select(c => EmitColumn(c, c == identity, false)).ToList();
+        if (pk != null) defs.Add("PRIMARY KEY (" + string.Join(", ", pk.Select(Q)) + ")");
+        defs.AddRange(constraints);
+        string sql = "CREATE " + (temp ? "TEMP " : "") + "TABLE " + Qualified(schema, name) + " (" + string.Join(", ", defs) + ")";
+        RunSql(sql, 0, reply);
+        RefreshTriggers(temp ? "temp" : schema, name);
+    }
+
+    void AlterTable(List<Tok> src, Reply reply)
+    {
+        var t = Rewrite(src);
+        int k = TableName(t, 2, out string schema, out string name, false);
+        string table = Qualified(schema, name);
+        string action = Up(t, k);
+        if (action == "WITH" || action == "CHECK" || action == "NOCHECK" || action == "ENABLE" || action == "DISABLE") { reply.Done(0, 0, false); return; }
+        var statements = new List<string>();
+        if (action == "ADD")
+        {
+            k++;
+            if (Up(t, k) == "COLUMN") k++;
+            var rest = t.GetRange(k, t.Count - k);
+            rest.Insert(0, new Tok(TK.Op, "(")); rest.Add(new Tok(TK.Op, ")"));
+            foreach (var e in Translate.Args(rest, 0, out _))
+            {
+                if (e.Count == 0 || IsConstraintStart(e)) continue; // ADD CONSTRAINT: not kept
+                statements.Add("ALTER TABLE " + table + " ADD COLUMN " + EmitColumn(ParseColumn(e), false, true));
+            }
+        }
+        else if (action == "DROP")
+        {
+            k++;
+            if (Up(t, k) == "COLUMN")
+            {
+                k++;
+                if (Up(t, k) == "IF" && Up(t, k + 1) == "EXISTS") k += 2;
+                for (; k < t.Count; k++)
+                    if (t[k].IsName) statements.Add("ALTER TABLE " + table + " DROP COLUMN " + Q(t[k].Text));
+            }
+        }
+        // ALTER COLUMN: SQLite keeps any value in any column, so there is nothing to change
+        if (statements.Count > 0)
+        {
+            DropTriggers(schema, name);
+            try { foreach (var s in statements) Exec(s); }
+            finally { RefreshTriggers(schema, name); }
+        }
+        reply.Done(0, 0, false);
+    }
+
+    void CreateIndex(List<Tok> src, Reply reply)
+    {
+        var t = Rewrite(src);
+        bool unique = t.Take(4).Any(x => x.Is("UNIQUE"));
+        int k = t.FindIndex(x => x.Is("INDEX")) + 1;
+        string ix = t[k].Text;
+        int on = t.FindIndex(k, x => x.Is("ON"));
+        k = TableName(t, on + 1, out string schema, out string name, false);
+        int close = Translate.Close(t, k);
+        string cols = Translate.Join(t.GetRange(k + 1, close - k - 1));
+        string where = "";
+        int w = t.FindIndex(close, x => x.Is("WHERE"));
+        if (w > 0)
+        {
+            int end = t.FindIndex(w, x => x.Is("WITH") || x.Is("ON"));
+            where = " " + Translate.Join(t.GetRange(w, (end < 0 ? t.Count : end) - w));
+        }
+        RunSql("CREATE " + (unique ? "UNIQUE " : "") + "INDEX " + (schema != null ? Q(schema) + "." : "") + Q(ix) + " ON " + Q(name) + " (" + cols + ")" + where, 0, reply);
+    }
+
+    // BIT and DATETIME columns: triggers bring values written as text ('True', '05.01.2024', '2024-01-05') to 0/1 and 'yyyy-MM-dd HH:mm:ss.fff'.
+    void DropTriggers(string schema, string table)
+    {
+        string p = schema != null ? Q(schema) + "." : "";
+        Exec($"DROP TRIGGER IF EXISTS {p}{Q("__ins_" + table)}; DROP TRIGGER IF EXISTS {p}{Q("__upd_" + table)};");
+    }
+
+    void RefreshTriggers(string schema, string table)
+    {
+        DropTriggers(schema, table);
+        var rs = Query($"SELECT name, type FROM pragma_table_info('{table.Replace("'", "''")}', '{(schema ?? "main").Replace("'", "''")}')", out _);
+        var sets = new List<string>();
+        var names = new List<string>();
+        foreach (var row in rs?.Rows ?? new List<object[]>())
+        {
+            string col = (string)row[0], baseType = Types.BaseType(row[1] as string);
+            string fn = baseType == "bit" ? "normbit" : Translate.IsDateType(baseType) && baseType != "time" ? "normdate" : null;
+            if (fn == null) continue;
+            sets.Add($"{Q(col)} = {fn}({Q(col)})");
+            names.Add(Q(col));
+        }
+        if (sets.Count == 0) return;
+        string p = schema != null ? Q(schema) + "." : "";
+        string body = $"BEGIN UPDATE {Q(table)} SET {string.Join(", ", sets)} WHERE rowid = NEW.rowid; END";
+        Exec($"CREATE TRIGGER {p}{Q("__ins_" + table)} AFTER INSERT ON {Q(table)} {body}");
+        Exec($"CREATE TRIGGER {p}{Q("__upd_" + table)} AFTER UPDATE OF {string.Join(", ", names)} ON {Q(table)} {body}");
+    }
+
+    // ---- stored procedures: kept as T-SQL text in the table __procedures ----
+
+    void EnsureProcTable() => Exec("CREATE TABLE IF NOT EXISTS main.__procedures (name TEXT PRIMARY KEY COLLATE NOCASE, params TEXT, body TEXT)");
+
+    void CreateProcedure(List<Tok> t, int k, Reply reply)
+    {
+        EnsureProcTable();
+        bool replace = t[0].Is("ALTER") || t[1].Is("OR");
+        k++;
+        while (k + 1 < t.Count && t[k + 1].Is(".")) k += 2;
+        string name = t[k++].Text;
+        var ps = new StringBuilder();
+        if (k < t.Count && t[k].Is("(")) k++;
+        while (k < t.Count && t[k].Kind == TK.Var)
+        {
+            string p = t[k++].Text;
+            int depth = 0;
+            List<Tok> def = null;
+            for (; k < t.Count; k++)
+            {
+                if (t[k].Is("(")) depth++;
+                if (t[k].Is(")")) { if (depth == 0) { k++; break; } depth--; }
+                if (depth == 0 && (t[k].Is(",") || t[k].Is("AS"))) { if (t[k].Is(",")) k++; break; }
+                if (depth == 0 && t[k].Is("=") && def == null) { def = new List<Tok>(); continue; }
+                if (depth == 0 && (t[k].Is("OUTPUT") || t[k].Is("OUT") || t[k].Is("READONLY"))) continue;
+                def?.Add(t[k]);
+            }
+            ps.Append(p).Append('\t').Append(def == null ? "" : "=" + Translate.Join(def)).Append('\n');
+        }
+        while (k < t.Count && !t[k].Is("AS")) k++;
+        string body = Translate.Join(t.Skip(k + 1));
+        var exists = Query($"SELECT 1 FROM main.__procedures WHERE name = '{name.Replace("'", "''")}'", out _);
+        if (exists.Rows.Count > 0 && !replace) throw new SqlError($"There is already an object named '{name}' in the database.", 2714);
+        var old = vars;
+        vars = new(StringComparer.OrdinalIgnoreCase) { ["@n"] = name, ["@p"] = ps.ToString(), ["@b"] = body };
+        try { Query("INSERT OR REPLACE INTO main.__procedures (name, params, body) VALUES (@n, @p, @b)", out _); }
+        finally { vars = old; }
+        reply.Done(0, 0, false);
+    }
+
+    void DropProcedure(List<Tok> t, Reply reply)
+    {
+        EnsureProcTable();
+        string name = t[^1].Text;
+        Query($"DELETE FROM main.__procedures WHERE name = '{name.Replace("'", "''")}'", out int n);
+        if (n == 0 && !(Up(t, 2) == "IF")) throw new SqlError($"Cannot drop the procedure '{name}', because it does not exist or you do not have permission.", 3701);
+        reply.Done(0, 0, false);
+    }
+
+    /// <summary>EXEC name args / EXEC('sql') / EXEC sp_executesql ... inside a batch.</summary>
+    void ExecProcedure(List<Tok> t, Reply reply)
+    {
+        int k = 1;
+        if (k + 1 < t.Count && t[k].Kind == TK.Var && t[k + 1].Is("=")) k += 2; // EXEC @rc = proc
+        if (k < t.Count && t[k].Is("("))
+        {
+            var sql = Convert.ToString(Scalar(t.GetRange(k, Translate.Close(t, k) - k + 1)));
+            var saved = vars;
+            try { ExecuteNested(sql, new(), reply); } finally { vars = saved; }
+            return;
+        }
+        while (k + 1 < t.Count && t[k + 1].Is(".")) k += 2;
+        if (k >= t.Count) return;
+        string name = t[k++].Text;
+        var args = new List<(string, object)>();
+        var rest = t.GetRange(k, t.Count - k);
+        rest.Insert(0, new Tok(TK.Op, "(")); rest.Add(new Tok(TK.Op, ")"));
+        foreach (var a in Translate.Args(rest, 0, out _))
+        {
+            if (a.Count == 0) continue;
+            var arg = a.Where(x => !x.Is("OUTPUT") && !x.Is("OUT")).ToList();
+            string pname = null;
+            if (arg.Count > 2 && arg[0].Kind == TK.Var && arg[1].Is("=")) { pname = arg[0].Text; arg = arg.Skip(2).ToList(); }
+            args.Add((pname, arg.Count == 1 && arg[0].Is("DEFAULT") ? DBNull.Value : Scalar(arg)));
+        }
+        CallProcedure(name, args, reply);
+    }
+
+    public void CallProcedure(string name, List<(string Name, object Value)> args, Reply reply)
+    {
+        string lower = name.ToLowerInvariant();
+        if (lower == "sp_executesql")
+        {
+            var sql = Convert.ToString(args.Count > 0 ? args[0].Value : "");
+            var p = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            foreach (var a in args.Skip(2)) if (a.Name != null) p[a.Name] = a.Value;
+            ExecuteNested(sql, p, reply);
+            return;
+        }
+        if (lower is "sp_addextendedproperty" or "sp_dropextendedproperty" or "sp_updateextendedproperty" or "sp_reset_connection") { reply.Done(0, 0, false); return; }
+        EnsureProcTable();
+        var saved = vars;
+        vars = new(StringComparer.OrdinalIgnoreCase) { ["@n"] = name };
+        var rs = Query("SELECT params, body FROM main.__procedures WHERE name = @n", out _);
+        vars = saved;
+        if (rs.Rows.Count == 0) throw new SqlError($"Could not find stored procedure '{name}'.", 2812);
+        var values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        var declared = ((string)rs.Rows[0][0]).Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split('\t')).ToList();
+        for (int i = 0; i < declared.Count; i++)
+        {
+            string pn = declared[i][0];
+            var given = args.FirstOrDefault(a => string.Equals(a.Name, pn, StringComparison.OrdinalIgnoreCase));
+            if (given.Name == null && i < args.Count && args[i].Name == null) given = args[i];
+            if (given.Name != null || (i < args.Count && args[i].Name == null)) values[pn] = given.Value;
+            else if (declared[i][1].StartsWith('=')) values[pn] = Scalar(Lexer.Lex(declared[i][1].Substring(1)));
+            else throw new SqlError($"Procedure or function '{name}' expects parameter '{pn}', which was not supplied.", 201);
+        }
+        ExecuteNested((string)rs.Rows[0][1], values, reply);
+    }
+
+    void ExecuteNested(string sql, Dictionary<string, object> parameters, Reply reply)
+    {
+        var saved = vars;
+        vars = new Dictionary<string, object>(parameters, StringComparer.OrdinalIgnoreCase);
+        try { foreach (var s in Parser.Parse(Lexer.Lex(sql))) Exec(s, reply); }
+        catch (ReturnSignal) { }
+        finally { vars = saved; }
+    }
+}

@@ -1,0 +1,618 @@
+// Stand-in for Microsoft SQL Server (written for this project, SQLite underneath):
+// T-SQL tokens, statement splitting (IF / BEGIN...END / GO / no semicolons) and the rewrite of T-SQL into SQLite SQL.
+using System.Text;
+
+namespace SqlServerStandIn;
+
+enum TK { Word, Quoted, Str, Num, Var, Op }
+
+sealed class Tok
+{
+    public TK Kind;
+    public string Text;
+    public Tok(TK kind, string text) { Kind = kind; Text = text; }
+    public bool Is(string word) => (Kind == TK.Word && string.Equals(Text, word, StringComparison.OrdinalIgnoreCase)) || (Kind == TK.Op && Text == word);
+    public bool IsName => Kind == TK.Word || Kind == TK.Quoted;
+    public override string ToString() => Kind switch
+    {
+        TK.Quoted => "\"" + Text.Replace("\"", "\"\"") + "\"",
+        TK.Str => "'" + Text.Replace("'", "''") + "'",
+        _ => Text
+    };
+}
+
+static class Lexer
+{
+    public static List<Tok> Lex(string s)
+    {
+        var list = new List<Tok>();
+        int i = 0, n = s.Length;
+        while (i < n)
+        {
+            char c = s[i];
+            if (char.IsWhiteSpace(c)) { i++; continue; }
+            if (c == '-' && i + 1 < n && s[i + 1] == '-') { while (i < n && s[i] != '\n') i++; continue; }
+            if (c == '/' && i + 1 < n && s[i + 1] == '*')
+            {
+                int depth = 0;
+                while (i < n)
+                {
+                    if (i + 1 < n && s[i] == '/' && s[i + 1] == '*') { depth++; i += 2; }
+                    else if (i + 1 < n && s[i] == '*' && s[i + 1] == '/') { depth--; i += 2; if (depth == 0) break; }
+                    else i++;
+                }
+                continue;
+            }
+            if ((c == 'N' || c == 'n') && i + 1 < n && s[i + 1] == '\'') { i++; c = '\''; }
+            if (c == '\'' || c == '[' || c == '"')
+            {
+                char close = c == '[' ? ']' : c;
+                var sb = new StringBuilder();
+                i++;
+                while (i < n)
+                {
+                    if (s[i] == close)
+                    {
+                        if (i + 1 < n && s[i + 1] == close) { sb.Append(close); i += 2; continue; }
+                        i++; break;
+                    }
+                    sb.Append(s[i++]);
+                }
+                list.Add(new Tok(c == '\'' ? TK.Str : TK.Quoted, sb.ToString()));
+                continue;
+            }
+            if (c == '0' && i + 1 < n && (s[i + 1] == 'x' || s[i + 1] == 'X'))
+            {
+                int st = i + 2; i = st;
+                while (i < n && Uri.IsHexDigit(s[i])) i++;
+                string hex = s.Substring(st, i - st);
+                if (hex.Length % 2 == 1) hex = "0" + hex;
+                list.Add(new Tok(TK.Num, "X'" + hex + "'"));
+                continue;
+            }
+            if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
+            {
+                int st = i;
+                while (i < n && char.IsDigit(s[i])) i++;
+                if (i < n && s[i] == '.') { i++; while (i < n && char.IsDigit(s[i])) i++; }
+                if (i < n && (s[i] == 'e' || s[i] == 'E') && i + 1 < n && (char.IsDigit(s[i + 1]) || ((s[i + 1] == '+' || s[i + 1] == '-') && i + 2 < n && char.IsDigit(s[i + 2]))))
+                {
+                    i += 2; while (i < n && char.IsDigit(s[i])) i++;
+                }
+                list.Add(new Tok(TK.Num, s.Substring(st, i - st)));
+                continue;
+            }
+            if (c == '@')
+            {
+                int st = i; i++;
+                if (i < n && s[i] == '@') i++;
+                while (i < n && IsWordChar(s[i])) i++;
+                list.Add(new Tok(TK.Var, s.Substring(st, i - st)));
+                continue;
+            }
+            if (char.IsLetter(c) || c == '_' || c == '#')
+            {
+                int st = i; i++;
+                while (i < n && IsWordChar(s[i])) i++;
+                string w = s.Substring(st, i - st);
+                list.Add(new Tok(w.StartsWith('#') ? TK.Quoted : TK.Word, w));
+                continue;
+            }
+            string two = i + 1 < n ? s.Substring(i, 2) : "";
+            if (two is "<>" or "<=" or ">=" or "!=" or "!<" or "!>" or "||" or "+=" or "-=" or "*=" or "/=")
+            {
+                list.Add(new Tok(TK.Op, two)); i += 2; continue;
+            }
+            list.Add(new Tok(TK.Op, c.ToString())); i++;
+        }
+        return list;
+    }
+
+    static bool IsWordChar(char c) => char.IsLetterOrDigit(c) || c == '_' || c == '$' || c == '#' || c == '@';
+}
+
+abstract class Stmt { }
+sealed class SimpleStmt : Stmt { public List<Tok> Toks; public SimpleStmt(List<Tok> t) { Toks = t; } }
+sealed class IfStmt : Stmt { public List<Tok> Cond; public Stmt Then, Else; }
+sealed class BlockStmt : Stmt { public List<Stmt> Body = new(); }
+
+/// <summary>Splits a T-SQL batch into statements: T-SQL needs no semicolons, so a keyword that starts a statement ends the previous one.</summary>
+sealed class Parser
+{
+    static readonly HashSet<string> Starters = new(StringComparer.OrdinalIgnoreCase)
+    {
+        "SELECT","INSERT","UPDATE","DELETE","CREATE","ALTER","DROP","DECLARE","SET","PRINT","USE","EXEC","EXECUTE",
+        "IF","BEGIN","END","ELSE","WHILE","TRUNCATE","RETURN","GO","WITH","COMMIT","ROLLBACK","SAVE","RAISERROR","GRANT"
+    };
+    readonly List<Tok> t;
+    int i;
+    Parser(List<Tok> toks) { t = toks; }
+
+    public static List<Stmt> Parse(List<Tok> toks)
+    {
+        var p = new Parser(toks);
+        var list = new List<Stmt>();
+        while (p.i < toks.Count)
+        {
+            if (p.Peek(";") || p.Peek("GO") || p.Peek("END") || p.Peek("ELSE")) { p.SkipGo(); continue; }
+            var s = p.Statement();
+            if (s != null) list.Add(s);
+        }
+        return list;
+    }
+
+    bool Peek(string w, int k = 0) => i + k < t.Count && t[i + k].Is(w);
+
+    void SkipGo()
+    {
+        bool go = Peek("GO");
+        i++;
+        if (go && i < t.Count && t[i].Kind == TK.Num && (i + 1 >= t.Count || t[i - 1].Text != ",")) i++; // "GO 2"
+    }
+
+    Stmt Statement()
+    {
+        while (Peek(";")) i++;
+        if (i >= t.Count) return null;
+        if (Peek("IF"))
+        {
+            i++;
+            var cond = new List<Tok>();
+            int depth = 0;
+            while (i < t.Count)
+            {
+                var tk = t[i];
+                if (depth == 0 && tk.Kind == TK.Word && Starters.Contains(tk.Text) && !tk.Is("END") && cond.Count > 0) break;
+                if (tk.Is("(")) depth++;
+                if (tk.Is(")")) depth--;
+                cond.Add(tk); i++;
+            }
+            var st = new IfStmt { Cond = cond, Then = Statement() };
+            while (Peek(";")) i++;
+            if (Peek("ELSE")) { i++; st.Else = Statement(); }
+            return st;
+        }
+        if (Peek("BEGIN") && !(Peek("TRAN", 1) || Peek("TRANSACTION", 1) || Peek("DISTRIBUTED", 1)))
+        {
+            i++;
+            bool tryBlock = Peek("TRY");
+            if (tryBlock) i++;
+            var b = new BlockStmt();
+            while (i < t.Count && !Peek("END"))
+            {
+                if (Peek(";") || Peek("GO")) { SkipGo(); continue; }
+                if (Peek("ELSE")) { i++; continue; }
+                var s = Statement();
+                if (s != null) b.Body.Add(s);
+            }
+            if (Peek("END")) i++;
+            if (tryBlock)
+            {
+                if (Peek("TRY")) i++;
+                // BEGIN CATCH ... END CATCH: skipped (errors end the batch here)
+                if (Peek("BEGIN") && Peek("CATCH", 1))
+                {
+                    int depth = 0;
+                    while (i < t.Count)
+                    {
+                        if (Peek("BEGIN")) depth++;
+                        if (Peek("END")) { depth--; if (depth == 0) { i++; if (Peek("CATCH")) i++; break; } }
+                        i++;
+                    }
+                }
+            }
+            return b;
+        }
+        return Simple();
+    }
+
+    SimpleStmt Simple()
+    {
+        var toks = new List<Tok>();
+        int depth = 0, caseDepth = 0;
+        string first = t[i].Kind == TK.Word ? t[i].Text.ToUpperInvariant() : "";
+        bool setSeen = false, selectSeen = false;
+        if ((first == "CREATE" || first == "ALTER") && IsModuleDefinition())
+        {
+            // CREATE PROCEDURE / FUNCTION / TRIGGER: the rest of the batch (up to GO) is its body
+            while (i < t.Count && !t[i].Is("GO")) toks.Add(t[i++]);
+            return new SimpleStmt(toks);
+        }
+        while (i < t.Count)
+        {
+            var tk = t[i];
+            if (depth == 0 && toks.Count > 0)
+            {
+                if (tk.Is(";")) break;
+                if (tk.Kind == TK.Word)
+                {
+                    if (tk.Is("CASE")) caseDepth++;
+                    else if (tk.Is("END") && caseDepth > 0) { caseDepth--; toks.Add(tk); i++; continue; }
+                    else if (caseDepth == 0 && Starters.Contains(tk.Text) && SplitsHere(tk, toks, first, ref setSeen, ref selectSeen)) break;
+                }
+            }
+            else if (toks.Count == 0)
+            {
+                if (tk.Is("SELECT")) selectSeen = true;
+            }
+            if (tk.Is("(")) depth++;
+            if (tk.Is(")")) depth--;
+            if (depth > 0 && tk.Is("CASE")) caseDepth++;
+            if (depth > 0 && tk.Is("END") && caseDepth > 0) caseDepth--;
+            toks.Add(tk); i++;
+        }
+        return new SimpleStmt(toks);
+    }
+
+    bool IsModuleDefinition()
+    {
+        int k = i + 1;
+        if (k + 1 < t.Count && t[k].Is("OR") && t[k + 1].Is("ALTER")) k += 2;
+        return k < t.Count && (t[k].Is("PROCEDURE") || t[k].Is("PROC") || t[k].Is("FUNCTION") || t[k].Is("TRIGGER"));
+    }
+
+    static bool HasDepth0(List<Tok> toks, string word)
+    {
+        int depth = 0;
+        foreach (var x in toks)
+        {
+            if (x.Is("(")) depth++;
+            else if (x.Is(")")) depth--;
+            else if (depth == 0 && x.Is(word)) return true;
+        }
+        return false;
+    }
+
+    bool SplitsHere(Tok tk, List<Tok> toks, string first, ref bool setSeen, ref bool selectSeen)
+    {
+        string w = tk.Text.ToUpperInvariant();
+        Tok prev = toks[^1];
+        Tok next = i + 1 < t.Count ? t[i + 1] : null;
+        switch (w)
+        {
+            case "SELECT":
+                if (prev.Is("UNION") || prev.Is("ALL") || prev.Is("EXCEPT") || prev.Is("INTERSECT") || prev.Is("FOR")) return false;
+                if ((first == "INSERT" || first == "WITH") && !selectSeen) { selectSeen = true; return false; }
+                if (first == "CREATE" || first == "ALTER") return !HasDepth0(toks, "AS");
+                return true;
+            case "SET":
+                if (first == "UPDATE" && !setSeen) { setSeen = true; return false; }
+                if (prev.Is("DELETE") || prev.Is("UPDATE")) return false;
+                return true;
+            case "DELETE":
+            case "UPDATE":
+            case "INSERT":
+                return !(prev.Is("ON") || prev.Is("FOR") || prev.Is("AFTER") || prev.Is("OF") || prev.Is(","));
+            case "ALTER":
+            case "DROP":
+                if (first == "ALTER" || first == "CREATE")
+                    return next != null && (next.Is("TABLE") || next.Is("VIEW") || next.Is("INDEX") || next.Is("PROCEDURE") || next.Is("PROC")
+                        || next.Is("FUNCTION") || next.Is("TRIGGER") || next.Is("DATABASE") || next.Is("SCHEMA"));
+                return true;
+            case "WITH":
+                return first != "ALTER" && next != null && next.IsName && i + 2 < t.Count && (t[i + 2].Is("AS") || t[i + 2].Is("("));
+            case "BEGIN":
+            case "END":
+            case "ELSE":
+                return true;
+            case "EXEC":
+            case "EXECUTE":
+                return first != "INSERT";
+            default:
+                return true;
+        }
+    }
+}
+
+/// <summary>Rewrites one T-SQL statement (as tokens) into SQLite SQL.</summary>
+static class Translate
+{
+    static readonly HashSet<string> LockHints = new(StringComparer.OrdinalIgnoreCase)
+    {
+        "NOLOCK","UPDLOCK","ROWLOCK","XLOCK","HOLDLOCK","READPAST","READUNCOMMITTED","READCOMMITTED","REPEATABLEREAD",
+        "SERIALIZABLE","TABLOCK","TABLOCKX","PAGLOCK","NOWAIT","NOEXPAND","FORCESEEK","READCOMMITTEDLOCK"
+    };
+
+    static readonly HashSet<string> DateTypes = new(StringComparer.OrdinalIgnoreCase) { "DATETIME", "DATETIME2", "SMALLDATETIME", "DATE", "DATETIMEOFFSET", "TIME" };
+
+    public static string Join(IEnumerable<Tok> toks)
+    {
+        var sb = new StringBuilder();
+        foreach (var tk in toks)
+        {
+            if (sb.Length > 0) sb.Append(' ');
+            sb.Append(tk.ToString());
+        }
+        return sb.ToString();
+    }
+
+    /// <summary>Index of the ')' matching the '(' at <paramref name="open"/>.</summary>
+    public static int Close(List<Tok> t, int open)
+    {
+        int depth = 0;
+        for (int k = open; k < t.Count; k++)
+        {
+            if (t[k].Is("(")) depth++;
+            else if (t[k].Is(")") && --depth == 0) return k;
+        }
+        return t.Count - 1;
+    }
+
+    /// <summary>Arguments (token ranges) of the call whose '(' is at <paramref name="open"/>.</summary>
+    public static List<List<Tok>> Args(List<Tok> t, int open, out int close)
+    {
+        close = Close(t, open);
+        var args = new List<List<Tok>>();
+        var cur = new List<Tok>();
+        int depth = 0;
+        for (int k = open + 1; k < close; k++)
+        {
+            if (t[k].Is("(")) depth++;
+            if (t[k].Is(")")) depth--;
+            if (depth == 0 && t[k].Is(",")) { args.Add(cur); cur = new List<Tok>(); continue; }
+            cur.Add(t[k]);
+        }
+        if (cur.Count > 0 || args.Count > 0) args.Add(cur);
+        return args;
+    }
+
+    static Tok W(string s) => new(TK.Word, s);
+    static Tok O(string s) => new(TK.Op, s);
+    static Tok S(string s) => new(TK.Str, s);
+
+    /// <summary>The general rewrite; <paramref name="isSchema"/> is told about each "schema.table" prefix (it attaches the schema).</summary>
+    public static List<Tok> Rewrite(List<Tok> src, Func<string, bool> isSchema, string dbName)
+    {
+        var t = new List<Tok>(src);
+        // INSERT t (...) / DELETE t WHERE ...: T-SQL lets INTO and FROM out
+        if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, W("INTO"));
+        if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM") && !t[1].Is("TOP")) t.Insert(1, W("FROM"));
+        // names: dbo. and db.dbo. prefixes, INFORMATION_SCHEMA.X, sys.X
+        for (int k = 0; k < t.Count; k++)
+        {
+            if (k + 2 < t.Count && t[k].IsName && t[k + 1].Is(".") && t[k + 2].IsName)
+            {
+                string a = t[k].Text, b = t[k + 2].Text;
+                if (k + 4 < t.Count && t[k + 3].Is(".") && t[k + 4].IsName && (b.Equals("dbo", StringComparison.OrdinalIgnoreCase)))
+                {
+                    t.RemoveRange(k, 4); k--; continue; // db.dbo.table
+                }
+                if (a.Equals("dbo", StringComparison.OrdinalIgnoreCase) && (k == 0 || !t[k - 1].Is(".")))
+                {
+                    t.RemoveRange(k, 2); k--; continue;
+                }
+                if (a.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase) || a.Equals("sys", StringComparison.OrdinalIgnoreCase))
+                {
+                    t[k] = W(a.ToUpperInvariant() == "SYS" ? "sys_" + b.ToLowerInvariant() : "INFORMATION_SCHEMA_" + b.ToUpperInvariant());
+                    t.RemoveRange(k + 1, 2); continue;
+                }
+                if (k == 0 || !t[k - 1].Is(".")) isSchema(a);
+            }
+            else if (k + 2 < t.Count && t[k].IsName && t[k + 1].Is(".") && t[k + 2].Is(".") && k + 3 < t.Count && t[k + 3].IsName)
+            {
+                t.RemoveRange(k, 3); k--; // db..table
+            }
+        }
+        // lock hints: WITH (NOLOCK, ...) or (NOLOCK)
+        for (int k = 0; k < t.Count; k++)
+        {
+            if (!t[k].Is("(")) continue;
+            int close = Close(t, k);
+            bool allHints = close > k + 1;
+            for (int m = k + 1; m < close && allHints; m++)
+                allHints = t[m].Is(",") || (t[m].Kind == TK.Word && LockHints.Contains(t[m].Text));
+            if (!allHints) continue;
+            int from = k > 0 && t[k - 1].Is("WITH") ? k - 1 : k;
+            t.RemoveRange(from, close - from + 1);
+            k = from - 1;
+        }
+        // TOP n -> LIMIT n
+        for (int k = 0; k < t.Count; k++)
+        {
+            if (!t[k].Is("TOP") || k == 0) continue;
+            bool afterSelect = t[k - 1].Is("SELECT") || t[k - 1].Is("DISTINCT") || t[k - 1].Is("ALL");
+            bool afterDml = t[k - 1].Is("UPDATE") || t[k - 1].Is("DELETE") || t[k - 1].Is("INSERT");
+            if (!afterSelect && !afterDml) continue;
+            List<Tok> count;
+            int end;
+            if (k + 1 < t.Count && t[k + 1].Is("(")) { end = Close(t, k + 1); count = t.GetRange(k + 1, end - k); }
+            else { end = k + 1; count = new List<Tok> { t[k + 1] }; }
+            int remEnd = end;
+            bool percent = remEnd + 1 < t.Count && t[remEnd + 1].Is("PERCENT");
+            if (percent) remEnd++;
+            if (remEnd + 2 < t.Count && t[remEnd + 1].Is("WITH") && t[remEnd + 2].Is("TIES")) remEnd += 2;
+            t.RemoveRange(k, remEnd - k + 1);
+            if (afterDml || percent) { k--; continue; }
+            // find the end of this SELECT: the ')' that closes its level, or the end
+            int depth = 0, pos = t.Count;
+            for (int m = k; m < t.Count; m++)
+            {
+                if (t[m].Is("(")) depth++;
+                else if (t[m].Is(")")) { if (depth == 0) { pos = m; break; } depth--; }
+                else if (depth == 0 && (t[m].Is("UNION") || t[m].Is("EXCEPT") || t[m].Is("INTERSECT"))) { pos = m; break; }
+            }
+            var lim = new List<Tok> { W("LIMIT") };
+            lim.AddRange(count);
+            t.InsertRange(pos, lim);
+            k--;
+        }
+        // functions and @@ variables
+        for (int k = 0; k < t.Count; k++)
+        {
+            var tk = t[k];
+            if (tk.Kind == TK.Var && tk.Text.StartsWith("@@"))
+            {
+                string v = tk.Text.ToUpperInvariant();
+                Tok[] rep = v switch
+                {
+                    "@@IDENTITY" => new[] { W("last_insert_rowid"), O("("), O(")") },
+                    "@@ROWCOUNT" => new[] { W("changes"), O("("), O(")") },
+                    "@@VERSION" => new[] { S("Microsoft SQL Server stand-in (SQLite " + SQLitePCL.raw.sqlite3_libversion().utf8_to_string() + ")") },
+                    "@@SERVERNAME" => new[] { S("localhost") },
+                    "@@ERROR" => new[] { new Tok(TK.Num, "0") },
+                    "@@TRANCOUNT" => new[] { W("trancount"), O("("), O(")") },
+                    "@@SPID" => new[] { W("spid"), O("("), O(")") },
+                    _ => null
+                };
+                if (rep != null) { t.RemoveAt(k); t.InsertRange(k, rep); }
+                continue;
+            }
+            if (tk.Kind != TK.Word || k + 1 >= t.Count || !t[k + 1].Is("(")) continue;
+            string name = tk.Text.ToUpperInvariant();
+            switch (name)
+            {
+                case "ISNULL": t[k] = W("IFNULL"); break;
+                case "SCOPE_IDENTITY": t[k] = W("last_insert_rowid"); break;
+                case "LEN": t[k] = W("tsql_len"); break;
+                case "SUBSTRING": t[k] = W("substr"); break;
+                case "LEFT": t[k] = W("tsql_left"); break;
+                case "RIGHT": t[k] = W("tsql_right"); break;
+                case "COUNT_BIG": t[k] = W("count"); break;
+                case "DB_NAME": { Args(t, k + 1, out int c); t.RemoveRange(k, c - k + 1); t.Insert(k, S(dbName)); break; }
+                case "DATEADD": case "DATEDIFF": case "DATEPART": case "DATENAME":
+                    if (k + 2 < t.Count && t[k + 2].IsName) t[k + 2] = S(t[k + 2].Text.ToLowerInvariant());
+                    break;
+                case "CONVERT":
+                    {
+                        // CONVERT(type[(n)], expr[, style]) -> tsql_convert('type', expr[, style])
+                        int m = k + 2, st = m, depth = 0;
+                        var sb = new StringBuilder();
+                        while (m < t.Count && !(depth == 0 && (t[m].Is(",") || t[m].Is(")"))))
+                        {
+                            if (t[m].Is("(")) depth++;
+                            if (t[m].Is(")")) depth--;
+                            sb.Append(t[m].Text); m++;
+                        }
+                        t.RemoveRange(st, m - st);
+                        t.Insert(st, S(sb.ToString()));
+                        t[k] = W("tsql_convert");
+                        break;
+                    }
+                case "CAST":
+                    {
+                        int close = Close(t, k + 1), depth = 0;
+                        for (int m = k + 2; m < close; m++)
+                        {
+                            if (t[m].Is("(")) depth++;
+                            if (t[m].Is(")")) depth--;
+                            if (depth == 0 && t[m].Is("AS") && m + 1 < close)
+                            {
+                                string aff = SqliteAffinity(t[m + 1].Text);
+                                t.RemoveRange(m + 1, close - m - 1);
+                                t.Insert(m + 1, W(aff));
+                                break;
+                            }
+                        }
+                        break;
+                    }
+                case "OBJECT_ID":
+                    {
+                        var args = Args(t, k + 1, out int c);
+                        var rep = new List<Tok> { O("("), W("SELECT"), W("id"), W("FROM"), W("sysobjects"), W("WHERE"), W("id"), O("="), W("objkey"), O("(") };
+                        rep.AddRange(args.Count > 0 ? args[0] : new List<Tok> { S("") });
+                        rep.Add(O(")")); rep.Add(O(")"));
+                        t.RemoveRange(k, c - k + 1); t.InsertRange(k, rep);
+                        break;
+                    }
+                case "COL_LENGTH":
+                    {
+                        var args = Args(t, k + 1, out int c);
+                        if (args.Count < 2) break;
+                        var rep = new List<Tok> { O("("), W("SELECT"), W("length"), W("FROM"), W("syscolumns"), W("WHERE"), W("id"), O("="), W("objkey"), O("(") };
+                        rep.AddRange(args[0]);
+                        rep.AddRange(new[] { O(")"), W("AND"), W("name"), O("=") });
+                        rep.AddRange(args[1]);
+                        rep.Add(O(")"));
+                        t.RemoveRange(k, c - k + 1); t.InsertRange(k, rep);
+                        break;
+                    }
+                case "CHARINDEX":
+                    t[k] = W("tsql_charindex"); break;
+            }
+        }
+        // string concatenation: '+' next to a string literal
+        for (int k = 1; k + 1 < t.Count; k++)
+        {
+            if (!t[k].Is("+")) continue;
+            if (IsStringish(t, k - 1, true) || IsStringish(t, k + 1, false)) t[k] = O("||");
+        }
+        // propagate: a || b + c  -> a || b || c
+        for (int k = 1; k + 1 < t.Count; k++)
+            if (t[k].Is("+") && ChainHasConcat(t, k)) t[k] = O("||");
+        return t;
+    }
+
+    static bool IsStringish(List<Tok> t, int k, bool left)
+    {
+        if (t[k].Kind == TK.Str) return true;
+        // CAST(... AS NVARCHAR...) / CONVERT(NVARCHAR, ...) as the operand
+        if (left && t[k].Is(")"))
+        {
+            int depth = 0;
+            for (int m = k; m >= 0; m--)
+            {
+                if (t[m].Is(")")) depth++;
+                else if (t[m].Is("(") && --depth == 0)
+                {
+                    if (m > 0 && (t[m - 1].Is("tsql_convert") && m + 1 < t.Count && t[m + 1].Kind == TK.Str && t[m + 1].Text.Contains("char", StringComparison.OrdinalIgnoreCase))) return true;
+                    if (m > 0 && t[m - 1].Is("CAST")) { for (int q = m; q < k; q++) if (t[q].Is("AS") && q + 1 < k && (t[q + 1].Text.Contains("char", StringComparison.OrdinalIgnoreCase) || t[q + 1].Is("TEXT"))) return true; }
+                    if (m > 0 && (t[m - 1].Is("LTRIM") || t[m - 1].Is("RTRIM") || t[m - 1].Is("UPPER") || t[m - 1].Is("LOWER") || t[m - 1].Is("substr") || t[m - 1].Is("tsql_left") || t[m - 1].Is("tsql_right") || t[m - 1].Is("REPLACE"))) return true;
+                    return false;
+                }
+            }
+        }
+        if (!left && k + 1 < t.Count && t[k + 1].Is("("))
+        {
+            if (t[k].Is("CAST"))
+            {
+                int c = Close(t, k + 1);
+                for (int q = k + 2; q < c; q++) if (t[q].Is("AS") && q + 1 < c && (t[q + 1].Text.Contains("char", StringComparison.OrdinalIgnoreCase) || t[q + 1].Is("TEXT"))) return true;
+            }
+            if (t[k].Is("tsql_convert") && k + 2 < t.Count && t[k + 2].Kind == TK.Str && t[k + 2].Text.Contains("char", StringComparison.OrdinalIgnoreCase)) return true;
+            if (t[k].Is("LTRIM") || t[k].Is("RTRIM") || t[k].Is("UPPER") || t[k].Is("LOWER") || t[k].Is("substr") || t[k].Is("tsql_left") || t[k].Is("tsql_right") || t[k].Is("REPLACE")) return true;
+        }
+        return false;
+    }
+
+    static bool ChainHasConcat(List<Tok> t, int k)
+    {
+        // look left and right at the same depth, over operands, for a '||'
+        int depth = 0;
+        for (int m = k - 1; m >= 0; m--)
+        {
+            if (t[m].Is(")")) depth++;
+            else if (t[m].Is("(")) { if (depth == 0) break; depth--; }
+            else if (depth == 0)
+            {
+                if (t[m].Is("||")) return true;
+                if (t[m].Is(",") || (t[m].Kind == TK.Word && IsClauseWord(t[m].Text)) || t[m].Is("=") || t[m].Is("<") || t[m].Is(">")) break;
+            }
+        }
+        depth = 0;
+        for (int m = k + 1; m < t.Count; m++)
+        {
+            if (t[m].Is("(")) depth++;
+            else if (t[m].Is(")")) { if (depth == 0) break; depth--; }
+            else if (depth == 0)
+            {
+                if (t[m].Is("||")) return true;
+                if (t[m].Is(",") || (t[m].Kind == TK.Word && IsClauseWord(t[m].Text)) || t[m].Is("=") || t[m].Is("<") || t[m].Is(">")) break;
+            }
+        }
+        return false;
+    }
+
+    static bool IsClauseWord(string w) => w.ToUpperInvariant() is "SELECT" or "FROM" or "WHERE" or "AND" or "OR" or "AS" or "ON" or "SET"
+        or "VALUES" or "THEN" or "ELSE" or "WHEN" or "END" or "ORDER" or "GROUP" or "HAVING" or "LIKE" or "IN" or "IS" or "NOT" or "LIMIT";
+
+    public static bool IsDateType(string baseType) => DateTypes.Contains(baseType);
+
+    /// <summary>The SQLite type for a CAST to a T-SQL type.</summary>
+    public static string SqliteAffinity(string type) => type.ToLowerInvariant() switch
+    {
+        "int" or "integer" or "bigint" or "smallint" or "tinyint" or "bit" => "INTEGER",
+        "float" or "real" or "decimal" or "numeric" or "money" or "smallmoney" => "REAL",
+        "varbinary" or "binary" or "image" => "BLOB",
+        _ => "TEXT"
+    };
+}
