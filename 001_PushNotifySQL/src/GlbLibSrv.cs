@@ -181,7 +181,6 @@ public partial class GlbLibSrv
         AddParams(p, "CURRCODE", o.CurrCode);
         AddParams(p, "CURREXC", o.CurrExc);
         AddParams(p, (string)LookupString(8800), o.CurrDate);
-        AddParams(p, "CURRDATE", GetDate());
         InsertTable("STOCKTRANS", p);
     }
 }

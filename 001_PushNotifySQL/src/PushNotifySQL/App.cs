@@ -296,7 +296,7 @@ public partial class GlbLibSrv
             for (int i = 0; i < SqlParams.Count; i++)
             {
                 myparam = (string)((System.Data.SqlClient.SqlParameter)SqlParams[i]).ParameterName;
-                if (myparam.Contains("_WhereEk"))
+                if (myparam.Contains("] = "))
                 {
                     my = myparam.Substring(myparam.IndexOf("@"), myparam.Length - myparam.IndexOf("@"));
                     myparam = myparam.Substring(0, myparam.IndexOf("@"));
@@ -307,7 +307,7 @@ public partial class GlbLibSrv
                 else
                 {
                     my = myparam;
-                    myparam = "_WhereEk";
+                    myparam = "] = ";
                     sql = sql + " [" + my.Replace("@", "") + myparam + my;
                 }
                 if (i < SqlParams.Count - 1)

@@ -104,9 +104,9 @@ public partial class GlbLibSrv
     public void CariHareketOlustur(String VTableName, int VRoot, int VRootId)
     {
         if (VRoot == 852)
-            dsTemp = GetDataTable("Select * From " + VTableName + " Where CompanyId=" + CompanyWhere() + " And Id=" + VRootId.ToString());
+            dsTemp = GetDataTable("Select * From " + VTableName + " Where " + CompanyWhere() + " And Id=" + VRootId.ToString());
         else
-            dsTemp = GetDataTable("Select * From " + VTableName + " Where CompanyId=" + CompanyWhere() + " And RootActType=" + VRoot.ToString() + " And Id=" + VRootId.ToString());
+            dsTemp = GetDataTable("Select * From " + VTableName + " Where " + CompanyWhere() + " And RootActType=" + VRoot.ToString() + " And Id=" + VRootId.ToString());
         if (KayıtVarmi(dsTemp))
         {
             DataRow dr = (DataRow)dsTemp.Rows[0];

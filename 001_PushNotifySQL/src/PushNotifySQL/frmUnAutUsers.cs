@@ -33,7 +33,7 @@ namespace PushBulletSQL
                     chkDestUserList.Items.Clear();
                     for (int i = 0; i < GetKontrol.Rows.Count; i++)
                     {
-                        chkDestUserList.Items.Add(GetKontrol.Rows[i]["KullaniciAdi"].ToString() + " - " + GetKontrol.Rows[i]["KullaniciID"].ToString());
+                        chkDestUserList.Items.Add(GetKontrol.Rows[i]["KullaniciAdi"].ToString() + " = " + GetKontrol.Rows[i]["KullaniciID"].ToString());
                     }
                 }
             }

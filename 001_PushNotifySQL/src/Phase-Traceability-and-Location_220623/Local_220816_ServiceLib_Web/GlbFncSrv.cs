@@ -162,7 +162,7 @@ public partial class GlbLibSrv
 
         result = 0;
 
-        dtGrt = this.GetDataTable("SELECT GRADEID FROM GRGRADE WHERE COMPANYID = "+Companyid+" and GRADENAME = '"+(GradeName ?? "").Replace("'", "''")+"'");
+        dtGrt = this.GetDataTable("SELECT GRADEID FROM GRADE WHERE COMPANYID = "+Companyid+" and GRADENAME = '"+(GradeName ?? "").Replace("'", "''")+"'");
 
         _arrData = new ArrayList();
 

@@ -167,7 +167,7 @@ public void BankaHareketOlustur(DataRow dr, int VRoot, double Total)
         AddParams(SqlParams, "BankID", bankTrans.BankId);
         AddParams(SqlParams, "TransDate", bankTrans.TransDate);
 
-        dsTemp = GetDataTableForParams("SELECT * FROM dbo.Bank_Transaction WHERE (Root = 508) AND (Companyid = @Companyid) AND (CPeriodid = @CPeriodid) AND (TransDate = @TransDate) AND (BankID = @BankID)", SqlParams);
+        dsTemp = GetDataTableForParams("SELECT ISNULL(MAX(ItemNo), 0) AS ItemNo FROM dbo.Bank_Transaction WHERE (Root = 508) AND (Companyid = @Companyid) AND (CPeriodid = @CPeriodid) AND (TransDate = @TransDate) AND (BankID = @BankID)", SqlParams);
 
         bankTrans.ItemNo = FieldToInt(dsTemp.Rows[0]["ItemNo"]) + 1;
         bankTrans.Root = VRoot;
@@ -256,7 +256,7 @@ public void BankaHareketOlustur(DataRow dr, int VRoot, double Total)
         AddParams(SqlParams, "CashID", cashTrans.CashId);
         AddParams(SqlParams, "TransDate", cashTrans.TransDate);
 
-        dsTemp = GetDataTableForParams("SELECT * FROM dbo.Cash_Transaction WHERE (Companyid = @Companyid) AND (CPeriodid = @CPeriodid) AND (TransDate = @TransDate) AND (CashID = @CashID)", SqlParams);
+        dsTemp = GetDataTableForParams("SELECT ISNULL(MAX(ItemNo), 0) AS ItemNo FROM dbo.Cash_Transaction WHERE (Companyid = @Companyid) AND (CPeriodid = @CPeriodid) AND (TransDate = @TransDate) AND (CashID = @CashID)", SqlParams);
 
         cashTrans.ItemNo = StrToInt(dsTemp.Rows[0]["ItemNo"].ToString()) + 1;
         cashTrans.Root = VRoot;
