@@ -53,6 +53,7 @@ namespace VelnoVik
 			ArrayList arrayList = new ArrayList();
 			for (int i = 0; i < GetCollectionCount2(GetDataRows(this.pageTable)); i++)
 			{
+				ClearArrayList(arrayList);
 				for (int j = 0; j < GetCollectionCount2(GetTableColumns(this.pageTable)); j++)
 				{
 					if (IsTextDifferent(GetDataRowValue(GetDataRowAt(GetDataRows(this.pageTable), i), GetColumnName(GetColumnAt(GetTableColumns(this.pageTable), j))).ToString(), ""))
@@ -147,6 +148,7 @@ namespace VelnoVik
 				}
 			}
 			this.SetTabSelectedIndex(this.mainTabs, 1);
+			ClearListItems(GetCheckedListItems(this.filterListBox));
 			AddListItems(GetCheckedListItems(this.filterListBox), ToStringArray(((IEnumerable)GetCheckedListItems(this.columnListBox)).Cast<string>().ToList()));
 		}
 

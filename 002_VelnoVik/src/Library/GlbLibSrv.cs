@@ -137,7 +137,7 @@ public partial class GlbLibSrv
     public bool inOtherForm = false;
     public string MirrorServer = "";
     public double ServerSnFarki = 0;
-    public bool MirroraGec = true;
+    public bool MirroraGec;
 
     public object GetPropertyValue(object src, string propName)
     {
@@ -289,7 +289,7 @@ public partial class GlbLibSrv
             }
             else
             {
-                ForceError = dt.ToString() == "true";
+                ForceError = dt.ToString().ToLower() == "true";
             }
         }
         catch

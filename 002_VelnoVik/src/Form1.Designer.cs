@@ -1,0 +1,547 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using Fenvivex.Library.Windows.Forms;
+
+namespace VelnoVik
+{
+    public partial class Form1
+    {
+        // Ana pencerenin tasarımı: üç sekme (Sayfa Yetkileri, Rapor Tanımları, Ayarlar), araç çubuğu ve durum çubuğu.
+        // Sayfa Yetkileri sekmesindeki mainTabs başlıksız adımlardır: 0 sayfa seçimi, 1 yetkiler (sağda sayfanın satırları), 2 diğer sayfalara kopyalama.
+        private void InitializeComponent()
+        {
+            int tab = 0;
+            T Init<T>(T control, string name, Size size) where T : Control
+            {
+                SetControlName(control, name);
+                SetControlSize(control, size);
+                SetControlTabIndex(control, tab++);
+                return control;
+            }
+            Label Caption(Label label, string name, string text)
+            {
+                Init(label, name, new Size(120, 26));
+                SetControlText(label, text);
+                SetLabelTextAlign(label, ContentAlignment.MiddleLeft);
+                SetControlDock(label, DockStyle.Fill);
+                return label;
+            }
+            Button Command(Button button, string name, string text, EventHandler click)
+            {
+                Init(button, name, new Size(90, 30));
+                SetControlText(button, text);
+                button.AutoSize = true;
+                SetButtonVisualStyleBackColor(button, true);
+                SetControlMargin(button, new Padding(3));
+                AddControlClickHandler(button, click);
+                return button;
+            }
+            void Page(TabPage page, string name, string text, int index)
+            {
+                SetControlName(page, name);
+                SetControlText(page, text);
+                SetTabPageLocation(page, new Point(4, 36));
+                SetControlPadding(page, new Padding(6));
+                SetTabPageTabIndex(page, index);
+                SetTabPageVisualStyleBackColor(page, true);
+            }
+            void Table(TableLayoutPanel table, string name, float[] columns, float[] rows)
+            {
+                // pozitif genişlik/yükseklik piksel, 0 kalan alan (yüzde 100), negatif kendiliğinden boyut
+                SetControlName(table, name);
+                SetControlDock(table, DockStyle.Fill);
+                SetTableCellBorderStyle(table, TableLayoutPanelCellBorderStyle.None);
+                SetTableGrowStyle(table, TableLayoutPanelGrowStyle.AddRows);
+                SetTableColumnCount(table, columns.Length);
+                foreach (float width in columns)
+                    AddColumnStyle(GetTableColumnStyles(table), width > 0 ? new ColumnStyle(SizeType.Absolute, width) : width == 0 ? new ColumnStyle(SizeType.Percent, 100F) : new ColumnStyle(SizeType.AutoSize));
+                SetTableRowCount(table, rows.Length);
+                foreach (float height in rows)
+                    AddRowStyle(GetTableRowStyles(table), height > 0 ? new RowStyle(SizeType.Absolute, height) : height == 0 ? new RowStyle(SizeType.Percent, 100F) : new RowStyle(SizeType.AutoSize));
+            }
+            void Cell(TableLayoutPanel table, Control control, int column, int row, int columnSpan = 1)
+            {
+                AddControlAtCell(GetTableControls(table), control, column, row);
+                if (columnSpan > 1)
+                    table.SetColumnSpan(control, columnSpan);
+            }
+            FlowLayoutPanel Buttons(string name, params Button[] buttons)
+            {
+                FlowLayoutPanel bar = Init(new FlowLayoutPanel(), name, new Size(500, 38));
+                SetControlDock(bar, DockStyle.Fill);
+                foreach (Button button in buttons)
+                    AddControlToCollection(GetControls(bar), button);
+                return bar;
+            }
+            DataGridView Grid(DataGridView grid, string name, params DataGridViewColumn[] columns)
+            {
+                Init(grid, name, new Size(500, 400));
+                SetAutoGenerateColumns(grid, false);
+                SetControlDock(grid, DockStyle.Fill);
+                grid.AllowUserToAddRows = false;
+                grid.AllowUserToDeleteRows = false;
+                grid.ReadOnly = true;
+                grid.MultiSelect = false;
+                grid.RowHeadersVisible = false;
+                grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+                grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+                grid.BackgroundColor = GetWhiteColor();
+                grid.Columns.AddRange(columns);
+                return grid;
+            }
+            T Column<T>(T column, string name, string header, int dataColumnId, float weight) where T : DataGridViewColumn
+            {
+                column.Name = name;
+                column.HeaderText = header;
+                column.DataPropertyName = GetLookupValue(dataColumnId);
+                column.FillWeight = weight;
+                return column;
+            }
+            ToolStripMenuItem MenuItem(string text, EventHandler click)
+            {
+                ToolStripMenuItem item = new ToolStripMenuItem();
+                SetToolStripItemText(item, text);
+                item.Click += click;
+                return item;
+            }
+
+            components = new Container();
+            mainToolStrip = new ToolStrip();
+            exportSplitButton = new ToolStripSplitButton();
+            statusBar = new StatusStrip();
+            statusLabel2 = new ToolStripStatusLabel();
+            tabExtender = new TabControlExtender();
+            firstTab = new TabPage();
+            secondTab = new TabPage();
+            optionsTab = new TabPage();
+            mainSplitter = new SplitContainer();
+            mainTabs = new TabControl();
+            homeTab = new TabPage();
+            reportTab = new TabPage();
+            detailTab = new TabPage();
+            homeLayout = new TableLayoutPanel();
+            headerPanel2 = new TableLayoutPanel();
+            detailPanel = new TableLayoutPanel();
+            pageComboBox = new ComboBox();
+            categoryCombo = new ComboBox();
+            categoryCombo2 = new ComboBox();
+            departmentComboBox = new ComboBox();
+            searchTextBox = new TextBox();
+            ColumnList = new CheckedListBox();
+            colorPanel = new Panel();
+            pickColorButton = new Button();
+            logoPictureBox = new PictureBox();
+            VisibleCheckBox = new CheckBox();
+            saveButton = new Button();
+            deleteButton = new Button();
+            mainGrid = new DataGridView();
+            descriptionColumn = new DataGridViewTextBoxColumn();
+            selectedColumn = new DataGridViewCheckBoxColumn();
+            idColumn = new DataGridViewTextBoxColumn();
+            gridContextMenu = new ContextMenuStrip(components);
+            rowContextMenu = new ContextMenuStrip(components);
+            noteLabel = new Label();
+            filterPanel = new Panel();
+            filterBox = new TextBox();
+            columnListBox = new CheckedListBox();
+            NameTextBox = new TextBox();
+            ActiveCheckBox = new CheckBox();
+            printButton = new Button();
+            editButton = new Button();
+            DataGrid = new DataGridView();
+            nameColumn = new DataGridViewTextBoxColumn();
+            activeColumn = new DataGridViewCheckBoxColumn();
+            dataTabs = new TabControl();
+            gridTab = new TabPage();
+            chartTab = new TabPage();
+            logTab = new TabPage();
+            applyButton = new Button();
+            filePathTextBox = new TextBox();
+            addButton = new Button();
+            detailGrid = new DataGridView();
+            messageColumn = new DataGridViewTextBoxColumn();
+            actionColumn = new DataGridViewButtonColumn();
+            Timer statusTimer = new Timer(components);
+
+            SuspendControlLayout(mainToolStrip);
+            SuspendControlLayout(statusBar);
+            SuspendControlLayout(tabExtender);
+            SuspendControlLayout(firstTab);
+            SuspendControlLayout(secondTab);
+            SuspendControlLayout(optionsTab);
+            BeginComponentInit(mainSplitter);
+            SuspendLayoutForControl(GetSplitPanel1(mainSplitter));
+            SuspendLayoutForControl(GetSplitPanel2(mainSplitter));
+            SuspendLayoutForControl(mainSplitter);
+            SuspendControlLayout(mainTabs);
+            SuspendControlLayout(homeLayout);
+            SuspendControlLayout(headerPanel2);
+            SuspendControlLayout(detailPanel);
+            SuspendControlLayout(dataTabs);
+            BeginComponentInit(logoPictureBox);
+            BeginComponentInit(mainGrid);
+            BeginComponentInit(DataGrid);
+            BeginComponentInit(detailGrid);
+            SuspendLayout();
+
+            // Araç çubuğu: bağlantı, veritabanı scripti, dışa aktarma / script çalıştırma, URL oluşturucu
+            SetControlName(mainToolStrip, "mainToolStrip");
+            SetToolStripItemText(exportSplitButton, "Tabloları Dışa Aktar");
+            exportSplitButton.ButtonClick += ExportAllTables;
+            exportSplitButton.DropDownItems.Add(MenuItem("Script Dosyası Çalıştır...", ImportFromFile));
+            mainToolStrip.Items.AddRange(new ToolStripItem[]
+            {
+                MenuItem("Bağlantı Ayarları...", OnColorDialogOk),
+                MenuItem("Veritabanı Scripti Çalıştır", ValidateAndSubmit),
+                exportSplitButton,
+                MenuItem("URL Oluşturucu...", OpenUrlGeneratorSettings)
+            });
+
+            // Durum çubuğu: saniyede bir yenilenen durum kodu
+            SetControlName(statusBar, "statusBar");
+            ToolStripStatusLabel statusCaption = new ToolStripStatusLabel();
+            SetToolStripItemText(statusCaption, "Durum Kodu:");
+            SetToolStripItemText(statusLabel2, "");
+            statusBar.Items.AddRange(new ToolStripItem[] { statusCaption, statusLabel2 });
+            statusTimer.Interval = 1000;
+            statusTimer.Tick += RefreshStatusTimestamp;
+            statusTimer.Enabled = true;
+
+            // Ana sekmeler: başlıkları Header* renkleriyle kendisi çizer
+            Init(tabExtender, "tabExtender", new Size(1100, 640));
+            SetControlDock(tabExtender, DockStyle.Fill);
+            SetTabAlignment(tabExtender, TabAlignment.Top);
+            SetTabDrawMode(tabExtender, TabDrawMode.OwnerDrawFixed);
+            SetTabSizeMode(tabExtender, TabSizeMode.Fixed);
+            SetTabItemSize(tabExtender, new Size(170, 32));
+            SetExtenderHeaderAlignment(tabExtender, ContentAlignment.MiddleCenter);
+            SetExtenderHeaderBackColor(tabExtender, CreateColorFromRgb(52, 73, 94));
+            SetExtenderHeaderFont(tabExtender, new Font("Segoe UI", 10F, FontStyle.Bold));
+            SetExtenderHeaderForeColor(tabExtender, GetWhiteColor());
+            SetExtenderSelectedHeaderBackColor(tabExtender, CreateColorFromRgb(0, 122, 204));
+            AddTabSelectedIndexChangedHandler(tabExtender, new EventHandler(LoadFormData));
+            Page(firstTab, "firstTab", "Sayfa Yetkileri", 0);
+            Page(secondTab, "secondTab", "Rapor Tanımları", 1);
+            Page(optionsTab, "optionsTab", "Ayarlar", 2);
+            tabExtender.TabPages.AddRange(new TabPage[] { firstTab, secondTab, optionsTab });
+
+            // --- Sekme 0: Sayfa Yetkileri ---
+            SetControlName(mainSplitter, "mainSplitter");
+            SetSplitContainerDock(mainSplitter, DockStyle.Fill);
+            SetControlSize(mainSplitter, new Size(1080, 590));
+            SetSplitterDistance(mainSplitter, 560);
+            SetSplitPanel2Collapsed(mainSplitter, true);
+            AddControlToCollection(GetControls(GetSplitPanel1(mainSplitter)), mainTabs);
+            AddControlToCollection(GetControls(GetSplitPanel2(mainSplitter)), mainGrid);
+            AddControlToCollection(GetControls(firstTab), mainSplitter);
+
+            Init(mainTabs, "mainTabs", new Size(560, 590));
+            SetControlDock(mainTabs, DockStyle.Fill);
+            SetTabAppearance(mainTabs, TabAppearance.FlatButtons);
+            SetTabItemSize(mainTabs, new Size(0, 1));
+            SetTabSizeMode(mainTabs, TabSizeMode.Fixed);
+            SetTabMultiline(mainTabs, true);
+            AddTabSelectedIndexChangedHandler(mainTabs, new EventHandler(UpdateSplitterState));
+            Page(homeTab, "homeTab", "Sayfa", 0);
+            Page(reportTab, "reportTab", "Yetkiler", 1);
+            Page(detailTab, "detailTab", "Kopyala", 2);
+            mainTabs.TabPages.AddRange(new TabPage[] { homeTab, reportTab, detailTab });
+
+            // Adım 0: sayfa seçimi
+            Table(homeLayout, "homeLayout", new float[] { 120F, 360F, -1F, 0F }, new float[] { 40F, 0F });
+            Init(pageComboBox, "pageComboBox", new Size(300, 25));
+            SetControlDock(pageComboBox, DockStyle.Fill);
+            SetComboDropDownStyle(pageComboBox, ComboBoxStyle.DropDownList);
+            SetListFormattingEnabled(pageComboBox, true);
+            AddComboSelectedIndexChangedHandler(pageComboBox, new EventHandler(LoadPageTable));
+            Cell(homeLayout, Caption(regionLabel = new Label(), "regionLabel", "Sayfa"), 0, 0);
+            Cell(homeLayout, pageComboBox, 1, 0);
+            Cell(homeLayout, Command(new Button(), "nextButton", "İleri >", ApplyColumnFilters), 2, 0);
+            AddControlToCollection(GetControls(homeTab), homeLayout);
+
+            // Adım 1: seçilen sayfanın kategori yetkileri (categoryCombo, Rapor Tanımları sekmesinde detailPanel'e taşınır)
+            Table(headerPanel2, "headerPanel2", new float[] { 120F, 0F, -1F }, new float[] { 36F, 32F, 150F, 32F, 36F, 36F, 104F, 30F, 42F, 0F });
+            Init(categoryCombo, "categoryCombo", new Size(300, 25));
+            SetControlDock(categoryCombo, DockStyle.Fill);
+            SetComboDropDownStyle(categoryCombo, ComboBoxStyle.DropDownList);
+            SetListFormattingEnabled(categoryCombo, true);
+            AddComboSelectedIndexChangedHandler(categoryCombo, new EventHandler(OnSearchClick));
+            Init(searchTextBox, "searchTextBox", new Size(300, 25));
+            SetControlDock(searchTextBox, DockStyle.Fill);
+            Init(ColumnList, "ColumnList", new Size(300, 144));
+            SetControlDock(ColumnList, DockStyle.Fill);
+            ColumnList.CheckOnClick = true;
+            ColumnList.ContextMenuStrip = rowContextMenu;
+            Init(departmentComboBox, "departmentComboBox", new Size(300, 25));
+            SetControlDock(departmentComboBox, DockStyle.Fill);
+            SetComboDropDownStyle(departmentComboBox, ComboBoxStyle.DropDown);
+            Init(colorPanel, "colorPanel", new Size(80, 26));
+            colorPanel.BorderStyle = BorderStyle.FixedSingle;
+            SetControlMargin(colorPanel, new Padding(3, 5, 3, 5));
+            SetControlDock(colorPanel, DockStyle.Left);
+            Init(categoryCombo2, "categoryCombo2", new Size(300, 25));
+            SetControlDock(categoryCombo2, DockStyle.Fill);
+            SetComboDropDownStyle(categoryCombo2, ComboBoxStyle.DropDownList);
+            SetListFormattingEnabled(categoryCombo2, true);
+            AddComboItemRange(GetComboBoxItems(categoryCombo2), new object[]
+            {
+                "shopping cart", "delivery truck", "money", "wallet", "credit card", "invoice", "barcode", "box",
+                "warehouse", "price tag", "user", "users", "calendar", "map marker", "report", "chart",
+                "settings", "printer", "camera", "message", "phone", "home", "search", "sync", "logout"
+            });
+            // seçilen logo önce web sitesinden indirilir, sonra seçili renkle gösterilir ("Tümünü Getir" her birini seçer)
+            AddComboSelectedIndexChangedHandler(categoryCombo2, new EventHandler((sender, e) => FetchRecordsFromWeb()));
+            AddComboSelectedIndexChangedHandler(categoryCombo2, new EventHandler(RefreshLogoImage));
+            Init(logoPictureBox, "logoPictureBox", new Size(96, 96));
+            logoPictureBox.BorderStyle = BorderStyle.FixedSingle;
+            logoPictureBox.SizeMode = PictureBoxSizeMode.Zoom;
+            SetControlBackColor(logoPictureBox, GetBlackColor());
+            AddControlClickHandler(logoPictureBox, new EventHandler(ToggleColorPreview));
+            Init(VisibleCheckBox, "VisibleCheckBox", new Size(300, 24));
+            SetControlText(VisibleCheckBox, "Sayfa uygulamada görünsün");
+            Cell(headerPanel2, Caption(reportTitleLabel = new Label(), "reportTitleLabel", "Kategori"), 0, 0);
+            Cell(headerPanel2, categoryCombo, 1, 0);
+            Cell(headerPanel2, Caption(periodLabel = new Label(), "periodLabel", "Görünen Ad"), 0, 1);
+            Cell(headerPanel2, searchTextBox, 1, 1);
+            Cell(headerPanel2, Caption(userLabel = new Label(), "userLabel", "Yetkiler"), 0, 2);
+            Cell(headerPanel2, ColumnList, 1, 2);
+            Cell(headerPanel2, Caption(pathLabel = new Label(), "pathLabel", "Klasör"), 0, 3);
+            Cell(headerPanel2, departmentComboBox, 1, 3);
+            Cell(headerPanel2, Caption(colorLabel = new Label(), "colorLabel", "Buton Rengi"), 0, 4);
+            Cell(headerPanel2, colorPanel, 1, 4);
+            Cell(headerPanel2, Command(pickColorButton, "pickColorButton", "Renk Seç...", PickColorAndApply), 2, 4);
+            Cell(headerPanel2, Caption(exportLabel = new Label(), "exportLabel", "Logo"), 0, 5);
+            Cell(headerPanel2, categoryCombo2, 1, 5);
+            Cell(headerPanel2, Command(new Button(), "fetchAllButton", "Tümünü Getir", PopulateCategoryCombo), 2, 5);
+            Cell(headerPanel2, logoPictureBox, 1, 6);
+            Cell(headerPanel2, VisibleCheckBox, 1, 7);
+            Cell(headerPanel2, Buttons("permissionButtons",
+                Command(saveButton, "saveButton", "Kaydet", OnSaveClick),
+                Command(deleteButton, "deleteButton", "Sil", ExportPageRows),
+                Command(new Button(), "copyButton", "Diğer Sayfalara Kopyala...", ShowStatusTab),
+                Command(new Button(), "backButton", "< Geri", SelectPreviousTab)), 0, 8, 3);
+            AddControlToCollection(GetControls(reportTab), headerPanel2);
+
+            // Sayfanın kategori satırları: 2. sütun (index 1) tıklanınca sayfanın görünürlüğü değişir, satır tıklanınca kategori seçilir
+            Grid(mainGrid, "mainGrid",
+                Column(descriptionColumn, "descriptionColumn", "Kategori", 20152, 60F),
+                Column(selectedColumn, "selectedColumn", "Görünür", 24016, 20F),
+                Column(new DataGridViewTextBoxColumn(), "logoColumn", "Logo", 24004, 30F));
+            mainGrid.ContextMenuStrip = gridContextMenu;
+            mainGrid.CellClick += SaveCellEdit;
+            // SaveFormSettings: metni GetLookupValue(24762) olan öğe işaretler, öteki kaldırır; menünün sahibi ızgaraysa sayfa bayraklarını, değilse yetki listesini
+            gridContextMenu.Items.AddRange(new ToolStripItem[]
+            {
+                MenuItem(GetLookupValue(24762), SaveFormSettings),
+                MenuItem("Tümünü Kaldır", SaveFormSettings),
+                new ToolStripSeparator(),
+                MenuItem("Satırları Tabloya Ekle", SendFilteredRows)
+            });
+            rowContextMenu.Items.AddRange(new ToolStripItem[]
+            {
+                MenuItem(GetLookupValue(24762), SaveFormSettings),
+                MenuItem("Tümünü Kaldır", SaveFormSettings)
+            });
+
+            // Adım 2: yetkileri diğer sayfalara kopyalama (liste, süzme kutusuna göre)
+            Init(noteLabel, "noteLabel", new Size(540, 32));
+            SetControlDock(noteLabel, DockStyle.Top);
+            SetControlFont(noteLabel, new Font("Segoe UI", 9.75F, FontStyle.Bold));
+            SetLabelTextAlign(noteLabel, ContentAlignment.MiddleLeft);
+            Init(filterPanel, "filterPanel", new Size(540, 32));
+            SetControlDock(filterPanel, DockStyle.Top);
+            Init(filterBox, "filterBox", new Size(300, 25));
+            SetControlLocation(filterBox, new Point(60, 3));
+            filterBox.TextChanged += MoveSelectedUsers;
+            Label filterLabel = Caption(new Label(), "filterLabel", "Süz:");
+            SetControlDock(filterLabel, DockStyle.None);
+            SetControlLocation(filterLabel, new Point(0, 2));
+            SetControlSize(filterLabel, new Size(56, 26));
+            AddControlToCollection(GetControls(filterPanel), filterBox);
+            AddControlToCollection(GetControls(filterPanel), filterLabel);
+            Init(columnListBox, "columnListBox", new Size(540, 400));
+            SetControlDock(columnListBox, DockStyle.Fill);
+            columnListBox.CheckOnClick = true;
+            FlowLayoutPanel copyButtons = Buttons("copyButtons",
+                Command(new Button(), "applyCopyButton", "Seçili Sayfalara Kopyala", ImportPagesFromText),
+                Command(new Button(), "copyBackButton", "< Geri", SelectPreviousTab));
+            SetControlDock(copyButtons, DockStyle.Bottom);
+            AddControlToCollection(GetControls(detailTab), columnListBox);
+            AddControlToCollection(GetControls(detailTab), filterPanel);
+            AddControlToCollection(GetControls(detailTab), noteLabel);
+            AddControlToCollection(GetControls(detailTab), copyButtons);
+
+            // --- Sekme 1: Rapor Tanımları (kategori başına) ---
+            Table(detailPanel, "detailPanel", new float[] { 120F, 400F, -1F, 0F }, new float[] { 36F, 34F, 42F });
+            SetControlDock(detailPanel, DockStyle.Top);
+            SetControlSize(detailPanel, new Size(1080, 114));
+            Init(NameTextBox, "NameTextBox", new Size(300, 25));
+            SetControlDock(NameTextBox, DockStyle.Fill);
+            Init(ActiveCheckBox, "ActiveCheckBox", new Size(90, 24));
+            SetControlText(ActiveCheckBox, "Aktif");
+            Cell(detailPanel, Caption(new Label(), "categoryLabel", "Kategori"), 0, 0);
+            Cell(detailPanel, Caption(nameLabel = new Label(), "nameLabel", "Rapor Adı"), 0, 1);
+            Cell(detailPanel, NameTextBox, 1, 1);
+            Cell(detailPanel, ActiveCheckBox, 2, 1);
+            Command(editButton, "editButton", "Tasarla", RunReportClick);
+            SetControlName(editButton, GetLookupValue(29590));   // RunReportClick bu adla tasarımcıyı açar
+            Cell(detailPanel, Buttons("reportButtons",
+                Command(new Button(), "reportSaveButton", "Kaydet", LoadGridData),
+                Command(new Button(), "reportDeleteButton", "Sil", ConfirmAndReloadUsers),
+                Command(new Button(), "unAuthUsersButton", "Yetkisiz Kullanıcılar...", LoadUnauthorizedUsers),
+                Command(printButton, "printButton", "Göster", RunReportClick),
+                editButton), 0, 2, 4);
+            Grid(DataGrid, "DataGrid",
+                Column(nameColumn, "nameColumn", "Rapor Adı", 20152, 80F),
+                Column(activeColumn, "activeColumn", "Aktif", 25220, 20F));
+            DataGrid.CellClick += UserGridCellClick;
+            AddControlToCollection(GetControls(secondTab), DataGrid);
+            AddControlToCollection(GetControls(secondTab), detailPanel);
+
+            // --- Sekme 2: Ayarlar (kurulum parametreleri, başlık, ayrıntı listesi) ---
+            Init(dataTabs, "dataTabs", new Size(1080, 540));
+            SetControlDock(dataTabs, DockStyle.Fill);
+            AddTabSelectedIndexChangedHandler(dataTabs, new EventHandler(UpdateButtonState));
+            Page(gridTab, "gridTab", "Genel", 0);
+            Page(chartTab, "chartTab", "Bilgiler", 1);
+            Page(logTab, "logTab", "Liste", 2);
+            dataTabs.TabPages.AddRange(new TabPage[] { gridTab, chartTab, logTab });
+            FlowLayoutPanel optionButtons = Buttons("optionButtons", Command(applyButton, "applyButton", "Kaydet", BuildReportParameters));
+            SetControlDock(optionButtons, DockStyle.Bottom);
+            optionButtons.FlowDirection = FlowDirection.RightToLeft;
+            AddControlToCollection(GetControls(optionsTab), dataTabs);
+            AddControlToCollection(GetControls(optionsTab), optionButtons);
+
+            Label titleCaption = Caption(titleLabel = new Label(), "titleLabel", "Program Başlığı");
+            SetControlDock(titleCaption, DockStyle.None);
+            SetControlLocation(titleCaption, new Point(16, 16));
+            Init(TitleTextBox = new TextBox(), "TitleTextBox", new Size(480, 25));
+            SetControlLocation(TitleTextBox, new Point(140, 16));
+            AddControlToCollection(GetControls(gridTab), titleCaption);
+            AddControlToCollection(GetControls(gridTab), TitleTextBox);
+            var flags = new (CheckBox box, string name, string text)[]
+            {
+                (SummaryCheckBox = new CheckBox(), nameof(SummaryCheckBox), "Özet"),
+                (DetailsCheckBox = new CheckBox(), nameof(DetailsCheckBox), "Ayrıntılar"),
+                (EnabledCheckBox = new CheckBox(), nameof(EnabledCheckBox), "Etkin"),
+                (PrintCheckBox = new CheckBox(), nameof(PrintCheckBox), "Yazdırma"),
+                (ExportCheckBox = new CheckBox(), nameof(ExportCheckBox), "Dışa Aktarma"),
+                (HeaderCheckBox = new CheckBox(), nameof(HeaderCheckBox), "Başlık"),
+                (ApprovedCheckBox = new CheckBox(), nameof(ApprovedCheckBox), "Onay"),
+                (ReviewCheckBox = new CheckBox(), nameof(ReviewCheckBox), "Gözden Geçirme"),
+                (LockCheckBox = new CheckBox(), nameof(LockCheckBox), "Kilit"),
+                (NotifyCheckBox = new CheckBox(), nameof(NotifyCheckBox), "Bildirim"),
+                (HiddenCheckBox = new CheckBox(), nameof(HiddenCheckBox), "Gizli"),
+                (extraCheckBox = new CheckBox(), nameof(extraCheckBox), "Ek Seçenek"),
+                (ReadOnlyCheckBox = new CheckBox(), nameof(ReadOnlyCheckBox), "Salt Okunur"),
+                (RequiredCheckBox = new CheckBox(), nameof(RequiredCheckBox), "Zorunlu"),
+                (ArchiveCheckBox = new CheckBox(), nameof(ArchiveCheckBox), "Arşiv")
+            };
+            for (int i = 0; i < flags.Length; i++)
+            {
+                Init(flags[i].box, flags[i].name, new Size(220, 24));
+                SetControlText(flags[i].box, flags[i].text);
+                SetControlLocation(flags[i].box, new Point(16 + i / 5 * 240, 60 + i % 5 * 32));
+                AddControlToCollection(GetControls(gridTab), flags[i].box);
+            }
+
+            Init(TypeComboBox = new ComboBox(), nameof(TypeComboBox), new Size(260, 25));
+            SetComboDropDownStyle(TypeComboBox, ComboBoxStyle.DropDownList);
+            AddComboItemRange(GetComboBoxItems(TypeComboBox), new object[] { "Standart", "Gelişmiş", "Özel" });
+            Init(StatusComboBox = new ComboBox(), nameof(StatusComboBox), new Size(260, 25));
+            SetComboDropDownStyle(StatusComboBox, ComboBoxStyle.DropDown);
+            AddComboItemRange(GetComboBoxItems(StatusComboBox), new object[] { "Aktif", "Pasif" });
+            var fields = new (Control box, string name, string text)[]
+            {
+                (CodeTextBox = new TextBox(), nameof(CodeTextBox), "Kod"),
+                (TypeComboBox, nameof(TypeComboBox), "Tür"),
+                (StatusComboBox, nameof(StatusComboBox), "Durum"),
+                (AmountTextBox = new TextBox(), nameof(AmountTextBox), "Tutar"),
+                (QuantityTextBox = new TextBox(), nameof(QuantityTextBox), "Miktar"),
+                (DateTextBox = new TextBox(), nameof(DateTextBox), "Tarih"),
+                (ReferenceTextBox = new TextBox(), nameof(ReferenceTextBox), "Referans"),
+                (ContactTextBox = new TextBox(), nameof(ContactTextBox), "İletişim"),
+                (OwnerTextBox = new TextBox(), nameof(OwnerTextBox), "Sahibi"),
+                (AddressTextBox = new TextBox(), nameof(AddressTextBox), "Adres"),
+                (RemarksTextBox = new TextBox(), nameof(RemarksTextBox), "Açıklama")
+            };
+            for (int i = 0; i < fields.Length; i++)
+            {
+                Point at = new Point(16 + i / 6 * 420, 16 + i % 6 * 36);
+                Label label = Caption(new Label(), fields[i].name + "Label", fields[i].text);
+                SetControlDock(label, DockStyle.None);
+                SetControlLocation(label, at);
+                Init(fields[i].box, fields[i].name, new Size(260, 25));
+                SetControlLocation(fields[i].box, new Point(at.X + 124, at.Y));
+                AddControlToCollection(GetControls(chartTab), label);
+                AddControlToCollection(GetControls(chartTab), fields[i].box);
+            }
+
+            // Ayrıntı listesi: kayıt eklenir, "Sil"e (satıra) tıklanınca silinir
+            Init(topPanel = new Panel(), "topPanel", new Size(1060, 36));
+            SetControlDock(topPanel, DockStyle.Top);
+            Init(filePathTextBox, "filePathTextBox", new Size(320, 25));
+            SetControlLocation(filePathTextBox, new Point(70, 4));
+            Command(addButton, "addButton", "Ekle", SearchRecords);
+            SetControlLocation(addButton, new Point(396, 1));
+            Label entryLabel = Caption(fileLabel = new Label(), "fileLabel", "Kayıt");
+            SetControlDock(entryLabel, DockStyle.None);
+            SetControlLocation(entryLabel, new Point(0, 3));
+            SetControlSize(entryLabel, new Size(64, 26));
+            AddControlToCollection(GetControls(topPanel), filePathTextBox);
+            AddControlToCollection(GetControls(topPanel), addButton);
+            AddControlToCollection(GetControls(topPanel), entryLabel);
+            Grid(detailGrid, "detailGrid",
+                Column(idColumn, GetLookupValue(31824), "No", 31824, 10F),   // OnGridCellClick silinecek kaydı bu adla okur
+                Column(messageColumn, "messageColumn", "Kayıt", 31808, 75F),
+                actionColumn);
+            actionColumn.Name = "actionColumn";
+            actionColumn.HeaderText = "Sil";
+            actionColumn.Text = "Sil";
+            actionColumn.UseColumnTextForButtonValue = true;
+            actionColumn.FillWeight = 15F;
+            detailGrid.CellClick += OnGridCellClick;
+            AddControlToCollection(GetControls(logTab), detailGrid);
+            AddControlToCollection(GetControls(logTab), topPanel);
+
+            // Form
+            SetControlName(this, "Form1");
+            SetControlText(this, "VelnoVik - Mobil Uygulama Yönetimi");
+            SetControlFont(this, new Font("Segoe UI", 9F));
+            ClientSize = new Size(1100, 720);
+            MinimumSize = new Size(900, 600);
+            SetFormStartPosition(this, FormStartPosition.CenterScreen);
+            AddControlToCollection(GetControls(this), tabExtender);
+            AddControlToCollection(GetControls(this), mainToolStrip);
+            AddControlToCollection(GetControls(this), statusBar);
+            Load += HandleFormLoad;
+            Shown += MarkDataLoaded;
+
+            ((ISupportInitialize)detailGrid).EndInit();
+            ((ISupportInitialize)DataGrid).EndInit();
+            ((ISupportInitialize)mainGrid).EndInit();
+            ((ISupportInitialize)logoPictureBox).EndInit();
+            dataTabs.ResumeLayout(false);
+            detailPanel.ResumeLayout(false);
+            headerPanel2.ResumeLayout(false);
+            homeLayout.ResumeLayout(false);
+            mainTabs.ResumeLayout(false);
+            mainSplitter.Panel1.ResumeLayout(false);
+            mainSplitter.Panel2.ResumeLayout(false);
+            ((ISupportInitialize)mainSplitter).EndInit();
+            mainSplitter.ResumeLayout(false);
+            optionsTab.ResumeLayout(false);
+            secondTab.ResumeLayout(false);
+            firstTab.ResumeLayout(false);
+            tabExtender.ResumeLayout(false);
+            statusBar.ResumeLayout(false);
+            statusBar.PerformLayout();
+            mainToolStrip.ResumeLayout(false);
+            mainToolStrip.PerformLayout();
+            ResumeLayout(false);
+            PerformLayout();
+        }
+    }
+}
