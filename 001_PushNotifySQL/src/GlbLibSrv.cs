@@ -136,7 +136,7 @@ public partial class GlbLibSrv
                     StT.QExit = StrToFloat(DR[(string)LookupString(1592)].ToString());
                     StT.Credit = StT.QExit * StT.Price;
                 }
-                StT.CurrTotal = StT.Debit + StT.Credit;
+                StT.Total = StT.CurrTotal = StT.Debit + StT.Credit;
                 InsertStockTransaction(StT);
                 StT.ItemNo++;
             }

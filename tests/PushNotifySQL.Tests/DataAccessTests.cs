@@ -60,4 +60,19 @@ public class DataAccessTests
         Assert.Null(lib.GetDataTable("SELECT * FROM NO_SUCH_TABLE"));
         Assert.Contains("NO_SUCH_TABLE", File.ReadAllText(lib.ProgramPath + "Source\\Chatlog"));
     }
+
+    [Fact]
+    public void FailedStatementRollsTheTransactionBackAndThrows()
+    {
+        lib.RunCommand("CREATE TABLE T2 (ID INT)", null);
+        lib.BeginTransaction();
+        lib.RunCommand("INSERT INTO T2 VALUES (1)", null);
+        Assert.ThrowsAny<Exception>(() => lib.RunCommand("INSERT INTO NO_SUCH_TABLE VALUES (1)", null));
+        lib.CommitTransaction();   // nothing left to commit
+        Assert.Equal(0, lib.GetDataTable("SELECT * FROM T2").Rows.Count);
+        lib.BeginTransaction();
+        lib.RunCommand("INSERT INTO T2 VALUES (2)", null);
+        lib.CommitTransaction();
+        Assert.Equal(2, lib.GetDataTable("SELECT * FROM T2").Rows[0][0]);
+    }
 }

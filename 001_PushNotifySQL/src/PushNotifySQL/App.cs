@@ -215,7 +215,7 @@ public partial class GlbLibSrv
         if (System.IO.File.Exists(ProgramPath + @"\" + xmlfile))
         {
             ds = new System.Data.DataSet();
-            ds.ReadXml(ProgramPath + @"\" + xmlfile);
+            using (System.IO.Stream s = System.IO.File.OpenRead(ProgramPath + @"\" + xmlfile)) ds.ReadXml(s);
             ROW = ds.Tables["tbl"].Select("UP = '" + Key + "'");
 
         }
@@ -253,7 +253,7 @@ public partial class GlbLibSrv
         if (System.IO.File.Exists(ProgramPath + @"\" + xmlFile))
         {
             ds = new System.Data.DataSet();
-            ds.ReadXml(ProgramPath + @"\" + xmlFile);
+            using (System.IO.Stream s = System.IO.File.OpenRead(ProgramPath + @"\" + xmlFile)) ds.ReadXml(s);
 
         }
         else
