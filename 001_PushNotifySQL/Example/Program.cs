@@ -56,7 +56,7 @@ static class Program
         Sql(batches);
         Show("Şema (PushNotifySQL.sql)", batches.Length + " deyim çalıştı");
 
-        Sql("INSERT INTO COMPANY VALUES (1, 'Örnek Ticaret A.Ş.', 'TL', 7)",
+        Sql("INSERT INTO COMPANY (COMPANYID, COMPANYNAME, CURRCODE, CPERIODID) VALUES (1, 'Örnek Ticaret A.Ş.', 'TL', 7)",
             // fiş türleri: 101 satış faturası (stok çıkışı), 601 gider fişi
             "INSERT INTO ROOT VALUES (101, 'Satış Faturası', 'INVOICEITEM', 'F', 3501, 'B', 3502, 'B', 3503, 'B', 3504, 'A', NULL, NULL)",
             "INSERT INTO ROOT VALUES (601, 'Gider Fişi', NULL, 'F', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 3601, 'B')",

@@ -17,7 +17,16 @@ CREATE TABLE COMPANY (
     COMPANYID INT NOT NULL PRIMARY KEY,
     COMPANYNAME NVARCHAR(100) NULL,
     CURRCODE NVARCHAR(10) NULL,          -- sistem dövizi
-    CPERIODID INT NULL                   -- geçerli dönem
+    CPERIODID INT NULL,                  -- geçerli dönem
+    ID INT NULL,                         -- VelnoVik bağlanırken firma numarasıyla (FIRMNO) okur
+    FIRMNO INT NULL
+)
+GO
+
+-- Firmanın döviz tanımı: VelnoVik bağlanırken sistem dövizini (REF_NO) buradan okur.
+CREATE TABLE CompanyDoviz (
+    FIRMNO INT NOT NULL,
+    REF_NO NVARCHAR(10) NULL
 )
 GO
 

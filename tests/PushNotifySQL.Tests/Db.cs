@@ -22,7 +22,7 @@ static class Db
 
     static readonly string[] Data =
     {
-        "INSERT INTO COMPANY VALUES (1, 'Örnek A.Ş.', 'TL', 7)",
+        "INSERT INTO COMPANY (COMPANYID, COMPANYNAME, CURRCODE, CPERIODID) VALUES (1, 'Örnek A.Ş.', 'TL', 7)",
         // ROOT, ROOTNAME, DETAILTABLE, NOTTRANSFER, Type/Bank/Cash/Stock/Exprev TransType and BA
         "INSERT INTO ROOT VALUES (101, 'Satış faturası', 'INVOICEITEM', 'F', 3501, 'B', 3502, 'B', 3503, 'B', 3504, 'A', NULL, NULL)," +
         " (102, 'Proforma', 'INVOICEITEM', 'F', 3505, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL)," +
