@@ -172,7 +172,7 @@ namespace VelnoVik
 			{
 				if (IsCheckedListItemChecked(this.columnListBox, i))
 				{
-					DataTable dataTable = this.pageTable;
+					DataTable dataTable = this.pageTable.Copy();
 					string value = (string)TrimString(((object[])SplitText(GetListItemText(this.columnListBox, GetListItemAt(GetCheckedListItems(this.columnListBox), i)), new char[]
 					{
 						'='

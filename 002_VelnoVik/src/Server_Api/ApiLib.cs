@@ -212,7 +212,7 @@ public partial class GlbLibSrv
         if ((File.Exists(ProgramPath + @"\" + xmlfile)))
         {
             dset = new DataSet();
-            dset.ReadXml((ProgramPath + @"\" + xmlfile));
+            using (Stream s = File.OpenRead(ProgramPath + @"\" + xmlfile)) dset.ReadXml(s);
             rows = dset.Tables[0].Select("Key='" + Key + "'");
 
             if ((rows.Length == 1))
@@ -242,7 +242,7 @@ public partial class GlbLibSrv
 
         if ((File.Exists(ProgramPath + @"\" + xmlFile)))
         {
-            dset.ReadXml((ProgramPath + @"\" + xmlFile));
+            using (Stream s = File.OpenRead(ProgramPath + @"\" + xmlFile)) dset.ReadXml(s);
             rows = dset.Tables[0].Select("Key='" + Key + "'");
 
             if ((rows.Length == 1))
