@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Windows.Forms;
 using Stimulsoft.Report.Design;
 
@@ -61,8 +62,11 @@ namespace VelnoVik
 
             baseUrl = Base64Encode((string)ReportToJson(report));
             RunDatabaseCommand(dataService, string.Concat(new string[] {
-                "UPDATE REPORTDEFS SET REPORTFILE = '", baseUrl, "', REPORTVD = '", ((string)SerializeToJson(reportvd)).Replace("'", "''"),
-                "' WHERE CATEGORY = ", GetKeyValueItemKey(settings).ToString(), " AND REPORTNAME = '", NameTextBox.Text.Replace("'", "''"), "'" }), null);
+                "UPDATE ", GetLookupValue(7568), " SET ", GetLookupValue(29752), " = '", baseUrl, "', ", GetLookupValue(20486), " = '",
+                ((string)SerializeToJson(reportvd)).Replace("'", "''"), "' WHERE ", GetLookupValue(20044), " = ", GetKeyValueItemKey(settings).ToString(),
+                " AND ", GetLookupValue(20152), " = '", NameTextBox.Text.Replace("'", "''"), "'" }), null);
+            userTable = (DataTable)GetDataTableByName(dataService, string.Concat(GetLookupValue(23466), GetKeyValueItemKey(settings).ToString(), GetLookupValue(25254)));
+            DataGrid.DataSource = userTable;
             SetSavingProcessed(e, true);
         }
     }

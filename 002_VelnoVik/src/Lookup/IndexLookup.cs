@@ -228,8 +228,8 @@ namespace Lookup
             { 20122, "NVARCHAR(200)" },
             { 20152, "Description" }, // kategori adı / rapor adı / cihaz açıklaması
             { 20178, "Version" },
-            { 20192, "CREATE TABLE MobilRaporlar (Id INT IDENTITY(1,1) NOT NULL PRIMARY KEY, Type INT NULL, Active BIT NULL, Description NVARCHAR(200) NULL, Layout NVARCHAR(MAX) NULL, UnAutUsers NVARCHAR(MAX) NULL)" },
-            { 20486, "Layout" }, // 29752 ile aynı sütun
+            { 20192, "CREATE TABLE MobilRaporlar (Id INT IDENTITY(1,1) NOT NULL PRIMARY KEY, Type INT NULL, Active BIT NULL, Description NVARCHAR(200) NULL, Layout NVARCHAR(MAX) NULL, ReportVd NVARCHAR(MAX) NULL, UnAutUsers NVARCHAR(MAX) NULL)" },
+            { 20486, "ReportVd" }, // raporun değişkenleri ve veri kaynakları (Reportvd JSON)
             { 20510, "NVARCHAR(MAX)" },
             { 20524, "UnAutUsers" }, // 30824 ile aynı sütun
             { 20550, "SELECT PageId, PageName FROM MobilSayfalar ORDER BY PageName" },
@@ -286,7 +286,7 @@ namespace Lookup
             { 23620, "Ekle" },
             { 23632, "Sil" },
             { 23642, "Düzelt" },
-            { 23660, "Transaction" }, // bu servislerde iskonto ve fiyat yetkileri de sorulur
+            { 23660, "SaveMulti" }, // çok satırlı belge kaydında iskonto ve fiyat yetkileri de sorulur
             { 23690, "İskonto Yapabilir" },
             { 23730, "Fiyat Değiştirebilir" },
             { 23776, "Tüm Aktiviteleri Görebilir" },
