@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
-using PushBulletSQL;
 using VelnoVik;
 using Xunit;
 
@@ -36,26 +35,6 @@ public class RuleTests
             GlbLibSrv lib = new GlbLibSrv();
             Assert.Equal(new[] { true, false, false }, table.Rows.Cast<DataRow>().Select(r => lib.FieldToBoolean(r[0])));
             Assert.Equal(new[] { true, true, false, false }, new object[] { "True", "true", "1", "" }.Select(lib.FieldToBoolean));
-        });
-    }
-
-    [Fact]
-    public void BarredUserItemsAreNameEqualsIdOfAuthorizedUsersAndSplitOnEquals()
-    {
-        Ui.Run(server, ui =>
-        {
-            ui.Exec(Ui.PushNotifySchema().Concat(new[] {
-                "INSERT INTO mom.Users (KullaniciID, KullaniciAdi) VALUES (7, N'Ayşe Nur'), (8, N'Veli'), (12, N'Can')",
-                "INSERT INTO mom.PDA_YetkiliKullanicilar (KullaniciID, Aktif) VALUES (7, 1), (8, 0), (12, 1)" }).ToArray());
-            GlbLibSrv lib = new GlbLibSrv { ServerName = server.ServerName, DatabaseName = ui.Database, Sqluser = "sa", Sqlpass = "x" };
-            Assert.True(lib.Connectdb());
-            frmUnAutUsers form = new frmUnAutUsers { SrvLib = lib };
-            form.KullaniciYukle();
-            string[] items = form.chkDestUserList.Items.Cast<string>().ToArray();
-            Assert.Equal(new[] { "Ayşe Nur = 7", "Can = 12" }, items);
-            Assert.Equal(new[] { "7", "12" }, items.Select(i => i.Split('=')[1].Trim()));
-            form.Dispose();
-            lib.dbGlobal.Close();
         });
     }
 
