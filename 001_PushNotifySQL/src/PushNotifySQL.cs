@@ -151,7 +151,7 @@ public partial class GlbLibSrv
                         return (vardiya != pendingTable.Rows[i]["VARDIYAREFNO"].ToString());
                     }
 
-                    if ((zamanSimdi >= zamanGunSonu) && (zamanSimdi <= zamanBitis))
+                    if ((zamanSimdi >= zamanGunSonu.Date) && (zamanSimdi <= zamanBitis))
                     {
                         return (vardiya != pendingTable.Rows[i]["VARDIYAREFNO"].ToString());
                     }
@@ -200,7 +200,7 @@ public partial class GlbLibSrv
                             return pendingTable.Rows[i]["VARDIYAREFNO"].ToString();
                         }
 
-                        if ((zamanSimdi >= zamanGunSonu) && (zamanSimdi <= zamanBitis))
+                        if ((zamanSimdi >= zamanGunSonu.Date) && (zamanSimdi <= zamanBitis))
                         {
                             return pendingTable.Rows[i]["VARDIYAREFNO"].ToString();
                         }

@@ -54,7 +54,6 @@ namespace Microsoft.Data.ConnectionUI
             serverBox.TextChanged += (s, e) => okButton.Enabled = serverBox.Text.Trim().Length > 0;
             okButton.Enabled = false;
             testButton.Click += (s, e) => TestConnection();
-            advancedButton.Click += (s, e) => EditAdvanced();
         }
 
         /// <summary>The data sources offered (only <see cref="DataSource.SqlDataSource"/> exists).</summary>
@@ -182,41 +181,6 @@ namespace Microsoft.Data.ConnectionUI
                 Cursor = Cursors.Default;
             }
             MessageBox.Show(this, message, Text, MessageBoxButtons.OK, icon);
-        }
-
-        /// <summary>"Gelişmiş": the whole connection string, to edit keys the fields do not show.</summary>
-        private void EditAdvanced()
-        {
-            using (var form = new Form())
-            {
-                form.Text = AdvancedButton.TrimEnd('.');
-                form.FormBorderStyle = FormBorderStyle.FixedDialog;
-                form.MaximizeBox = false;
-                form.MinimizeBox = false;
-                form.StartPosition = FormStartPosition.CenterParent;
-                form.ClientSize = new Size(440, 170);
-                var label = new Label { Text = "Bağlantı dizesi:", AutoSize = true, Location = new Point(12, 12) };
-                var box = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Text = ConnectionString };
-                box.SetBounds(12, 34, 416, 88);
-                var ok = new Button { Text = okButton.Text, DialogResult = DialogResult.OK };
-                ok.SetBounds(262, 130, 80, 28);
-                var cancel = new Button { Text = cancelButton.Text, DialogResult = DialogResult.Cancel };
-                cancel.SetBounds(348, 130, 80, 28);
-                form.Controls.AddRange(new Control[] { label, box, ok, cancel });
-                form.AcceptButton = ok;
-                form.CancelButton = cancel;
-                if (form.ShowDialog(this) != DialogResult.OK)
-                    return;
-                try
-                {
-                    new SqlConnectionStringBuilder(box.Text);
-                    ConnectionString = box.Text;
-                }
-                catch (ArgumentException ex)
-                {
-                    MessageBox.Show(this, "Bağlantı dizesi okunamadı: " + ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
-            }
         }
     }
 }

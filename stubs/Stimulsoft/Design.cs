@@ -20,7 +20,7 @@ namespace Stimulsoft.Report.Design
         /// <summary>True when the user chose "Farklı Kaydet" (save as), false for "Kaydet".</summary>
         public bool SaveAs { get; }
 
-        /// <summary>Set by a handler that has saved the report; otherwise the designer saves it to a file.</summary>
+        /// <summary>Set by a handler that has saved the report.</summary>
         public bool Processed { get; set; }
     }
 
@@ -43,7 +43,7 @@ namespace Stimulsoft.Report.Design
         /// <summary>Raised when the user saves in the designer; sender is the <see cref="StiDesignerControl"/>.</summary>
         public static event StiSavingObjectEventHandler SavingReport;
 
-        /// <summary>When false (the default), closing the designer with unsaved changes asks whether to save.</summary>
+        /// <summary>Stored only: the stand-in designer does not ask whether to save.</summary>
         public static bool DontAskSaveReport { get; set; }
 
         internal static void RaiseSavingReport(StiDesignerControl sender, StiSavingObjectEventArgs e)
@@ -52,7 +52,7 @@ namespace Stimulsoft.Report.Design
         }
     }
 
-    /// <summary>The designer's main-menu switches: whether "Yeni" (new report) and "Aç" (open) are offered.</summary>
+    /// <summary>The designer's main-menu switches for "Yeni" (new report) and "Aç" (open); stored only: the stand-in offers neither.</summary>
     public class StiMainMenuService
     {
         private static readonly StiMainMenuService service = new StiMainMenuService();

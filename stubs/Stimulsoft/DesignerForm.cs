@@ -1,13 +1,11 @@
 // Stand-in for Stimulsoft Reports (not the real engine): only the members VelnoVik calls.
 // The designer window that StiReport.Design() opens: the report's variables and SQL data sources in editable
-// grids, its connections and registered data in a list, and Yeni / Aç / Kaydet / Farklı Kaydet buttons.
-// Saving raises StiDesigner.SavingReport with a StiDesignerControl; if no handler processes it, the layout
-// is written to a JSON file.
+// grids, its connections and registered data in a list, and Kaydet / Farklı Kaydet buttons.
+// Saving raises StiDesigner.SavingReport with a StiDesignerControl.
 
 using System;
 using System.Data;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using Stimulsoft.Report.Dictionary;
 
@@ -15,14 +13,10 @@ namespace Stimulsoft.Report.Design
 {
     internal sealed class StiDesignerForm : Form
     {
-        private const string FileFilter = "Rapor düzeni (*.json)|*.json|Tüm dosyalar (*.*)|*.*";
-
         private readonly StiDesignerControl designer;
         private readonly DataGridView variablesGrid = NewGrid();
         private readonly DataGridView sourcesGrid = NewGrid();
         private readonly ListBox dataList = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
-        private bool dirty;
-        private bool filling;
 
         internal bool Saved { get; private set; }
 
@@ -49,23 +43,12 @@ namespace Stimulsoft.Report.Design
             sql.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
             sourcesGrid.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
 
-            foreach (var grid in new[] { variablesGrid, sourcesGrid })
-            {
-                grid.CellValueChanged += (s, e) => { if (!filling) dirty = true; };
-                grid.UserDeletedRow += (s, e) => dirty = true;
-            }
-
             var tabs = new TabControl { Dock = DockStyle.Fill };
             tabs.TabPages.Add(NewPage("Değişkenler", variablesGrid));
             tabs.TabPages.Add(NewPage("Veri Kaynakları", sourcesGrid));
             tabs.TabPages.Add(NewPage("Bağlantılar ve Veriler", dataList));
 
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 36, Padding = new Padding(4) };
-            var menu = StiMainMenuService.GetService();
-            if (menu.ShowFileReportNew)
-                buttons.Controls.Add(NewButton("Yeni", (s, e) => NewReport()));
-            if (menu.ShowFileReportOpen)
-                buttons.Controls.Add(NewButton("Aç", (s, e) => OpenReport()));
             buttons.Controls.Add(NewButton("Kaydet", (s, e) => SaveReport(false)));
             buttons.Controls.Add(NewButton("Farklı Kaydet", (s, e) => SaveReport(true)));
 
@@ -112,7 +95,6 @@ namespace Stimulsoft.Report.Design
 
         private void FillFromReport()
         {
-            filling = true;
             Text = "Rapor Tasarımcısı - " + (Report.ReportName ?? "") +
                    (string.IsNullOrEmpty(designer.ReportFileName) ? "" : " (" + designer.ReportFileName + ")");
 
@@ -140,8 +122,6 @@ namespace Stimulsoft.Report.Design
                 foreach (DataTable table in pair.Value.Tables)
                     dataList.Items.Add("Veri: " + pair.Key + "." + table.TableName + " (" + table.Rows.Count + " satır)");
             }
-            filling = false;
-            dirty = false;
         }
 
         /// <summary>Writes the grids back into the report's dictionary (rows without a name are left out).</summary>
@@ -193,93 +173,22 @@ namespace Stimulsoft.Report.Design
             return row.Cells[column].Value?.ToString() ?? "";
         }
 
-        private void NewReport()
-        {
-            if (!AskSave())
-                return;
-            string name = Report.ReportName;
-            Report.LoadFromJson("{}");
-            Report.ReportName = name;
-            designer.ReportFileName = null;
-            FillFromReport();
-        }
-
-        private void OpenReport()
-        {
-            if (!AskSave())
-                return;
-            using (var dialog = new OpenFileDialog { Filter = FileFilter })
-            {
-                if (dialog.ShowDialog(this) != DialogResult.OK)
-                    return;
-                try
-                {
-                    Report.LoadFromJson(File.ReadAllText(dialog.FileName));
-                    designer.ReportFileName = dialog.FileName;
-                }
-                catch (Exception ex)
-                {
-                    MessageBox.Show(this, "Rapor açılamadı: " + ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
-                FillFromReport();
-            }
-        }
-
-        /// <summary>Raises SavingReport; when no handler processes the save, writes the layout to a file.</summary>
-        private bool SaveReport(bool saveAs)
+        /// <summary>Raises SavingReport.</summary>
+        private void SaveReport(bool saveAs)
         {
             CommitToReport();
             try
             {
                 var args = new StiSavingObjectEventArgs(saveAs);
                 StiDesigner.RaiseSavingReport(designer, args);
-                if (!args.Processed && !SaveToFile(saveAs))
-                    return false;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(this, "Rapor kaydedilemedi: " + ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return false;
+                return;
             }
             Saved = true;
             FillFromReport();
-            return true;
-        }
-
-        private bool SaveToFile(bool saveAs)
-        {
-            string path = designer.ReportFileName;
-            if (saveAs || string.IsNullOrEmpty(path))
-            {
-                using (var dialog = new SaveFileDialog { Filter = FileFilter, DefaultExt = "json", FileName = Report.ReportName ?? "" })
-                {
-                    if (dialog.ShowDialog(this) != DialogResult.OK)
-                        return false;
-                    path = dialog.FileName;
-                }
-            }
-            Report.Save(path);
-            designer.ReportFileName = path;
-            return true;
-        }
-
-        /// <summary>Asks whether to save unsaved changes (unless StiDesigner.DontAskSaveReport); false means stay.</summary>
-        private bool AskSave()
-        {
-            if (!dirty || StiDesigner.DontAskSaveReport)
-                return true;
-            var answer = MessageBox.Show(this, "Raporda kaydedilmemiş değişiklikler var. Kaydedilsin mi?", Text,
-                MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-            if (answer == DialogResult.Cancel)
-                return false;
-            return answer == DialogResult.No || SaveReport(false);
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            base.OnFormClosing(e);
-            if (!e.Cancel && !AskSave())
-                e.Cancel = true;
         }
     }
 }

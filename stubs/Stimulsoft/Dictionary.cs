@@ -75,7 +75,19 @@ namespace Stimulsoft.Report.Dictionary
     {
         public StiVariable this[int index] => (StiVariable)List[index];
 
-        public int Add(StiVariable variable) => List.Add(variable);
+        /// <summary>Adds a variable; one under a name the collection already holds (case-insensitive) takes that entry's place.</summary>
+        public int Add(StiVariable variable)
+        {
+            for (int i = 0; i < List.Count; i++)
+            {
+                if (string.Equals(this[i].Name, variable.Name, StringComparison.OrdinalIgnoreCase))
+                {
+                    List[i] = variable;
+                    return i;
+                }
+            }
+            return List.Add(variable);
+        }
     }
 
     public class StiDataSourcesCollection : CollectionBase

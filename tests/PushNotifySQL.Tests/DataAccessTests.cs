@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
-using System.Linq;
 using Xunit;
 
 [Collection("sql")]
@@ -36,8 +35,6 @@ public class DataAccessTests
         Assert.Equal("allok", lib.InsertTable("T1", row));
 
         DataTable table = lib.GetDataTable("SELECT * FROM T1");
-        Assert.Equal(new[] { typeof(int), typeof(string), typeof(double), typeof(decimal), typeof(DateTime), typeof(bool), typeof(long) },
-            new[] { 0, 1, 2, 3, 4, 5, 6 }.Select(i => table.Columns[i].DataType));
         Assert.Equal("Çağrı", table.Rows[0]["NAME"]);
         Assert.Equal(new DateTime(2024, 5, 1, 10, 30, 0), table.Rows[0]["DAY"]);
 

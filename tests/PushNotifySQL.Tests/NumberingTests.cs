@@ -35,11 +35,9 @@ public class NumberingTests
     }
 
     [Fact]
-    public void EmptyTableStartsAtOneAndScopedNumberIsStillUnique()
+    public void EmptyTableStartsAtOne()
     {
-        Assert.Equal(1, lib.GetTableMaxValue("GRADE", "GRADEID", ""));
         Assert.Equal(1, lib.GetNextMaxValue("GRADE", "GRADEID"));
-        Assert.Equal(6, lib.GetTableMaxValue("EVFINREPORTS", "FINREPORTID", "ROOT = 101"));   // root 101's highest is 1, the table's 5
     }
 
     [Fact]

@@ -48,6 +48,18 @@ public class ShiftTests
         Assert.False(lib.GetVardiyaDogrumu("V1", ""));
     }
 
+    // An overnight shift (start later than end) holds from its start to the day limit and from midnight to its end.
+    [Fact]
+    public void OvernightShiftHoldsBeforeAndAfterMidnight()
+    {
+        Shift("V3", 1, 2, 1);
+        Assert.Equal("V3", lib.GetYeniVardiya("V1", ""));
+        Assert.True(lib.VardiyaDegisimZamanimi("V1"));
+        Assert.True(lib.GetVardiyaDogrumu("V3", ""));
+        Shift("V4", 2, -1, -2);
+        Assert.True(lib.GetVardiyaDogrumu("V4", ""));
+    }
+
     [Fact]
     public void WithoutShiftOfTheCurrentTimeNothingIsPicked()
     {

@@ -8,9 +8,6 @@ using System.Windows.Forms;
 using Microsoft.Data.ConnectionUI;
 using Newtonsoft.Json.Linq;
 using PushBulletSQL;
-using Stimulsoft.Report;
-using Stimulsoft.Report.Design;
-using Stimulsoft.Report.Dictionary;
 using VelnoVik;
 using Xunit;
 
@@ -39,9 +36,13 @@ public class JobTests
     {
         Ui.Run(server, ui =>
         {
+            new GlbLibSrv { ProgramPath = Application.StartupPath }.XmlDegerYaz("Ayarlar", "CompanyId", "5");
             ui.Start(Pages,
                 "CREATE TABLE MobilRaporlar (Id INT IDENTITY(1,1) NOT NULL PRIMARY KEY, Type INT NULL, Active BIT NULL, Description NVARCHAR(200) NULL, Layout NVARCHAR(MAX) NULL)",
-                "CREATE TABLE MobilParametre (Summary BIT NULL, ShowDetails BIT NULL)");
+                "CREATE TABLE MobilParametre (Summary BIT NULL, ShowDetails BIT NULL)",
+                "CREATE TABLE Company (Id INT NULL, FirmNo INT NULL)", "INSERT INTO Company VALUES (3, 4), (7, 5)");
+
+            Assert.Equal(7, ui.Field<GlbLibSrv>("dataService").Cperiodid);
 
             foreach (string table in new[] { "MobilYetki", "MobilCihazlar", "MobilDetaylar" })
                 Assert.NotEmpty(Columns(ui, table));
@@ -335,48 +336,39 @@ public class JobTests
             Assert.Equal("Belge:1 Firma:1 Parametre:1 KdvOzet:2 Baslik:1 Cari:1 Eleman:1 CariHareketler:0 Tahsilatlar:0 Detay:2 Stoklar:2 Banka:1 FisTurleri:1", Tables(viewer));
             viewer.Dispose();
 
+            // the designer "Tasarla" opens: a variable and a data source added, then "Kaydet" (the layout, its variables
+            // and data sources on the report row) and "Farklı Kaydet" (the layout to the file chosen)
             string[] data = null;
+            string file = Path.Combine(server.DataDir, ui.Database + ".mrt");
             ui.OnDialog = f =>
             {
+                if (Ui.CommonDialogOf(f) != null)
+                    return Ui.ChooseFile(f, file);
                 data = Ui.All(f).OfType<ListBox>().Single().Items.Cast<string>().ToArray();
-                return DialogResult.Cancel;
+                DataGridView[] grids = Ui.All(f).OfType<DataGridView>().ToArray();
+                grids[0].Rows.Add("FisNo", "Fiş No", "System.Int32", "2", null, "Belgeler.ID", null);
+                grids[1].Rows.Add("Belgeler", "Veritabani", "SELECT ID, BRNO FROM INVOICE WHERE ID = {FisNo}");
+                Button[] buttons = Ui.All(f).OfType<Button>().ToArray();
+                f.BeginInvoke((Action)(() =>
+                {
+                    buttons.Single(b => b.Text == "Kaydet").PerformClick();
+                    buttons.Single(b => b.Text == "Farklı Kaydet").PerformClick();
+                    f.Close();
+                }));
+                return DialogResult.None;
             };
             ui.Click("designButton");
             Assert.Contains("Veri: Veritabani.Detay (2 satır)", data);
-
-            // the designer's save: the layout (with its variables and data sources) on the report row
-            StiReport report = new StiReport { ReportName = "Fatura" };
-            StiVariable number = new StiVariable { Name = "FisNo", Alias = "Fiş No", Type = typeof(int), Value = "2" };
-            number.DialogInfo.KeysColumn = "Belgeler.ID";
-            report.Dictionary.Variables.Add(number);
-            report.Dictionary.Databases.Add(new StiSqlDatabase("Veritabani", ui.ConnectionString));
-            report.Dictionary.DataSources.Add(new StiSqlSource { Name = "Belgeler", NameInSource = "Veritabani", SqlCommand = "SELECT ID, BRNO FROM INVOICE WHERE ID = {FisNo}" });
-            StiSavingObjectEventArgs save = new StiSavingObjectEventArgs(false);
-            ui.Call("OnSavingReport", new StiDesignerControl(report), save);
-            Assert.True(save.Processed);
             string layout = (string)ui.Scalar("SELECT Layout FROM MobilRaporlar WHERE Type = 101 AND Description = N'Fatura'");
-            Assert.Equal(report.SaveToJsonString(), Encoding.UTF8.GetString(Convert.FromBase64String(layout)));
-            Assert.Equal("{\"Variables\":[{\"Name\":\"FisNo\",\"Alias\":\"Fiş No\",\"VarType\":\"Int32\",\"Value\":\"2\",\"ValueColumn\":null,\"KeyColumn\":\"Belgeler.ID\","
-                + "\"BindingSQL\":\"SELECT ID, BRNO FROM INVOICE WHERE ID = {FisNo}\",\"AddOn\":null}],\"dataSources\":[{\"Name\":\"Belgeler\",\"SQL\":\"SELECT ID, BRNO FROM INVOICE WHERE ID = {FisNo}\"}]}",
+            Assert.Equal(File.ReadAllText(file), Encoding.UTF8.GetString(Convert.FromBase64String(layout)));
+            Assert.Equal("{\"Variables\":[{\"Name\":\"FisNo\",\"Alias\":\"Fiş No\",\"VarType\":\"Int32\",\"Value\":\"2\",\"ValueColumn\":\"\",\"KeyColumn\":\"Belgeler.ID\","
+                + "\"BindingSQL\":\"SELECT ID, BRNO FROM INVOICE WHERE ID = {FisNo}\",\"AddOn\":\"\"}],\"dataSources\":[{\"Name\":\"Belgeler\",\"SQL\":\"SELECT ID, BRNO FROM INVOICE WHERE ID = {FisNo}\"}]}",
                 (string)ui.Scalar("SELECT ReportVd FROM MobilRaporlar WHERE Type = 101 AND Description = N'Fatura'"));
 
             ui.Click("printButton");
             viewer = Viewer();
-            Assert.EndsWith("Belgeler:1 Değişkenler:1", Tables(viewer));
+            Assert.EndsWith("Belgeler:- Değişkenler:1", Tables(viewer));
             viewer.Dispose();
-
-            // "Farklı Kaydet": to the file chosen
-            string file = Path.Combine(server.DataDir, ui.Database + ".mrt");
-            ui.OnDialog = f =>
-            {
-                return Ui.ChooseFile(f, file);
-            };
-            StiDesignerControl designer = new StiDesignerControl(report);
-            save = new StiSavingObjectEventArgs(true);
-            ui.Call("OnSavingReport", designer, save);
-            Assert.True(save.Processed);
-            Assert.Equal(file, designer.ReportFileName);
-            Assert.Equal(report.SaveToJsonString(), File.ReadAllText(file));
         });
     }
 

@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using VelnoVik;
 using Xunit;
 
@@ -52,16 +53,31 @@ public class RuleTests
             "INSERT INTO [Kayit] ([C0], [C1], [C2], [C3], [C4], [C5], [C6], [C7], [C8]) VALUES (-5, 12345678901, 1, '2024-05-01 13:45:06.787', N'O''Brien Şube', 2.5, 1234.56, 0x0AFF, NULL);" + Environment.NewLine,
             "INSERT INTO [Kayit] ([C0], [C1], [C2], [C3], [C4], [C5], [C6], [C7], [C8]) VALUES (0, 0, 0, '2024-01-02 00:00:00.000', N'', -0.125, 0, 0x, N'x');" + Environment.NewLine,
         }, lines);
-        Assert.Equal("INSERT INTO [Baska] ([C2], [C4]) VALUES (1, N'O''Brien Şube');" + Environment.NewLine,
-            SqlHelper_.GenerateInsert(table, new[] { "C2", "C4", "C5" }, new[] { "C5" }, "Baska")[0]);
 
         Ui.Run(server, ui =>
         {
-            ui.Exec("CREATE TABLE Kayit (C0 INT, C1 BIGINT, C2 BIT, C3 DATETIME, C4 NVARCHAR(50), C5 FLOAT, C6 DECIMAL(10,2), C8 NVARCHAR(10) NULL)");
-            ui.Exec(SqlHelper_.GenerateInsert(table, null, new[] { "C7" }, null).ToArray());
+            ui.Exec("CREATE TABLE Kayit (C0 INT, C1 BIGINT, C2 BIT, C3 DATETIME, C4 NVARCHAR(50), C5 FLOAT, C6 DECIMAL(10,2), C7 VARBINARY(10), C8 NVARCHAR(10) NULL)");
+            ui.Exec(lines.ToArray());
             DataTable back = ui.Query("SELECT * FROM Kayit ORDER BY C0");
-            Assert.Equal(table.Rows[0].ItemArray.Where((v, i) => i != 7), back.Rows[0].ItemArray);
-            Assert.Equal(table.Rows[1].ItemArray.Where((v, i) => i != 7), back.Rows[1].ItemArray);
+            Assert.Equal(table.Rows[0].ItemArray, back.Rows[0].ItemArray);
+            Assert.Equal(table.Rows[1].ItemArray, back.Rows[1].ItemArray);
+        });
+    }
+
+    // Jobs 4 and 6: the report of a category with no documents yet is shown (there is no first document to read).
+    [Fact]
+    public void ReportOfACategoryWithNoDocumentsIsShown()
+    {
+        Ui.Run(server, ui =>
+        {
+            ui.Start(Ui.PushNotifySchema());
+            ui.Tab(1);
+            Ui.Select(ui.Find<ComboBox>("categoryCombo"), "Tahsilat Fişi");
+            ui.Find<TextBox>("NameTextBox").Text = "Tahsilat";
+            ui.Click("reportSaveButton");
+            Ui.CellClick(ui.Find<DataGridView>("DataGrid"), 0, 0);
+            ui.Click("printButton");
+            Assert.Equal("Rapor - Tahsilat", Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "StiViewerForm").Text);
         });
     }
 

@@ -13,6 +13,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Configuration;
+using Stimulsoft.Report.Design;
 using VelnoVik;
 using Xunit;
 
@@ -284,6 +285,8 @@ sealed class Ui
         }
         foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList())
             form.Dispose();
+        // the program makes one main window a run, the runner one a test: each window's designer-save handler goes with it
+        typeof(StiDesigner).GetField("SavingReport", Any).SetValue(null, null);
         // what the program writes beside the runner (Application.StartupPath under the test runner)
         foreach (string file in new[] { XmlValues, Application.StartupPath + "\\log.txt" })
             File.Delete(file);

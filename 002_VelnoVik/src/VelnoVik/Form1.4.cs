@@ -47,7 +47,7 @@ namespace VelnoVik
 				{
 					recordValue = GetDataRowValue(GetDataRowAt(GetDataRows(dataTable), 0), keyField).ToString();
 				}
-				if (IsTextDifferent(documentType, GetLookupValue(25364)) && IsTextDifferent(documentType, GetLookupValue(25394)) && IsTextDifferent(documentType, GetLookupValue(25462)) && IsTextDifferent(documentType, GetLookupValue(25442)))
+				if (RecordExists(dataService, dataTable) && IsTextDifferent(documentType, GetLookupValue(25364)) && IsTextDifferent(documentType, GetLookupValue(25394)) && IsTextDifferent(documentType, GetLookupValue(25462)) && IsTextDifferent(documentType, GetLookupValue(25442)))
 				{
 					relatedValue = GetDataRowValue(GetDataRowAt(GetDataRows(dataTable), 0), GetLookupValue(2524)).ToString();
 				}

@@ -91,7 +91,7 @@ public partial class GlbLibSrv
 
 			if (KayıtVarmi(dsTemp))
 			{
-				Cperiodid=FieldToInt(dsTemp.Rows[0]["CompanyId"]);
+				Cperiodid=FieldToInt(dsTemp.Rows[0]["Id"]);
 			}
 
 			dsTemp=	GetDataTable("Select * from CompanyDoviz where FirmNo= " +Companyid);

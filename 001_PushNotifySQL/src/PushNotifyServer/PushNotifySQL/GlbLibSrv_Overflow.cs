@@ -252,14 +252,14 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 					DateTime simdi = GetDateTime();
 					bool basUygun = ParseDateTime(ConcatStrings(LookupString(5220), simdi.TimeOfDay.ToString())) >= ParseDateTime(GetRowValue(row, LookupString(5174)).ToString());
 					simdi = GetDateTime();
-					if (basUygun & ParseDateTime(ConcatStrings(LookupString(5220), simdi.TimeOfDay.ToString())) <= ParseDateTime(GetRowValue(row, LookupString(5196)).ToString()))
+					if (basUygun & ParseDateTime(ConcatStrings(LookupString(5220), simdi.TimeOfDay.ToString())) <= ParseDateTime(LookupString(5246)))
 					{
 						vardiyaUygun = (GetRowValue(row, LookupString(4196)).ToString() == vardiya);
 					}
 					else
 					{
 						simdi = GetDateTime();
-						basUygun = ParseDateTime(ConcatStrings(LookupString(5220), simdi.TimeOfDay.ToString())) >= ParseDateTime(LookupString(5246));
+						basUygun = ParseDateTime(ConcatStrings(LookupString(5220), simdi.TimeOfDay.ToString())) >= ParseDateTime(LookupString(5220));
 						simdi = GetDateTime();
 						if (basUygun & ParseDateTime(ConcatStrings(LookupString(5220), simdi.TimeOfDay.ToString())) <= ParseDateTime(GetRowValue(row, LookupString(5196)).ToString()))
 							vardiyaUygun = (GetRowValue(row, LookupString(4196)).ToString() == vardiya);

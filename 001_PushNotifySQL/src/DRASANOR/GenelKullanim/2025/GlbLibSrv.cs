@@ -211,7 +211,7 @@ public partial class GlbLibSrv
 
             if (tblname != "FUSFaturaGenel")
             {
-                if (MaxSay2 > MaxSay) MaxSay = MaxSay2;
+                if (MaxSay2 > MaxSay) MaxSay = MaxSay2 + 1;
                 if (MaxSay2 > 0)
                 {
                     RunCommand("Update " + tblname + " SET " + fieldname + " = " + MaxSay + " WHERE " + fieldname + "=" + MaxSay2, null);
