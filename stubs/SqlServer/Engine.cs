@@ -32,7 +32,6 @@ sealed partial class Engine : IDisposable
     readonly sqlite3 db;
     readonly HashSet<string> attached = new(StringComparer.OrdinalIgnoreCase);
     public readonly string DbName;
-    public readonly int Spid;
     public bool NoCount;
     public int TranCount;
     public long Descriptor;
@@ -40,10 +39,9 @@ sealed partial class Engine : IDisposable
 
     public const ushort CmdSelect = 0xC1, CmdInsert = 0xC3, CmdDelete = 0xC4, CmdUpdate = 0xC5;
 
-    public Engine(string dbName, int spid)
+    public Engine(string dbName)
     {
         DbName = string.IsNullOrWhiteSpace(dbName) ? "master" : dbName;
-        Spid = spid;
         Directory.CreateDirectory(DataDir);
         conn = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = FilePath(DbName), Pooling = false }.ToString());
         conn.Open();
@@ -96,27 +94,21 @@ sealed partial class Engine : IDisposable
         var schemas = new List<string> { "main" };
         schemas.AddRange(attached);
         string Union(Func<string, string, string> part) => string.Join(" UNION ALL ", schemas.Select(s => part(s, s == "main" ? "dbo" : s)));
-        string db = "'" + DbName.Replace("'", "''") + "'";
         const string userTables = " WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite~_%' ESCAPE '~' AND m.name NOT LIKE '~_~_%' ESCAPE '~'";
         string Key(string schema) => schema == "dbo" ? "objkey(m.name)" : "objkey('" + schema + ".' || m.name)";
         var sql = new StringBuilder();
-        foreach (var v in new[] { "INFORMATION_SCHEMA_TABLES", "INFORMATION_SCHEMA_COLUMNS", "sysobjects", "syscolumns", "sys_objects", "sys_tables", "sys_columns", "sys_schemas" })
+        foreach (var v in new[] { "INFORMATION_SCHEMA_TABLES", "INFORMATION_SCHEMA_COLUMNS", "sysobjects", "syscolumns" })
             sql.Append("DROP VIEW IF EXISTS temp.\"" + v + "\";");
         sql.Append("CREATE TEMP VIEW INFORMATION_SCHEMA_TABLES AS " + Union((s, sch) =>
-            $"SELECT {db} AS TABLE_CATALOG, '{sch}' AS TABLE_SCHEMA, m.name COLLATE NOCASE AS TABLE_NAME, CASE m.type WHEN 'view' THEN 'VIEW' ELSE 'BASE TABLE' END AS TABLE_TYPE FROM \"{s}\".sqlite_master m{userTables}") + ";");
+            $"SELECT '{sch}' AS TABLE_SCHEMA, m.name COLLATE NOCASE AS TABLE_NAME FROM \"{s}\".sqlite_master m{userTables}") + ";");
         sql.Append("CREATE TEMP VIEW INFORMATION_SCHEMA_COLUMNS AS " + Union((s, sch) =>
-            $"SELECT {db} AS TABLE_CATALOG, '{sch}' AS TABLE_SCHEMA, m.name COLLATE NOCASE AS TABLE_NAME, p.name COLLATE NOCASE AS COLUMN_NAME, p.cid + 1 AS ORDINAL_POSITION, " +
-            "p.dflt_value AS COLUMN_DEFAULT, CASE WHEN p.\"notnull\" THEN 'NO' ELSE 'YES' END AS IS_NULLABLE, sqltype(p.type) AS DATA_TYPE, " +
-            "charlen(p.type) AS CHARACTER_MAXIMUM_LENGTH, numprec(p.type) AS NUMERIC_PRECISION, numscale(p.type) AS NUMERIC_SCALE " +
+            "SELECT m.name COLLATE NOCASE AS TABLE_NAME, p.name COLLATE NOCASE AS COLUMN_NAME " +
             $"FROM \"{s}\".sqlite_master m JOIN pragma_table_info(m.name, '{s}') p{userTables}") + ";");
         sql.Append("CREATE TEMP VIEW sysobjects AS " + Union((s, sch) =>
-            $"SELECT {Key(sch)} AS id, m.name COLLATE NOCASE AS name, CASE m.type WHEN 'view' THEN 'V' ELSE 'U' END AS xtype, CASE m.type WHEN 'view' THEN 'V' ELSE 'U' END AS type, '{sch}' AS schema_name FROM \"{s}\".sqlite_master m{userTables}") + ";");
+            $"SELECT {Key(sch)} AS id FROM \"{s}\".sqlite_master m{userTables}") + ";");
         sql.Append("CREATE TEMP VIEW syscolumns AS " + Union((s, sch) =>
-            $"SELECT {Key(sch)} AS id, p.name COLLATE NOCASE AS name, p.cid + 1 AS colid, collength(p.type) AS length, sqltype(p.type) AS type_name, CASE WHEN p.\"notnull\" THEN 0 ELSE 1 END AS isnullable " +
+            $"SELECT {Key(sch)} AS id, p.name COLLATE NOCASE AS name, collength(p.type) AS length " +
             $"FROM \"{s}\".sqlite_master m JOIN pragma_table_info(m.name, '{s}') p{userTables}") + ";");
-        sql.Append("CREATE TEMP VIEW sys_objects AS SELECT id AS object_id, name, type, CASE type WHEN 'V' THEN 'VIEW' ELSE 'USER_TABLE' END AS type_desc, schema_name FROM sysobjects;");
-        sql.Append("CREATE TEMP VIEW sys_tables AS SELECT id AS object_id, name, schema_name FROM sysobjects WHERE type = 'U';");
-        sql.Append("CREATE TEMP VIEW sys_columns AS SELECT id AS object_id, name, colid AS column_id, isnullable AS is_nullable FROM syscolumns;");
         Exec(sql.ToString());
     }
 
@@ -127,85 +119,15 @@ sealed partial class Engine : IDisposable
     /// <summary>Case folding for comparisons: SQL Server compares case-insensitively, also for Turkish letters.</summary>
     static string Fold(string s) => s.ToUpperInvariant().Replace('\u0130', 'I');
 
-    static readonly Dictionary<(string, string), System.Text.RegularExpressions.Regex> likeCache = new();
-
-    /// <summary>T-SQL LIKE: % _ [abc] [a-z] [^a], optional ESCAPE, case-insensitive.</summary>
-    static object Like(object pattern, object value, string escape)
-    {
-        if (Str(pattern) is not string p || Str(value) is not string v) return null;
-        System.Text.RegularExpressions.Regex re;
-        lock (likeCache)
-        {
-            if (!likeCache.TryGetValue((p, escape), out re))
-            {
-                var sb = new StringBuilder("^");
-                string fp = Fold(p);
-                for (int i = 0; i < fp.Length; i++)
-                {
-                    char c = fp[i];
-                    if (escape != null && escape.Length > 0 && c == escape[0] && i + 1 < fp.Length) { sb.Append(System.Text.RegularExpressions.Regex.Escape(fp[++i].ToString())); continue; }
-                    if (c == '%') sb.Append(".*");
-                    else if (c == '_') sb.Append('.');
-                    else if (c == '[' && fp.IndexOf(']', i + 1) > i + 1)
-                    {
-                        int close = fp.IndexOf(']', i + 1);
-                        string cls = fp.Substring(i + 1, close - i - 1);
-                        sb.Append('[').Append(cls.StartsWith('^') ? "^" + cls.Substring(1).Replace("\\", "\\\\") : cls.Replace("\\", "\\\\")).Append(']');
-                        i = close;
-                    }
-                    else sb.Append(System.Text.RegularExpressions.Regex.Escape(c.ToString()));
-                }
-                re = new System.Text.RegularExpressions.Regex(sb.Append('$').ToString(), System.Text.RegularExpressions.RegexOptions.Singleline);
-                if (likeCache.Count > 1000) likeCache.Clear();
-                likeCache[(p, escape)] = re;
-            }
-        }
-        return re.IsMatch(Fold(v)) ? 1L : 0L;
-    }
-
     void RegisterFunctions()
     {
         conn.CreateCollation("NOCASE", (a, b) => string.CompareOrdinal(Fold(a), Fold(b)));
-        conn.CreateFunction("like", (object p, object v) => Like(p, v, null));
-        conn.CreateFunction("like", (object p, object v, string e) => Like(p, v, e));
-        conn.CreateFunction("upper", (object o) => Str(o)?.ToUpperInvariant());
-        conn.CreateFunction("lower", (object o) => Str(o)?.ToLowerInvariant());
         conn.CreateFunction("getdate", () => DateTime.Now.ToString(Types.DateFormat, CultureInfo.InvariantCulture), false);
-        conn.CreateFunction("sysdatetime", () => DateTime.Now.ToString(Types.DateFormat, CultureInfo.InvariantCulture), false);
-        conn.CreateFunction("getutcdate", () => DateTime.UtcNow.ToString(Types.DateFormat, CultureInfo.InvariantCulture), false);
-        conn.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
-        conn.CreateFunction("trancount", () => (long)TranCount, false);
-        conn.CreateFunction("spid", () => (long)Spid, false);
         conn.CreateFunction("objkey", (object o) => ObjKey(Str(o)));
-        conn.CreateFunction("sqltype", (object o) => Types.SqlTypeName(Str(o)));
-        conn.CreateFunction("charlen", (object o) => Types.CharLength(Str(o)));
         conn.CreateFunction("collength", (object o) => Types.ByteLength(Str(o)));
-        conn.CreateFunction("numprec", (object o) => Types.Precision(Str(o)));
-        conn.CreateFunction("numscale", (object o) => Types.Scale(Str(o)));
         conn.CreateFunction("normdate", (object o) => (o is string s ? s : o is long l && l >= 17530101 && l <= 99991231 ? l.ToString(CultureInfo.InvariantCulture) : null) is string text
             && Types.TryParseDate(text, out var d) ? d.ToString(Types.DateFormat, CultureInfo.InvariantCulture) : o);
-        conn.CreateFunction("datalength", (object o) => o switch { null or DBNull => null, byte[] b => (object)(long)b.Length, string s => (long)s.Length * 2, double => 8L, _ => 8L });
         conn.CreateFunction("normbit", (object o) => o is string s ? (object)(Types.ToBool(s) is bool b ? (b ? 1L : 0L) : s) : o is double dd ? (dd != 0 ? 1L : 0L) : o is long l ? (l != 0 ? 1L : 0L) : o);
-        conn.CreateFunction("tsql_len", (object o) => Str(o) is string s ? (object)(long)s.TrimEnd(' ').Length : null);
-        conn.CreateFunction("tsql_left", (object o, long n) => Str(o) is string s ? s.Substring(0, (int)Math.Clamp(n, 0, s.Length)) : null);
-        conn.CreateFunction("tsql_right", (object o, long n) => Str(o) is string s ? s.Substring(s.Length - (int)Math.Clamp(n, 0, s.Length)) : null);
-        conn.CreateFunction("tsql_charindex", (object f, object o) => CharIndex(Str(f), Str(o), 1));
-        conn.CreateFunction("tsql_charindex", (object f, object o, long start) => CharIndex(Str(f), Str(o), start));
-        conn.CreateFunction("tsql_convert", (string type, object v) => Types.ConvertTo(type, v, 0));
-        conn.CreateFunction("tsql_convert", (string type, object v, long style) => Types.ConvertTo(type, v, style));
-        conn.CreateFunction("dateadd", (string part, double n, object d) => Types.DateAdd(part, n, d));
-        conn.CreateFunction("datediff", (string part, object a, object b) => Types.DateDiff(part, a, b));
-        conn.CreateFunction("datepart", (string part, object d) => Types.DatePart(part, d));
-        conn.CreateFunction("year", (object d) => Types.DatePart("year", d));
-        conn.CreateFunction("month", (object d) => Types.DatePart("month", d));
-        conn.CreateFunction("day", (object d) => Types.DatePart("day", d));
-    }
-
-    static object CharIndex(string find, string s, long start)
-    {
-        if (find == null || s == null) return null;
-        int from = (int)Math.Clamp(start - 1, 0, s.Length);
-        return (long)(s.IndexOf(find, from, StringComparison.OrdinalIgnoreCase) + 1);
     }
 
     /// <summary>The key that OBJECT_ID and sysobjects.id share: schema-qualified unless dbo, lower case.</summary>
@@ -316,7 +238,7 @@ sealed partial class Engine : IDisposable
         return rs != null && rs.Rows.Count > 0 && rs.Rows[0][0] is long l && l == 1;
     }
 
-    List<Tok> Rewrite(List<Tok> t) => Translate.Rewrite(t, s => EnsureSchema(s, false), DbName);
+    List<Tok> Rewrite(List<Tok> t) => Translate.Rewrite(t, s => EnsureSchema(s, false));
 
     // ---- transactions ----
 
@@ -340,12 +262,8 @@ sealed partial class Engine : IDisposable
         finally { if (raw.sqlite3_get_autocommit(db) != 0) { reply.EnvChange(9, 0, Descriptor); Descriptor = 0; } else TranCount = 1; }
     }
 
-    public void RollbackTran(Reply reply, string savepoint = null)
+    public void RollbackTran(Reply reply)
     {
-        if (!string.IsNullOrEmpty(savepoint) && TranCount > 0)
-        {
-            try { Exec("ROLLBACK TO \"" + savepoint + "\""); return; } catch (SqlError) { }
-        }
         if (TranCount == 0 && raw.sqlite3_get_autocommit(db) != 0)
             throw new SqlError("The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.", 3903);
         if (raw.sqlite3_get_autocommit(db) == 0) Exec("ROLLBACK");
@@ -366,8 +284,6 @@ sealed partial class Engine : IDisposable
             Descriptor = 0;
         }
     }
-
-    public void SaveTran(string name) { if (TranCount > 0) Exec("SAVEPOINT \"" + name + "\""); }
 
     /// <summary>sp_reset_connection: what a pooled connection gets before it is reused.</summary>
     public void Reset()
@@ -420,27 +336,11 @@ sealed partial class Engine : IDisposable
             case "DECLARE": Declare(t); return;
             case "PRINT": case "USE": case "GRANT": case "DENY": case "REVOKE": case "GO": case "DBCC": case "CHECKPOINT": return;
             case "RETURN": throw new ReturnSignal();
-            case "RAISERROR": case "THROW":
-                {
-                    var msg = t.FirstOrDefault(x => x.Kind == TK.Str)?.Text ?? "Error raised.";
-                    throw new SqlError(msg, 50000);
-                }
             case "BEGIN": BeginTran(reply); return;
             case "COMMIT": CommitTran(reply); return;
-            case "ROLLBACK":
-                {
-                    int k = 1;
-                    if (w1 is "TRAN" or "TRANSACTION" or "WORK") k++;
-                    RollbackTran(reply, k < t.Count ? t[k].Text : null);
-                    return;
-                }
-            case "SAVE": if (t.Count > 2) SaveTran(t[2].Text); return;
+            case "ROLLBACK": RollbackTran(reply); return;
             case "EXEC": case "EXECUTE": ExecProcedure(t, reply); return;
             case "WHILE": throw new SqlError("WHILE is not supported by the SQL Server stand-in.");
-            case "TRUNCATE":
-                t = new List<Tok>(t); t.RemoveRange(0, 2); t.InsertRange(0, new[] { new Tok(TK.Word, "DELETE"), new Tok(TK.Word, "FROM") });
-                Run(t, reply);
-                return;
             case "CREATE":
                 {
                     int k = 1;
@@ -450,8 +350,6 @@ sealed partial class Engine : IDisposable
                         case "DATABASE": reply.Done(0, 0, false); return;
                         case "SCHEMA": EnsureSchema(t[k + 1].Text, true); reply.Done(0, 0, false); return;
                         case "TABLE": CreateTable(t, reply); return;
-                        case "PROCEDURE": case "PROC": CreateProcedure(t, k, reply); return;
-                        case "UNIQUE": case "CLUSTERED": case "NONCLUSTERED": case "INDEX": CreateIndex(t, reply); return;
                         case "FUNCTION": case "TRIGGER": throw new SqlError("CREATE " + Up(t, k) + " is not supported by the SQL Server stand-in.");
                     }
                     break;
@@ -461,20 +359,12 @@ sealed partial class Engine : IDisposable
                 {
                     case "TABLE": AlterTable(t, reply); return;
                     case "DATABASE": return;
-                    case "PROCEDURE": case "PROC": CreateProcedure(t, 1, reply); return;
                 }
                 break;
             case "DROP":
                 switch (w1)
                 {
                     case "DATABASE": case "SCHEMA": return;
-                    case "PROCEDURE": case "PROC": DropProcedure(t, reply); return;
-                    case "INDEX":
-                        {
-                            int on = t.FindIndex(x => x.Is("ON"));
-                            if (on > 0) t = t.GetRange(0, on);
-                            break;
-                        }
                 }
                 break;
             case "SELECT":

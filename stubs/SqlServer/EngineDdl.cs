@@ -1,5 +1,5 @@
 // Stand-in for Microsoft SQL Server (written for this project, SQLite underneath):
-// CREATE/ALTER TABLE, indexes and stored procedures turned into what SQLite can keep.
+// CREATE/ALTER TABLE turned into what SQLite can keep; EXEC('...') and sp_executesql.
 using System.Text;
 using SQLitePCL;
 
@@ -193,26 +193,6 @@ sealed partial class Engine
         reply.Done(0, 0, false);
     }
 
-    void CreateIndex(List<Tok> src, Reply reply)
-    {
-        var t = Rewrite(src);
-        bool unique = t.Take(4).Any(x => x.Is("UNIQUE"));
-        int k = t.FindIndex(x => x.Is("INDEX")) + 1;
-        string ix = t[k].Text;
-        int on = t.FindIndex(k, x => x.Is("ON"));
-        k = TableName(t, on + 1, out string schema, out string name, false);
-        int close = Translate.Close(t, k);
-        string cols = Translate.Join(t.GetRange(k + 1, close - k - 1));
-        string where = "";
-        int w = t.FindIndex(close, x => x.Is("WHERE"));
-        if (w > 0)
-        {
-            int end = t.FindIndex(w, x => x.Is("WITH") || x.Is("ON"));
-            where = " " + Translate.Join(t.GetRange(w, (end < 0 ? t.Count : end) - w));
-        }
-        RunSql("CREATE " + (unique ? "UNIQUE " : "") + "INDEX " + (schema != null ? Q(schema) + "." : "") + Q(ix) + " ON " + Q(name) + " (" + cols + ")" + where, 0, reply);
-    }
-
     // BIT and DATETIME columns: triggers bring values written as text ('True', '05.01.2024', '2024-01-05') to 0/1 and 'yyyy-MM-dd HH:mm:ss.fff'.
     void DropTriggers(string schema, string table)
     {
@@ -241,60 +221,12 @@ sealed partial class Engine
         Exec($"CREATE TRIGGER {p}{Q("__upd_" + table)} AFTER UPDATE OF {string.Join(", ", names)} ON {Q(table)} {body}");
     }
 
-    // ---- stored procedures: kept as T-SQL text in the table __procedures ----
+    // ---- EXEC('...') and sp_executesql ----
 
-    void EnsureProcTable() => Exec("CREATE TABLE IF NOT EXISTS main.__procedures (name TEXT PRIMARY KEY COLLATE NOCASE, params TEXT, body TEXT)");
-
-    void CreateProcedure(List<Tok> t, int k, Reply reply)
-    {
-        EnsureProcTable();
-        bool replace = t[0].Is("ALTER") || t[1].Is("OR");
-        k++;
-        while (k + 1 < t.Count && t[k + 1].Is(".")) k += 2;
-        string name = t[k++].Text;
-        var ps = new StringBuilder();
-        if (k < t.Count && t[k].Is("(")) k++;
-        while (k < t.Count && t[k].Kind == TK.Var)
-        {
-            string p = t[k++].Text;
-            int depth = 0;
-            List<Tok> def = null;
-            for (; k < t.Count; k++)
-            {
-                if (t[k].Is("(")) depth++;
-                if (t[k].Is(")")) { if (depth == 0) { k++; break; } depth--; }
-                if (depth == 0 && (t[k].Is(",") || t[k].Is("AS"))) { if (t[k].Is(",")) k++; break; }
-                if (depth == 0 && t[k].Is("=") && def == null) { def = new List<Tok>(); continue; }
-                if (depth == 0 && (t[k].Is("OUTPUT") || t[k].Is("OUT") || t[k].Is("READONLY"))) continue;
-                def?.Add(t[k]);
-            }
-            ps.Append(p).Append('\t').Append(def == null ? "" : "=" + Translate.Join(def)).Append('\n');
-        }
-        while (k < t.Count && !t[k].Is("AS")) k++;
-        string body = Translate.Join(t.Skip(k + 1));
-        var exists = Query($"SELECT 1 FROM main.__procedures WHERE name = '{name.Replace("'", "''")}'", out _);
-        if (exists.Rows.Count > 0 && !replace) throw new SqlError($"There is already an object named '{name}' in the database.", 2714);
-        var old = vars;
-        vars = new(StringComparer.OrdinalIgnoreCase) { ["@n"] = name, ["@p"] = ps.ToString(), ["@b"] = body };
-        try { Query("INSERT OR REPLACE INTO main.__procedures (name, params, body) VALUES (@n, @p, @b)", out _); }
-        finally { vars = old; }
-        reply.Done(0, 0, false);
-    }
-
-    void DropProcedure(List<Tok> t, Reply reply)
-    {
-        EnsureProcTable();
-        string name = t[^1].Text;
-        Query($"DELETE FROM main.__procedures WHERE name = '{name.Replace("'", "''")}'", out int n);
-        if (n == 0 && !(Up(t, 2) == "IF")) throw new SqlError($"Cannot drop the procedure '{name}', because it does not exist or you do not have permission.", 3701);
-        reply.Done(0, 0, false);
-    }
-
-    /// <summary>EXEC name args / EXEC('sql') / EXEC sp_executesql ... inside a batch.</summary>
+    /// <summary>EXEC('sql') inside a batch.</summary>
     void ExecProcedure(List<Tok> t, Reply reply)
     {
         int k = 1;
-        if (k + 1 < t.Count && t[k].Kind == TK.Var && t[k + 1].Is("=")) k += 2; // EXEC @rc = proc
         if (k < t.Count && t[k].Is("("))
         {
             var sql = Convert.ToString(Scalar(t.GetRange(k, Translate.Close(t, k) - k + 1)));
@@ -304,19 +236,8 @@ sealed partial class Engine
         }
         while (k + 1 < t.Count && t[k + 1].Is(".")) k += 2;
         if (k >= t.Count) return;
-        string name = t[k++].Text;
-        var args = new List<(string, object)>();
-        var rest = t.GetRange(k, t.Count - k);
-        rest.Insert(0, new Tok(TK.Op, "(")); rest.Add(new Tok(TK.Op, ")"));
-        foreach (var a in Translate.Args(rest, 0, out _))
-        {
-            if (a.Count == 0) continue;
-            var arg = a.Where(x => !x.Is("OUTPUT") && !x.Is("OUT")).ToList();
-            string pname = null;
-            if (arg.Count > 2 && arg[0].Kind == TK.Var && arg[1].Is("=")) { pname = arg[0].Text; arg = arg.Skip(2).ToList(); }
-            args.Add((pname, arg.Count == 1 && arg[0].Is("DEFAULT") ? DBNull.Value : Scalar(arg)));
-        }
-        CallProcedure(name, args, reply);
+        string name = t[k].Text;
+        throw new SqlError($"Could not find stored procedure '{name}'.", 2812);
     }
 
     public void CallProcedure(string name, List<(string Name, object Value)> args, Reply reply)
@@ -330,25 +251,7 @@ sealed partial class Engine
             ExecuteNested(sql, p, reply);
             return;
         }
-        if (lower is "sp_addextendedproperty" or "sp_dropextendedproperty" or "sp_updateextendedproperty" or "sp_reset_connection") { reply.Done(0, 0, false); return; }
-        EnsureProcTable();
-        var saved = vars;
-        vars = new(StringComparer.OrdinalIgnoreCase) { ["@n"] = name };
-        var rs = Query("SELECT params, body FROM main.__procedures WHERE name = @n", out _);
-        vars = saved;
-        if (rs.Rows.Count == 0) throw new SqlError($"Could not find stored procedure '{name}'.", 2812);
-        var values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-        var declared = ((string)rs.Rows[0][0]).Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split('\t')).ToList();
-        for (int i = 0; i < declared.Count; i++)
-        {
-            string pn = declared[i][0];
-            var given = args.FirstOrDefault(a => string.Equals(a.Name, pn, StringComparison.OrdinalIgnoreCase));
-            if (given.Name == null && i < args.Count && args[i].Name == null) given = args[i];
-            if (given.Name != null || (i < args.Count && args[i].Name == null)) values[pn] = given.Value;
-            else if (declared[i][1].StartsWith('=')) values[pn] = Scalar(Lexer.Lex(declared[i][1].Substring(1)));
-            else throw new SqlError($"Procedure or function '{name}' expects parameter '{pn}', which was not supplied.", 201);
-        }
-        ExecuteNested((string)rs.Rows[0][1], values, reply);
+        throw new SqlError($"Could not find stored procedure '{name}'.", 2812);
     }
 
     void ExecuteNested(string sql, Dictionary<string, object> parameters, Reply reply)

@@ -148,7 +148,7 @@ sealed class Session
         var reply = new Reply();
         try
         {
-            engine = new Engine(database, spid);
+            engine = new Engine(database);
         }
         catch (Exception e)
         {
@@ -178,7 +178,7 @@ sealed class Session
 
     static readonly Dictionary<int, string> ProcIds = new()
     {
-        [10] = "sp_executesql", [11] = "sp_prepare", [12] = "sp_execute", [13] = "sp_prepexec", [15] = "sp_unprepare"
+        [10] = "sp_executesql"
     };
 
     byte[] Rpc(byte[] data)
@@ -201,8 +201,6 @@ sealed class Session
                     args.Add((name.Length == 0 ? null : name, r.TypedValue()));
                 }
                 if (r.More) r.Byte();
-                if (proc is "sp_prepare" or "sp_execute" or "sp_prepexec" or "sp_unprepare")
-                    throw new SqlError($"{proc} is not supported by the SQL Server stand-in (do not call SqlCommand.Prepare).");
                 engine.CallProcedure(proc, args, reply);
             }
         });
@@ -225,16 +223,13 @@ sealed class Session
                 case 7: // commit
                 case 8: // rollback
                     {
-                        string name = r.More ? r.BVarchar() : "";
+                        if (r.More) r.BVarchar(); // name
                         byte flags = r.More ? r.Byte() : (byte)0;
                         if (request == 7) { while (engine.TranCount > 1) engine.CommitTran(reply); engine.CommitTran(reply); }
-                        else engine.RollbackTran(reply, name);
+                        else engine.RollbackTran(reply);
                         if ((flags & 1) != 0) engine.BeginTran(reply);
                         break;
                     }
-                case 9: // save
-                    engine.SaveTran(r.BVarchar());
-                    break;
                 default:
                     throw new SqlError("Distributed transactions are not supported by the SQL Server stand-in.");
             }

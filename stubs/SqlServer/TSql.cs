@@ -122,7 +122,7 @@ sealed class Parser
     static readonly HashSet<string> Starters = new(StringComparer.OrdinalIgnoreCase)
     {
         "SELECT","INSERT","UPDATE","DELETE","CREATE","ALTER","DROP","DECLARE","SET","PRINT","USE","EXEC","EXECUTE",
-        "IF","BEGIN","END","ELSE","WHILE","TRUNCATE","RETURN","GO","WITH","COMMIT","ROLLBACK","SAVE","RAISERROR","GRANT"
+        "IF","BEGIN","END","ELSE","WHILE","RETURN","GO","WITH","COMMIT","ROLLBACK","GRANT"
     };
     readonly List<Tok> t;
     int i;
@@ -214,7 +214,7 @@ sealed class Parser
         bool setSeen = false, selectSeen = false;
         if ((first == "CREATE" || first == "ALTER") && IsModuleDefinition())
         {
-            // CREATE PROCEDURE / FUNCTION / TRIGGER: the rest of the batch (up to GO) is its body
+            // CREATE FUNCTION / TRIGGER: the rest of the batch (up to GO) is its body
             while (i < t.Count && !t[i].Is("GO")) toks.Add(t[i++]);
             return new SimpleStmt(toks);
         }
@@ -248,7 +248,7 @@ sealed class Parser
     {
         int k = i + 1;
         if (k + 1 < t.Count && t[k].Is("OR") && t[k + 1].Is("ALTER")) k += 2;
-        return k < t.Count && (t[k].Is("PROCEDURE") || t[k].Is("PROC") || t[k].Is("FUNCTION") || t[k].Is("TRIGGER"));
+        return k < t.Count && (t[k].Is("FUNCTION") || t[k].Is("TRIGGER"));
     }
 
     static bool HasDepth0(List<Tok> toks, string word)
@@ -286,7 +286,7 @@ sealed class Parser
             case "ALTER":
             case "DROP":
                 if (first == "ALTER" || first == "CREATE")
-                    return next != null && (next.Is("TABLE") || next.Is("VIEW") || next.Is("INDEX") || next.Is("PROCEDURE") || next.Is("PROC")
+                    return next != null && (next.Is("TABLE") || next.Is("VIEW")
                         || next.Is("FUNCTION") || next.Is("TRIGGER") || next.Is("DATABASE") || next.Is("SCHEMA"));
                 return true;
             case "WITH":
@@ -309,8 +309,7 @@ static class Translate
 {
     static readonly HashSet<string> LockHints = new(StringComparer.OrdinalIgnoreCase)
     {
-        "NOLOCK","UPDLOCK","ROWLOCK","XLOCK","HOLDLOCK","READPAST","READUNCOMMITTED","READCOMMITTED","REPEATABLEREAD",
-        "SERIALIZABLE","TABLOCK","TABLOCKX","PAGLOCK","NOWAIT","NOEXPAND","FORCESEEK","READCOMMITTEDLOCK"
+        "NOLOCK","UPDLOCK","ROWLOCK","XLOCK","HOLDLOCK"
     };
 
     static readonly HashSet<string> DateTypes = new(StringComparer.OrdinalIgnoreCase) { "DATETIME", "DATETIME2", "SMALLDATETIME", "DATE", "DATETIMEOFFSET", "TIME" };
@@ -361,13 +360,13 @@ static class Translate
     static Tok S(string s) => new(TK.Str, s);
 
     /// <summary>The general rewrite; <paramref name="isSchema"/> is told about each "schema.table" prefix (it attaches the schema).</summary>
-    public static List<Tok> Rewrite(List<Tok> src, Func<string, bool> isSchema, string dbName)
+    public static List<Tok> Rewrite(List<Tok> src, Func<string, bool> isSchema)
     {
         var t = new List<Tok>(src);
         // INSERT t (...) / DELETE t WHERE ...: T-SQL lets INTO and FROM out
         if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, W("INTO"));
         if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM") && !t[1].Is("TOP")) t.Insert(1, W("FROM"));
-        // names: dbo. and db.dbo. prefixes, INFORMATION_SCHEMA.X, sys.X
+        // names: dbo. and db.dbo. prefixes, INFORMATION_SCHEMA.X
         for (int k = 0; k < t.Count; k++)
         {
             if (k + 2 < t.Count && t[k].IsName && t[k + 1].Is(".") && t[k + 2].IsName)
@@ -381,9 +380,9 @@ static class Translate
                 {
                     t.RemoveRange(k, 2); k--; continue;
                 }
-                if (a.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase) || a.Equals("sys", StringComparison.OrdinalIgnoreCase))
+                if (a.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase))
                 {
-                    t[k] = W(a.ToUpperInvariant() == "SYS" ? "sys_" + b.ToLowerInvariant() : "INFORMATION_SCHEMA_" + b.ToUpperInvariant());
+                    t[k] = W("INFORMATION_SCHEMA_" + b.ToUpperInvariant());
                     t.RemoveRange(k + 1, 2); continue;
                 }
                 if (k == 0 || !t[k - 1].Is(".")) isSchema(a);
@@ -436,75 +435,15 @@ static class Translate
             t.InsertRange(pos, lim);
             k--;
         }
-        // functions and @@ variables
+        // functions
         for (int k = 0; k < t.Count; k++)
         {
             var tk = t[k];
-            if (tk.Kind == TK.Var && tk.Text.StartsWith("@@"))
-            {
-                string v = tk.Text.ToUpperInvariant();
-                Tok[] rep = v switch
-                {
-                    "@@IDENTITY" => new[] { W("last_insert_rowid"), O("("), O(")") },
-                    "@@ROWCOUNT" => new[] { W("changes"), O("("), O(")") },
-                    "@@VERSION" => new[] { S("Microsoft SQL Server stand-in (SQLite " + SQLitePCL.raw.sqlite3_libversion().utf8_to_string() + ")") },
-                    "@@SERVERNAME" => new[] { S("localhost") },
-                    "@@ERROR" => new[] { new Tok(TK.Num, "0") },
-                    "@@TRANCOUNT" => new[] { W("trancount"), O("("), O(")") },
-                    "@@SPID" => new[] { W("spid"), O("("), O(")") },
-                    _ => null
-                };
-                if (rep != null) { t.RemoveAt(k); t.InsertRange(k, rep); }
-                continue;
-            }
             if (tk.Kind != TK.Word || k + 1 >= t.Count || !t[k + 1].Is("(")) continue;
             string name = tk.Text.ToUpperInvariant();
             switch (name)
             {
                 case "ISNULL": t[k] = W("IFNULL"); break;
-                case "SCOPE_IDENTITY": t[k] = W("last_insert_rowid"); break;
-                case "LEN": t[k] = W("tsql_len"); break;
-                case "SUBSTRING": t[k] = W("substr"); break;
-                case "LEFT": t[k] = W("tsql_left"); break;
-                case "RIGHT": t[k] = W("tsql_right"); break;
-                case "COUNT_BIG": t[k] = W("count"); break;
-                case "DB_NAME": { Args(t, k + 1, out int c); t.RemoveRange(k, c - k + 1); t.Insert(k, S(dbName)); break; }
-                case "DATEADD": case "DATEDIFF": case "DATEPART": case "DATENAME":
-                    if (k + 2 < t.Count && t[k + 2].IsName) t[k + 2] = S(t[k + 2].Text.ToLowerInvariant());
-                    break;
-                case "CONVERT":
-                    {
-                        // CONVERT(type[(n)], expr[, style]) -> tsql_convert('type', expr[, style])
-                        int m = k + 2, st = m, depth = 0;
-                        var sb = new StringBuilder();
-                        while (m < t.Count && !(depth == 0 && (t[m].Is(",") || t[m].Is(")"))))
-                        {
-                            if (t[m].Is("(")) depth++;
-                            if (t[m].Is(")")) depth--;
-                            sb.Append(t[m].Text); m++;
-                        }
-                        t.RemoveRange(st, m - st);
-                        t.Insert(st, S(sb.ToString()));
-                        t[k] = W("tsql_convert");
-                        break;
-                    }
-                case "CAST":
-                    {
-                        int close = Close(t, k + 1), depth = 0;
-                        for (int m = k + 2; m < close; m++)
-                        {
-                            if (t[m].Is("(")) depth++;
-                            if (t[m].Is(")")) depth--;
-                            if (depth == 0 && t[m].Is("AS") && m + 1 < close)
-                            {
-                                string aff = SqliteAffinity(t[m + 1].Text);
-                                t.RemoveRange(m + 1, close - m - 1);
-                                t.Insert(m + 1, W(aff));
-                                break;
-                            }
-                        }
-                        break;
-                    }
                 case "OBJECT_ID":
                     {
                         var args = Args(t, k + 1, out int c);
@@ -526,8 +465,6 @@ static class Translate
                         t.RemoveRange(k, c - k + 1); t.InsertRange(k, rep);
                         break;
                     }
-                case "CHARINDEX":
-                    t[k] = W("tsql_charindex"); break;
             }
         }
         // string concatenation: '+' next to a string literal
@@ -545,7 +482,7 @@ static class Translate
     static bool IsStringish(List<Tok> t, int k, bool left)
     {
         if (t[k].Kind == TK.Str) return true;
-        // CAST(... AS NVARCHAR...) / CONVERT(NVARCHAR, ...) as the operand
+        // LTRIM(...) / RTRIM(...) as the operand
         if (left && t[k].Is(")"))
         {
             int depth = 0;
@@ -554,22 +491,14 @@ static class Translate
                 if (t[m].Is(")")) depth++;
                 else if (t[m].Is("(") && --depth == 0)
                 {
-                    if (m > 0 && (t[m - 1].Is("tsql_convert") && m + 1 < t.Count && t[m + 1].Kind == TK.Str && t[m + 1].Text.Contains("char", StringComparison.OrdinalIgnoreCase))) return true;
-                    if (m > 0 && t[m - 1].Is("CAST")) { for (int q = m; q < k; q++) if (t[q].Is("AS") && q + 1 < k && (t[q + 1].Text.Contains("char", StringComparison.OrdinalIgnoreCase) || t[q + 1].Is("TEXT"))) return true; }
-                    if (m > 0 && (t[m - 1].Is("LTRIM") || t[m - 1].Is("RTRIM") || t[m - 1].Is("UPPER") || t[m - 1].Is("LOWER") || t[m - 1].Is("substr") || t[m - 1].Is("tsql_left") || t[m - 1].Is("tsql_right") || t[m - 1].Is("REPLACE"))) return true;
+                    if (m > 0 && (t[m - 1].Is("LTRIM") || t[m - 1].Is("RTRIM"))) return true;
                     return false;
                 }
             }
         }
         if (!left && k + 1 < t.Count && t[k + 1].Is("("))
         {
-            if (t[k].Is("CAST"))
-            {
-                int c = Close(t, k + 1);
-                for (int q = k + 2; q < c; q++) if (t[q].Is("AS") && q + 1 < c && (t[q + 1].Text.Contains("char", StringComparison.OrdinalIgnoreCase) || t[q + 1].Is("TEXT"))) return true;
-            }
-            if (t[k].Is("tsql_convert") && k + 2 < t.Count && t[k + 2].Kind == TK.Str && t[k + 2].Text.Contains("char", StringComparison.OrdinalIgnoreCase)) return true;
-            if (t[k].Is("LTRIM") || t[k].Is("RTRIM") || t[k].Is("UPPER") || t[k].Is("LOWER") || t[k].Is("substr") || t[k].Is("tsql_left") || t[k].Is("tsql_right") || t[k].Is("REPLACE")) return true;
+            if (t[k].Is("LTRIM") || t[k].Is("RTRIM")) return true;
         }
         return false;
     }
@@ -606,13 +535,4 @@ static class Translate
         or "VALUES" or "THEN" or "ELSE" or "WHEN" or "END" or "ORDER" or "GROUP" or "HAVING" or "LIKE" or "IN" or "IS" or "NOT" or "LIMIT";
 
     public static bool IsDateType(string baseType) => DateTypes.Contains(baseType);
-
-    /// <summary>The SQLite type for a CAST to a T-SQL type.</summary>
-    public static string SqliteAffinity(string type) => type.ToLowerInvariant() switch
-    {
-        "int" or "integer" or "bigint" or "smallint" or "tinyint" or "bit" => "INTEGER",
-        "float" or "real" or "decimal" or "numeric" or "money" or "smallmoney" => "REAL",
-        "varbinary" or "binary" or "image" => "BLOB",
-        _ => "TEXT"
-    };
 }
