@@ -13,8 +13,6 @@ sealed class SqlError : Exception
     public SqlError(string message, int number = 50000) : base(message) { Number = number; }
 }
 
-sealed class ReturnSignal : Exception { }
-
 sealed class ResultSet
 {
     public List<string> Names = new();
@@ -155,8 +153,6 @@ sealed partial class Engine : IDisposable
             {
                 case null: case DBNull: raw.sqlite3_bind_null(stmt, i); break;
                 case long l: raw.sqlite3_bind_int64(stmt, i, l); break;
-                case int n32: raw.sqlite3_bind_int64(stmt, i, n32); break;
-                case bool b: raw.sqlite3_bind_int64(stmt, i, b ? 1 : 0); break;
                 case double d: raw.sqlite3_bind_double(stmt, i, d); break;
                 case byte[] bytes: raw.sqlite3_bind_blob(stmt, i, bytes); break;
                 default: raw.sqlite3_bind_text(stmt, i, Convert.ToString(v, CultureInfo.InvariantCulture)); break;
@@ -301,7 +297,6 @@ sealed partial class Engine : IDisposable
         {
             foreach (var s in Parser.Parse(Lexer.Lex(sql))) Exec(s, reply);
         }
-        catch (ReturnSignal) { }
         catch (SqlError e)
         {
             reply.Error(e.Number, e.Message);
@@ -315,7 +310,6 @@ sealed partial class Engine : IDisposable
             case BlockStmt b: foreach (var x in b.Body) Exec(x, reply); break;
             case IfStmt i:
                 if (CondValue(i.Cond)) { if (i.Then != null) Exec(i.Then, reply); }
-                else if (i.Else != null) Exec(i.Else, reply);
                 break;
             case SimpleStmt simple: ExecSimple(simple.Toks, reply); break;
         }
@@ -330,45 +324,23 @@ sealed partial class Engine : IDisposable
         switch (w0)
         {
             case "SET":
-                if (t.Count > 2 && t[1].Kind == TK.Var && !t[1].Text.StartsWith("@@")) { Assign(t[1].Text, t[2].Text, t.GetRange(3, t.Count - 3)); return; }
                 if (w1 == "NOCOUNT") NoCount = Up(t, 2) == "ON";
                 return; // other SET options do not apply to SQLite
             case "DECLARE": Declare(t); return;
-            case "PRINT": case "USE": case "GRANT": case "DENY": case "REVOKE": case "GO": case "DBCC": case "CHECKPOINT": return;
-            case "RETURN": throw new ReturnSignal();
-            case "BEGIN": BeginTran(reply); return;
-            case "COMMIT": CommitTran(reply); return;
-            case "ROLLBACK": RollbackTran(reply); return;
-            case "EXEC": case "EXECUTE": ExecProcedure(t, reply); return;
-            case "WHILE": throw new SqlError("WHILE is not supported by the SQL Server stand-in.");
+            case "GO": return;
+            case "EXEC": ExecProcedure(t, reply); return;
             case "CREATE":
+                switch (w1)
                 {
-                    int k = 1;
-                    if (w1 == "OR" && Up(t, 2) == "ALTER") k = 3;
-                    switch (Up(t, k))
-                    {
-                        case "DATABASE": reply.Done(0, 0, false); return;
-                        case "SCHEMA": EnsureSchema(t[k + 1].Text, true); reply.Done(0, 0, false); return;
-                        case "TABLE": CreateTable(t, reply); return;
-                        case "FUNCTION": case "TRIGGER": throw new SqlError("CREATE " + Up(t, k) + " is not supported by the SQL Server stand-in.");
-                    }
-                    break;
+                    case "SCHEMA": EnsureSchema(t[2].Text, true); reply.Done(0, 0, false); return;
+                    case "TABLE": CreateTable(t, reply); return;
                 }
+                break;
             case "ALTER":
                 switch (w1)
                 {
                     case "TABLE": AlterTable(t, reply); return;
-                    case "DATABASE": return;
                 }
-                break;
-            case "DROP":
-                switch (w1)
-                {
-                    case "DATABASE": case "SCHEMA": return;
-                }
-                break;
-            case "SELECT":
-                if (t.Count > 2 && t[1].Kind == TK.Var && t[2].Is("=")) { SelectAssign(t); return; }
                 break;
         }
         Run(t, reply);
@@ -379,15 +351,6 @@ sealed partial class Engine : IDisposable
     {
         string w0 = Up(t, 0);
         ushort cmd = w0 switch { "SELECT" => CmdSelect, "INSERT" => CmdInsert, "DELETE" => CmdDelete, "UPDATE" => CmdUpdate, _ => (ushort)0 };
-        if (w0 == "WITH")
-        {
-            int depth = 0;
-            foreach (var x in t)
-            {
-                if (x.Is("(")) depth++; else if (x.Is(")")) depth--;
-                else if (depth == 0 && (x.Is("INSERT") || x.Is("UPDATE") || x.Is("DELETE"))) { cmd = x.Is("INSERT") ? CmdInsert : x.Is("UPDATE") ? CmdUpdate : CmdDelete; break; }
-            }
-        }
         RunSql(Translate.Join(Rewrite(t)), cmd, reply);
     }
 
@@ -400,71 +363,9 @@ sealed partial class Engine : IDisposable
 
     // ---- variables ----
 
+    /// <summary>DECLARE @name type = expr: the variable gets the value of expr.</summary>
     void Declare(List<Tok> t)
     {
-        int k = 1;
-        while (k < t.Count)
-        {
-            if (t[k].Kind != TK.Var) throw new SqlError("DECLARE of this kind is not supported by the SQL Server stand-in.");
-            string name = t[k++].Text;
-            if (k < t.Count && t[k].Is("AS")) k++;
-            string type = k < t.Count ? t[k].Text : "sql_variant";
-            if (type.Equals("TABLE", StringComparison.OrdinalIgnoreCase) || type.Equals("CURSOR", StringComparison.OrdinalIgnoreCase))
-                throw new SqlError("DECLARE ... " + type.ToUpperInvariant() + " is not supported by the SQL Server stand-in.");
-            int depth = 0;
-            List<Tok> expr = null;
-            for (; k < t.Count; k++)
-            {
-                if (t[k].Is("(")) depth++;
-                if (t[k].Is(")")) depth--;
-                if (depth == 0 && t[k].Is(",")) { k++; break; }
-                if (depth == 0 && t[k].Is("=") && expr == null) { expr = new List<Tok>(); continue; }
-                expr?.Add(t[k]);
-            }
-            vars[name] = expr == null ? null : Types.ForVariable(type, Scalar(expr));
-            types[name] = type;
-        }
-    }
-
-    readonly Dictionary<string, string> types = new(StringComparer.OrdinalIgnoreCase);
-
-    void Assign(string name, string op, List<Tok> expr)
-    {
-        if (!vars.ContainsKey(name)) throw new SqlError($"Must declare the scalar variable \"{name}\".", 137);
-        if (op != "=")
-        {
-            // SET @x += expr
-            var e = new List<Tok> { new(TK.Var, name), new(TK.Op, op.Substring(0, 1)), new(TK.Op, "(") };
-            e.AddRange(expr); e.Add(new Tok(TK.Op, ")"));
-            expr = e;
-        }
-        types.TryGetValue(name, out string type);
-        vars[name] = Types.ForVariable(type, Scalar(expr));
-    }
-
-    /// <summary>SELECT @a = expr, @b = expr FROM ...: the last row's values go to the variables.</summary>
-    void SelectAssign(List<Tok> t)
-    {
-        var targets = new List<string>();
-        var q = new List<Tok> { t[0] };
-        int depth = 0;
-        for (int k = 1; k < t.Count; k++)
-        {
-            if (t[k].Is("(")) depth++;
-            if (t[k].Is(")")) depth--;
-            if (depth == 0 && t[k].Kind == TK.Var && k + 1 < t.Count && t[k + 1].Is("=") && (t[k - 1].Is("SELECT") || t[k - 1].Is(",")))
-            {
-                targets.Add(t[k].Text); k++; continue;
-            }
-            q.Add(t[k]);
-        }
-        var rs = Query(Translate.Join(Rewrite(q)), out _);
-        if (rs == null || rs.Rows.Count == 0) return;
-        var last = rs.Rows[^1];
-        for (int i = 0; i < targets.Count && i < last.Length; i++)
-        {
-            types.TryGetValue(targets[i], out string type);
-            vars[targets[i]] = Types.ForVariable(type, last[i]);
-        }
+        vars[t[1].Text] = Scalar(t.GetRange(4, t.Count - 4));
     }
 }

@@ -10,28 +10,21 @@ sealed partial class Engine
     sealed class ColumnDef
     {
         public string Name, Type = "";
-        public bool Identity, NotNull, Pk, Unique;
-        public List<Tok> Default, Computed;
+        public bool Identity, NotNull, Pk;
+        public List<Tok> Default;
     }
 
     static string Q(string name) => "\"" + name.Replace("\"", "\"\"") + "\"";
 
-    static bool IsConstraintStart(List<Tok> e) => e.Count > 0 && (e[0].Is("CONSTRAINT") || e[0].Is("PRIMARY") || e[0].Is("UNIQUE")
-        || e[0].Is("FOREIGN") || e[0].Is("CHECK") || e[0].Is("INDEX") || e[0].Is("PERIOD"));
+    static bool IsConstraintStart(List<Tok> e) => e.Count > 0 && e[0].Is("PRIMARY");
 
     static ColumnDef ParseColumn(List<Tok> e)
     {
         var c = new ColumnDef { Name = e[0].Text };
         int k = 1;
-        if (k < e.Count && e[k].Is("AS"))
-        {
-            c.Computed = e.Skip(k + 1).Where(x => !x.Is("PERSISTED")).ToList();
-            return c;
-        }
         if (k < e.Count && e[k].IsName && !e[k].Is("NOT") && !e[k].Is("NULL") && !e[k].Is("IDENTITY"))
         {
             c.Type = e[k++].Text;
-            if (k < e.Count && e[k].Is("PRECISION")) { c.Type += " precision"; k++; }
             if (k < e.Count && e[k].Is("("))
             {
                 int close = Translate.Close(e, k);
@@ -45,51 +38,24 @@ sealed partial class Engine
             var x = e[k];
             if (x.Is("IDENTITY")) { c.Identity = true; k++; if (k < e.Count && e[k].Is("(")) k = Translate.Close(e, k) + 1; }
             else if (x.Is("NOT") && k + 1 < e.Count && e[k + 1].Is("NULL")) { c.NotNull = true; k += 2; }
-            else if (x.Is("NOT") && k + 1 < e.Count && e[k + 1].Is("FOR")) k += 3; // NOT FOR REPLICATION
-            else if (x.Is("CONSTRAINT")) k += 2;
-            else if (x.Is("DEFAULT"))
-            {
-                k++;
-                int st = k;
-                if (k < e.Count && e[k].Is("(")) k = Translate.Close(e, k) + 1;
-                else if (k < e.Count && (e[k].Is("-") || e[k].Is("+"))) k += 2;
-                else if (k + 1 < e.Count && e[k].Kind == TK.Word && e[k + 1].Is("(")) k = Translate.Close(e, k + 1) + 1;
-                else k++;
-                c.Default = e.GetRange(st, Math.Min(k, e.Count) - st);
-            }
+            else if (x.Is("DEFAULT")) { c.Default = e.GetRange(k + 1, 1); k += 2; }
             else if (x.Is("PRIMARY")) { c.Pk = true; k += 2; }
-            else if (x.Is("UNIQUE")) { c.Unique = true; k++; }
-            else if (x.Is("COLLATE")) k += 2;
-            else if (x.Is("CHECK") || x.Is("REFERENCES") || x.Is("FOREIGN"))
-            {
-                // not kept: SQLite does not enforce foreign keys by default, checks are dropped
-                k++;
-                while (k < e.Count && !(e[k].Is("NOT") || e[k].Is("NULL") || e[k].Is("DEFAULT") || e[k].Is("CONSTRAINT") || e[k].Is("PRIMARY") || e[k].Is("UNIQUE") || e[k].Is("IDENTITY") || e[k].Is("CHECK")))
-                    k = e[k].Is("(") ? Translate.Close(e, k) + 1 : k + 1;
-            }
-            else k++; // CLUSTERED, NONCLUSTERED, ASC, DESC, ROWGUIDCOL, SPARSE, NULL ...
+            else k++; // NULL
         }
         return c;
     }
 
     string EmitColumn(ColumnDef c, bool autoIncrement, bool forAdd)
     {
-        if (c.Computed != null) return Q(c.Name) + " AS (" + Translate.Join(Rewrite(c.Computed)) + ")";
         if (autoIncrement) return Q(c.Name) + " INTEGER PRIMARY KEY AUTOINCREMENT";
         var sb = new StringBuilder(Q(c.Name));
         if (c.Type.Length > 0) sb.Append(' ').Append(c.Type);
         if (c.Pk && !forAdd) sb.Append(" PRIMARY KEY");
         if (c.NotNull) sb.Append(" NOT NULL");
         string def = null;
-        if (c.Default != null)
-        {
-            def = Translate.Join(Rewrite(c.Default));
-            if (forAdd && c.Default.Any(x => x.Kind == TK.Word && !x.Is("NULL")))
-                def = Types.Literal(Scalar(c.Default)); // SQLite's ADD COLUMN takes constant defaults only
-        }
+        if (c.Default != null) def = Translate.Join(Rewrite(c.Default));
         else if (forAdd && c.NotNull) def = Types.ZeroLiteral(c.Type);
         if (def != null) sb.Append(" DEFAULT (").Append(def).Append(')');
-        if (c.Unique && !forAdd) sb.Append(" UNIQUE");
         if (Types.IsText(c.Type)) sb.Append(" COLLATE NOCASE");
         return sb.ToString();
     }
@@ -116,40 +82,23 @@ sealed partial class Engine
         int k = Array.FindIndex(t.ToArray(), x => x.Is("TABLE")) + 1;
         k = TableName(t, k, out string schema, out string name, true);
         if (k >= t.Count || !t[k].Is("(")) throw new SqlError("Incorrect syntax near '" + name + "'.", 102);
-        bool temp = name.StartsWith('#');
-        if (temp) schema = null;
         var elements = Translate.Args(t, k, out _);
         var cols = new List<ColumnDef>();
-        var constraints = new List<string>();
         List<string> pk = null;
         foreach (var e in elements)
         {
             if (e.Count == 0) continue;
             if (!IsConstraintStart(e)) { cols.Add(ParseColumn(e)); continue; }
-            int j = e[0].Is("CONSTRAINT") ? 2 : 0;
-            if (j >= e.Count) continue;
-            bool isPk = e[j].Is("PRIMARY"), isUnique = e[j].Is("UNIQUE");
-            if (!isPk && !isUnique) continue; // FOREIGN KEY, CHECK, INDEX: not kept
-            int open = e.FindIndex(j, x => x.Is("("));
+            int open = e.FindIndex(x => x.Is("("));
             if (open < 0) continue;
-            var names = Translate.Args(e, open, out _).Select(a => a[0].Text).ToList();
-            if (isPk) pk = names;
-            else constraints.Add("UNIQUE (" + string.Join(", ", names.Select(Q)) + ")");
+            pk = Translate.Args(e, open, out _).Select(a => a[0].Text).ToList();
         }
         var identity = cols.FirstOrDefault(c => c.Identity);
-        if (identity != null)
-        {
-            if (pk != null && !(pk.Count == 1 && pk[0].Equals(identity.Name, StringComparison.OrdinalIgnoreCase)))
-                constraints.Add("UNIQUE (" + string.Join(", ", pk.Select(Q)) + ")");
-            pk = null;
-            foreach (var c in cols) if (c.Pk && c != identity) { c.Pk = false; c.Unique = true; }
-        }
         var defs = cols.Select(c => EmitColumn(c, c == identity, false)).ToList();
         if (pk != null) defs.Add("PRIMARY KEY (" + string.Join(", ", pk.Select(Q)) + ")");
-        defs.AddRange(constraints);
-        string sql = "CREATE " + (temp ? "TEMP " : "") + "TABLE " + Qualified(schema, name) + " (" + string.Join(", ", defs) + ")";
+        string sql = "CREATE TABLE " + Qualified(schema, name) + " (" + string.Join(", ", defs) + ")";
         RunSql(sql, 0, reply);
-        RefreshTriggers(temp ? "temp" : schema, name);
+        RefreshTriggers(schema, name);
     }
 
     void AlterTable(List<Tok> src, Reply reply)
@@ -158,32 +107,12 @@ sealed partial class Engine
         int k = TableName(t, 2, out string schema, out string name, false);
         string table = Qualified(schema, name);
         string action = Up(t, k);
-        if (action == "WITH" || action == "CHECK" || action == "NOCHECK" || action == "ENABLE" || action == "DISABLE") { reply.Done(0, 0, false); return; }
         var statements = new List<string>();
         if (action == "ADD")
         {
             k++;
-            if (Up(t, k) == "COLUMN") k++;
-            var rest = t.GetRange(k, t.Count - k);
-            rest.Insert(0, new Tok(TK.Op, "(")); rest.Add(new Tok(TK.Op, ")"));
-            foreach (var e in Translate.Args(rest, 0, out _))
-            {
-                if (e.Count == 0 || IsConstraintStart(e)) continue; // ADD CONSTRAINT: not kept
-                statements.Add("ALTER TABLE " + table + " ADD COLUMN " + EmitColumn(ParseColumn(e), false, true));
-            }
+            statements.Add("ALTER TABLE " + table + " ADD COLUMN " + EmitColumn(ParseColumn(t.GetRange(k, t.Count - k)), false, true));
         }
-        else if (action == "DROP")
-        {
-            k++;
-            if (Up(t, k) == "COLUMN")
-            {
-                k++;
-                if (Up(t, k) == "IF" && Up(t, k + 1) == "EXISTS") k += 2;
-                for (; k < t.Count; k++)
-                    if (t[k].IsName) statements.Add("ALTER TABLE " + table + " DROP COLUMN " + Q(t[k].Text));
-            }
-        }
-        // ALTER COLUMN: SQLite keeps any value in any column, so there is nothing to change
         if (statements.Count > 0)
         {
             DropTriggers(schema, name);
@@ -209,7 +138,7 @@ sealed partial class Engine
         foreach (var row in rs?.Rows ?? new List<object[]>())
         {
             string col = (string)row[0], baseType = Types.BaseType(row[1] as string);
-            string fn = baseType == "bit" ? "normbit" : Translate.IsDateType(baseType) && baseType != "time" ? "normdate" : null;
+            string fn = baseType == "bit" ? "normbit" : Translate.IsDateType(baseType) ? "normdate" : null;
             if (fn == null) continue;
             sets.Add($"{Q(col)} = {fn}({Q(col)})");
             names.Add(Q(col));
@@ -234,7 +163,6 @@ sealed partial class Engine
             try { ExecuteNested(sql, new(), reply); } finally { vars = saved; }
             return;
         }
-        while (k + 1 < t.Count && t[k + 1].Is(".")) k += 2;
         if (k >= t.Count) return;
         string name = t[k].Text;
         throw new SqlError($"Could not find stored procedure '{name}'.", 2812);
@@ -259,7 +187,6 @@ sealed partial class Engine
         var saved = vars;
         vars = new Dictionary<string, object>(parameters, StringComparer.OrdinalIgnoreCase);
         try { foreach (var s in Parser.Parse(Lexer.Lex(sql))) Exec(s, reply); }
-        catch (ReturnSignal) { }
         finally { vars = saved; }
     }
 }

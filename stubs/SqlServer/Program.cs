@@ -18,7 +18,6 @@ static class Program
             Console.Error.WriteLine("usage: SqlServer <port> <data folder>");
             return 2;
         }
-        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         Engine.DataDir = Path.GetFullPath(args[1]);
         Directory.CreateDirectory(Engine.DataDir);
         var listener = new TcpListener(IPAddress.Loopback, port);
@@ -59,7 +58,7 @@ sealed class Session
                 var msg = Tds.ReadMessage(stream);
                 if (msg == null) break;
                 var (type, status, data) = msg.Value;
-                if ((status & 0x08) != 0 || (status & 0x10) != 0) engine?.Reset(); // sp_reset_connection
+                if ((status & 0x08) != 0) engine?.Reset(); // sp_reset_connection
                 switch (type)
                 {
                     case 0x12: Send(PreLogin()); break;
@@ -188,21 +187,17 @@ sealed class Session
         {
             var r = new TdsReader(data);
             r.SkipAllHeaders();
+            ushort nameLen = r.UInt16();
+            string proc = nameLen == 0xFFFF ? (ProcIds.TryGetValue(r.UInt16(), out var p) ? p : "?") : r.Ucs2(nameLen);
+            r.UInt16(); // option flags
+            var args = new List<(string, object)>();
             while (r.More)
             {
-                ushort nameLen = r.UInt16();
-                string proc = nameLen == 0xFFFF ? (ProcIds.TryGetValue(r.UInt16(), out var p) ? p : "?") : r.Ucs2(nameLen);
-                r.UInt16(); // option flags
-                var args = new List<(string, object)>();
-                while (r.More && r.Peek() != 0x80 && r.Peek() != 0xFF && r.Peek() != 0xFE)
-                {
-                    string name = r.BVarchar();
-                    r.Byte(); // status flags
-                    args.Add((name.Length == 0 ? null : name, r.TypedValue()));
-                }
-                if (r.More) r.Byte();
-                engine.CallProcedure(proc, args, reply);
+                string name = r.BVarchar();
+                r.Byte(); // status flags
+                args.Add((name.Length == 0 ? null : name, r.TypedValue()));
             }
+            engine.CallProcedure(proc, args, reply);
         });
         return reply.Finish();
     }
@@ -221,17 +216,11 @@ sealed class Session
                     engine.BeginTran(reply);
                     break;
                 case 7: // commit
+                    engine.CommitTran(reply);
+                    break;
                 case 8: // rollback
-                    {
-                        if (r.More) r.BVarchar(); // name
-                        byte flags = r.More ? r.Byte() : (byte)0;
-                        if (request == 7) { while (engine.TranCount > 1) engine.CommitTran(reply); engine.CommitTran(reply); }
-                        else engine.RollbackTran(reply);
-                        if ((flags & 1) != 0) engine.BeginTran(reply);
-                        break;
-                    }
-                default:
-                    throw new SqlError("Distributed transactions are not supported by the SQL Server stand-in.");
+                    engine.RollbackTran(reply);
+                    break;
             }
             reply.Done(0, 0, false);
         });

@@ -32,19 +32,8 @@ static class Lexer
             char c = s[i];
             if (char.IsWhiteSpace(c)) { i++; continue; }
             if (c == '-' && i + 1 < n && s[i + 1] == '-') { while (i < n && s[i] != '\n') i++; continue; }
-            if (c == '/' && i + 1 < n && s[i + 1] == '*')
-            {
-                int depth = 0;
-                while (i < n)
-                {
-                    if (i + 1 < n && s[i] == '/' && s[i + 1] == '*') { depth++; i += 2; }
-                    else if (i + 1 < n && s[i] == '*' && s[i + 1] == '/') { depth--; i += 2; if (depth == 0) break; }
-                    else i++;
-                }
-                continue;
-            }
             if ((c == 'N' || c == 'n') && i + 1 < n && s[i + 1] == '\'') { i++; c = '\''; }
-            if (c == '\'' || c == '[' || c == '"')
+            if (c == '\'' || c == '[')
             {
                 char close = c == '[' ? ']' : c;
                 var sb = new StringBuilder();
@@ -66,7 +55,6 @@ static class Lexer
                 int st = i + 2; i = st;
                 while (i < n && Uri.IsHexDigit(s[i])) i++;
                 string hex = s.Substring(st, i - st);
-                if (hex.Length % 2 == 1) hex = "0" + hex;
                 list.Add(new Tok(TK.Num, "X'" + hex + "'"));
                 continue;
             }
@@ -85,21 +73,20 @@ static class Lexer
             if (c == '@')
             {
                 int st = i; i++;
-                if (i < n && s[i] == '@') i++;
                 while (i < n && IsWordChar(s[i])) i++;
                 list.Add(new Tok(TK.Var, s.Substring(st, i - st)));
                 continue;
             }
-            if (char.IsLetter(c) || c == '_' || c == '#')
+            if (char.IsLetter(c) || c == '_')
             {
                 int st = i; i++;
                 while (i < n && IsWordChar(s[i])) i++;
                 string w = s.Substring(st, i - st);
-                list.Add(new Tok(w.StartsWith('#') ? TK.Quoted : TK.Word, w));
+                list.Add(new Tok(TK.Word, w));
                 continue;
             }
             string two = i + 1 < n ? s.Substring(i, 2) : "";
-            if (two is "<>" or "<=" or ">=" or "!=" or "!<" or "!>" or "||" or "+=" or "-=" or "*=" or "/=")
+            if (two is "<>" or "<=")
             {
                 list.Add(new Tok(TK.Op, two)); i += 2; continue;
             }
@@ -108,12 +95,12 @@ static class Lexer
         return list;
     }
 
-    static bool IsWordChar(char c) => char.IsLetterOrDigit(c) || c == '_' || c == '$' || c == '#' || c == '@';
+    static bool IsWordChar(char c) => char.IsLetterOrDigit(c) || c == '_' || c == '$' || c == '@';
 }
 
 abstract class Stmt { }
 sealed class SimpleStmt : Stmt { public List<Tok> Toks; public SimpleStmt(List<Tok> t) { Toks = t; } }
-sealed class IfStmt : Stmt { public List<Tok> Cond; public Stmt Then, Else; }
+sealed class IfStmt : Stmt { public List<Tok> Cond; public Stmt Then; }
 sealed class BlockStmt : Stmt { public List<Stmt> Body = new(); }
 
 /// <summary>Splits a T-SQL batch into statements: T-SQL needs no semicolons, so a keyword that starts a statement ends the previous one.</summary>
@@ -121,8 +108,8 @@ sealed class Parser
 {
     static readonly HashSet<string> Starters = new(StringComparer.OrdinalIgnoreCase)
     {
-        "SELECT","INSERT","UPDATE","DELETE","CREATE","ALTER","DROP","DECLARE","SET","PRINT","USE","EXEC","EXECUTE",
-        "IF","BEGIN","END","ELSE","WHILE","RETURN","GO","WITH","COMMIT","ROLLBACK","GRANT"
+        "SELECT","INSERT","UPDATE","DELETE","CREATE","ALTER","DECLARE","SET","EXEC",
+        "IF","BEGIN","END","GO"
     };
     readonly List<Tok> t;
     int i;
@@ -134,7 +121,7 @@ sealed class Parser
         var list = new List<Stmt>();
         while (p.i < toks.Count)
         {
-            if (p.Peek(";") || p.Peek("GO") || p.Peek("END") || p.Peek("ELSE")) { p.SkipGo(); continue; }
+            if (p.Peek(";") || p.Peek("GO") || p.Peek("END")) { p.SkipGo(); continue; }
             var s = p.Statement();
             if (s != null) list.Add(s);
         }
@@ -145,9 +132,7 @@ sealed class Parser
 
     void SkipGo()
     {
-        bool go = Peek("GO");
         i++;
-        if (go && i < t.Count && t[i].Kind == TK.Num && (i + 1 >= t.Count || t[i - 1].Text != ",")) i++; // "GO 2"
     }
 
     Stmt Statement()
@@ -167,40 +152,19 @@ sealed class Parser
                 if (tk.Is(")")) depth--;
                 cond.Add(tk); i++;
             }
-            var st = new IfStmt { Cond = cond, Then = Statement() };
-            while (Peek(";")) i++;
-            if (Peek("ELSE")) { i++; st.Else = Statement(); }
-            return st;
+            return new IfStmt { Cond = cond, Then = Statement() };
         }
-        if (Peek("BEGIN") && !(Peek("TRAN", 1) || Peek("TRANSACTION", 1) || Peek("DISTRIBUTED", 1)))
+        if (Peek("BEGIN"))
         {
             i++;
-            bool tryBlock = Peek("TRY");
-            if (tryBlock) i++;
             var b = new BlockStmt();
             while (i < t.Count && !Peek("END"))
             {
                 if (Peek(";") || Peek("GO")) { SkipGo(); continue; }
-                if (Peek("ELSE")) { i++; continue; }
                 var s = Statement();
                 if (s != null) b.Body.Add(s);
             }
             if (Peek("END")) i++;
-            if (tryBlock)
-            {
-                if (Peek("TRY")) i++;
-                // BEGIN CATCH ... END CATCH: skipped (errors end the batch here)
-                if (Peek("BEGIN") && Peek("CATCH", 1))
-                {
-                    int depth = 0;
-                    while (i < t.Count)
-                    {
-                        if (Peek("BEGIN")) depth++;
-                        if (Peek("END")) { depth--; if (depth == 0) { i++; if (Peek("CATCH")) i++; break; } }
-                        i++;
-                    }
-                }
-            }
             return b;
         }
         return Simple();
@@ -209,46 +173,22 @@ sealed class Parser
     SimpleStmt Simple()
     {
         var toks = new List<Tok>();
-        int depth = 0, caseDepth = 0;
+        int depth = 0;
         string first = t[i].Kind == TK.Word ? t[i].Text.ToUpperInvariant() : "";
-        bool setSeen = false, selectSeen = false;
-        if ((first == "CREATE" || first == "ALTER") && IsModuleDefinition())
-        {
-            // CREATE FUNCTION / TRIGGER: the rest of the batch (up to GO) is its body
-            while (i < t.Count && !t[i].Is("GO")) toks.Add(t[i++]);
-            return new SimpleStmt(toks);
-        }
+        bool setSeen = false;
         while (i < t.Count)
         {
             var tk = t[i];
             if (depth == 0 && toks.Count > 0)
             {
                 if (tk.Is(";")) break;
-                if (tk.Kind == TK.Word)
-                {
-                    if (tk.Is("CASE")) caseDepth++;
-                    else if (tk.Is("END") && caseDepth > 0) { caseDepth--; toks.Add(tk); i++; continue; }
-                    else if (caseDepth == 0 && Starters.Contains(tk.Text) && SplitsHere(tk, toks, first, ref setSeen, ref selectSeen)) break;
-                }
-            }
-            else if (toks.Count == 0)
-            {
-                if (tk.Is("SELECT")) selectSeen = true;
+                if (tk.Kind == TK.Word && Starters.Contains(tk.Text) && SplitsHere(tk, toks, first, ref setSeen)) break;
             }
             if (tk.Is("(")) depth++;
             if (tk.Is(")")) depth--;
-            if (depth > 0 && tk.Is("CASE")) caseDepth++;
-            if (depth > 0 && tk.Is("END") && caseDepth > 0) caseDepth--;
             toks.Add(tk); i++;
         }
         return new SimpleStmt(toks);
-    }
-
-    bool IsModuleDefinition()
-    {
-        int k = i + 1;
-        if (k + 1 < t.Count && t[k].Is("OR") && t[k + 1].Is("ALTER")) k += 2;
-        return k < t.Count && (t[k].Is("FUNCTION") || t[k].Is("TRIGGER"));
     }
 
     static bool HasDepth0(List<Tok> toks, string word)
@@ -263,41 +203,22 @@ sealed class Parser
         return false;
     }
 
-    bool SplitsHere(Tok tk, List<Tok> toks, string first, ref bool setSeen, ref bool selectSeen)
+    bool SplitsHere(Tok tk, List<Tok> toks, string first, ref bool setSeen)
     {
         string w = tk.Text.ToUpperInvariant();
         Tok prev = toks[^1];
-        Tok next = i + 1 < t.Count ? t[i + 1] : null;
         switch (w)
         {
             case "SELECT":
-                if (prev.Is("UNION") || prev.Is("ALL") || prev.Is("EXCEPT") || prev.Is("INTERSECT") || prev.Is("FOR")) return false;
-                if ((first == "INSERT" || first == "WITH") && !selectSeen) { selectSeen = true; return false; }
-                if (first == "CREATE" || first == "ALTER") return !HasDepth0(toks, "AS");
+                if (prev.Is("UNION") || prev.Is("ALL")) return false;
+                if (first == "CREATE") return !HasDepth0(toks, "AS");
                 return true;
             case "SET":
                 if (first == "UPDATE" && !setSeen) { setSeen = true; return false; }
-                if (prev.Is("DELETE") || prev.Is("UPDATE")) return false;
                 return true;
-            case "DELETE":
-            case "UPDATE":
-            case "INSERT":
-                return !(prev.Is("ON") || prev.Is("FOR") || prev.Is("AFTER") || prev.Is("OF") || prev.Is(","));
-            case "ALTER":
-            case "DROP":
-                if (first == "ALTER" || first == "CREATE")
-                    return next != null && (next.Is("TABLE") || next.Is("VIEW")
-                        || next.Is("FUNCTION") || next.Is("TRIGGER") || next.Is("DATABASE") || next.Is("SCHEMA"));
-                return true;
-            case "WITH":
-                return first != "ALTER" && next != null && next.IsName && i + 2 < t.Count && (t[i + 2].Is("AS") || t[i + 2].Is("("));
             case "BEGIN":
             case "END":
-            case "ELSE":
                 return true;
-            case "EXEC":
-            case "EXECUTE":
-                return first != "INSERT";
             default:
                 return true;
         }
@@ -312,7 +233,7 @@ static class Translate
         "NOLOCK","UPDLOCK","ROWLOCK","XLOCK","HOLDLOCK"
     };
 
-    static readonly HashSet<string> DateTypes = new(StringComparer.OrdinalIgnoreCase) { "DATETIME", "DATETIME2", "SMALLDATETIME", "DATE", "DATETIMEOFFSET", "TIME" };
+    static readonly HashSet<string> DateTypes = new(StringComparer.OrdinalIgnoreCase) { "DATETIME" };
 
     public static string Join(IEnumerable<Tok> toks)
     {
@@ -363,19 +284,12 @@ static class Translate
     public static List<Tok> Rewrite(List<Tok> src, Func<string, bool> isSchema)
     {
         var t = new List<Tok>(src);
-        // INSERT t (...) / DELETE t WHERE ...: T-SQL lets INTO and FROM out
-        if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, W("INTO"));
-        if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM") && !t[1].Is("TOP")) t.Insert(1, W("FROM"));
-        // names: dbo. and db.dbo. prefixes, INFORMATION_SCHEMA.X
+        // names: dbo. prefixes, INFORMATION_SCHEMA.X
         for (int k = 0; k < t.Count; k++)
         {
             if (k + 2 < t.Count && t[k].IsName && t[k + 1].Is(".") && t[k + 2].IsName)
             {
                 string a = t[k].Text, b = t[k + 2].Text;
-                if (k + 4 < t.Count && t[k + 3].Is(".") && t[k + 4].IsName && (b.Equals("dbo", StringComparison.OrdinalIgnoreCase)))
-                {
-                    t.RemoveRange(k, 4); k--; continue; // db.dbo.table
-                }
                 if (a.Equals("dbo", StringComparison.OrdinalIgnoreCase) && (k == 0 || !t[k - 1].Is(".")))
                 {
                     t.RemoveRange(k, 2); k--; continue;
@@ -386,10 +300,6 @@ static class Translate
                     t.RemoveRange(k + 1, 2); continue;
                 }
                 if (k == 0 || !t[k - 1].Is(".")) isSchema(a);
-            }
-            else if (k + 2 < t.Count && t[k].IsName && t[k + 1].Is(".") && t[k + 2].Is(".") && k + 3 < t.Count && t[k + 3].IsName)
-            {
-                t.RemoveRange(k, 3); k--; // db..table
             }
         }
         // lock hints: WITH (NOLOCK, ...) or (NOLOCK)
@@ -408,27 +318,16 @@ static class Translate
         // TOP n -> LIMIT n
         for (int k = 0; k < t.Count; k++)
         {
-            if (!t[k].Is("TOP") || k == 0) continue;
-            bool afterSelect = t[k - 1].Is("SELECT") || t[k - 1].Is("DISTINCT") || t[k - 1].Is("ALL");
-            bool afterDml = t[k - 1].Is("UPDATE") || t[k - 1].Is("DELETE") || t[k - 1].Is("INSERT");
-            if (!afterSelect && !afterDml) continue;
-            List<Tok> count;
-            int end;
-            if (k + 1 < t.Count && t[k + 1].Is("(")) { end = Close(t, k + 1); count = t.GetRange(k + 1, end - k); }
-            else { end = k + 1; count = new List<Tok> { t[k + 1] }; }
-            int remEnd = end;
-            bool percent = remEnd + 1 < t.Count && t[remEnd + 1].Is("PERCENT");
-            if (percent) remEnd++;
-            if (remEnd + 2 < t.Count && t[remEnd + 1].Is("WITH") && t[remEnd + 2].Is("TIES")) remEnd += 2;
-            t.RemoveRange(k, remEnd - k + 1);
-            if (afterDml || percent) { k--; continue; }
+            if (!t[k].Is("TOP") || k == 0 || !t[k - 1].Is("SELECT")) continue;
+            var count = new List<Tok> { t[k + 1] };
+            t.RemoveRange(k, 2);
             // find the end of this SELECT: the ')' that closes its level, or the end
             int depth = 0, pos = t.Count;
             for (int m = k; m < t.Count; m++)
             {
                 if (t[m].Is("(")) depth++;
                 else if (t[m].Is(")")) { if (depth == 0) { pos = m; break; } depth--; }
-                else if (depth == 0 && (t[m].Is("UNION") || t[m].Is("EXCEPT") || t[m].Is("INTERSECT"))) { pos = m; break; }
+                else if (depth == 0 && t[m].Is("UNION")) { pos = m; break; }
             }
             var lim = new List<Tok> { W("LIMIT") };
             lim.AddRange(count);
@@ -467,72 +366,8 @@ static class Translate
                     }
             }
         }
-        // string concatenation: '+' next to a string literal
-        for (int k = 1; k + 1 < t.Count; k++)
-        {
-            if (!t[k].Is("+")) continue;
-            if (IsStringish(t, k - 1, true) || IsStringish(t, k + 1, false)) t[k] = O("||");
-        }
-        // propagate: a || b + c  -> a || b || c
-        for (int k = 1; k + 1 < t.Count; k++)
-            if (t[k].Is("+") && ChainHasConcat(t, k)) t[k] = O("||");
         return t;
     }
-
-    static bool IsStringish(List<Tok> t, int k, bool left)
-    {
-        if (t[k].Kind == TK.Str) return true;
-        // LTRIM(...) / RTRIM(...) as the operand
-        if (left && t[k].Is(")"))
-        {
-            int depth = 0;
-            for (int m = k; m >= 0; m--)
-            {
-                if (t[m].Is(")")) depth++;
-                else if (t[m].Is("(") && --depth == 0)
-                {
-                    if (m > 0 && (t[m - 1].Is("LTRIM") || t[m - 1].Is("RTRIM"))) return true;
-                    return false;
-                }
-            }
-        }
-        if (!left && k + 1 < t.Count && t[k + 1].Is("("))
-        {
-            if (t[k].Is("LTRIM") || t[k].Is("RTRIM")) return true;
-        }
-        return false;
-    }
-
-    static bool ChainHasConcat(List<Tok> t, int k)
-    {
-        // look left and right at the same depth, over operands, for a '||'
-        int depth = 0;
-        for (int m = k - 1; m >= 0; m--)
-        {
-            if (t[m].Is(")")) depth++;
-            else if (t[m].Is("(")) { if (depth == 0) break; depth--; }
-            else if (depth == 0)
-            {
-                if (t[m].Is("||")) return true;
-                if (t[m].Is(",") || (t[m].Kind == TK.Word && IsClauseWord(t[m].Text)) || t[m].Is("=") || t[m].Is("<") || t[m].Is(">")) break;
-            }
-        }
-        depth = 0;
-        for (int m = k + 1; m < t.Count; m++)
-        {
-            if (t[m].Is("(")) depth++;
-            else if (t[m].Is(")")) { if (depth == 0) break; depth--; }
-            else if (depth == 0)
-            {
-                if (t[m].Is("||")) return true;
-                if (t[m].Is(",") || (t[m].Kind == TK.Word && IsClauseWord(t[m].Text)) || t[m].Is("=") || t[m].Is("<") || t[m].Is(">")) break;
-            }
-        }
-        return false;
-    }
-
-    static bool IsClauseWord(string w) => w.ToUpperInvariant() is "SELECT" or "FROM" or "WHERE" or "AND" or "OR" or "AS" or "ON" or "SET"
-        or "VALUES" or "THEN" or "ELSE" or "WHEN" or "END" or "ORDER" or "GROUP" or "HAVING" or "LIKE" or "IN" or "IS" or "NOT" or "LIMIT";
 
     public static bool IsDateType(string baseType) => DateTypes.Contains(baseType);
 }

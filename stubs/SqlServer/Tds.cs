@@ -66,18 +66,6 @@ static class Tds
         s.Write(buf.GetBuffer(), 0, (int)buf.Length);
         s.Flush();
     }
-
-    public static Encoding EncodingOf(byte[] collation)
-    {
-        int lcid = collation[0] | (collation[1] << 8) | ((collation[2] & 0x0F) << 16);
-        int cp = (lcid & 0xFFFF) switch
-        {
-            0x041F => 1254, 0x0419 or 0x0422 or 0x0402 => 1251, 0x0408 => 1253, 0x0405 or 0x0415 or 0x040E or 0x041A => 1250,
-            0x0411 => 932, 0x0804 => 936, 0x0412 => 949, 0x0404 => 950, 0x041E => 874, 0x040D => 1255, 0x0401 => 1256,
-            _ => 1252
-        };
-        try { return Encoding.GetEncoding(cp); } catch { return Encoding.Latin1; }
-    }
 }
 
 /// <summary>Reads the little-endian fields of a client message.</summary>
@@ -87,7 +75,6 @@ sealed class TdsReader
     public int Pos;
     public TdsReader(byte[] data, int pos = 0) { b = data; Pos = pos; }
     public bool More => Pos < b.Length;
-    public byte Peek() => b[Pos];
     public byte Byte() => b[Pos++];
     public ushort UInt16() { var v = BitConverter.ToUInt16(b, Pos); Pos += 2; return v; }
     public int Int32() { var v = BitConverter.ToInt32(b, Pos); Pos += 4; return v; }
@@ -115,35 +102,13 @@ sealed class TdsReader
 
     static readonly DateTime Base1900 = new(1900, 1, 1);
 
-    DateTime Date3() { int days = b[Pos] | (b[Pos + 1] << 8) | (b[Pos + 2] << 16); Pos += 3; return DateTime.MinValue.AddDays(days); }
-
-    TimeSpan Time(int len, int scale)
-    {
-        ulong v = 0;
-        for (int i = 0; i < len; i++) v |= (ulong)b[Pos + i] << (8 * i);
-        Pos += len;
-        return TimeSpan.FromTicks((long)(v * (ulong)Math.Pow(10, 7 - scale)));
-    }
-
     /// <summary>One RPC parameter value (TYPE_INFO then the value), as a value SQLite can bind.</summary>
     public object TypedValue()
     {
         byte type = Byte();
         switch (type)
         {
-            case 0x1F: return null;
-            case 0x30: return (long)Byte();
-            case 0x32: return Byte() != 0 ? 1L : 0L;
-            case 0x34: return (long)(short)UInt16();
-            case 0x38: return (long)Int32();
-            case 0x7F: return Int64();
-            case 0x3B: return (double)BitConverter.ToSingle(Bytes(4));
-            case 0x3E: return BitConverter.ToDouble(Bytes(8));
-            case 0x3C: { long hi = Int32(); long lo = UInt32(); return (double)(((hi << 32) | lo) / 10000m); }
-            case 0x7A: return (double)(Int32() / 10000m);
-            case 0x3D: return DateTimeValue(8);
-            case 0x3A: return DateTimeValue(4);
-            case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24:
+            case 0x26: case 0x68: case 0x6D: case 0x6F:
                 {
                     Byte(); // max length
                     int len = Byte();
@@ -153,12 +118,10 @@ sealed class TdsReader
                         case 0x26: return len switch { 1 => (long)Byte(), 2 => (long)(short)UInt16(), 4 => (long)Int32(), _ => Int64() };
                         case 0x68: return Byte() != 0 ? 1L : 0L;
                         case 0x6D: return len == 4 ? BitConverter.ToSingle(Bytes(4)) : BitConverter.ToDouble(Bytes(8));
-                        case 0x6E: if (len == 4) return (double)(Int32() / 10000m); { long hi = Int32(); long lo = UInt32(); return (double)(((hi << 32) | lo) / 10000m); }
-                        case 0x6F: return DateTimeValue(len);
-                        default: return new Guid(Bytes(16)).ToString().ToUpperInvariant();
+                        default: return DateTimeValue(len);
                     }
                 }
-            case 0x6A: case 0x6C:
+            case 0x6C:
                 {
                     Byte(); Byte(); byte scale = Byte();
                     int len = Byte();
@@ -168,43 +131,17 @@ sealed class TdsReader
                     decimal d = (decimal)mag / (decimal)Math.Pow(10, scale);
                     return (double)(positive ? d : -d);
                 }
-            case 0x28: { int len = Byte(); return len == 0 ? null : Date3().ToString(Types.DateFormat, CultureInfo.InvariantCulture); }
-            case 0x29: { int scale = Byte(); int len = Byte(); return len == 0 ? null : Time(len, scale).ToString(@"hh\:mm\:ss\.fffffff"); }
-            case 0x2A: case 0x2B:
-                {
-                    int scale = Byte(); int len = Byte();
-                    if (len == 0) return null;
-                    var time = Time(len - (type == 0x2A ? 3 : 5), scale);
-                    var dt = Date3() + time;
-                    if (type == 0x2B) dt = dt.AddMinutes((short)UInt16());
-                    return dt.ToString(Types.DateFormat, CultureInfo.InvariantCulture);
-                }
-            case 0xA7: case 0xAF: case 0xE7: case 0xEF: case 0xA5: case 0xAD:
+            case 0xE7: case 0xA5:
                 {
                     ushort max = UInt16();
-                    bool text = type is 0xA7 or 0xAF or 0xE7 or 0xEF, unicode = type is 0xE7 or 0xEF;
-                    byte[] coll = text ? Bytes(5) : null;
+                    bool text = type is 0xE7;
+                    if (text) Bytes(5); // collation
                     byte[] data;
                     if (max == 0xFFFF) data = Plp();
                     else { ushort len = UInt16(); data = len == 0xFFFF ? null : Bytes(len); }
                     if (data == null) return null;
                     if (!text) return data;
-                    return unicode ? Encoding.Unicode.GetString(data) : Tds.EncodingOf(coll).GetString(data);
-                }
-            case 0x23: case 0x63: case 0x22:
-                {
-                    Int32();
-                    byte[] coll = type != 0x22 ? Bytes(5) : null;
-                    int len = Int32();
-                    if (len < 0) return null;
-                    var data = Bytes(len);
-                    return type == 0x22 ? data : type == 0x63 ? Encoding.Unicode.GetString(data) : Tds.EncodingOf(coll).GetString(data);
-                }
-            case 0xF1:
-                {
-                    if (Byte() != 0) { BVarchar(); BVarchar(); Ucs2(UInt16()); }
-                    var data = Plp();
-                    return data == null ? null : Encoding.Unicode.GetString(data);
+                    return Encoding.Unicode.GetString(data);
                 }
             default:
                 throw new SqlError($"Parameter type 0x{type:X2} is not supported by the SQL Server stand-in.");
@@ -322,7 +259,7 @@ sealed class Reply
 
     // ---- result sets ----
 
-    enum Kind { Int1, Int2, Int4, Int8, Bit, Float, Decimal, DateTime, NVarChar, NVarCharMax, VarBinary, VarBinaryMax }
+    enum Kind { Int4, Int8, Bit, Float, Decimal, DateTime, NVarChar, NVarCharMax, VarBinary, VarBinaryMax }
 
     sealed class Col { public Kind Kind; public byte Precision, Scale; public string Name; }
 
@@ -346,8 +283,6 @@ sealed class Reply
                 var v = values[r, c];
                 if (v is long l)
                 {
-                    if (col.Kind == Kind.Int1 && (l < 0 || l > 255)) col.Kind = Kind.Int2;
-                    if (col.Kind == Kind.Int2 && (l < short.MinValue || l > short.MaxValue)) col.Kind = Kind.Int4;
                     if (col.Kind == Kind.Int4 && (l < int.MinValue || l > int.MaxValue)) col.Kind = Kind.Int8;
                 }
                 if (v is string s && s.Length > 4000 && col.Kind == Kind.NVarChar) col.Kind = Kind.NVarCharMax;
@@ -360,8 +295,6 @@ sealed class Reply
             w.Write(0u); w.Write((ushort)0x0009);
             switch (col.Kind)
             {
-                case Kind.Int1: w.Write((byte)0x26); w.Write((byte)1); break;
-                case Kind.Int2: w.Write((byte)0x26); w.Write((byte)2); break;
                 case Kind.Int4: w.Write((byte)0x26); w.Write((byte)4); break;
                 case Kind.Int8: w.Write((byte)0x26); w.Write((byte)8); break;
                 case Kind.Bit: w.Write((byte)0x68); w.Write((byte)1); break;
@@ -389,18 +322,15 @@ sealed class Reply
         string b = Types.BaseType(decl);
         switch (b)
         {
-            case "int": case "integer": case "int identity": return new Col { Kind = Kind.Int4 };
+            case "int": case "integer": return new Col { Kind = Kind.Int4 };
             case "bigint": return new Col { Kind = Kind.Int8 };
-            case "smallint": return new Col { Kind = Kind.Int2 };
-            case "tinyint": return new Col { Kind = Kind.Int1 };
             case "bit": return new Col { Kind = Kind.Bit };
-            case "float": case "real": case "double": case "double precision": return new Col { Kind = Kind.Float };
-            case "decimal": case "numeric": case "money": case "smallmoney": case "dec":
+            case "float": return new Col { Kind = Kind.Float };
+            case "decimal":
                 { var (p, s) = Types.DecimalSpec(decl); return new Col { Kind = Kind.Decimal, Precision = p, Scale = s }; }
-            case "datetime": case "datetime2": case "smalldatetime": case "date": case "datetimeoffset": return new Col { Kind = Kind.DateTime };
-            case "varbinary": case "binary": case "image": case "blob": case "timestamp": case "rowversion": return new Col { Kind = Kind.VarBinary };
-            case "char": case "varchar": case "nchar": case "nvarchar": case "text": case "ntext": case "xml": case "sysname":
-            case "uniqueidentifier": case "time": case "clob":
+            case "datetime": return new Col { Kind = Kind.DateTime };
+            case "varbinary": return new Col { Kind = Kind.VarBinary };
+            case "nvarchar":
                 return new Col { Kind = Kind.NVarChar };
         }
         // an expression (or an undeclared column): the values decide
@@ -419,7 +349,7 @@ sealed class Reply
         var inv = CultureInfo.InvariantCulture;
         switch (col.Kind)
         {
-            case Kind.Int1: case Kind.Int2: case Kind.Int4: case Kind.Int8:
+            case Kind.Int4: case Kind.Int8:
                 if (v is long) return v;
                 if (v is double d0) return (long)Math.Truncate(d0);
                 if (v is string s0)
@@ -465,8 +395,6 @@ sealed class Reply
     {
         switch (col.Kind)
         {
-            case Kind.Int1: if (v == null) w.Write((byte)0); else { w.Write((byte)1); w.Write((byte)(long)v); } break;
-            case Kind.Int2: if (v == null) w.Write((byte)0); else { w.Write((byte)2); w.Write((short)(long)v); } break;
             case Kind.Int4: if (v == null) w.Write((byte)0); else { w.Write((byte)4); w.Write((int)(long)v); } break;
             case Kind.Int8: if (v == null) w.Write((byte)0); else { w.Write((byte)8); w.Write((long)v); } break;
             case Kind.Bit: if (v == null) w.Write((byte)0); else { w.Write((byte)1); w.Write((byte)((bool)v ? 1 : 0)); } break;
