@@ -306,7 +306,7 @@ public class JobTests
         "INSERT INTO INVOICEITEM (MASTERID, ITEMNO, STOCKID, QUANTITY, VAT, VATTOTAL) VALUES (1, 1, 1, 5, 20, 10), (2, 1, 1, 2, 20, 4), (2, 2, 2, 1, 10, 1)",
     };
 
-    static Form Viewer()
+    internal static Form Viewer()
     {
         return Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "StiViewerForm");
     }

@@ -77,7 +77,7 @@ public class RuleTests
             ui.Click("reportSaveButton");
             Ui.CellClick(ui.Find<DataGridView>("DataGrid"), 0, 0);
             ui.Click("printButton");
-            Assert.Equal("Rapor - Tahsilat", Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "StiViewerForm").Text);
+            Assert.Equal("Rapor - Tahsilat", JobTests.Viewer().Text);
         });
     }
 
