@@ -77,7 +77,17 @@ public class RuleTests
             ui.Click("reportSaveButton");
             Ui.CellClick(ui.Find<DataGridView>("DataGrid"), 0, 0);
             ui.Click("printButton");
-            Assert.Equal("Rapor - Tahsilat", JobTests.Viewer().Text);
+            Form viewer = JobTests.Viewer();
+            Assert.Equal("Rapor - Tahsilat", viewer.Text);
+            viewer.Dispose();
+
+            // Ziyaretler has no document type: its report is shown without a document table
+            Ui.Select(ui.Find<ComboBox>("categoryCombo"), "Ziyaretler");
+            ui.Find<TextBox>("NameTextBox").Text = "Ziyaret";
+            ui.Click("reportSaveButton");
+            Ui.CellClick(ui.Find<DataGridView>("DataGrid"), 0, 0);
+            ui.Click("printButton");
+            Assert.Equal("Rapor - Ziyaret", JobTests.Viewer().Text);
         });
     }
 

@@ -37,7 +37,7 @@ namespace VelnoVik
 				SetReportCacheAllData(stiReport, false);
 			}
 			DataSet dset = new DataSet();
-			if (IsTextDifferent(documentType, GetLookupValue(25488)) && IsTextDifferent(documentType, GetLookupValue(7918)) && IsTextDifferent(documentType, GetLookupValue(14624)))
+			if (IsTextDifferent(documentType, GetLookupValue(25488)) && IsTextDifferent(documentType, GetLookupValue(7918)) && IsTextDifferent(documentType, GetLookupValue(14624)) && IsTextDifferent(documentType, ""))
 			{
 				string recordValue = (string)GetLookupValue(688);
 				string relatedValue = (string)GetLookupValue(688);
