@@ -72,22 +72,18 @@ public class RuleTests
         {
             ui.Start(Ui.PushNotifySchema());
             ui.Tab(1);
-            Ui.Select(ui.Find<ComboBox>("categoryCombo"), "Tahsilat Fişi");
-            ui.Find<TextBox>("NameTextBox").Text = "Tahsilat";
-            ui.Click("reportSaveButton");
-            Ui.CellClick(ui.Find<DataGridView>("DataGrid"), 0, 0);
-            ui.Click("printButton");
-            Form viewer = JobTests.Viewer();
-            Assert.Equal("Rapor - Tahsilat", viewer.Text);
-            viewer.Dispose();
-
             // Ziyaretler has no document type: its report is shown without a document table
-            Ui.Select(ui.Find<ComboBox>("categoryCombo"), "Ziyaretler");
-            ui.Find<TextBox>("NameTextBox").Text = "Ziyaret";
-            ui.Click("reportSaveButton");
-            Ui.CellClick(ui.Find<DataGridView>("DataGrid"), 0, 0);
-            ui.Click("printButton");
-            Assert.Equal("Rapor - Ziyaret", JobTests.Viewer().Text);
+            foreach ((string category, string name) in new[] { ("Tahsilat Fişi", "Tahsilat"), ("Ziyaretler", "Ziyaret") })
+            {
+                Ui.Select(ui.Find<ComboBox>("categoryCombo"), category);
+                ui.Find<TextBox>("NameTextBox").Text = name;
+                ui.Click("reportSaveButton");
+                Ui.CellClick(ui.Find<DataGridView>("DataGrid"), 0, 0);
+                ui.Click("printButton");
+                Form viewer = JobTests.Viewer();
+                Assert.Equal("Rapor - " + name, viewer.Text);
+                viewer.Dispose();
+            }
         });
     }
 
