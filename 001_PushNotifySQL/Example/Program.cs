@@ -35,6 +35,11 @@ static class Program
 
     static int Main(string[] args)
     {
+        if (args.Length == 0)
+        {
+            Console.WriteLine("Kullanım: Example.exe <sunucu, ör. 127.0.0.1,1433> <veritabanı>");
+            return 2;
+        }
         string dir = AppDomain.CurrentDomain.BaseDirectory;
         lib.ProgramPath = dir;
 

@@ -70,6 +70,8 @@ public partial class GlbLibSrv
                 ConStrLocal = string.Format("Data Source={0};Initial Catalog={1};User Id={2};Password={3};Application Name={4};Pooling=true;WorkStation ID={5}", MirrorServer, DatabaseName, Sqluser, Sqlpass, AppName, Deviceid);
 
             ConHata = "";
+            if (dbGlobal != null)
+                dbGlobal.Close();
             dbGlobal = new SqlConnection(ConStrLocal);
 
             if (dbGlobal.State != ConnectionState.Open)
@@ -158,9 +160,10 @@ public partial class GlbLibSrv
                 }
             }
         }
-        catch
+        catch (Exception ex)
         {
-            return true;
+            WriteLog("VardiyaDegisimZamanimi HATASI: " + ex.Message);
+            return false;
         }
 
 
@@ -210,8 +213,9 @@ public partial class GlbLibSrv
                 return "";
             }
 
-            catch
+            catch (Exception ex)
             {
+                WriteLog("GetYeniVardiya HATASI: " + ex.Message);
                 return "";
             }
         }
@@ -222,7 +226,7 @@ public partial class GlbLibSrv
 
             for (int indcol = 0; indcol <= SendData.Columns.Count - 1; indcol++)
             {
-                AddParams(inParams, SendData.Columns[indcol].ColumnName.ToString(), SendData.Rows[indcol]);
+                AddParams(inParams, SendData.Columns[indcol].ColumnName.ToString(), SendData.Rows[0][indcol]);
             }
 
             return inParams;

@@ -1,4 +1,7 @@
 using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
 using Xunit;
 
 // Conversions and formatting: the documented values, and the fallback each gives on bad input.
@@ -37,6 +40,21 @@ public class ConversionTests
         Assert.Equal(new[] { "00:00:00", "00:00:00" }, new[] { lib.TimeKontrol("  :  :  "), lib.TimeKontrol("25:99") });
         Assert.Equal(new[] { "", "" }, new[] { lib.GetTarihFormatliSn(""), lib.GetTarihFormatliSn("abc") });
         Assert.Equal(0.0, lib.Bolme(5, 0));
+    }
+
+    [Fact]
+    public void TableRowBecomesParametersAndIsCopiedByColumnName()
+    {
+        DataTable table = new DataTable();
+        table.Columns.Add("ID", typeof(int));
+        table.Columns.Add("BIGV", typeof(long));
+        table.Rows.Add(1, 5000000000L);
+        Assert.Equal(new object[] { 1, 5000000000L }, lib.DataTableToArrayList(table, "T").Cast<SqlParameter>().Select(p => p.Value));
+        Assert.Equal(new object[] { 1, 5000000000L }, lib.DataTableToArrayList(table, "T", 0).Cast<SqlParameter>().Select(p => p.Value));
+        DataTable dest = table.Clone();
+        DataRow copy = dest.NewRow();
+        lib.KarsilikliAlanYaz(table, dest, table.Rows[0], copy);
+        Assert.Equal(new object[] { 1, 5000000000L }, copy.ItemArray);
     }
 
     [Fact]

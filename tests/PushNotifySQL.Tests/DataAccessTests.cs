@@ -52,6 +52,13 @@ public class DataAccessTests
     }
 
     [Fact]
+    public void ExistingTableIsFound()
+    {
+        lib.RunCommand("CREATE TABLE T3 (ID INT)", null);
+        Assert.Equal(new[] { true, false }, new[] { lib.TabloVarmi("T3"), lib.TabloVarmi("NO_SUCH_TABLE") });
+    }
+
+    [Fact]
     public void BadStatementGivesNullAndIsLogged()
     {
         Assert.Null(lib.GetDataTable("SELECT * FROM NO_SUCH_TABLE"));

@@ -53,9 +53,18 @@ public class ServerTests
             ServerName = "127.0.0.1," + ((IPEndPoint)hangUp.LocalEndpoint).Port, DatabaseName = "x", Sqluser = "sa", Sqlpass = "x", ProgramPath = lib.ProgramPath,
         };
         Assert.False(caller.Connectdb());
+        Assert.False(caller.BuildDataSet("SELECT 1", "T", new DataSet()));
         hangUp.Stop();
         Assert.NotEqual("", caller.ConHata);
         Assert.Contains("Connectdb", File.ReadAllText(caller.ProgramPath + "Source\\Chatlog"));
+    }
+
+    [Fact]
+    public void ConnectingAgainClosesThePreviousConnection()
+    {
+        var before = lib.dbGlobal;
+        Assert.True(lib.Connectdb());
+        Assert.Equal(new[] { ConnectionState.Closed, ConnectionState.Open }, new[] { before.State, lib.dbGlobal.State });
     }
 
     [Fact]

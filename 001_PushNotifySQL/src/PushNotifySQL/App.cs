@@ -26,13 +26,21 @@ public partial class GlbLibSrv
 
         if (Connectdb() == true)
         {
-            System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter(SQL, dbGlobal);
-            da.Fill(dset, tblname);
-            dbGlobal.Close();
+            using (System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter(SQL, dbGlobal))
+            {
+                try
+                {
+                    da.Fill(dset, tblname);
+                }
+                finally
+                {
+                    dbGlobal.Close();
+                }
+            }
 
         }
         else
-            return true;
+            return false;
         return true;
         
     }
@@ -73,6 +81,7 @@ public partial class GlbLibSrv
         param.ParameterName = ParameterName;
 
         SqlParams.Add(param);
+        param.SqlDbType = dbType;
         param.Size = size;
         param.Value = Value;
     }
@@ -188,14 +197,14 @@ public partial class GlbLibSrv
         {
             WriteLog("Err: " + se.Message + " Sql: " + sqlString);
 
-            if (command.Transaction != null)
+            if (inTransaction == true)
                 RollBackTransaction();
 
             throw new System.Exception(se.Message);
         }
         catch (System.Exception ex)
         {
-            if (command.Transaction != null)
+            if (inTransaction == true)
                 RollBackTransaction();
 
             WriteLog("Err: " + ex.Message + " Sql: " + sqlString);

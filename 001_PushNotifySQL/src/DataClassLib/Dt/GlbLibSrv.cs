@@ -52,7 +52,7 @@ public partial class GlbLibSrv
         bool bw=false;
         DataTable dt = new DataTable();
         dt = GetDataTable("SELECT * FROM " + tblName + " WHERE 1=0");
-        for (int d = 0; d < dt.Columns.Count - 1; d++)
+        for (int d = 0; d < dt.Columns.Count; d++)
         {
             bw = false;
             alanAd = dt.Columns[d].ColumnName;
@@ -91,7 +91,7 @@ public partial class GlbLibSrv
             }
             if (SendData.Columns[i].DataType.Name == "String") { AddParams(AL, SendData.Columns[i].ColumnName, SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()); continue; }
             if (SendData.Columns[i].DataType.Name == "Int32") { AddParams(AL, SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString())); continue; }
-            if (SendData.Columns[i].DataType.Name == "Int64") { AddParams(AL, SendData.Columns[i].ColumnName, StrToInt(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString())); continue; }
+            if (SendData.Columns[i].DataType.Name == "Int64") { AddParams(AL, SendData.Columns[i].ColumnName, Convert.ToInt64(StrToDecimal(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString()))); continue; }
             if (SendData.Columns[i].DataType.Name == "Decimal") { AddParams(AL, SendData.Columns[i].ColumnName, StrToDecimal(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString())); continue; }
             if (SendData.Columns[i].DataType.Name == "Boolean") { AddParams(AL, SendData.Columns[i].ColumnName, StrToBool(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString())); continue; }
             if (SendData.Columns[i].DataType.Name == "Double") { AddParams(AL, SendData.Columns[i].ColumnName, StrToFloat(SendData.Rows[RowNo][SendData.Columns[i].ColumnName].ToString())); continue; }

@@ -199,7 +199,7 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 	public DateTime StrToDateTime(string Tarih) {
 		try
 		{
-			ReplaceText(Tarih, LookupString(4730), LookupString(4736));
+			Tarih = (string)ReplaceText(Tarih, LookupString(4730), LookupString(4736));
 			return ParseDateTime(Tarih);
 		}
 		catch

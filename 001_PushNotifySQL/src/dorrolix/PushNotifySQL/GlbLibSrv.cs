@@ -114,7 +114,7 @@ public partial class GlbLibSrv
 
     public bool TabloVarmi(string TableName)
     {
-        System.Data.DataTable VTempData = GetDataTable(@"SELECT * FROM RDB$RELATIONS WHERE RDB$SYSTEM_FLAG <> 1 AND RDB$VIEW_BLR IS NULL AND RDB$RELATION_NAME = '" + (TableName ?? "").Replace("'", "''") + "'");
+        System.Data.DataTable VTempData = GetDataTable(@"SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = '" + (TableName ?? "").Replace("'", "''") + "'");
         try
         {
             if ((KayıtVarmi(VTempData)))

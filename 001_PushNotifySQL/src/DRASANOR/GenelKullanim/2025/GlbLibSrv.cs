@@ -370,11 +370,13 @@ public partial class GlbLibSrv
         if (ServerZaman1 < cachedServerTime.AddSeconds(-10))
         {
             SetServerSnFarki();
+            ServerZaman1 = ServerZaman2.AddSeconds(ServerSnFarki);
         }
 
         if (ServerZaman1 > cachedServerTime.AddSeconds(10))
         {
             SetServerSnFarki();
+            ServerZaman1 = ServerZaman2.AddSeconds(ServerSnFarki);
         }
 
         ServerZaman1 = StrToDateTime(ServerZaman1.ToShortDateString() +

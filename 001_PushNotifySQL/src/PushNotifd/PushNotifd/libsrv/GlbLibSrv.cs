@@ -48,7 +48,7 @@ public partial class GlbLibSrv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void KarsilikliAlanYaz(DataTable SrcDt, DataTable DestDt, DataRow Source, DataRow Dest)
 	{
-		for (int i = 0; i < DestDt.Columns.Count - 1; i++)
+		for (int i = 0; i < DestDt.Columns.Count; i++)
 		{
 			string text = DestDt.Columns[i].ColumnName;
 			string typeName = DestDt.Columns[i].DataType.Name;
@@ -89,10 +89,10 @@ public partial class GlbLibSrv
 				Dest[text] = "";
 			}
 		}
-		for (int j = 0; j < SrcDt.Columns.Count - 1; j++)
+		for (int j = 0; j < SrcDt.Columns.Count; j++)
 		{
 			string text3 = SrcDt.Columns[j].ColumnName;
-			for (int k = 0; k < DestDt.Columns.Count - 1; k++)
+			for (int k = 0; k < DestDt.Columns.Count; k++)
 			{
 				if (DestDt.Columns[k].ColumnName == text3)
 				{
