@@ -415,12 +415,14 @@ public partial class GlbLibSrv
         {
             WriteLog("Server Farkı" + cachedServerTime + " -- " + ServerZaman1);
             SetServerSnFarki();
+            ServerZaman1 = ServerZaman2.AddSeconds(ServerSnFarki);
         }
 
         if (ServerZaman1 > cachedServerTime.AddSeconds(10))
         {
             WriteLog("Server Farkı" + cachedServerTime + " -- " + ServerZaman1);
             SetServerSnFarki();
+            ServerZaman1 = ServerZaman2.AddSeconds(ServerSnFarki);
         }
 
         cachedServerTime = ServerZaman1;
