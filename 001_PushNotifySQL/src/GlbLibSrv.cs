@@ -35,6 +35,7 @@ public partial class GlbLibSrv
         int i;
         ArrayList ALTemp;
         DataTable LotsTable;
+        DataTable ItemNoTable;
         int j;
 
         if (VRoot == rootList.SatisSiparis_103) {
@@ -75,8 +76,8 @@ public partial class GlbLibSrv
             AddParams(ALTemp, "CPERIODID", Cperiodid);
             AddParams(ALTemp, "STOCKID", StT.StockId);
             AddParams(ALTemp, "TRANSDATE", StT.TransDate);
-            dsTemp = GetDataTableForParams((string)LookupString(14838), ALTemp);
-            StT.ItemNo = StrToInt(dsTemp.Rows[0]["ITEMNO"].ToString()) + 1;
+            ItemNoTable = GetDataTableForParams((string)LookupString(14838), ALTemp);
+            StT.ItemNo = StrToInt(ItemNoTable.Rows[0]["ITEMNO"].ToString()) + 1;
 
             StT.Description = DR["DESCRIPTION"].ToString();
             StT.EmployeeId = StrToInt(DR["EMPLOYEEID"].ToString());

@@ -74,6 +74,7 @@ public class InvoiceTotalsTests
         lines.AcceptChanges();
         DataRow line = lines.Rows[0];
         line["TOTAL"] = 120.0;
+        line["PRICE"] = 120.0;
         line["QUANTITY"] = 1.0;
         line["DISCOUNT1"] = 0.0;
         line["VATINCL"] = "T";
@@ -87,5 +88,31 @@ public class InvoiceTotalsTests
         AssertTotals("GROSSTOTAL NETAMOUNT VATSUM WITHHOLDING STOPAJ TOTAL CURRTOTAL", 120, 120, 20, 10, 24, 86, 43);
         AssertLines("NETPRICE", 100);
         AssertLines("VATTOTAL", 20);
+    }
+
+    [Fact]
+    public void ForeignCurrencyTotalOfLinesWithoutPrice()
+    {
+        // the lines' totals: 374.49 (the first case) at 3 = 124.83
+        lines.Columns.Remove("PRICE");
+        header["CURRCODE"] = "USD";
+        header["CURREXC"] = 3.0;
+        lib.BaslikHesapla(ref header, ref lines);
+        AssertTotals("TOTAL CURRTOTAL", 374.49, 124.83);
+    }
+
+    [Fact]
+    public void TotalRoundsDownBelowHalfACent()
+    {
+        // one line of 1.5 x 8.3297 = 12.49455, no discount, no VAT: 12.49
+        lines.Rows[2].Delete();
+        lines.Rows[1].Delete();
+        lines.AcceptChanges();
+        lines.Rows[0]["TOTAL"] = 12.49455;
+        lines.Rows[0]["DISCOUNT1"] = 0.0;
+        lines.Rows[0]["VAT"] = 0.0;
+        header["DISCOUNT1"] = 0.0;
+        lib.BaslikHesapla(ref header, ref lines);
+        Assert.Equal(12.49, (double)header["TOTAL"]);
     }
 }

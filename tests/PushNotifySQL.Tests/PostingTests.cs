@@ -79,6 +79,26 @@ public class PostingTests
     }
 
     [Fact]
+    public void BankPostingsOfOneDayAreNumbered()
+    {
+        lib.BankaHareketOlustur("INVOICE", 101, 1);
+        lib.BankaHareketOlustur("INVOICE", 101, 1);
+        Assert.Equal(new object[] { 1, 2 }, Rows("dbo.Bank_Transaction", "1 = 1").Select(r => r["ItemNo"]));
+    }
+
+    [Fact]
+    public void FractionalExchangeRateIsKept()
+    {
+        lib.RunCommand("UPDATE INVOICE SET CURREXC = 32.45 WHERE ID = 1", null);
+        lib.RunCommand("UPDATE EXPENSE SET CURREXC = 32.45 WHERE ID = 1", null);
+        lib.BankaHareketOlustur("INVOICE", 101, 1);
+        lib.KasaHareketOlustur("INVOICE", 101, 1);
+        lib.GiderHareketOlustur("EXPENSE", 601, 1);
+        Assert.Equal(new object[] { 32.45, 32.45, 32.45 },
+            new[] { "dbo.Bank_Transaction", "dbo.Cash_Transaction", "EXPREVTRANS" }.Select(t => Rows(t, "1 = 1").Single()["CURREXC"]));
+    }
+
+    [Fact]
     public void CustomerAccountDocumentCreditsItsAccountWithoutRoot()
     {
         lib.CariHareketOlustur("PAYMENT", 852, 1);

@@ -183,7 +183,7 @@ public partial class GlbLibSrv
 			}
 
 			strAlan = ConcatStrings(LookupString(1592), GetRowValue(drSatir, LookupString(1878)).ToString());
-			if (GetColumnIndex(GetColumns(dtFisDetay), LookupString(1900)) > -1)
+			if (GetColumnIndex(GetColumns(dtFisDetay), LookupString(1900)) == -1)
 			{
 				dblDovizNet += FieldToFloat(GetRowValue(drSatir, LookupString(1302)));
 			}
@@ -237,7 +237,7 @@ public partial class GlbLibSrv
 					if ((FieldToFloat(GetRowValue(drSatir, LookupString(1710))) <= 0d && iTur == 1 && !FieldToBoolean(GetRowValue(drSatir, LookupString(1612))))
 						|| RoundMoney(dizHesaplananKdv[j]) == RoundMoney(dizSatirKdv[j]))
 					{
-						i += 2;
+						i++;
 						continue;
 					}
 

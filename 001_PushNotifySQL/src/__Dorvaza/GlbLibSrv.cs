@@ -145,7 +145,7 @@ public partial class GlbLibSrv
     internal double RoundHalfUp(double value, int digits)
     {
         double num = value * Power(10.0, digits);
-        if (RoundTo(Frac(num), 1) < 0.5)
+        if (RoundTo(Frac(num), 4) < 0.5)
         {
             num -= Frac(num);
         }

@@ -105,7 +105,7 @@ public partial class GlbLibSrv
         o.CurrCode = dr[LookupString(1282)].ToString();
         o.CurrCodeTrans = o.CurrCode;
         o.CurrDate = StrToDateTime(dr[LookupString(8800)].ToString());
-        o.CurrExc = StrToInt(dr[LookupString(1760)].ToString());
+        o.CurrExc = StrToFloat(dr[LookupString(1760)].ToString());
         o.CurrDebit = o.Debit;
         o.CurrCredit = o.Credit;
         InsertExpenseTransaction(o);

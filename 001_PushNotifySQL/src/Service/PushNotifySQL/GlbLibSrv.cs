@@ -167,7 +167,7 @@ public void BankaHareketOlustur(DataRow dr, int VRoot, double Total)
         AddParams(SqlParams, "BankID", bankTrans.BankId);
         AddParams(SqlParams, "TransDate", bankTrans.TransDate);
 
-        dsTemp = GetDataTableForParams("SELECT ISNULL(MAX(ItemNo), 0) AS ItemNo FROM dbo.Bank_Transaction WHERE (Root = 508) AND (Companyid = @Companyid) AND (CPeriodid = @CPeriodid) AND (TransDate = @TransDate) AND (BankID = @BankID)", SqlParams);
+        dsTemp = GetDataTableForParams("SELECT ISNULL(MAX(ItemNo), 0) AS ItemNo FROM dbo.Bank_Transaction WHERE (Companyid = @Companyid) AND (CPeriodid = @CPeriodid) AND (TransDate = @TransDate) AND (BankID = @BankID)", SqlParams);
 
         bankTrans.ItemNo = FieldToInt(dsTemp.Rows[0]["ItemNo"]) + 1;
         bankTrans.Root = VRoot;
@@ -178,7 +178,7 @@ public void BankaHareketOlustur(DataRow dr, int VRoot, double Total)
         bankTrans.CurrCode = dr["CurrCode"].ToString();
         bankTrans.CurrCodeTrans = bankTrans.CurrCode;
         bankTrans.CurrDate = StrToDateTime(dr["CurrDate"].ToString());
-        bankTrans.CurrExc = StrToInt(dr["CurrExc"].ToString());
+        bankTrans.CurrExc = StrToFloat(dr["CurrExc"].ToString());
         bankTrans.CurrDebit = bankTrans.Debit;
         bankTrans.CurrCredit = bankTrans.Credit;
 
@@ -267,7 +267,7 @@ public void BankaHareketOlustur(DataRow dr, int VRoot, double Total)
         cashTrans.CurrCode = dr["CurrCode"].ToString();
         cashTrans.CurrCodeTrans = cashTrans.CurrCode;
         cashTrans.CurrDate = StrToDateTime(dr["CurrDate"].ToString());
-        cashTrans.CurrExc = StrToInt(dr["CurrExc"].ToString());
+        cashTrans.CurrExc = StrToFloat(dr["CurrExc"].ToString());
         cashTrans.CurrDebit = cashTrans.Debit;
         cashTrans.CurrCredit = cashTrans.Credit;
 

@@ -219,10 +219,8 @@ public partial class GlbLibSrv
                 else
                 {
                     var SqlParams = new ArrayList();
-                    AddParameterValue("<MAXSAY>", MaxSay, SqlDbType.Int, 8, SqlParams);
-                    AddParameterValue("<TABLENAME>", tblname, SqlParams);
-                    AddParameterValue("<FIELDNAME>", fieldname, SqlParams);
-                    RunCommand(@"IF (SELECT <FIELDNAME> FROM <TABLENAME> WITH (XLOCK, HOLDLOCK) WHERE <FIELDNAME>=<MAXSAY>) IS NOT NULL BEGIN INSERT INTO <TABLENAME>(<FIELDNAME>) VALUES (<MAXSAY>) END",
+                    AddParameterValue("@MAXSAY", MaxSay, SqlDbType.Int, 8, SqlParams);
+                    RunCommand("IF (SELECT " + fieldname + " FROM " + tblname + " WITH (XLOCK, HOLDLOCK) WHERE " + fieldname + "=@MAXSAY) IS NULL BEGIN INSERT INTO " + tblname + "(" + fieldname + ") VALUES (@MAXSAY) END",
                         SqlParams);
                 }
             }
