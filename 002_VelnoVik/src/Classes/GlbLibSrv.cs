@@ -145,7 +145,7 @@ public partial class GlbLibSrv
 	{
 		DataRow dr = null;
 		double total = 0;
-		dsTemp = GetDataTable("Select Amount from " + VTableName + " where CompanyId=" + CompanyWhere() + " and Root=" + VRoot + " and RootId=" + VRootId);
+		dsTemp = GetDataTable("Select * from " + VTableName + " where " + CompanyWhere() + " and Root=" + VRoot + " and RootId=" + VRootId);
 		dr = (DataRow)dsTemp.Rows[0];
 		total=FieldToFloat(dr["Amount"]);
 		if (dsTemp.Columns.IndexOf("NetAmount") > -1)
@@ -181,9 +181,9 @@ public partial class GlbLibSrv
 		AddParams(SqlParams, "@BANKID", date_.BankId);
 		AddParams(SqlParams, "@TRANSDATE", date_.TransDate);
 			
-		dsTemp=GetDataTableForParams("select Top 1 Kod1,DocCode from GLBANKAOTRANS where CPERIODID=@CPERIODID and BANKID=@BANKID order by ITEMNO desc", SqlParams);
+		dsTemp=GetDataTableForParams("select ISNULL(MAX(ITEMNO), 0) AS ITEMNO from GLBANKAOTRANS where CPERIODID=@CPERIODID and BANKID=@BANKID", SqlParams);
 		
-		date_.ItemNo = FieldToInt(dsTemp.Rows[0]["Kod1"]) + 1;
+		date_.ItemNo = FieldToInt(dsTemp.Rows[0]["ITEMNO"]) + 1;
 			
 		date_.Root = VRoot;
 		date_.RootId = FieldToInt(dr["ROOTID"]);
@@ -193,7 +193,7 @@ public partial class GlbLibSrv
 		date_.CurrCode = dr["CURRCODE"].ToString();
 		date_.CurrCodeTrans=date_.CurrCode;
 		date_.CurrDate=StrToDateTime(dr["CURRDATE"].ToString());
-		date_.CurrExc = StrToInt(dr["CURREXC"].ToString());
+		date_.CurrExc = StrToFloat(dr["CURREXC"].ToString());
 
 		date_.TransType=VTransType;
 		date_.Debit = VDebit; 

@@ -56,7 +56,7 @@ public partial class GlbLibSrv
 		CashTransRec.CurrCode = drTable[(string)GetLocalizedString(934)].ToString();
 		CashTransRec.CurrCodeTrans = CashTransRec.CurrCode;
 		CashTransRec.CurrDate = StrToDateTime(drTable[(string)GetLocalizedString(8568)].ToString());
-		CashTransRec.CurrExc = StrToInt(drTable[(string)GetLocalizedString(1412)].ToString());
+		CashTransRec.CurrExc = StrToFloat(drTable[(string)GetLocalizedString(1412)].ToString());
 		CashTransRec.CurrDebit = CashTransRec.Debit;
 		CashTransRec.CurrCredit = CashTransRec.Credit;
 		InsertCashTrans(CashTransRec);
@@ -141,7 +141,7 @@ public partial class GlbLibSrv
 		ExprevTr.CurrCode = drTable[(string)GetLocalizedString(934)].ToString();
 		ExprevTr.CurrCodeTrans = ExprevTr.CurrCode;
 		ExprevTr.CurrDate = StrToDateTime(drTable[(string)GetLocalizedString(8568)].ToString());
-		ExprevTr.CurrExc = StrToInt(drTable[(string)GetLocalizedString(1412)].ToString());
+		ExprevTr.CurrExc = StrToFloat(drTable[(string)GetLocalizedString(1412)].ToString());
 		ExprevTr.CurrDebit = ExprevTr.Debit;
 		ExprevTr.CurrCredit = ExprevTr.Credit;
 		InsertExprevTrans(ExprevTr);
