@@ -16,13 +16,13 @@ public partial class GlbLibSrv
 
         DT = GetDataTable("EXEC GetTableCulumnList '" + (tblName ?? "").Replace("'", "''") + "'");
 
-        for (k = 0; k < DT.Columns.Count - 1; k++)
+        for (k = 0; k < DT.Columns.Count; k++)
         {
             Donus = false;
             ParamName = DT.Columns[k].ColumnName;
             for (n = 0; n <= VarParam.Count - 1; n++)
             {
-                if (((SqlParameter)VarParam[n]).ParameterName == ParamName)
+                if (((SqlParameter)VarParam[n]).ParameterName == "@" + ParamName)
                 {
                     Donus = true;
                     break;

@@ -235,7 +235,7 @@ public partial class GlbLibSrv
         if (hatanonew == "")
         {
             dsTemp = GetDataTable("SELECT RECEIPTID,REFNBR FROM RECEIPT WITH (NOLOCK) WHERE " + CompPeriodWhere() + " and Root=" + Root + " ORDER BY RECEIPTID DESC");
-            if (dsTemp.Rows.Count > 0)
+            if (dsTemp != null && dsTemp.Rows.Count > 0)
             {
                 hatanonew = dsTemp.Rows[0]["REFNBR"].ToString();
                 sonayiarakordu = true;
@@ -267,7 +267,7 @@ public partial class GlbLibSrv
         hatanonew = refidnew + hatanonew;
         if (sonayiarakordu)
         {
-            RunCommand("UPDATE RECEIPT SET REFNBR='" + hatanonew.Replace("'", "''") + "' WHERE " + CompPeriodWhere() + " and Root=" + Root + " ORDER BY RECEIPTID DESC", null);
+            RunCommand("UPDATE RECEIPT SET REFNBR='" + hatanonew.Replace("'", "''") + "' WHERE " + CompPeriodWhere() + " and Root=" + Root + " and RECEIPTID=" + dsTemp.Rows[0]["RECEIPTID"], null);
         }
         else
         {

@@ -162,7 +162,7 @@ public partial class GlbLibSrv
             AddParams(Params, "GradeId", GradeIdRet);
             AddParams(Params, "GradeName", GradeName);
             AddParams(Params, GetLocalizedString(6278), -8);
-            AddParams(Params, "CreateUserId", GetCurrentTime());
+            AddParams(Params, "InsertDate", GetCurrentTime());
             InsertTable("Items_Grade", Params);
         }
 
@@ -179,7 +179,7 @@ public partial class GlbLibSrv
         AddParams(Params, "GradeId", GradeIdRet);
         AddParams(Params, GetLocalizedString(6494), 0);
         AddParams(Params, GetLocalizedString(6278), -8);
-        AddParams(Params, "CreateUserId", GetCurrentTime());
+        AddParams(Params, "InsertDate", GetCurrentTime());
         InsertTable("ItemsGradeCardF", Params);
         return GradeIdRet;
     }
@@ -241,7 +241,7 @@ public partial class GlbLibSrv
                 AddParams(Params, "LotExchangeRate2", 0);
                 AddParams(Params, "LotPurchaseTaxRate", 0);
                 AddParams(Params, GetLocalizedString(6278), -8);
-                AddParams(Params, "CreateUserId", GetCurrentTime());
+                AddParams(Params, "InsertDate", GetCurrentTime());
                 AddParams(Params, "recStatus", 0);
                 InsertTable(GetLocalizedString(6666), Params);
                 return LotIdRet;

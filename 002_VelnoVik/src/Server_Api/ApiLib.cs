@@ -28,6 +28,7 @@ public partial class GlbLibSrv
         SendText = SendText.Replace("ğ", "g");
         SendText = SendText.Replace("ö", "o");
         SendText = SendText.Replace("ş", "s");
+        SendText = SendText.Replace("ç", "c");
         SendText = SendText.Replace("İ", "I");
         SendText = SendText.Replace("Ö", "O");
         SendText = SendText.Replace("Ç", "C");
@@ -42,12 +43,17 @@ public partial class GlbLibSrv
     {
         if ((Connectdb() == false))
         {
-            return true;
+            return false;
         }
 
-        new SqlDataAdapter(SQL, dbGlobal).Fill(dset, tblname);
-
-        DisconnectDB(dbGlobal);
+        try
+        {
+            new SqlDataAdapter(SQL, dbGlobal).Fill(dset, tblname);
+        }
+        finally
+        {
+            DisconnectDB(dbGlobal);
+        }
         return true;
     }
 

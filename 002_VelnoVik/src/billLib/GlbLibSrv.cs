@@ -146,7 +146,7 @@ public partial class GlbLibSrv
 		{
 			double result = value * Power(10.0, digits);
 
-			if (RoundTo(Frac(result), 1) < 0.5)
+			if (RoundTo(Frac(result), 5) < 0.5)
 			{
 				result -= Frac(result);
 			}
@@ -245,7 +245,7 @@ public partial class GlbLibSrv
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public	int GetActId(string VActNo)
 		{
-			DataTable dsTemp=GetDataTable("Select * from Account where (FirmNo = " +CompanyWhere()+") and (Code ='" + EscapeSqlText(VActNo)+"')");
+			DataTable dsTemp=GetDataTable("Select * from Account where (FirmNo = " +Companyid+") and (Code ='" + EscapeSqlText(VActNo)+"')");
 			int p =0		;
 						
 			try
@@ -265,7 +265,7 @@ public partial class GlbLibSrv
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public	int GetBankId(string VBankName)
 		{
-			DataTable dsTemp=GetDataTable("Select * from Bank where (FirmNo = " +CompanyWhere()+") and (Name ='" + EscapeSqlText(VBankName)+"')");
+			DataTable dsTemp=GetDataTable("Select * from Bank where (FirmNo = " +Companyid+") and (Name ='" + EscapeSqlText(VBankName)+"')");
 			int p =0		;
 						
 			try
@@ -285,7 +285,7 @@ public partial class GlbLibSrv
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public	 string GetEmployeeNO(string VEmployeName)
 		{
-			DataTable dsTemp=GetDataTable("Select * from Personel where  (FirmNo = " +CompanyWhere()+") and ( Ad_Soyad='" + EscapeSqlText(VEmployeName)+"')");
+			DataTable dsTemp=GetDataTable("Select * from Personel where  (FirmNo = " +Companyid+") and ( Ad_Soyad='" + EscapeSqlText(VEmployeName)+"')");
 			string p="";
 						
 			try
@@ -305,7 +305,7 @@ public partial class GlbLibSrv
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public	int GetStockId(string VStokNo)
 		{
-			DataTable dsTemp=GetDataTable("Select * from Stock where (FirmNo = " +CompanyWhere()+ ") and (Code='" + EscapeSqlText(VStokNo) +"')");
+			DataTable dsTemp=GetDataTable("Select * from Stock where (FirmNo = " +Companyid+ ") and (Code='" + EscapeSqlText(VStokNo) +"')");
 			int p =0			;
 						
 			try
@@ -325,7 +325,7 @@ public partial class GlbLibSrv
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private	string GetCompanyParam(string refNo)
 		{
-			DataTable dsTempCust=GetDataTable("Select * from Stock where (FirmNo = " +Companyid+") and (ref_no='" + EscapeSqlText(refNo));
+			DataTable dsTempCust=GetDataTable("Select * from Stock where (FirmNo = " +Companyid+") and (ref_no='" + EscapeSqlText(refNo)+"')");
 			if (KayıtVarmi(dsTempCust	))
 			{
 				return dsTempCust.Rows[0]["kod"].ToString();
@@ -336,7 +336,7 @@ public partial class GlbLibSrv
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public	 int GetUnitId(int StockID)
 		{
-			DataTable dsTemp=GetDataTable("Select WhichUnitOut from Stock where (ID="+StockID.ToString()+") and (FirmNo = " + CompanyWhere());
+			DataTable dsTemp=GetDataTable("Select WhichUnitOut from Stock where (ID="+StockID.ToString()+") and (FirmNo = " + Companyid+")");
       
 			if (dsTemp.Rows.Count>0)
 			{

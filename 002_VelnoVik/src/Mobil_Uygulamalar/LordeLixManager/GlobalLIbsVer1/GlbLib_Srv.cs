@@ -76,7 +76,7 @@ public partial class GlbLibSrv
 
                 if (FieldStr2 != "")
                 {
-                    FieldStr4 = (StrToInt(FieldStr2) + 1).ToString();
+                    FieldStr4 = BasaSifirEkle((StrToInt(FieldStr2) + 1).ToString(), FieldStr2.Length);
                 }
 
                 if ((FieldStr3 != "") && (FieldStr4.Length > FieldStr2.Length) && (FieldStr3[FieldStr3.Length - 1].ToString() == "-"))
@@ -238,7 +238,7 @@ public partial class GlbLibSrv
                             Union All
                             Select Top 1 * from " + tblname);
 
-        for (int i = 0; i < dt.Columns.Count - 1; i++)
+        for (int i = 0; i < dt.Columns.Count; i++)
         {
             ColName = dt.Columns[i].ColumnName;
 

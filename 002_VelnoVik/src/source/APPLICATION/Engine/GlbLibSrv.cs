@@ -105,7 +105,7 @@ public partial class GlbLibSrv
 
         for (i = 0; i < SendData.Columns.Count; i++)
         {
-            AddParams(param, SendData.Columns[i].ColumnName, SendData.Rows[i]);
+            AddParams(param, SendData.Columns[i].ColumnName, SendData.Rows[0][i]);
         }
 
         return param;

@@ -351,7 +351,7 @@ public partial class GlbLibSrv
         try
         {
             maxval = 0;
-            string SQL = "SELECT max(" + tblname + "=" + fieldname + "'";
+            string SQL = "SELECT max(" + fieldname + ") MaxVal FROM " + tblname + " (updlock)";
 
             DataTable Tbt = GetDataTable(SQL);
 
@@ -404,16 +404,14 @@ public partial class GlbLibSrv
 
                 if (nmaxval > 0)
                 {
-                    RunCommand("UPDATE " + maxval.ToString() + " SET " + tblname + "=" + fieldname + "'", null);
+                    RunCommand("UPDATE " + tblname + " SET " + fieldname + "=" + maxval.ToString() + " WHERE " + fieldname + "=" + nmaxval.ToString(), null);
                 }
                 else
                 {
                     ArrayList lstSqlParams = new ArrayList();
                     AddParameterValue("@MaxKolonDeger", maxval, SqlDbType.Int, 8, lstSqlParams);
-                    AddParameterValue("@TableName", tblname, lstSqlParams);
-                    AddParameterValue("@FieldName", fieldname, lstSqlParams);
 
-                    RunCommand("INSERT INTO @TableName (@FieldName) VALUES (@MaxKolonDeger) ", lstSqlParams);
+                    RunCommand("INSERT INTO " + tblname + " (" + fieldname + ") VALUES (@MaxKolonDeger) ", lstSqlParams);
                 }
             }
 
