@@ -21,6 +21,7 @@ namespace VelnoVik
                     SaveReport(report, GetDialogFileName(dialog));
                     SetDesignerReportFileName(sender, GetDialogFileName(dialog));
                 }
+                dialog.Dispose();
                 SetSavingProcessed(e, true);
                 return;
             }

@@ -198,8 +198,9 @@ namespace VelnoVik
             if (!Directory.Exists(bannerDirectory)) {
                 Directory.CreateDirectory(bannerDirectory);
             }
+            WebClient client = null;
             try {
-                WebClient client = new WebClient();
+                client = new WebClient();
                 string html = client.DownloadString(GetLookupValue(15806)
                     + categoryCombo2.Text.Replace(GetLookupValue(15872), GetLookupValue(4382)));
 
@@ -217,7 +218,10 @@ namespace VelnoVik
                         return;
                     }
                 }
-            } catch { }
+            } catch { } finally {
+                if (client != null)
+                    client.Dispose();
+            }
         }
 
         private void RefreshLogoImage(object sender, EventArgs e)
@@ -226,7 +230,10 @@ namespace VelnoVik
             try {
                 logo = new Bitmap(GetStartupPath() + GetLookupValue(15976) + categoryCombo2.Text + GetLookupValue(15992));
                 ReplaceBitmapColor(logo, Color.FromArgb(0, 0, 0, 0), GetControlBackColor(colorPanel));
+                Image oldLogo = logoPictureBox.Image;
                 logoPictureBox.Image = logo;
+                if (oldLogo != null)
+                    oldLogo.Dispose();
             } catch {
             }
         }

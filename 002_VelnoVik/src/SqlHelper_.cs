@@ -29,6 +29,8 @@ public static class SqlHelper_
             return "'" + ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
         if (value is byte[])
             return "0x" + BitConverter.ToString((byte[])value).Replace("-", "");
+        if (value is Guid || value is TimeSpan)
+            return "'" + Convert.ToString(value, CultureInfo.InvariantCulture) + "'";
         if (value is string)
             return "N'" + ((string)value).Replace("'", "''") + "'";
         return Convert.ToString(value, CultureInfo.InvariantCulture);

@@ -129,7 +129,9 @@ namespace VelnoVik
 		{
 			if (filePathTextBox.Text.Length == 0)
 				return;
-			DataTable tbl = (DataTable)GetDataTableByName(dataService, GetLookupValue(31708) + filePathTextBox.Text + GetLookupValue(84));
+			ArrayList pageParams = new ArrayList();
+			AddQueryParams(dataService, pageParams, GetLookupValue(31808), filePathTextBox.Text);
+			DataTable tbl = dataService.GetDataTableParam(GetLookupValue(31708), pageParams);
 			try
 			{
 				ArrayList parameters = new ArrayList();

@@ -86,7 +86,7 @@ static class Lexer
                 continue;
             }
             string two = i + 1 < n ? s.Substring(i, 2) : "";
-            if (two is "<>" or "<=")
+            if (two is "<>" or "<=" or ">=")
             {
                 list.Add(new Tok(TK.Op, two)); i += 2; continue;
             }

@@ -586,10 +586,10 @@ public class JobTests
             Assert.False(ui.Find<Button>("applyButton").Visible);
             DataGridView grid = ui.Find<DataGridView>("detailGrid");
             Assert.Equal(4, grid.Rows.Count);
-            ui.Find<TextBox>("filePathTextBox").Text = "Bildirimler";
+            ui.Find<TextBox>("filePathTextBox").Text = "Ayşe'nin Notları";
             ui.Click("addButton");
             ui.Click("addButton");
-            Assert.Equal(new[] { "Satış", "Stok", "Cari", "Stok Sayım", "Bildirimler" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["messageColumn"].Value));
+            Assert.Equal(new[] { "Satış", "Stok", "Cari", "Stok Sayım", "Ayşe'nin Notları" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["messageColumn"].Value));
             Assert.Equal(5, (int)ui.Scalar("SELECT COUNT(*) FROM MobilSayfalar"));
             Ui.CellClick(grid, 2, 1);
             Assert.Equal(new object[] { 1, 3, 4, 5 }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["PageId"].Value));

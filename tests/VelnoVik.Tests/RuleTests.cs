@@ -62,6 +62,29 @@ public class RuleTests
             Assert.Equal(table.Rows[0].ItemArray, back.Rows[0].ItemArray);
             Assert.Equal(table.Rows[1].ItemArray, back.Rows[1].ItemArray);
         });
+
+        DataTable ids = new DataTable("Kimlik");
+        ids.Columns.Add("G", typeof(Guid));
+        ids.Columns.Add("T", typeof(TimeSpan));
+        ids.Rows.Add(new Guid("3f2504e0-4f89-11d3-9a0c-0305e82c3301"), new TimeSpan(8, 30, 0));
+        Assert.Equal("INSERT INTO [Kimlik] ([G], [T]) VALUES ('3f2504e0-4f89-11d3-9a0c-0305e82c3301', '08:30:00');" + Environment.NewLine,
+            SqlHelper_.GenerateInsert(ids, null, null, null).Single());
+    }
+
+    // An overnight shift (its start later than its end) holds in the evening, between its start and midnight.
+    [Fact]
+    public void OvernightShiftHoldsInTheEveningPart()
+    {
+        Ui.Run(server, ui =>
+        {
+            ui.Start("CREATE TABLE VARLINE (CMPID INT, LINETYPE INT, NAME NVARCHAR(20), TIMEFROM DATETIME, TIMETO DATETIME)");
+            GlbLibSrv lib = ui.Field<GlbLibSrv>("dataService");
+            TimeSpan from = TimeSpan.FromTicks(Math.Max(0, lib.GetDateTime().TimeOfDay.Ticks - TimeSpan.TicksPerHour));
+            TimeSpan to = from < TimeSpan.FromHours(6) ? from : TimeSpan.FromHours(6);
+            ui.Exec("INSERT INTO VARLINE VALUES (" + lib.Companyid + ", 2, N'Gece', '2000-01-01 " + from.ToString(@"hh\:mm\:ss") + "', '2000-01-01 " + to.ToString(@"hh\:mm\:ss") + "')");
+            Assert.True(lib.GetVardiyaDogrumu("Gece", ""));
+            Assert.False(lib.GetVardiyaDogrumu("Gündüz", ""));
+        });
     }
 
     // Jobs 4 and 6: the report of a category with no documents yet is shown (there is no first document to read).
@@ -73,7 +96,7 @@ public class RuleTests
             ui.Start(Ui.PushNotifySchema());
             ui.Tab(1);
             // Ziyaretler has no document type: its report is shown without a document table
-            foreach ((string category, string name) in new[] { ("Tahsilat Fişi", "Tahsilat"), ("Ziyaretler", "Ziyaret") })
+            foreach ((string category, string name) in new[] { ("Tahsilat Fişi", "Tahsilat"), ("Ziyaretler", "Ziyaret"), ("Stok Kartı", "Stok") })
             {
                 Ui.Select(ui.Find<ComboBox>("categoryCombo"), category);
                 ui.Find<TextBox>("NameTextBox").Text = name;
@@ -127,7 +150,7 @@ public class RuleTests
                 S(20550), S(21074), S(21146), S(21224), S(24814), S(31000), S(31136), S(31190), S(31934), S(24140) + "1", S(24216) + "1",
                 S(24296) + "1" + S(24364) + "1" + S(24398) + "1", S(24424) + "1" + S(24564), S(23466) + "1" + S(23548), S(23466) + "1" + S(25254),
                 S(25090) + "1" + S(25176) + "x" + S(84), S(29950) + "1" + S(30028) + "x" + S(84), S(30724) + "x" + S(84),
-                S(30848) + "x" + S(30926) + "1", S(31708) + "x" + S(84), S(31060), S(31844).Replace("@Id", "1"),
+                S(30848) + "x" + S(30926) + "1", S(31708).Replace("@PageName", "'x'"), S(31060), S(31844).Replace("@Id", "1"),
                 "UPDATE " + S(7568) + " SET " + S(29752) + " = 'x' WHERE " + S(20044) + " = 1 AND " + S(20152) + " = 'x'",
             };
             foreach (string statement in statements)

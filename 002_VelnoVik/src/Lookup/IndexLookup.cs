@@ -469,7 +469,7 @@ namespace Lookup
             { 31622, "ApiKey" },
             { 31644, "WebServiceIp" },
             { 31680, "CompanyCode" },
-            { 31708, "SELECT * FROM MobilSayfalar WHERE PageName='" },
+            { 31708, "SELECT * FROM MobilSayfalar WHERE PageName=@PageName" },
             { 31808, "PageName" },
             { 31824, "PageId" }, // ayrıntı ızgarasının sütun adı
             { 31844, "DELETE FROM MobilSayfalar WHERE PageId=@Id" },

@@ -125,7 +125,7 @@ namespace VelnoVik
 			if (AreStringsEqual(documentType, GetLookupValue(14624)))
 			{
 				DataTable detailTable = (DataTable)GetDataTableByName(dataService, ConcatStrings(GetLookupValue(28726), documentType));
-				int recordId = ConvertFieldToInt(dataService, GetDataRowItem(GetDataRowAt(GetDataRows(detailTable), 0), 0));
+				int recordId = RecordExists(dataService, detailTable) ? ConvertFieldToInt(dataService, GetDataRowItem(GetDataRowAt(GetDataRows(detailTable), 0), 0)) : 0;
 				SetTableName(detailTable, GetLookupValue(27500));
 				AddDataTable(GetDataSetTables(dset), CopyTable(detailTable));
 				detailTable = (DataTable)GetDataTableByName(dataService, ConcatStrings(GetLookupValue(28772), recordId.ToString()));

@@ -168,9 +168,11 @@ namespace VelnoVik
                 StoreConfigValue(settings, GetLookupValue(2002), GetLookupValue(2070), sqlConnectionSb.UserID);
                 StoreConfigValue(settings, GetLookupValue(2002), GetLookupValue(2096), sqlConnectionSb.Password);
 
+                dlg.Dispose();
                 return DialogResult.OK;
             }
 
+            dlg.Dispose();
             return DialogResult.Cancel;
         }
     }

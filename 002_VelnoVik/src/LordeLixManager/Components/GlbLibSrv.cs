@@ -12,31 +12,31 @@ public partial class GlbLibSrv
         switch (KeyValue)
         {
             case 112:
-                result = "P Tuşu";
+                result = "F1 Tuşu";
                 break;
             case 113:
-                result = "Q Tuşu";
+                result = "F2 Tuşu";
                 break;
             case 114:
-                result = "R Tuşu";
+                result = "F3 Tuşu";
                 break;
             case 119:
-                result = "W Tuşu";
+                result = "F8 Tuşu";
                 break;
             case 120:
-                result = "X Tuşu";
+                result = "F9 Tuşu";
                 break;
             case 117:
-                result = "U Tuşu";
+                result = "F6 Tuşu";
                 break;
             case 118:
-                result = "V Tuşu";
+                result = "F7 Tuşu";
                 break;
             case 116:
-                result = "T Tuşu";
+                result = "F5 Tuşu";
                 break;
             case 115:
-                result = "S Tuşu";
+                result = "F4 Tuşu";
                 break;
             case 38:
                 result = "Yukarı Ok Tuşu";
@@ -280,7 +280,7 @@ public partial class GlbLibSrv
                 else
                 {
                     bool afterFrom = DateTime.Parse("01.01.2000 " + GetDateTime().TimeOfDay.ToString()) >= timeFrom;
-                    if (afterFrom & DateTime.Parse("01.01.2000 " + GetDateTime().TimeOfDay.ToString()) <= timeTo)
+                    if (afterFrom & DateTime.Parse("01.01.2000 " + GetDateTime().TimeOfDay.ToString()) <= DateTime.Parse("01.01.2000 23:59:59"))
                     {
                         result = row["NAME"].ToString() == vardiya;
                     }
