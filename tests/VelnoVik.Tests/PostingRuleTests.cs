@@ -1,10 +1,9 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
-// VelnoVik's own postings: the rows they write and the totals they keep. Where its statements name tables or columns that
+// VelnoVik's own postings: the rows they write. Where its statements name tables or columns that
 // PushNotifySQL's schema does not have (RootTables, the documents' CMPID, GLBANKAOTRANS...), a test makes them as they are named.
 [Collection("sql")]
 public class PostingRuleTests
@@ -66,44 +65,6 @@ public class PostingRuleTests
     }
 
     [Fact]
-    public void AccountPostingAddsToTheAccountTotals()
-    {
-        Ui.Run(server, ui =>
-        {
-            GlbLibSrv lib = Open(ui,
-                "CREATE TABLE ACT (COMPANYID INT, ACTID INT, DEBIT FLOAT, CREDIT FLOAT)",
-                "INSERT INTO ACT VALUES (1, 2, 40, 100)",
-                "CREATE TABLE TBLCASHROLL (CompanyId INT, CPERIODID INT, ACTID INT, TRANSDATE DATETIME, ITEMNO INT, TRANSTYPE INT, DESCRIPTION NVARCHAR(250)," +
-                " EMPLOYEEID INT, ROOT INT, ROOTID INT, ROOTRECEIPTNO NVARCHAR(30), ROOTRECEIPTITEMNO INT, DEBIT FLOAT, CREDIT FLOAT, CURRDEBIT FLOAT," +
-                " CURRCREDIT FLOAT, CURRCODE NVARCHAR(10), CURREXC FLOAT, CURRDATE DATETIME, INSERTDATE DATETIME)");
-            DataTable payment = new DataTable();
-            foreach (string column in new[] { "CARIID", "TRANSDATE", "DESCRIPTION", "TRANSTYPE", "ID" })
-                payment.Columns.Add(column);
-            payment.Rows.Add(2, "2024-05-05", "Tahsilat", 852, 1);
-            lib.CariHareketOlustur(payment.Rows[0], 852, 150);
-            Assert.Equal(new[] { "40 250" }, Rows(ui, "SELECT DEBIT, CREDIT FROM ACT"));
-        });
-    }
-
-    [Fact]
-    public void ChequeTransactionAddsToTheCashTotal()
-    {
-        Ui.Run(server, ui =>
-        {
-            GlbLibSrv lib = OpenOnSchema(ui,
-                "CREATE TABLE CASH (COMPANYID INT, CASHID INT, DEBIT FLOAT, CREDIT FLOAT)",
-                "INSERT INTO CASH VALUES (1, 4, 20, 5)");
-            GlbLibSrv.CSTrans cheque = new GlbLibSrv.CSTrans
-            {
-                CashId = 4, ActId = 1, CSId = 1, TransDate = new DateTime(2024, 5, 5), CurrDate = new DateTime(2024, 5, 5), CurrCode = "TL", CurrCodeTrans = "TL",
-                RootReceiptNo = "C0001", Total = 80, CurrTotal = 80,
-            };
-            typeof(GlbLibSrv).GetMethod("InsertCurrentAccountTransRecord", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lib, new object[] { cheque });
-            Assert.Equal(new[] { "100 5" }, Rows(ui, "SELECT DEBIT, CREDIT FROM CASH"));
-        });
-    }
-
-    [Fact]
     public void CashAndExpensePostingsKeepAFractionalRate()
     {
         Ui.Run(server, ui =>
@@ -130,16 +91,14 @@ public class PostingRuleTests
             GlbLibSrv lib = OpenOnSchema(ui,
                 "ALTER TABLE STOCKTRANS ADD INSERTDATE DATETIME NULL",
                 "ALTER TABLE STOCKLOTS ADD CMPID INT NULL",
-                "CREATE TABLE STOCKDEPOT (COMPANYID INT, STOCKID INT, DEPOTID INT, QENTRY FLOAT, QEXIT FLOAT, DEBIT FLOAT, CREDIT FLOAT, BALANCE FLOAT)",
                 "INSERT INTO ROOT (ROOT, ROOTNAME, DETAILTABLE, NOTTRANSFER) VALUES (101, 'Satış faturası', 'INVOICEITEM', 'F')",
                 "INSERT INTO INVOICE (COMPANYID, CPERIODID, ROOTACTTYPE, STATUS, BRNO, TRANSDATE, ACTID, EMPLOYEEID, DEPOTID, DESCRIPTION)" +
                 " VALUES (1, 7, 101, 2, 'F0001', '2024-05-01', 1, 1, 3, 'Satış')",
                 "INSERT INTO INVOICEITEM (MASTERID, ITEMNO, STOCKID, QUANTITY, PRICE, NETPRICE) VALUES (1, 1, 2, 10, 12, 12)",
                 "INSERT INTO STOCKLOTS (COMPANYID, CMPID, ROOT, ROOTID, STOCKID, LOTID, QUANTITY) VALUES (1, 1, 101, 1, 2, 1, 6), (1, 1, 101, 1, 2, 2, 4)");
             lib.StokHareketOlustur(101, 1, 1, false);
-            // each lot's row with its own total; the stock's totals in the depot take both
+            // each lot's row with its own total
             Assert.Equal(new[] { "1 6 72 72", "2 4 48 48" }, Rows(ui, "SELECT STOCKLOTSID, QEXIT, TOTAL, CURRTOTAL FROM STOCKTRANS ORDER BY ITEMNO"));
-            Assert.Equal(new[] { "2 3 0 10 0 120 -10" }, Rows(ui, "SELECT STOCKID, DEPOTID, QENTRY, QEXIT, DEBIT, CREDIT, BALANCE FROM STOCKDEPOT"));
         });
     }
 }

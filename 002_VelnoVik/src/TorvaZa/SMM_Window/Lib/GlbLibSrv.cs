@@ -223,8 +223,6 @@ public partial class GlbLibSrv
         this.AddParams(vParams, (string)GetLocalizedString(8684), VSt.Debit);
         this.AddParams(vParams, (string)GetLocalizedString(8698), VSt.Credit);
         this.AddParams(vParams, (string)GetLocalizedString(15262), VSt.QEntry - VSt.QExit);
-        RunCommand("IF NOT EXISTS (SELECT * FROM STOCKDEPOT WHERE COMPANYID = @CompanyId AND STOCKID = @STOCKID AND DEPOTID = @DEPOTID) INSERT INTO STOCKDEPOT (COMPANYID, STOCKID, DEPOTID, QENTRY, QEXIT, DEBIT, CREDIT, BALANCE) VALUES (@CompanyId, @STOCKID, @DEPOTID, 0, 0, 0, 0, 0)", vParams);
-        RunCommand("UPDATE STOCKDEPOT SET QENTRY = QENTRY + @QENTRY, QEXIT = QEXIT + @QEXIT, DEBIT = DEBIT + @DEBIT, CREDIT = CREDIT + @CREDIT, BALANCE = BALANCE + @BALANCE WHERE COMPANYID = @CompanyId AND STOCKID = @STOCKID AND DEPOTID = @DEPOTID", vParams);
     }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
