@@ -46,13 +46,16 @@ public partial class GlbLibSrv
             return false;
         }
 
-        try
+        using (SqlDataAdapter da = new SqlDataAdapter(SQL, dbGlobal))
         {
-            new SqlDataAdapter(SQL, dbGlobal).Fill(dset, tblname);
-        }
-        finally
-        {
-            DisconnectDB(dbGlobal);
+            try
+            {
+                da.Fill(dset, tblname);
+            }
+            finally
+            {
+                DisconnectDB(dbGlobal);
+            }
         }
         return true;
     }
