@@ -20,7 +20,7 @@ public class LibraryRuleTests
     }
 
     // Company 1, period 7 of the test's database at that server; the log goes beside the runner, where Ui clears it.
-    static GlbLibSrv Library(Ui ui, string server)
+    internal static GlbLibSrv Library(Ui ui, string server)
     {
         return new GlbLibSrv { ServerName = server, DatabaseName = ui.Database, Sqluser = "sa", Sqlpass = "x", Companyid = 1, Cperiodid = 7, ProgramPath = Application.StartupPath };
     }

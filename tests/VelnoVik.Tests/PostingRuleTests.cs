@@ -19,10 +19,7 @@ public class PostingRuleTests
     static GlbLibSrv Open(Ui ui, params string[] sql)
     {
         ui.Exec(sql);
-        GlbLibSrv lib = new GlbLibSrv
-        {
-            ServerName = ui.Server.ServerName, DatabaseName = ui.Database, Sqluser = "sa", Sqlpass = "x", Companyid = 1, Cperiodid = 7, ProgramPath = ui.Server.DataDir + "/",
-        };
+        GlbLibSrv lib = LibraryRuleTests.Library(ui, ui.Server.ServerName);
         Assert.True(lib.Connectdb());
         return lib;
     }
