@@ -27,7 +27,7 @@ public partial class GlbLibSrv
 	public double StokBirimCevir(int StockId, int Birim, double Quantity)
 	{
 		double num = 0.0;
-		string p = (string)StringResources.AkHK2nKgUT(15478) + this.Companyid.ToString() + (string)StringResources.AkHK2nKgUT(6768) + StockId.ToString() + (string)StringResources.AkHK2nKgUT(15586);
+		string p = LookupString(15478) + this.Companyid.ToString() + LookupString(6768) + StockId.ToString() + LookupString(15586);
 		DataTable dataTable = GetDataTable(p);
 		for (int i = 0; i < dataTable.Rows.Count; i++)
 		{
@@ -35,8 +35,8 @@ public partial class GlbLibSrv
 			{
 				continue;
 			}
-			double value = StrToFloat(dataTable.Rows[i][(string)StringResources.AkHK2nKgUT(15622)].ToString());
-			double num2 = StrToFloat(dataTable.Rows[i][(string)StringResources.AkHK2nKgUT(15642)].ToString());
+			double value = StrToFloat(dataTable.Rows[i][LookupString(15622)].ToString());
+			double num2 = StrToFloat(dataTable.Rows[i][LookupString(15642)].ToString());
 			if (num2 > 0.0)
 			{
 				num = Quantity * value / num2;
@@ -52,39 +52,39 @@ public partial class GlbLibSrv
 		{
 			string text = DestDt.Columns[i].ColumnName;
 			string typeName = DestDt.Columns[i].DataType.Name;
-			if (typeName == (string)StringResources.AkHK2nKgUT(13504))
+			if (typeName == LookupString(13504))
 			{
 				Dest[text] = 0;
 			}
-			if (typeName == (string)StringResources.AkHK2nKgUT(13518))
+			if (typeName == LookupString(13518))
 			{
 				Dest[text] = 0;
 			}
-			if (typeName == (string)StringResources.AkHK2nKgUT(13532))
+			if (typeName == LookupString(13532))
 			{
 				Dest[text] = 0;
 			}
-			if (typeName == (string)StringResources.AkHK2nKgUT(13546))
+			if (typeName == LookupString(13546))
 			{
 				Dest[text] = 0;
 			}
-			if (typeName == (string)StringResources.AkHK2nKgUT(13556))
+			if (typeName == LookupString(13556))
 			{
 				Dest[text] = 0;
 			}
-			if (typeName == (string)StringResources.AkHK2nKgUT(13570))
+			if (typeName == LookupString(13570))
 			{
 				Dest[text] = 0;
 			}
-			if (typeName == (string)StringResources.AkHK2nKgUT(13584))
+			if (typeName == LookupString(13584))
 			{
 				Dest[text] = 0;
 			}
-			if (typeName == (string)StringResources.AkHK2nKgUT(13600))
+			if (typeName == LookupString(13600))
 			{
 				Dest[text] = 0;
 			}
-			if (typeName == (string)StringResources.AkHK2nKgUT(13618))
+			if (typeName == LookupString(13618))
 			{
 				Dest[text] = "";
 			}
@@ -105,11 +105,11 @@ public partial class GlbLibSrv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public GlbLibSrv()
 	{
-		this.AppName = (string)StringResources.AkHK2nKgUT(15668);
-		this.SystemDoviz = (string)StringResources.AkHK2nKgUT(15660);
+		this.AppName = LookupString(15668);
+		this.SystemDoviz = LookupString(15660);
 		this.cachedServerTime = DateTime.Now;
 		this.MirrorServer = "";
-		this.Deviceid = (string)StringResources.AkHK2nKgUT(1036);
+		this.Deviceid = LookupString(1036);
 		this.PworkstationNo = "";
 		this.ServerZaman = DateTime.Now;
 		this.ProgramPath = "";

@@ -243,7 +243,7 @@ internal static class StringResources
         { 15668, "PushNotifySQL" },
     };
 
-    internal static string AkHK2nKgUT(int id)
+    internal static string GetString(int id)
     {
         return Table[id];
     }
@@ -253,6 +253,6 @@ public partial class GlbLibSrv
 {
     internal static string LookupString(int id)
     {
-        return StringResources.AkHK2nKgUT(id);
+        return StringResources.GetString(id);
     }
 }
