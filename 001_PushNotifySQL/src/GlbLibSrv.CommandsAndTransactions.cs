@@ -91,7 +91,7 @@ public partial class GlbLibSrv
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void BeginTransaction()
     {
-        if (TryOpenConnection() == true)
+        if (IsConnectionOpen() == true)
         {
             activeTransaction = dbGlobal.BeginTransaction();
             inTransaction = true;
@@ -134,7 +134,7 @@ public partial class GlbLibSrv
 
         System.Collections.IEnumerator en;
 
-        if (TryOpenConnection() == false)
+        if (IsConnectionOpen() == false)
             Connectdb();
 
         if (command == null)

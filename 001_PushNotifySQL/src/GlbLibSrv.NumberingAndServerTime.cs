@@ -74,7 +74,7 @@ public partial class GlbLibSrv
 
     // Bağlantının açık olup olmadığını kontrol etme
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private bool TryOpenConnection()
+    private bool IsConnectionOpen()
     {
         if (dbGlobal != null && dbGlobal.State == ConnectionState.Open)
         {
@@ -107,7 +107,7 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CloseConnection()
     {
-        if (TryOpenConnection()) dbGlobal.Close();
+        if (IsConnectionOpen()) dbGlobal.Close();
     }
 
     // Veri tipi belirtilmeden çağrıldığında hata verir
