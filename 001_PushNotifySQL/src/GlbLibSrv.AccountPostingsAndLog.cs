@@ -136,21 +136,21 @@ public partial class GlbLibSrv
     {
         try
         {
-            if (isServerTimeCached)
+            if (isWritingLog)
                 return;
             var inf = new FileInfo(ProgramPath + "Source\\Chatlog");
             if (inf.Exists)
                 WriteIniFile = inf.AppendText();
             else
                 WriteIniFile = inf.CreateText();
-            isServerTimeCached = true;
+            isWritingLog = true;
             if (dbGlobal != null && dbGlobal.State == ConnectionState.Open)
                 WriteIniFile.WriteLine(GetDateTime().ToString((string)LookupString(10910)) + ": " + msj);
             else
                 WriteIniFile.WriteLine(DateTime.Now.ToString((string)LookupString(10910)) + ": " + msj);
             WriteIniFile.Flush();
             WriteIniFile.Close();
-            isServerTimeCached = false;
+            isWritingLog = false;
             if (msj.Contains((string)LookupString(10952)))
             {
                 dbGlobal.Close();
@@ -166,7 +166,7 @@ public partial class GlbLibSrv
         {
             if (WriteIniFile != null)
                 WriteIniFile.Close();
-            if (isServerTimeCached) isServerTimeCached = false;
+            if (isWritingLog) isWritingLog = false;
         }
     }
 

@@ -102,13 +102,13 @@ public partial class GlbLibSrv
         { 
           string VardiyaSQl =  "SELECT * from VARDIYA (NOLOCK) WHERE COMPANYID = "+ Companyid + " ORDER BY ORDERINDEX ";
 
-            pendingTable = GetDataTable(VardiyaSQl);
+            shiftTable = GetDataTable(VardiyaSQl);
 
-            for (int i = 0; i < pendingTable.Rows.Count; i++)
+            for (int i = 0; i < shiftTable.Rows.Count; i++)
             {
-                if (vardiya == pendingTable.Rows[i]["VARDIYAREFNO"].ToString())
+                if (vardiya == shiftTable.Rows[i]["VARDIYAREFNO"].ToString())
 
-                    return StrToInt(pendingTable.Rows[i]["ORDERINDEX"].ToString());
+                    return StrToInt(shiftTable.Rows[i]["ORDERINDEX"].ToString());
 
             }
 
@@ -126,21 +126,21 @@ public partial class GlbLibSrv
 
         try
         {
-            if (pendingTable == null)
+            if (shiftTable == null)
             {
                 GetVardiyaRef("", "");
             }
 
-            for (int i = 0; i < pendingTable.Rows.Count; i++)
+            for (int i = 0; i < shiftTable.Rows.Count; i++)
             {
-                DateTime zamanBasla = DateTime.Parse(pendingTable.Rows[i]["STARTTIME"].ToString());
-                DateTime zamanBitis = DateTime.Parse(pendingTable.Rows[i]["ENDTIME"].ToString());
+                DateTime zamanBasla = DateTime.Parse(shiftTable.Rows[i]["STARTTIME"].ToString());
+                DateTime zamanBitis = DateTime.Parse(shiftTable.Rows[i]["ENDTIME"].ToString());
 
                 if (zamanBasla.TimeOfDay < zamanBitis.TimeOfDay)
                 {
                     if ((GetDateTime().TimeOfDay >= zamanBasla.TimeOfDay) && (GetDateTime().TimeOfDay <= zamanBitis.TimeOfDay))
                     {
-                        return (vardiya != pendingTable.Rows[i]["VARDIYAREFNO"].ToString());
+                        return (vardiya != shiftTable.Rows[i]["VARDIYAREFNO"].ToString());
                     }
                 }
                 else
@@ -150,12 +150,12 @@ public partial class GlbLibSrv
 
                     if ((zamanSimdi >= zamanBasla) && (zamanSimdi <= zamanGunSonu))
                     {
-                        return (vardiya != pendingTable.Rows[i]["VARDIYAREFNO"].ToString());
+                        return (vardiya != shiftTable.Rows[i]["VARDIYAREFNO"].ToString());
                     }
 
                     if ((zamanSimdi >= zamanGunSonu.Date) && (zamanSimdi <= zamanBitis))
                     {
-                        return (vardiya != pendingTable.Rows[i]["VARDIYAREFNO"].ToString());
+                        return (vardiya != shiftTable.Rows[i]["VARDIYAREFNO"].ToString());
                     }
                 }
             }
@@ -176,21 +176,21 @@ public partial class GlbLibSrv
         {
             try
             {
-                if (pendingTable == null)
+                if (shiftTable == null)
                 {
                     GetVardiyaRef("", "");
                 }
 
-                for (int i = 0; i < pendingTable.Rows.Count; i++)
+                for (int i = 0; i < shiftTable.Rows.Count; i++)
                 {
-                    DateTime zamanBasla = DateTime.Parse(pendingTable.Rows[i]["STARTTIME"].ToString());
-                    DateTime zamanBitis = DateTime.Parse(pendingTable.Rows[i]["ENDTIME"].ToString());
+                    DateTime zamanBasla = DateTime.Parse(shiftTable.Rows[i]["STARTTIME"].ToString());
+                    DateTime zamanBitis = DateTime.Parse(shiftTable.Rows[i]["ENDTIME"].ToString());
 
                     if (zamanBasla.TimeOfDay < zamanBitis.TimeOfDay)
                     {
                         if ((GetDateTime().TimeOfDay >= zamanBasla.TimeOfDay) && (GetDateTime().TimeOfDay <= zamanBitis.TimeOfDay))
                         {
-                            return pendingTable.Rows[i]["VARDIYAREFNO"].ToString();
+                            return shiftTable.Rows[i]["VARDIYAREFNO"].ToString();
                         }
                     }
                     else
@@ -200,12 +200,12 @@ public partial class GlbLibSrv
 
                         if ((zamanSimdi >= zamanBasla) && (zamanSimdi <= zamanGunSonu))
                         {
-                            return pendingTable.Rows[i]["VARDIYAREFNO"].ToString();
+                            return shiftTable.Rows[i]["VARDIYAREFNO"].ToString();
                         }
 
                         if ((zamanSimdi >= zamanGunSonu.Date) && (zamanSimdi <= zamanBitis))
                         {
-                            return pendingTable.Rows[i]["VARDIYAREFNO"].ToString();
+                            return shiftTable.Rows[i]["VARDIYAREFNO"].ToString();
                         }
                     }
                 }

@@ -234,11 +234,11 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 		{
 			string Where = (string)ConcatThreeStrings(LookupString(4968), Companyid.ToString(), LookupString(5140));
 			bool vardiyaUygun = false;
-			pendingTable = GetDataTable(Where);
-			for (int i = 0; i < GetCount(GetRows(pendingTable)); i++)
+			shiftTable = GetDataTable(Where);
+			for (int i = 0; i < GetCount(GetRows(shiftTable)); i++)
 			{
 				if (vardiyaUygun) { continue; }
-				object row = GetRowAt(GetRows(pendingTable), i);
+				object row = GetRowAt(GetRows(shiftTable), i);
 				DateTime DateBas = ParseDateTime(GetRowValue(row, LookupString(5174)).ToString());
 				TimeSpan tsbas = DateBas.TimeOfDay;
 				DateTime DateBit = ParseDateTime(GetRowValue(row, LookupString(5196)).ToString());

@@ -57,7 +57,7 @@ public partial class GlbLibSrv
     public string MirrorServer;
     public double ServerSnFarki;
     public bool MirroraGec;
-    private System.Data.DataTable pendingTable;
+    private System.Data.DataTable shiftTable;
     public int Companyid;
     public int Cperiodid;
     public int VRoot;
@@ -67,7 +67,7 @@ public partial class GlbLibSrv
     public int RECEIPTYPEIADE;
     public int RECEIPTYPENESTLE;
     private System.DateTime cachedServerTime;
-    private bool isServerTimeCached;
+    private bool isWritingLog;
     public string Deviceid;
     public string PworkstationNo;
     public System.DateTime ServerZaman;
