@@ -28,8 +28,8 @@ public partial class GlbLibSrv
 			blnOranVar = false;
 			dblTutar = StrToFloat(GetRowValue(drSatir, LookupString(1302)).ToString());
 			dblBrutToplam += dblTutar;
-			double[] dizVergiler = new double[] { FieldToFloat(GetRowValue(drSatir, LookupString(1316))), FieldToFloat(GetRowValue(drSatir, LookupString(1338))), FieldToFloat(GetRowValue(drSatir, LookupString(1360))), FieldToFloat(GetRowValue(drSatir, LookupString(1382))), FieldToFloat(GetRowValue(drSatir, LookupString(1404))), FieldToFloat(GetRowValue(drSatir, LookupString(1426))) };
-			dblIndirimToplam += ChainDiscount(dblTutar, dizVergiler);
+			double[] dizIndirimler = new double[] { FieldToFloat(GetRowValue(drSatir, LookupString(1316))), FieldToFloat(GetRowValue(drSatir, LookupString(1338))), FieldToFloat(GetRowValue(drSatir, LookupString(1360))), FieldToFloat(GetRowValue(drSatir, LookupString(1382))), FieldToFloat(GetRowValue(drSatir, LookupString(1404))), FieldToFloat(GetRowValue(drSatir, LookupString(1426))) };
+			dblIndirimToplam += ChainDiscount(dblTutar, dizIndirimler);
 
 			for (j = 0; j < 4; j++)
 			{
@@ -68,8 +68,8 @@ public partial class GlbLibSrv
 		{
 			drSatir = GetRowAt(GetRows(dtFisDetay), i);
 			dblTutar = FieldToFloat(GetRowValue(drSatir, LookupString(1302)));
-			double[] dizSatirVergiler = new double[] { FieldToFloat(GetRowValue(drSatir, LookupString(1316))), FieldToFloat(GetRowValue(drSatir, LookupString(1338))), FieldToFloat(GetRowValue(drSatir, LookupString(1360))), FieldToFloat(GetRowValue(drSatir, LookupString(1382))), FieldToFloat(GetRowValue(drSatir, LookupString(1404))), FieldToFloat(GetRowValue(drSatir, LookupString(1426))) };
-			dblSatirIndirim = ChainDiscount(dblTutar, dizSatirVergiler);
+			double[] dizSatirIndirimler = new double[] { FieldToFloat(GetRowValue(drSatir, LookupString(1316))), FieldToFloat(GetRowValue(drSatir, LookupString(1338))), FieldToFloat(GetRowValue(drSatir, LookupString(1360))), FieldToFloat(GetRowValue(drSatir, LookupString(1382))), FieldToFloat(GetRowValue(drSatir, LookupString(1404))), FieldToFloat(GetRowValue(drSatir, LookupString(1426))) };
+			dblSatirIndirim = ChainDiscount(dblTutar, dizSatirIndirimler);
 			dblTutar -= dblSatirIndirim;
 			SetRowValue(drSatir, LookupString(1572), dblTutar);
 
