@@ -66,7 +66,7 @@ public partial class GlbLibSrv
 
     public void GiderHareketOlustur(string VTableName, int VRoot, int VRootId)
     {
-        double VRate = 0;
+        double Total = 0;
         DataRow dr;
         ExprevTrans o;
         ArrayList Params;
@@ -81,10 +81,10 @@ public partial class GlbLibSrv
                 LookupString(9832), VRootId.ToString() }));
         dr = dsTemp.Rows[0];
         if (dr[LookupString(4448)].ToString() == LookupString(1060)) return;
-        VRate = FieldToFloat(dr[LookupString(1302)]);
+        Total = FieldToFloat(dr[LookupString(1302)]);
         o = new ExprevTrans();
         if (!SetTransTypeDebitCredit(VRoot, LookupString(9874),
-            ref o.TransType, ref o.Debit, ref o.Credit, VRate)) return;
+            ref o.TransType, ref o.Debit, ref o.Credit, Total)) return;
         o.ExprevId = StrToInt(dr[LookupString(9890)].ToString());
         o.TransDate = StrToDateTime(dr[LookupString(1834)].ToString());
         o.ActId = StrToInt(dr[LookupString(2872)].ToString());

@@ -92,14 +92,14 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetSystemIni()
     {
-        Configuration.XmlSettingsStore invoker = new Configuration.XmlSettingsStore();
-        ServerName = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2374));
-        DatabaseName = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2398));
-        Sqluser = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2418));
-        Sqlpass = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2444));
-        ApiKey = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2470));
-        xlspath = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2486));
-        tema = (string)InvokeLookup(invoker, LookupString(2350), LookupString(2498));
+        Configuration.XmlSettingsStore store = new Configuration.XmlSettingsStore();
+        ServerName = (string)InvokeLookup(store, LookupString(2350), LookupString(2374));
+        DatabaseName = (string)InvokeLookup(store, LookupString(2350), LookupString(2398));
+        Sqluser = (string)InvokeLookup(store, LookupString(2350), LookupString(2418));
+        Sqlpass = (string)InvokeLookup(store, LookupString(2350), LookupString(2444));
+        ApiKey = (string)InvokeLookup(store, LookupString(2350), LookupString(2470));
+        xlspath = (string)InvokeLookup(store, LookupString(2350), LookupString(2486));
+        tema = (string)InvokeLookup(store, LookupString(2350), LookupString(2498));
         VCashID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2510)));
         VDepotID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2528)));
         Companyid = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2230)));
