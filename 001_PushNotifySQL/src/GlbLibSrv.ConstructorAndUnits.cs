@@ -26,23 +26,23 @@ public partial class GlbLibSrv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public double StokBirimCevir(int StockId, int Birim, double Quantity)
 	{
-		double num = 0.0;
-		string p = LookupString(15478) + this.Companyid.ToString() + LookupString(6768) + StockId.ToString() + LookupString(15586);
-		DataTable dataTable = GetDataTable(p);
+		double result = 0.0;
+		string sql = LookupString(15478) + this.Companyid.ToString() + LookupString(6768) + StockId.ToString() + LookupString(15586);
+		DataTable dataTable = GetDataTable(sql);
 		for (int i = 0; i < dataTable.Rows.Count; i++)
 		{
 			if (i + 1 != Birim - 1)
 			{
 				continue;
 			}
-			double value = StrToFloat(dataTable.Rows[i][LookupString(15622)].ToString());
-			double num2 = StrToFloat(dataTable.Rows[i][LookupString(15642)].ToString());
-			if (num2 > 0.0)
+			double dividend = StrToFloat(dataTable.Rows[i][LookupString(15622)].ToString());
+			double divisor = StrToFloat(dataTable.Rows[i][LookupString(15642)].ToString());
+			if (divisor > 0.0)
 			{
-				num = Quantity * value / num2;
+				result = Quantity * dividend / divisor;
 			}
 		}
-		return num;
+		return result;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -50,53 +50,53 @@ public partial class GlbLibSrv
 	{
 		for (int i = 0; i < DestDt.Columns.Count; i++)
 		{
-			string text = DestDt.Columns[i].ColumnName;
+			string columnName = DestDt.Columns[i].ColumnName;
 			string typeName = DestDt.Columns[i].DataType.Name;
 			if (typeName == LookupString(13504))
 			{
-				Dest[text] = 0;
+				Dest[columnName] = 0;
 			}
 			if (typeName == LookupString(13518))
 			{
-				Dest[text] = 0;
+				Dest[columnName] = 0;
 			}
 			if (typeName == LookupString(13532))
 			{
-				Dest[text] = 0;
+				Dest[columnName] = 0;
 			}
 			if (typeName == LookupString(13546))
 			{
-				Dest[text] = 0;
+				Dest[columnName] = 0;
 			}
 			if (typeName == LookupString(13556))
 			{
-				Dest[text] = 0;
+				Dest[columnName] = 0;
 			}
 			if (typeName == LookupString(13570))
 			{
-				Dest[text] = 0;
+				Dest[columnName] = 0;
 			}
 			if (typeName == LookupString(13584))
 			{
-				Dest[text] = 0;
+				Dest[columnName] = 0;
 			}
 			if (typeName == LookupString(13600))
 			{
-				Dest[text] = 0;
+				Dest[columnName] = 0;
 			}
 			if (typeName == LookupString(13618))
 			{
-				Dest[text] = "";
+				Dest[columnName] = "";
 			}
 		}
 		for (int j = 0; j < SrcDt.Columns.Count; j++)
 		{
-			string text3 = SrcDt.Columns[j].ColumnName;
+			string srcColumnName = SrcDt.Columns[j].ColumnName;
 			for (int k = 0; k < DestDt.Columns.Count; k++)
 			{
-				if (DestDt.Columns[k].ColumnName == text3)
+				if (DestDt.Columns[k].ColumnName == srcColumnName)
 				{
-					Dest[text3] = Source[text3];
+					Dest[srcColumnName] = Source[srcColumnName];
 				}
 			}
 		}

@@ -160,12 +160,12 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal double ChainDiscount(double amount, double[] rates)
     {
-        double num2 = 0.0;
-        for (int num = 0; num < rates.Length; num++)
+        double discount = 0.0;
+        for (int i = 0; i < rates.Length; i++)
         {
-            num2 += (amount - num2) * rates[num] / 100.0;
+            discount += (amount - discount) * rates[i] / 100.0;
         }
-        return RoundMoney(num2);
+        return RoundMoney(discount);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

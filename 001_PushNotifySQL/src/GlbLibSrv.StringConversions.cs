@@ -354,11 +354,11 @@ public partial class GlbLibSrv
         string text = null;
         int num = 0;
         StackTrace stackTrace = new StackTrace(ex, true);
-        StackFrame[] frames2 = stackTrace.GetFrames();
+        StackFrame[] frames = stackTrace.GetFrames();
         this.WriteLog(UserMesaj);
-        for (int i = 0; i < frames2.Length; i++)
+        for (int i = 0; i < frames.Length; i++)
         {
-            StackFrame stackFrame = frames2[i];
+            StackFrame stackFrame = frames[i];
             num++;
             text = string.Concat(new string[] { "Line ", num.ToString(), " - Previous Calling Class : ", stackFrame.GetFileName(), " - Method Name : ", stackFrame.GetMethod().Name, " - LineNumber : ", stackFrame.GetFileLineNumber().ToString(), (string)LookupString(7600), stackFrame.GetFileColumnNumber().ToString() });
             this.WriteLog("Error: " + ex.Message + " - " + text);
@@ -373,10 +373,10 @@ public partial class GlbLibSrv
         string text = null;
         int num = 0;
         StackTrace stackTrace = new StackTrace(ex, true);
-        StackFrame[] frames2 = stackTrace.GetFrames();
-        for (int i = 0; i < frames2.Length; i++)
+        StackFrame[] frames = stackTrace.GetFrames();
+        for (int i = 0; i < frames.Length; i++)
         {
-            StackFrame stackFrame = frames2[i];
+            StackFrame stackFrame = frames[i];
             num++;
             text = string.Concat(new string[] { "Line ", num.ToString(), " - Previous Calling Class : ", stackFrame.GetFileName(), " - Method Name : ", stackFrame.GetMethod().Name, " - LineNumber : ", stackFrame.GetFileLineNumber().ToString(), (string)LookupString(7600), stackFrame.GetFileColumnNumber().ToString() });
             this.WriteLog("Error: " + ex.Message + " - " + text);
