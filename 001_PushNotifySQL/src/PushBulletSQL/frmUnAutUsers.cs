@@ -25,21 +25,21 @@ namespace PushBulletSQL
 
         public void KullaniciYukle()
         {
-            DataTable GetKontrol = (DataTable)SrvLib.GetDataTable("SELECT U.KullaniciID,U.KullaniciAdi FROM mom.Users AS U LEFT JOIN mom.PDA_YetkiliKullanicilar AS K ON U.KullaniciID=K.KullaniciID WHERE K.Aktif = 1 ");
+            DataTable dtKullanicilar = (DataTable)SrvLib.GetDataTable("SELECT U.KullaniciID,U.KullaniciAdi FROM mom.Users AS U LEFT JOIN mom.PDA_YetkiliKullanicilar AS K ON U.KullaniciID=K.KullaniciID WHERE K.Aktif = 1 ");
             try
             {
-                if (SrvLib.KayıtVarmi(GetKontrol))
+                if (SrvLib.KayıtVarmi(dtKullanicilar))
                 {
                     chkDestUserList.Items.Clear();
-                    for (int i = 0; i < GetKontrol.Rows.Count; i++)
+                    for (int i = 0; i < dtKullanicilar.Rows.Count; i++)
                     {
-                        chkDestUserList.Items.Add(GetKontrol.Rows[i]["KullaniciAdi"].ToString() + " = " + GetKontrol.Rows[i]["KullaniciID"].ToString());
+                        chkDestUserList.Items.Add(dtKullanicilar.Rows[i]["KullaniciAdi"].ToString() + " = " + dtKullanicilar.Rows[i]["KullaniciID"].ToString());
                     }
                 }
             }
             finally
             {
-                if (GetKontrol != null) ((IDisposable)GetKontrol).Dispose();
+                if (dtKullanicilar != null) ((IDisposable)dtKullanicilar).Dispose();
             }
         }
         private void frmUnAutUsers_Load(object sender, EventArgs e) { }
