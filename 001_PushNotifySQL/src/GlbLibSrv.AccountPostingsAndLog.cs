@@ -109,7 +109,7 @@ public partial class GlbLibSrv
             dsTemp = GetDataTable("Select * From " + VTableName + " Where " + CompanyWhere() + " And RootActType=" + VRoot.ToString() + " And Id=" + VRootId.ToString());
         if (KayıtVarmi(dsTemp))
         {
-            DataRow dr = (DataRow)dsTemp.Rows[0];
+            DataRow dr = dsTemp.Rows[0];
             double CariFat;
             if (VRoot == 852)//mustericari
                 CariFat = StrToFloat(dr["Credit"].ToString()) + StrToFloat(dr["Debit"].ToString());
@@ -197,7 +197,7 @@ public partial class GlbLibSrv
             SqlDataAdapter SqlDtpAdp = new SqlDataAdapter();
             SqlDtpAdp.SelectCommand = SqlCmd;
             SqlDtpAdp.Fill(DataSetMs);
-            return (DataTable)DataSetMs.Tables[0];
+            return DataSetMs.Tables[0];
         }
         catch (SqlException ex)
         {
@@ -240,7 +240,7 @@ public partial class GlbLibSrv
             SqlDataAdapter SqlDtpAdp = new SqlDataAdapter();
             SqlDtpAdp.SelectCommand = SqlCmd;
             SqlDtpAdp.Fill(DataSetMs);
-            return (DataTable)DataSetMs.Tables[0];
+            return DataSetMs.Tables[0];
         }
         catch (SqlException ex)
         {

@@ -235,7 +235,7 @@ public partial class GlbLibSrv
             ds.Tables[0].Columns.Add("UP", typeof(System.String));
 
             ds.Tables[0].Columns.Add("FROM", typeof(System.String));
-            ROW = (System.Data.DataRow[])ds.Tables["tbl"].Select("UP = '" + Key + "'");
+            ROW = ds.Tables["tbl"].Select("UP = '" + Key + "'");
 
 
         }
@@ -273,7 +273,7 @@ public partial class GlbLibSrv
             ds.Tables[0].Columns.Add("FROM", typeof(System.String));
 
         }
-        ROW = (System.Data.DataRow[])ds.Tables[0].Select("UP = '" + Key + "'");
+        ROW = ds.Tables[0].Select("UP = '" + Key + "'");
         if (ROW.Length == 1)
         {
             ROW[0]["FROM"] = Value;
@@ -304,7 +304,7 @@ public partial class GlbLibSrv
             string my;
             for (int i = 0; i < SqlParams.Count; i++)
             {
-                myparam = (string)((System.Data.SqlClient.SqlParameter)SqlParams[i]).ParameterName;
+                myparam = ((System.Data.SqlClient.SqlParameter)SqlParams[i]).ParameterName;
                 if (myparam.Contains("] = "))
                 {
                     my = myparam.Substring(myparam.IndexOf("@"), myparam.Length - myparam.IndexOf("@"));

@@ -25,7 +25,7 @@ namespace PushBulletSQL
 
         public void KullaniciYukle()
         {
-            DataTable dtKullanicilar = (DataTable)SrvLib.GetDataTable("SELECT U.KullaniciID,U.KullaniciAdi FROM mom.Users AS U LEFT JOIN mom.PDA_YetkiliKullanicilar AS K ON U.KullaniciID=K.KullaniciID WHERE K.Aktif = 1 ");
+            DataTable dtKullanicilar = SrvLib.GetDataTable("SELECT U.KullaniciID,U.KullaniciAdi FROM mom.Users AS U LEFT JOIN mom.PDA_YetkiliKullanicilar AS K ON U.KullaniciID=K.KullaniciID WHERE K.Aktif = 1 ");
             try
             {
                 if (SrvLib.KayıtVarmi(dtKullanicilar))
@@ -39,7 +39,7 @@ namespace PushBulletSQL
             }
             finally
             {
-                if (dtKullanicilar != null) ((IDisposable)dtKullanicilar).Dispose();
+                if (dtKullanicilar != null) dtKullanicilar.Dispose();
             }
         }
         private void frmUnAutUsers_Load(object sender, EventArgs e) { }
