@@ -26,7 +26,7 @@ public partial class GlbLibSrv
         get { return (string)LookupString(6204); }
     }
 
-    //Makine Durma Nedeninin adýný getirir
+    //Makine Durma Nedeninin adını getirir
     public string GetPSTOPCAUSENAME(string PSTOPCAUSENO)
     {
         try
@@ -50,7 +50,7 @@ public partial class GlbLibSrv
         }
         return "";
     }
-    //Veritabaný'na Baðlantýyý açar
+    //Veritabanı'na Bağlantıyı açar
     public bool Connectdb()
     {
         string ConStrLocal;
@@ -95,7 +95,7 @@ public partial class GlbLibSrv
         }
     }
 
-        //Vardiya Referans Numarasýný Getirir
+        //Vardiya Referans Numarasını Getirir
         public int GetVardiyaRef(string vardiya,string PLineId)
         {
         try
@@ -171,7 +171,7 @@ public partial class GlbLibSrv
 
     }
 
-        //Yeni Vardiyayý Getirir
+        //Yeni Vardiyayı Getirir
         public string GetYeniVardiya(string vardiya, string PlineId)
         {
             try
