@@ -109,30 +109,30 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 		try
 		{
 			DataTable dt = GetDataTable((string)ConcatFourStrings(LookupString(4210), Companyid.ToString(), LookupString(4310), PworkstationId.ToString()));
-			System.Collections.ArrayList alWhere = new System.Collections.ArrayList();
+			System.Collections.ArrayList alParams = new System.Collections.ArrayList();
 
 			if (GetCount(GetRows(dt)) > 0)
 			{
 				int id = GetTableMaxValue((string)LookupString(4358), (string)LookupString(4382), "");
-				ClearList(alWhere);
-				AddParams(alWhere, (string)LookupString(2230), Companyid);
-				AddParams(alWhere, (string)LookupString(4382), id);
-				AddParams(alWhere, (string)LookupString(4404), Mesaj);
-				AddParams(alWhere, (string)LookupString(4422), 0);
-				AddParams(alWhere, (string)LookupString(4448), 2);
-				AddParams(alWhere, (string)LookupString(4464), GetCurrentTime());
-				InsertTable((string)LookupString(4488), alWhere);
+				ClearList(alParams);
+				AddParams(alParams, (string)LookupString(2230), Companyid);
+				AddParams(alParams, (string)LookupString(4382), id);
+				AddParams(alParams, (string)LookupString(4404), Mesaj);
+				AddParams(alParams, (string)LookupString(4422), 0);
+				AddParams(alParams, (string)LookupString(4448), 2);
+				AddParams(alParams, (string)LookupString(4464), GetCurrentTime());
+				InsertTable((string)LookupString(4488), alParams);
 
-				ClearList(alWhere);
-				AddParams(alWhere, (string)LookupString(2230), Companyid);
-				AddParams(alWhere, (string)LookupString(4382), id);
-				AddParams(alWhere, (string)LookupString(4506), StrToInt(GetRowValue(GetRowAt(GetRows(dt), 0), LookupString(4506)).ToString()));
-				AddParams(alWhere, (string)LookupString(4448), 2);
-				AddParams(alWhere, (string)LookupString(4526), 0);
-				AddParams(alWhere, (string)LookupString(4542), pid);
-				AddParams(alWhere, (string)LookupString(4552), PidRefresh);
-				AddParams(alWhere, (string)LookupString(4464), GetCurrentTime());
-				InsertTable((string)LookupString(4576), alWhere);
+				ClearList(alParams);
+				AddParams(alParams, (string)LookupString(2230), Companyid);
+				AddParams(alParams, (string)LookupString(4382), id);
+				AddParams(alParams, (string)LookupString(4506), StrToInt(GetRowValue(GetRowAt(GetRows(dt), 0), LookupString(4506)).ToString()));
+				AddParams(alParams, (string)LookupString(4448), 2);
+				AddParams(alParams, (string)LookupString(4526), 0);
+				AddParams(alParams, (string)LookupString(4542), pid);
+				AddParams(alParams, (string)LookupString(4552), PidRefresh);
+				AddParams(alParams, (string)LookupString(4464), GetCurrentTime());
+				InsertTable((string)LookupString(4576), alParams);
 				return true;
 			}
 			return false;
@@ -232,9 +232,9 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 	public bool GetVardiyaDogrumu(string vardiya, string PLineId) {
 		try
 		{
-			string Where = (string)ConcatThreeStrings(LookupString(4968), Companyid.ToString(), LookupString(5140));
+			string VardiyaSql = (string)ConcatThreeStrings(LookupString(4968), Companyid.ToString(), LookupString(5140));
 			bool vardiyaUygun = false;
-			shiftTable = GetDataTable(Where);
+			shiftTable = GetDataTable(VardiyaSql);
 			for (int i = 0; i < GetCount(GetRows(shiftTable)); i++)
 			{
 				if (vardiyaUygun) { continue; }

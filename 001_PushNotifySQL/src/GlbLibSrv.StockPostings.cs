@@ -31,7 +31,7 @@ public partial class GlbLibSrv
         DataRow DR;
         String ColumnList, Where, MasterTable;
         GlbLibSrv.StockTrans StT;
-        DataTable ExceptTable;
+        DataTable RootTable;
         int i;
         ArrayList ALTemp;
         DataTable LotsTable;
@@ -45,8 +45,8 @@ public partial class GlbLibSrv
             return;
         }
         if (VRoot != rootList.StokTransfer_304) {
-            ExceptTable = GetDataTable("SELECT * FROM ROOT WHERE ROOT=" + VRoot);
-            Giris = FieldToBoolean(ExceptTable.Rows[0]["NOTTRANSFER"]);
+            RootTable = GetDataTable("SELECT * FROM ROOT WHERE ROOT=" + VRoot);
+            Giris = FieldToBoolean(RootTable.Rows[0]["NOTTRANSFER"]);
         }
         dsTemp = GetDataTable((string)LookupString(13988) + VRoot);
         ColumnList = dsTemp.Rows[0][(string)LookupString(14086)].ToString();
