@@ -5,9 +5,9 @@ using System.Data;
 public partial class GlbLibSrv
 {
 	/// <summary>
-	/// Cari Hareket ana tablo kaydı oluşturur
+	/// Çek/senet ana tablo kaydı oluşturur
 	/// </summary>
-	void InsertCurrentAccountRecord(Cheque o)
+	void InsertChequeRecord(Cheque o)
 	{
 		ArrayList items = new ArrayList();
 		AddParams(items, (string)GetLocalizedString(1882), Companyid);
@@ -40,9 +40,9 @@ public partial class GlbLibSrv
 	}
 
 	/// <summary>
-	/// Cari Hareket Detay tablosu kaydı oluşturur
+	/// Çek/senet hareket tablosu kaydı oluşturur
 	/// </summary>
-	void InsertCurrentAccountTransRecord(CSTrans o)
+	void InsertChequeTransRecord(CSTrans o)
 	{
 		ArrayList items = new ArrayList();
 		AddParams(items, (string)GetLocalizedString(1882), Companyid);
@@ -134,13 +134,13 @@ public partial class GlbLibSrv
 		else
 		{ VCHareket.RootReceiptNo = dr[(string)GetLocalizedString(8546)].ToString(); }
 
-		InsertActivityTransRecord(VCHareket);
+		InsertAccountTransRecord(VCHareket);
 	}
 
 	/// <summary>
 	/// Cari hareketleri oluşturuluyor
 	/// </summary>
-	void InsertActivityTransRecord(ActTrans tr)
+	void InsertAccountTransRecord(ActTrans tr)
 	{
 		ArrayList items = new ArrayList();
 		AddParams(items, (string)GetLocalizedString(1882), Companyid);

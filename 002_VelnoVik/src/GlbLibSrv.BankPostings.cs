@@ -11,24 +11,24 @@ public partial class GlbLibSrv
 		{
 			string cmdIns = "";
 			string cmdValue = "";
-			string kart_name_ = "";
-			string prm_val_ = "";
+			string assignPart = "";
+			string paramName = "";
 
 			for (int i = 0; i < SqlParams.Count; i++)
 			{
 				cmdValue = ((SqlParameter)SqlParams[i]).ParameterName;
 				if (cmdValue.Contains(" = "))
 				{
-					prm_val_ = cmdValue.Substring(cmdValue.IndexOf("@"), cmdValue.Length - cmdValue.IndexOf("@"));
-					kart_name_ = cmdValue.Substring(0, cmdValue.IndexOf("@"));
-					cmdIns += kart_name_ + prm_val_;
-					((SqlParameter)SqlParams[i]).ParameterName = prm_val_;
+					paramName = cmdValue.Substring(cmdValue.IndexOf("@"), cmdValue.Length - cmdValue.IndexOf("@"));
+					assignPart = cmdValue.Substring(0, cmdValue.IndexOf("@"));
+					cmdIns += assignPart + paramName;
+					((SqlParameter)SqlParams[i]).ParameterName = paramName;
 				}
 				else
 				{
-					prm_val_ = cmdValue;
-					kart_name_ = " = ";
-					cmdIns += prm_val_.Replace("@", "") + kart_name_ + prm_val_;
+					paramName = cmdValue;
+					assignPart = " = ";
+					cmdIns += paramName.Replace("@", "") + assignPart + paramName;
 				}
 				if (i < SqlParams.Count - 1)
 					cmdIns += " ,";
@@ -146,7 +146,7 @@ public partial class GlbLibSrv
 		DataRow dr = null;
 		double total = 0;
 		dsTemp = GetDataTable("Select * from " + VTableName + " where " + CompanyWhere() + " and Root=" + VRoot + " and RootId=" + VRootId);
-		dr = (DataRow)dsTemp.Rows[0];
+		dr = dsTemp.Rows[0];
 		total=FieldToFloat(dr["Amount"]);
 		if (dsTemp.Columns.IndexOf("NetAmount") > -1)
 		{
@@ -157,7 +157,7 @@ public partial class GlbLibSrv
 	
 	public void BankaHareketOlustur(DataRow dr,int VRoot,double Total)
 	{
-		BankTrans date_ = new BankTrans();
+		BankTrans bankTrans = new BankTrans();
 		ArrayList SqlParams;
 		int VTransType = 0;
 		double VDebit = 0;
@@ -170,40 +170,40 @@ public partial class GlbLibSrv
 			return;
 		}
 		
-		date_.BankId = FieldToInt(dr["BANKID"]);
-		date_.ActId = FieldToInt(dr["ACTID"]);
+		bankTrans.BankId = FieldToInt(dr["BANKID"]);
+		bankTrans.ActId = FieldToInt(dr["ACTID"]);
 		
-		date_.TransDate = StrToDateTime(dr["DATE_"].ToString());
+		bankTrans.TransDate = StrToDateTime(dr["DATE_"].ToString());
 		
 		SqlParams = new ArrayList();
 		AddParams(SqlParams, "@COMPANYID", Companyid);
 		AddParams(SqlParams, "@CPERIODID", Cperiodid);
-		AddParams(SqlParams, "@BANKID", date_.BankId);
-		AddParams(SqlParams, "@TRANSDATE", date_.TransDate);
+		AddParams(SqlParams, "@BANKID", bankTrans.BankId);
+		AddParams(SqlParams, "@TRANSDATE", bankTrans.TransDate);
 			
 		dsTemp=GetDataTableForParams("select ISNULL(MAX(ITEMNO), 0) AS ITEMNO from GLBANKAOTRANS where CPERIODID=@CPERIODID and BANKID=@BANKID", SqlParams);
 		
-		date_.ItemNo = FieldToInt(dsTemp.Rows[0]["ITEMNO"]) + 1;
+		bankTrans.ItemNo = FieldToInt(dsTemp.Rows[0]["ITEMNO"]) + 1;
 			
-		date_.Root = VRoot;
-		date_.RootId = FieldToInt(dr["ROOTID"]);
-		date_.RootReceiptNo=dr["DOCODE"].ToString();
-		date_.RootReceiptItemNo=1;
-		date_.Description = dr["EXPLAIN_"].ToString();
-		date_.CurrCode = dr["CURRCODE"].ToString();
-		date_.CurrCodeTrans=date_.CurrCode;
-		date_.CurrDate=StrToDateTime(dr["CURRDATE"].ToString());
-		date_.CurrExc = StrToFloat(dr["CURREXC"].ToString());
+		bankTrans.Root = VRoot;
+		bankTrans.RootId = FieldToInt(dr["ROOTID"]);
+		bankTrans.RootReceiptNo=dr["DOCODE"].ToString();
+		bankTrans.RootReceiptItemNo=1;
+		bankTrans.Description = dr["EXPLAIN_"].ToString();
+		bankTrans.CurrCode = dr["CURRCODE"].ToString();
+		bankTrans.CurrCodeTrans=bankTrans.CurrCode;
+		bankTrans.CurrDate=StrToDateTime(dr["CURRDATE"].ToString());
+		bankTrans.CurrExc = StrToFloat(dr["CURREXC"].ToString());
 
-		date_.TransType=VTransType;
-		date_.Debit = VDebit; 
-		date_.Credit = VCredit;
+		bankTrans.TransType=VTransType;
+		bankTrans.Debit = VDebit; 
+		bankTrans.Credit = VCredit;
 
-		date_.CurrDebit=date_.Debit;
-		date_.CurrCredit=date_.Credit;
-		BuildBankTransParams(date_);
+		bankTrans.CurrDebit=bankTrans.Debit;
+		bankTrans.CurrCredit=bankTrans.Credit;
+		InsertBankTrans(bankTrans);
 	}
-	private void BuildBankTransParams(BankTrans bankTrans)
+	private void InsertBankTrans(BankTrans bankTrans)
 	{
 		ArrayList SqlParams = new ArrayList();
 		{

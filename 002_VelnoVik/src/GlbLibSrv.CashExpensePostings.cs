@@ -28,13 +28,13 @@ public partial class GlbLibSrv
 		{
 			return;
 		}
-		double Degisim = FieldToFloat(drTable[(string)GetLocalizedString(954)]);
+		double Total = FieldToFloat(drTable[(string)GetLocalizedString(954)]);
 		if (dsTemp.Columns.IndexOf((string)GetLocalizedString(8812)) > -1)
 		{
-			Degisim = FieldToFloat(drTable[(string)GetLocalizedString(8812)]) - FieldToFloat(drTable[(string)GetLocalizedString(8834)]);
+			Total = FieldToFloat(drTable[(string)GetLocalizedString(8812)]) - FieldToFloat(drTable[(string)GetLocalizedString(8834)]);
 		}
 		CashTrans CashTransRec = new CashTrans();
-		if (!SetTransTypeDebitCredit(VRoot, (string)GetLocalizedString(7928), ref CashTransRec.TransType, ref CashTransRec.Debit, ref CashTransRec.Credit, Degisim))
+		if (!SetTransTypeDebitCredit(VRoot, (string)GetLocalizedString(7928), ref CashTransRec.TransType, ref CashTransRec.Debit, ref CashTransRec.Credit, Total))
 		{
 			return;
 		}
@@ -117,9 +117,9 @@ public partial class GlbLibSrv
 		{
 			return;
 		}
-		double Degisim = FieldToFloat(drTable[(string)GetLocalizedString(954)]);
+		double Total = FieldToFloat(drTable[(string)GetLocalizedString(954)]);
 		ExprevTrans ExprevTr = new ExprevTrans();
-		if (!SetTransTypeDebitCredit(VRoot, (string)GetLocalizedString(9642), ref ExprevTr.TransType, ref ExprevTr.Debit, ref ExprevTr.Credit, Degisim))
+		if (!SetTransTypeDebitCredit(VRoot, (string)GetLocalizedString(9642), ref ExprevTr.TransType, ref ExprevTr.Debit, ref ExprevTr.Credit, Total))
 		{
 			return;
 		}
