@@ -17,35 +17,35 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public string GetTarihFormatliDk(string VSn)
     {
-        string GetTarihFormatliDk2 = "";
-        int G2 = 0;
-        int S2 = 0;
-        int DK = 0;
+        string result = "";
+        int gun = 0;
+        int saat = 0;
+        int dakika = 0;
         if (VSn == "")
         {
-            return GetTarihFormatliDk2;
+            return result;
         }
 
-        G2 = StrToInt((StrToInt(VSn.ToString()) / 86400).ToString());
-        S2 = StrToInt(((StrToInt(VSn.ToString()) - G2 * 86400) / 3600).ToString());
-        DK = StrToInt(((StrToInt(VSn.ToString()) - G2 * 86400 - S2 * 3600) / 60).ToString());
+        gun = StrToInt((StrToInt(VSn.ToString()) / 86400).ToString());
+        saat = StrToInt(((StrToInt(VSn.ToString()) - gun * 86400) / 3600).ToString());
+        dakika = StrToInt(((StrToInt(VSn.ToString()) - gun * 86400 - saat * 3600) / 60).ToString());
         this.StrToInt(VSn);
-        if (G2 > 0)
+        if (gun > 0)
         {
-            GetTarihFormatliDk2 = G2.ToString() + GetLocalizedString(5828);
+            result = gun.ToString() + GetLocalizedString(5828);
         }
 
-        if (S2 > 0)
+        if (saat > 0)
         {
-            GetTarihFormatliDk2 += GetLocalizedString(5836) + S2.ToString() + GetLocalizedString(5842);
+            result += GetLocalizedString(5836) + saat.ToString() + GetLocalizedString(5842);
         }
 
-        if (DK > 0)
+        if (dakika > 0)
         {
-            GetTarihFormatliDk2 += GetLocalizedString(5836) + DK.ToString() + GetLocalizedString(5852);
+            result += GetLocalizedString(5836) + dakika.ToString() + GetLocalizedString(5852);
         }
 
-        return GetTarihFormatliDk2;
+        return result;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -301,17 +301,17 @@ public partial class GlbLibSrv
     public void ExceptionLog(Exception ex, bool ShowMessage, string UserMesaj)
     {
         string LogMsg;
-        int H;
-        var sT2 = new StackTrace(ex, true);
-        StackFrame[] sF;
-        sF = sT2.GetFrames();
-        H = 0;
+        int level;
+        var stackTrace = new StackTrace(ex, true);
+        StackFrame[] frames;
+        frames = stackTrace.GetFrames();
+        level = 0;
         this.WriteLog(UserMesaj);
-        for (int I = 0; I < sF.Length; I++)
+        for (int I = 0; I < frames.Length; I++)
         {
-            StackFrame sF1 = sF[I];
-            H += 1;
-            LogMsg = string.Concat(new string[] { "Ex Level :", H.ToString(), "-->Method Name :", sF1.GetFileName(), ", file name :", sF1.GetMethod().Name, ", Line No :", sF1.GetFileLineNumber().ToString(), ", Column No :", sF1.GetFileColumnNumber().ToString() });
+            StackFrame frame = frames[I];
+            level += 1;
+            LogMsg = string.Concat(new string[] { "Ex Level :", level.ToString(), "-->Method Name :", frame.GetFileName(), ", file name :", frame.GetMethod().Name, ", Line No :", frame.GetFileLineNumber().ToString(), ", Column No :", frame.GetFileColumnNumber().ToString() });
             this.WriteLog("Error:" + ex.Message + "-->" + LogMsg);
         }
     }
@@ -320,17 +320,17 @@ public partial class GlbLibSrv
     public void SqlExceptionLog(Exception ex, bool ShowMessage, string UserMesaj)
     {
         string LogMsg;
-        int H;
-        var sT2 = new StackTrace(ex, true);
-        StackFrame[] sF;
-        sF = sT2.GetFrames();
-        H = 0;
+        int level;
+        var stackTrace = new StackTrace(ex, true);
+        StackFrame[] frames;
+        frames = stackTrace.GetFrames();
+        level = 0;
         int I = 0;
-        while (I < sF.Length)
+        while (I < frames.Length)
         {
-            StackFrame sF1 = sF[I];
-            H += 1;
-            LogMsg = string.Concat(new string[] { "Ex Level :", H.ToString(), "-->Method Name :", sF1.GetFileName(), ", file name :", sF1.GetMethod().Name, ", Line No :", sF1.GetFileLineNumber().ToString(), ", Column No :", sF1.GetFileColumnNumber().ToString() });
+            StackFrame frame = frames[I];
+            level += 1;
+            LogMsg = string.Concat(new string[] { "Ex Level :", level.ToString(), "-->Method Name :", frame.GetFileName(), ", file name :", frame.GetMethod().Name, ", Line No :", frame.GetFileLineNumber().ToString(), ", Column No :", frame.GetFileColumnNumber().ToString() });
             this.WriteLog("Error:" + ex.Message + "-->" + LogMsg);
             I += 1;
         }

@@ -314,11 +314,11 @@ public partial class GlbLibSrv
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public int GetTableMaxValue_(string tblname, string fieldname)
+    public int GetTableMaxValue_(string fieldname, string tblname)
     {
         try
         {
-            string SQL = "SELECT " + tblname + " FROM " + fieldname + " (updlock) WHERE PrgCode=99";
+            string SQL = "SELECT " + fieldname + " FROM " + tblname + " (updlock) WHERE PrgCode=99";
 
             DataTable Tbt = GetDataTable(SQL);
 

@@ -124,7 +124,7 @@ public partial class GlbLibSrv
 
     public int GetVardiyaRef(string vardiya, string PLineId)
     {
-        int i, varmi;
+        int i, shiftRef;
         try
         {
             string strsql;
@@ -133,12 +133,12 @@ public partial class GlbLibSrv
 
             shiftTable = GetDataTable(strsql);
 
-            varmi = 0;
+            shiftRef = 0;
             for (i = 0; i < shiftTable.Rows.Count; i++)
             {
                 if (vardiya == shiftTable.Rows[i]["ShiftName"].ToString())
                 {
-                    varmi = StrToInt(shiftTable.Rows[i]["ShiftRef"].ToString());
+                    shiftRef = StrToInt(shiftTable.Rows[i]["ShiftRef"].ToString());
                     break;
                 }
             }
@@ -146,9 +146,9 @@ public partial class GlbLibSrv
         catch (Exception ex)
         {
             WriteLog("GetVardiyaRef" + "------------" + ex.Message);
-            varmi = 0;
+            shiftRef = 0;
         }
-        return varmi;
+        return shiftRef;
     }
 
     public string GetPSTOPCAUSENAME(string PSTOPCAUSENO)

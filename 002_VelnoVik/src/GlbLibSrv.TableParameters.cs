@@ -11,25 +11,25 @@ public partial class GlbLibSrv
         DataTable DT;
         int n;
         int k;
-        bool Donus;
+        bool paramExists;
         string ParamName;
 
         DT = GetDataTable("EXEC GetTableCulumnList '" + (tblName ?? "").Replace("'", "''") + "'");
 
         for (k = 0; k < DT.Columns.Count; k++)
         {
-            Donus = false;
+            paramExists = false;
             ParamName = DT.Columns[k].ColumnName;
             for (n = 0; n <= VarParam.Count - 1; n++)
             {
                 if (((SqlParameter)VarParam[n]).ParameterName == "@" + ParamName)
                 {
-                    Donus = true;
+                    paramExists = true;
                     break;
                 }
             }
 
-            if (Donus)
+            if (paramExists)
             {
                 continue;
             }

@@ -220,84 +220,84 @@ public partial class GlbLibSrv
     public string GetLastEvrakFisNo_(int Root, int VReceiptType)
     {
         string karakter = "";
-        string hatanonew = "";
-        string refidnew = "";
-        string lastrefidnew = "";
-        bool sonayiarakordu = false;
+        string refNbr = "";
+        string refPrefix = "";
+        string refDigits = "";
+        bool foundByRoot = false;
         int counter;
         int yeniNo;
         dsTemp = GetDataTable("SELECT RECEIPTID,REFNBR FROM RECEIPT WITH (NOLOCK) WHERE " + CompanyWhere() + " and RECEIPTTYPE=" + VReceiptType);
         if (dsTemp != null && dsTemp.Rows.Count > 0)
         {
-            hatanonew = dsTemp.Rows[0]["REFNBR"].ToString();
+            refNbr = dsTemp.Rows[0]["REFNBR"].ToString();
         }
 
-        if (hatanonew == "")
+        if (refNbr == "")
         {
             dsTemp = GetDataTable("SELECT RECEIPTID,REFNBR FROM RECEIPT WITH (NOLOCK) WHERE " + CompPeriodWhere() + " and Root=" + Root + " ORDER BY RECEIPTID DESC");
             if (dsTemp != null && dsTemp.Rows.Count > 0)
             {
-                hatanonew = dsTemp.Rows[0]["REFNBR"].ToString();
-                sonayiarakordu = true;
+                refNbr = dsTemp.Rows[0]["REFNBR"].ToString();
+                foundByRoot = true;
             }
         }
 
         // Rakamlar numara kısmına, diğer karakterler ön eke ayrılır
-        for (counter = 0; counter < hatanonew.Length; counter++)
+        for (counter = 0; counter < refNbr.Length; counter++)
         {
-            karakter = hatanonew.Substring(counter, 1);
+            karakter = refNbr.Substring(counter, 1);
             if ((karakter == "0") | (karakter == "1") | (karakter == "2") | (karakter == "3") | (karakter == "4") | (karakter == "5") | (karakter == "6") | (karakter == "7") | (karakter == "8") | (karakter == "9"))
             {
-                lastrefidnew += karakter;
+                refDigits += karakter;
             }
             else
             {
-                refidnew += karakter;
+                refPrefix += karakter;
             }
         }
 
-        hatanonew = lastrefidnew;
-        yeniNo = StrToInt(hatanonew) + 1;
-        hatanonew = yeniNo.ToString();
-        while (hatanonew.Length < lastrefidnew.Length)
+        refNbr = refDigits;
+        yeniNo = StrToInt(refNbr) + 1;
+        refNbr = yeniNo.ToString();
+        while (refNbr.Length < refDigits.Length)
         {
-            hatanonew = "0" + hatanonew;
+            refNbr = "0" + refNbr;
         }
 
-        hatanonew = refidnew + hatanonew;
-        if (sonayiarakordu)
+        refNbr = refPrefix + refNbr;
+        if (foundByRoot)
         {
-            RunCommand("UPDATE RECEIPT SET REFNBR='" + hatanonew.Replace("'", "''") + "' WHERE " + CompPeriodWhere() + " and Root=" + Root + " and RECEIPTID=" + dsTemp.Rows[0]["RECEIPTID"], null);
+            RunCommand("UPDATE RECEIPT SET REFNBR='" + refNbr.Replace("'", "''") + "' WHERE " + CompPeriodWhere() + " and Root=" + Root + " and RECEIPTID=" + dsTemp.Rows[0]["RECEIPTID"], null);
         }
         else
         {
-            RunCommand("UPDATE RECEIPT SET REFNBR='" + hatanonew.Replace("'", "''") + "' WHERE " + CompanyWhere() + " and RECEIPTTYPE=" + VReceiptType, null);
+            RunCommand("UPDATE RECEIPT SET REFNBR='" + refNbr.Replace("'", "''") + "' WHERE " + CompanyWhere() + " and RECEIPTTYPE=" + VReceiptType, null);
         }
 
-        return hatanonew;
+        return refNbr;
     }
 
     // **************************************  BOOLEAN DÖNÜŞÜ
     public bool FieldToBoolean(object dt)
     {
-        bool ForceError;
+        bool result;
         try
         {
             if (dt.ToString() == "")
             {
-                ForceError = false;
+                result = false;
             }
             else
             {
-                ForceError = dt.ToString().ToLower() == "true";
+                result = dt.ToString().ToLower() == "true";
             }
         }
         catch
         {
-            ForceError = false;
+            result = false;
         }
 
-        return ForceError;
+        return result;
     }
 
     private DateTime savedDateTime;
