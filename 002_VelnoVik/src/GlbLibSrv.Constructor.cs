@@ -8,7 +8,7 @@ public partial class GlbLibSrv
     {
         for (int j = 0; j <= DestDt.Columns.Count - 1; j++)
         {
-            string destalanadi = (string)DestDt.Columns[j].ColumnName;
+            string destalanadi = DestDt.Columns[j].ColumnName;
             string tipadi = DestDt.Columns[j].DataType.Name;
 
             if (tipadi == (string)GetLocalizedString(13304))
@@ -59,10 +59,10 @@ public partial class GlbLibSrv
 
         for (int i = 0; i <= SrcDt.Columns.Count - 1; i++)
         {
-            string srcalanadi = (string)SrcDt.Columns[i].ColumnName;
+            string srcalanadi = SrcDt.Columns[i].ColumnName;
             for (int j = 0; j <= DestDt.Columns.Count - 1; j++)
             {
-                string destalanadi = (string)DestDt.Columns[j].ColumnName;
+                string destalanadi = DestDt.Columns[j].ColumnName;
                 if (destalanadi == srcalanadi)
                 {
                     Dest[srcalanadi] = Source[srcalanadi];

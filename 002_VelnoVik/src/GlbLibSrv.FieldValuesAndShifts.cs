@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
+using System.Windows.Forms;
 
 public partial class GlbLibSrv
 {
@@ -11,49 +12,49 @@ public partial class GlbLibSrv
         string result = "";
         switch (KeyValue)
         {
-            case 112:
+            case (int)Keys.F1:
                 result = "F1 Tuşu";
                 break;
-            case 113:
+            case (int)Keys.F2:
                 result = "F2 Tuşu";
                 break;
-            case 114:
+            case (int)Keys.F3:
                 result = "F3 Tuşu";
                 break;
-            case 119:
+            case (int)Keys.F8:
                 result = "F8 Tuşu";
                 break;
-            case 120:
+            case (int)Keys.F9:
                 result = "F9 Tuşu";
                 break;
-            case 117:
+            case (int)Keys.F6:
                 result = "F6 Tuşu";
                 break;
-            case 118:
+            case (int)Keys.F7:
                 result = "F7 Tuşu";
                 break;
-            case 116:
+            case (int)Keys.F5:
                 result = "F5 Tuşu";
                 break;
-            case 115:
+            case (int)Keys.F4:
                 result = "F4 Tuşu";
                 break;
-            case 38:
+            case (int)Keys.Up:
                 result = "Yukarı Ok Tuşu";
                 break;
-            case 40:
+            case (int)Keys.Down:
                 result = "Aşağı Ok Tuşu";
                 break;
-            case 37:
+            case (int)Keys.Left:
                 result = "Sol Ok Tuşu";
                 break;
-            case 39:
+            case (int)Keys.Right:
                 result = "Sağ Ok Tuşu";
                 break;
-            case 13:
+            case (int)Keys.Enter:
                 result = "Enter Tuşu";
                 break;
-            case 27:
+            case (int)Keys.Escape:
                 result = "ESC Tuşu";
                 break;
         }

@@ -125,7 +125,7 @@ public partial class GlbLibSrv
 
 			if (XmlDegerAl("Ayarlar",(string)GetLocalizedString(2380))==(string)GetLocalizedString(2394))
 			{
-				VRoot=103;
+				VRoot=rootList.SatisSiparis_103;
 			}
 			else
 			{
@@ -246,80 +246,80 @@ public partial class GlbLibSrv
 		public	int GetActId(string VActNo)
 		{
 			DataTable dsTemp=GetDataTable("Select * from Account where (FirmNo = " +Companyid+") and (Code ='" + EscapeSqlText(VActNo)+"')");
-			int p =0		;
+			int id =0		;
 						
 			try
 			{
 				if (KayıtVarmi(dsTemp))
 				{
-					p=FieldToInt(dsTemp.Rows[0]["ID"].ToString());
+					id=FieldToInt(dsTemp.Rows[0]["ID"].ToString());
 				}
 			}
 			finally
 			{
 				if(dsTemp!=null){dsTemp.Dispose();}
 			}
-			return p;
+			return id;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public	int GetBankId(string VBankName)
 		{
 			DataTable dsTemp=GetDataTable("Select * from Bank where (FirmNo = " +Companyid+") and (Name ='" + EscapeSqlText(VBankName)+"')");
-			int p =0		;
+			int id =0		;
 						
 			try
 			{
 				if (KayıtVarmi(dsTemp))
 				{
-					p=FieldToInt(dsTemp.Rows[0]["ID"].ToString());
+					id=FieldToInt(dsTemp.Rows[0]["ID"].ToString());
 				}
 			}
 			finally
 			{
 				if(dsTemp!=null){dsTemp.Dispose();}
 			}
-			return p;
+			return id;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public	 string GetEmployeeNO(string VEmployeName)
 		{
 			DataTable dsTemp=GetDataTable("Select * from Personel where  (FirmNo = " +Companyid+") and ( Ad_Soyad='" + EscapeSqlText(VEmployeName)+"')");
-			string p="";
+			string employeeNo="";
 						
 			try
 			{
 				if (KayıtVarmi(dsTemp))
 				{
-					p=dsTemp.Rows[0]["ID"].ToString();
+					employeeNo=dsTemp.Rows[0]["ID"].ToString();
 				}
 			}
 			finally
 			{
 				if(dsTemp!=null){dsTemp.Dispose();}
 			}
-			return p;
+			return employeeNo;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public	int GetStockId(string VStokNo)
 		{
 			DataTable dsTemp=GetDataTable("Select * from Stock where (FirmNo = " +Companyid+ ") and (Code='" + EscapeSqlText(VStokNo) +"')");
-			int p =0			;
+			int id =0			;
 						
 			try
 			{
 				if (KayıtVarmi(dsTemp))
 				{
-					p=FieldToInt(dsTemp.Rows[0]["ID"].ToString());
+					id=FieldToInt(dsTemp.Rows[0]["ID"].ToString());
 				}
 			}
 			finally
 			{
 				if(dsTemp!=null){dsTemp.Dispose();}
 			}
-			return p;
+			return id;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
