@@ -1,315 +1,217 @@
-using Microsoft.Win32;
 using System;
 using System.Collections;
 using System.Data;
-using System.Data.SqlClient;
-using System.Drawing.Printing;
-using System.IO;
-using System.Reflection;
-using System.Runtime.InteropServices;
-using System.Windows.Forms;
 
 public partial class GlbLibSrv
 {
+	/// <summary>
+	/// Çek/senet ana tablo kaydı oluşturur
+	/// </summary>
+	void InsertChequeRecord(Cheque o)
+	{
+		ArrayList items = new ArrayList();
+		AddParams(items, (string)GetLocalizedString(1882), Companyid);
+		AddParams(items, (string)GetLocalizedString(8868), o.CashId);
+		AddParams(items, (string)GetLocalizedString(2524), o.ActId);
+		AddParams(items, (string)GetLocalizedString(10012), o.CSId);
+		AddParams(items, (string)GetLocalizedString(10024), o.CSNo);
+		AddParams(items, (string)GetLocalizedString(1486), o.TransDate);
+		AddParams(items, (string)GetLocalizedString(8588), o.RootReceiptNo);
+		AddParams(items, (string)GetLocalizedString(8618), o.RootReceiptItemNo);
+		AddParams(items, (string)GetLocalizedString(8656), o.Root);
+		AddParams(items, (string)GetLocalizedString(8668), o.RootId);
+		AddParams(items, (string)GetLocalizedString(934), o.CurrCode);
+		AddParams(items, (string)GetLocalizedString(1412), o.CurrExc);
+		AddParams(items, (string)GetLocalizedString(8568), o.CurrDate);
+		AddParams(items, (string)GetLocalizedString(8760), o.CurrCodeTrans);
+		AddParams(items, (string)GetLocalizedString(954), o.Total);
+		AddParams(items, (string)GetLocalizedString(1508), o.CurrTotal);
+		AddParams(items, (string)GetLocalizedString(1468), o.DueDate);
+		AddParams(items, (string)GetLocalizedString(10036), o.DueDay);
+		AddParams(items, (string)GetLocalizedString(10052), o.DueopsDate);
+		AddParams(items, (string)GetLocalizedString(10076), o.LastPos);
+		AddParams(items, (string)GetLocalizedString(10104), o.Selfendorse);
+		AddParams(items, (string)GetLocalizedString(10130), o.Revrisk);
+		AddParams(items, (string)GetLocalizedString(10148), o.BankName);
+		AddParams(items, (string)GetLocalizedString(10168), o.BankCheckno);
+		AddParams(items, (string)GetLocalizedString(10196), o.Cstype);
+		AddParams(items, (string)GetLocalizedString(4100), 2);
+		InsertTable((string)GetLocalizedString(10212), items);
+	}
 
-    [DllImport("user32.dll")]
-    static extern bool LockWindowUpdate(IntPtr hWndLock);
-    public SqlConnection dbGlobal;
-    // Genel SQL Bağlantısı
-    public string SystemDoviz;
-    private StreamReader iniReader;
-    public StreamWriter WriteIniFile = null;
-    public StreamWriter WriteIniSay = null;
-    // Genel Sayaç Dosyası
-    public string ServerName;
-    // Bağlanacağı Server
-    public string DatabaseName;
-    // Bağlanacağı Veri Tabanı
-    public string Sqluser;
-    // SQL Kullanıcı 
-    public string Sqlpass;
-    // SQL Şifre
-    public string ConHata;
-    // Bağlantı Hatası
-    public string ApiKey;
-    public string tema;
-    public string xlspath;
-    public int VCashID;
-    // Kasa Id
-    public int VDepotID;
-    // Depo Id  
-    public string WeBEvrakTuru = "Satin_Alma_Irsaliye";
-    public string WeBEvrakTuruHavale = "Satin_Alma_HVL";
-    public string WeBEvrakTuruKK = "Satin_Alma_KK";
-    public string WebSaticiId;
-    public string cbindgb;
-    public string cbindgb1;
-    public string cbindgb2;
-    public string cbindgb3;
-    public string cbindgb4;
-    public string cbindgb5;
-    public string strcon;
-    public string anakategori;
-    public string Kategori;
-    public string AltKategori;
-    public string Marka;
-    public string fiyat_kdvsiz;
-    public string fiyat1_kdvsiz;
-    public string fiyat2_kdvsiz;
-    public string fiyat3_kdvsiz;
-    public string fiyat4_kdvsiz;
-    public string fiyat5_kdvsiz;
-    public string fiyat_kdvsizsifir;
-    public string fiyat_kdvsiz1sifir;
-    public string fiyat_kdvsiz2sifir;
-    public string fiyat_kdvsiz3sifir;
-    public string fiyat_kdvsiz4sifir;
-    public string fiyat_kdvsiz5sifir;
-    public string WebLink;
-    public string WebPassWord;
-    public int PWorkCenterId;
-    public int PWorkStationId;
-    public bool Demo = false;
-    public int NoShiftId = -999999999;
-    private int shift1SearchId = 0;
+	/// <summary>
+	/// Çek/senet hareket tablosu kaydı oluşturur
+	/// </summary>
+	void InsertChequeTransRecord(CSTrans o)
+	{
+		ArrayList items = new ArrayList();
+		AddParams(items, (string)GetLocalizedString(1882), Companyid);
+		AddParams(items, (string)GetLocalizedString(8868), o.CashId);
+		AddParams(items, (string)GetLocalizedString(2524), o.ActId);
+		AddParams(items, (string)GetLocalizedString(10012), o.CSId);
+		AddParams(items, (string)GetLocalizedString(1486), o.TransDate);
+		AddParams(items, (string)GetLocalizedString(8530), o.ItemNo);
+		AddParams(items, (string)GetLocalizedString(8588), o.RootReceiptNo);
+		AddParams(items, (string)GetLocalizedString(8618), o.RootReceiptItemNo);
+		AddParams(items, (string)GetLocalizedString(8656), o.Root);
+		AddParams(items, (string)GetLocalizedString(8668), o.RootId);
+		AddParams(items, (string)GetLocalizedString(934), o.CurrCode);
+		AddParams(items, (string)GetLocalizedString(1412), o.CurrExc);
+		AddParams(items, (string)GetLocalizedString(8568), o.CurrDate);
+		AddParams(items, (string)GetLocalizedString(8760), o.CurrCodeTrans);
+		AddParams(items, (string)GetLocalizedString(954), o.Total);
+		AddParams(items, (string)GetLocalizedString(1508), o.CurrTotal);
+		AddParams(items, (string)GetLocalizedString(10076), o.LastPos);
+		InsertTable((string)GetLocalizedString(10220), items);
 
-    public int Vardiya1AraId
-    {
-        get { return shift1SearchId; }
-        set { shift1SearchId = value; }
-    }
+		items.Clear();
+		AddParams(items, (string)GetLocalizedString(1882), Companyid);
+		AddParams(items, (string)GetLocalizedString(8868), o.CashId);
+		AddParams(items, (string)GetLocalizedString(8684), o.Total);
+		AddParams(items, (string)GetLocalizedString(8698), 0);
+	}
 
-    private int shift2SearchId = 0;
+	/// <summary>
+	/// Cari / Stok hareketleri oluşturulduktan sonra hareket sonucunu cari hareket 
+	/// tablosuna işler
+	/// </summary>
+	public void CariHareketOlustur(DataRow dr, int VRoot, double Total)
+	{
+		CariHareketOlustur(dr, VRoot, Total, 0);
+	}
 
-    public int Vardiya2AraId
-    {
-        get { return shift2SearchId; }
-        set { shift2SearchId = value; }
-    }
+	public void CariHareketOlustur(DataRow dr, int VRoot, double Total, int VTransType)
+	{
+		if (dr.Table.Columns.IndexOf((string)GetLocalizedString(4100)) > -1
+			&& dr[(string)GetLocalizedString(4100)].ToString() == (string)GetLocalizedString(712))
+		{ return; }
 
-    private int shift3SearchId = 0;
+		ActTrans VCHareket = new ActTrans();
 
-    public int Vardiya3AraId
-    {
-        get { return shift3SearchId; }
-        set { shift3SearchId = value; }
-    }
+		//Hareket İçin Doğru hareket tipi , root , borç alacak belirleniyor
+		if (!SetTransTypeDebitCredit(VRoot, (string)GetLocalizedString(7918), ref VCHareket.TransType, ref VCHareket.Debit, ref VCHareket.Credit, Total))
+			return;
 
-    private int shift4SearchId = 0;
+		if (VTransType > 0) { VCHareket.TransType = VTransType; }
 
-    public int Vardiya4AraId
-    {
-        get { return shift4SearchId; }
-        set { shift4SearchId = value; }
-    }
+		if (VRoot == 852) { VCHareket.ActId = StrToInt(dr[(string)GetLocalizedString(10238)].ToString()); }
+		else { VCHareket.ActId = StrToInt(dr[(string)GetLocalizedString(2524)].ToString()); }
 
-    private int shift5SearchId = 0;
+		VCHareket.TransDate = FieldToDateTime(dr[(string)GetLocalizedString(1486)]);
 
-    public int Vardiya5AraId
-    {
-        get { return shift5SearchId; }
-        set { shift5SearchId = value; }
-    }
+		ArrayList VParams = new ArrayList();
+		AddParams(VParams, (string)GetLocalizedString(1882), Companyid);
+		AddParams(VParams, (string)GetLocalizedString(8212), Cperiodid);
+		AddParams(VParams, (string)GetLocalizedString(2524), VCHareket.ActId);
+		AddParams(VParams, (string)GetLocalizedString(1486), VCHareket.TransDate);
+		dsTemp = GetDataTableForParams((string)GetLocalizedString(10254), VParams);
 
-    public string GetSifre(string PassWord, string Islem)
-    {
-        string Sif = "";
-        if (PassWord == "")
-        {
-            return "";
-        }
-        for (int SifrePos = 0, loopTo = PassWord.Length - 1; SifrePos <= loopTo; SifrePos++)
-        {
-            if (Islem == "T")
-            {
-                Sif += ((char)(PassWord[SifrePos] + 128)).ToString();
-            }
-            else
-            {
-                Sif += ((char)(PassWord[SifrePos] - 128)).ToString();
-            }
-        }
+		VCHareket.ItemNo = StrToInt(dsTemp.Rows[0][(string)GetLocalizedString(8530)].ToString()) + 1;
+		VCHareket.Description = dr[(string)GetLocalizedString(6850)].ToString();
+		VCHareket.EmployeeId = StrToInt(WebSaticiId);
+		VCHareket.CurrCode = SystemDoviz;
+		VCHareket.CurrDate = GetDate();
 
-        return Sif;
-    }
+		//Kur bilgisi
+		VCHareket.CurrExc = 1;
 
-    public string AppName;
-    public bool inOtherForm = false;
-    public string MirrorServer = "";
-    public double ServerSnFarki = 0;
-    public bool MirroraGec;
+		//Hareketin Depot bilgisi
+		VCHareket.DepotId = 0;
+		if (dr.Table.Columns.IndexOf((string)GetLocalizedString(10544)) > -1)
+		{ VCHareket.DepotId = FieldToInt(dr[(string)GetLocalizedString(10544)]); }
 
-    public object GetPropertyValue(object src, string propName)
-    {
-        try
-        {
-            return src.GetType().GetProperty(propName).GetValue(src, null);
-        }
-        catch (Exception ex)
-        {
-            return null;
-        }
-        // if you want to suppress exceptions
-    }
-    // Kontroller
-    public string CompPeriodWhere()
-    {
-        return CompanyWhere() + " and CPERIODID = " + Cperiodid;
-    }
+		VCHareket.CurrDebit = VCHareket.Debit;
+		VCHareket.CurrCredit = VCHareket.Credit;
+		VCHareket.Root = FieldToInt(dr[(string)GetLocalizedString(8034)]);
+		if (VRoot == 852) { VCHareket.Root = VRoot; }
+		VCHareket.RootId = FieldToInt(dr[(string)GetLocalizedString(8546)]);
+		VCHareket.RootReceiptItemNo = 1;
 
-    public bool KayıtVarmi(DataTable VData)
-    {
-        if (VData is null)
-        {
-            return false;
-        }
-        else
-        {
-            return VData.Rows.Count > 0;
-        }
-    }
+		if (dr.Table.Columns.IndexOf((string)GetLocalizedString(498)) > -1)
+		{ VCHareket.RootReceiptNo = dr[(string)GetLocalizedString(498)].ToString(); }
+		else if (dr.Table.Columns.IndexOf((string)GetLocalizedString(10562)) > -1)
+		{ VCHareket.RootReceiptNo = dr[(string)GetLocalizedString(10562)].ToString(); }
+		else
+		{ VCHareket.RootReceiptNo = dr[(string)GetLocalizedString(8546)].ToString(); }
 
-    private DataTable shiftTable;
-    // **************************************** ANA SQL İŞLEMLERİ *******************
-    public DataTable GetDataTableForParams(string sqlCommand, ArrayList SqlParams)
-    {
-        using (DataSet ds = new DataSet())
-        using (SqlDataAdapter dA = new SqlDataAdapter())
-        using (SqlCommand sqlComm = CreateCommand(sqlCommand, SqlParams))
-        {
-            try
-            {
-                dA.SelectCommand = sqlComm;
-                if (dbGlobal.State != ConnectionState.Closed)
-                {
-                    dA.Fill(ds);
-                    return (ds.Tables[0]);
-                }
-                else
-                {
-                    return null;
-                }
-            }
-            catch (SqlException ex)
-            {
-                WriteLog("GetDataTable" + sqlCommand + "PARAMETRE Hatası" + ex.Message);
-                return null;
-            }
-            catch (InvalidOperationException ex)
-            {
-                WriteLog("GetDataTable" + sqlCommand + "PARAMETRE Hatası" + ex.Message);
-                return null;
-            }
-            catch (Exception ex)
-            {
-                WriteLog("GetDataTable" + sqlCommand + "PARAMETRE Hatası" + ex.Message);
-                return null;
-            }
-        }
-    }
+		InsertAccountTransRecord(VCHareket);
+	}
 
-    public int Companyid;
-    public int Cperiodid;
-    public int VRoot;
-    public int RECEIPTYPETUBORG;
-    public int RECEIPTYPEULUDAG;
-    public int RECEIPTYPETAHSILAT;
-    public int RECEIPTYPEIADE;
-    public int RECEIPTYPENESTLE;
+	/// <summary>
+	/// Cari hareketleri oluşturuluyor
+	/// </summary>
+	void InsertAccountTransRecord(ActTrans tr)
+	{
+		ArrayList items = new ArrayList();
+		AddParams(items, (string)GetLocalizedString(1882), Companyid);
+		AddParams(items, (string)GetLocalizedString(8212), Cperiodid);
+		AddParams(items, (string)GetLocalizedString(2524), tr.ActId);
+		AddParams(items, (string)GetLocalizedString(1486), tr.TransDate);
+		AddParams(items, (string)GetLocalizedString(8530), tr.ItemNo);
+		AddParams(items, (string)GetLocalizedString(8034), tr.TransType);
+		AddParams(items, (string)GetLocalizedString(6850), tr.Description);
+		AddParams(items, (string)GetLocalizedString(10586), tr.EmployeeId);
+		AddParams(items, (string)GetLocalizedString(8656), tr.Root);
+		AddParams(items, (string)GetLocalizedString(8668), tr.RootId);
+		AddParams(items, (string)GetLocalizedString(8588), tr.RootReceiptNo);
+		AddParams(items, (string)GetLocalizedString(8618), tr.RootReceiptItemNo);
+		AddParams(items, (string)GetLocalizedString(8684), tr.Debit);
+		AddParams(items, (string)GetLocalizedString(8698), tr.Credit);
+		AddParams(items, (string)GetLocalizedString(8714), tr.CurrDebit);
+		AddParams(items, (string)GetLocalizedString(8736), tr.CurrCredit);
+		AddParams(items, (string)GetLocalizedString(934), tr.CurrCode);
+		AddParams(items, (string)GetLocalizedString(1412), tr.CurrExc);
+		AddParams(items, (string)GetLocalizedString(8568), tr.CurrDate);
+		AddParams(items, (string)GetLocalizedString(4116), GetDateTime());
+		InsertTable((string)GetLocalizedString(10610), items);
 
-    public string GetLastEvrakFisNo_(int Root, int VReceiptType)
-    {
-        string karakter = "";
-        string refNbr = "";
-        string refPrefix = "";
-        string refDigits = "";
-        bool foundByRoot = false;
-        int counter;
-        int yeniNo;
-        dsTemp = GetDataTable("SELECT RECEIPTID,REFNBR FROM RECEIPT WITH (NOLOCK) WHERE " + CompanyWhere() + " and RECEIPTTYPE=" + VReceiptType);
-        if (dsTemp != null && dsTemp.Rows.Count > 0)
-        {
-            refNbr = dsTemp.Rows[0]["REFNBR"].ToString();
-        }
+		items.Clear();
+		AddParams(items, (string)GetLocalizedString(1882), Companyid);
+		AddParams(items, (string)GetLocalizedString(2524), tr.ActId);
+		AddParams(items, (string)GetLocalizedString(8684), tr.Debit);
+		AddParams(items, (string)GetLocalizedString(8698), tr.Credit);
+	}
 
-        if (refNbr == "")
-        {
-            dsTemp = GetDataTable("SELECT RECEIPTID,REFNBR FROM RECEIPT WITH (NOLOCK) WHERE " + CompPeriodWhere() + " and Root=" + Root + " ORDER BY RECEIPTID DESC");
-            if (dsTemp != null && dsTemp.Rows.Count > 0)
-            {
-                refNbr = dsTemp.Rows[0]["REFNBR"].ToString();
-                foundByRoot = true;
-            }
-        }
 
-        // Rakamlar numara kısmına, diğer karakterler ön eke ayrılır
-        for (counter = 0; counter < refNbr.Length; counter++)
-        {
-            karakter = refNbr.Substring(counter, 1);
-            if ((karakter == "0") | (karakter == "1") | (karakter == "2") | (karakter == "3") | (karakter == "4") | (karakter == "5") | (karakter == "6") | (karakter == "7") | (karakter == "8") | (karakter == "9"))
-            {
-                refDigits += karakter;
-            }
-            else
-            {
-                refPrefix += karakter;
-            }
-        }
+	/// <summary>
+	/// Tablodaki kaydı okuyup cari hareketlere işler
+	/// </summary>
+	public void CariHareketOlustur(string VTableName, int VRoot, int VRootId)
+	{
+		double Total;
+		DataRow dr;
+		if (VRoot == 852)
+		{
+			dsTemp = GetDataTable((string)GetLocalizedString(8070) + VTableName + (string)GetLocalizedString(7710) + CompanyWhere() + (string)GetLocalizedString(8140) + VRootId.ToString());
+		}
+		else
+		{
+			dsTemp = GetDataTable((string)GetLocalizedString(8070) + VTableName + (string)GetLocalizedString(7710) + CompanyWhere() + (string)GetLocalizedString(8102) + VRoot.ToString() + (string)GetLocalizedString(8140) + VRootId.ToString());
+		}
 
-        refNbr = refDigits;
-        yeniNo = StrToInt(refNbr) + 1;
-        refNbr = yeniNo.ToString();
-        while (refNbr.Length < refDigits.Length)
-        {
-            refNbr = "0" + refNbr;
-        }
+		if (!KayıtVarmi(dsTemp)) { return; }
 
-        refNbr = refPrefix + refNbr;
-        if (foundByRoot)
-        {
-            RunCommand("UPDATE RECEIPT SET REFNBR='" + refNbr.Replace("'", "''") + "' WHERE " + CompPeriodWhere() + " and Root=" + Root + " and RECEIPTID=" + dsTemp.Rows[0]["RECEIPTID"], null);
-        }
-        else
-        {
-            RunCommand("UPDATE RECEIPT SET REFNBR='" + refNbr.Replace("'", "''") + "' WHERE " + CompanyWhere() + " and RECEIPTTYPE=" + VReceiptType, null);
-        }
+		dr = dsTemp.Rows[0];
 
-        return refNbr;
-    }
+		//Tutar Belirleniyor
+		if (VRoot == 852)
+		{
+			Total = StrToFloat(dr[(string)GetLocalizedString(8698)].ToString()) + StrToFloat(dr[(string)GetLocalizedString(8684)].ToString());
+		}
+		else
+		{
+			Total = StrToFloat(dr[(string)GetLocalizedString(954)].ToString());
+		}
+		CariHareketOlustur(dr, VRoot, Total);
+	}
 
-    // **************************************  BOOLEAN DÖNÜŞÜ
-    public bool FieldToBoolean(object dt)
-    {
-        bool result;
-        try
-        {
-            if (dt.ToString() == "")
-            {
-                result = false;
-            }
-            else
-            {
-                result = dt.ToString().ToLower() == "true";
-            }
-        }
-        catch
-        {
-            result = false;
-        }
-
-        return result;
-    }
-
-    private DateTime savedDateTime;
-    private bool isWritingLog;
-    public string Deviceid;
-    public string PworkstationNo;
-    public DateTime ServerZaman;
-    public bool ServerZamanAldi;
-    public DataTable pstopCauseTable;
-    public string ProgramPath;
-    public DataTable dsTemp;
-    private bool inTransaction;
-    private SqlTransaction activeTransaction;
-    private RootList rootList;
+	public void HafizaTemizle()
+	{
+		try {
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			GC.SuppressFinalize(this);
+		}
+		catch { }
+	}
 }
