@@ -29,7 +29,6 @@ public partial class GlbLibSrv
         gun = StrToInt((StrToInt(VSn.ToString()) / 86400).ToString());
         saat = StrToInt(((StrToInt(VSn.ToString()) - gun * 86400) / 3600).ToString());
         dakika = StrToInt(((StrToInt(VSn.ToString()) - gun * 86400 - saat * 3600) / 60).ToString());
-        this.StrToInt(VSn);
         if (gun > 0)
         {
             result = gun.ToString() + GetLocalizedString(5828);
