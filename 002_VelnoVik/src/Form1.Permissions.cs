@@ -55,7 +55,7 @@ namespace VelnoVik
                     AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23882));
 
                 CreateDataRow(pageTable);
-                DataRow[] FuReB0bj = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
+                DataRow[] matchingRows = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
                 {
                     (string)GetLookupValue(23922),
                     GetKeyValueItemKey(settings).ToString(),
@@ -63,14 +63,14 @@ namespace VelnoVik
                     ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
                     (string)GetLookupValue(84)
                 }));
-                if (FuReB0bj.Length == 0)
+                if (matchingRows.Length == 0)
                     return;
 
-                int rowIndex = GetDataRowIndex(GetDataRows(pageTable), FuReB0bj[0]);
+                int rowIndex = GetDataRowIndex(GetDataRows(pageTable), matchingRows[0]);
                 SetBandSelected(GetGridRowAt(GetGridRows(mainGrid), rowIndex), true);
                 SetFirstDisplayedRowIndex(mainGrid, GetBandIndex(GetSelectedGridRowAt(GetSelectedGridRows(mainGrid), 0)));
 
-                currentUser = JsonConvert.DeserializeObject<UserAutModel>(GetDataRowValue(FuReB0bj[0], GetLookupValue(23972)).ToString());
+                currentUser = JsonConvert.DeserializeObject<UserAutModel>(GetDataRowValue(matchingRows[0], GetLookupValue(23972)).ToString());
                 SetCheckedListItem(ColumnList, 0, CanAddUser(currentUser));
                 SetCheckedListItem(ColumnList, 1, CanDeleteUser(currentUser));
                 SetCheckedListItem(ColumnList, 2, CanEditUser(currentUser));
@@ -99,8 +99,8 @@ namespace VelnoVik
                     SetCheckedListItem(ColumnList, 4, GetUserCanChangePrice(currentUser));
                 }
 
-                SetControlText(categoryCombo2, GetDataRowValue(FuReB0bj[0], GetLookupValue(24004)).ToString());
-                SetCheckBoxChecked(VisibleCheckBox, ConvertFieldToBool(dataService, GetDataRowValue(FuReB0bj[0], GetLookupValue(24016))));
+                SetControlText(categoryCombo2, GetDataRowValue(matchingRows[0], GetLookupValue(24004)).ToString());
+                SetCheckBoxChecked(VisibleCheckBox, ConvertFieldToBool(dataService, GetDataRowValue(matchingRows[0], GetLookupValue(24016))));
             }
             catch { }
         }
@@ -112,30 +112,30 @@ namespace VelnoVik
                 return;
             }
 
-            UserAutModel bBFA59CnG = new UserAutModel();
-            SetUserAddAllowed(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 0));
-            SetUserDeleteAllowed(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 1));
-            SetUserEditAllowed(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 2));
+            UserAutModel permissions = new UserAutModel();
+            SetUserAddAllowed(permissions, IsCheckedListItemChecked(ColumnList, 0));
+            SetUserDeleteAllowed(permissions, IsCheckedListItemChecked(ColumnList, 1));
+            SetUserEditAllowed(permissions, IsCheckedListItemChecked(ColumnList, 2));
             if (GetControlTag(colorPanel) != null)
-                SetUserButtonHtmlColor(bBFA59CnG, GetControlTag(colorPanel).ToString());
+                SetUserButtonHtmlColor(permissions, GetControlTag(colorPanel).ToString());
 
             string page = "";
             messagesByCode.TryGetValue(GetKeyValueItemKey(settings), out page);
             if (TextContains(page, GetLookupValue(23660)))
             {
-                SetUserCanDiscount(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
-                SetUserCanChangePrice(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 4));
+                SetUserCanDiscount(permissions, IsCheckedListItemChecked(ColumnList, 3));
+                SetUserCanChangePrice(permissions, IsCheckedListItemChecked(ColumnList, 4));
             }
             if (GetKeyValueItemKey(settings) == 99999)
-                SetUserCrmAllAct(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
+                SetUserCrmAllAct(permissions, IsCheckedListItemChecked(ColumnList, 3));
             if (GetKeyValueItemKey(settings) == 301)
-                SetUserBuyPriceView(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
+                SetUserBuyPriceView(permissions, IsCheckedListItemChecked(ColumnList, 3));
             if (GetKeyValueItemKey(settings) == 401)
-                SetUserActRemView(bBFA59CnG, IsCheckedListItemChecked(ColumnList, 3));
-            SetUserFolder(bBFA59CnG, GetControlText(departmentComboBox));
+                SetUserActRemView(permissions, IsCheckedListItemChecked(ColumnList, 3));
+            SetUserFolder(permissions, GetControlText(departmentComboBox));
 
-            DataRow pbD7dlMDJ = (DataRow)CreateDataRow(pageTable);
-            DataRow[] mFyW9Eyvh = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
+            DataRow pageRow = (DataRow)CreateDataRow(pageTable);
+            DataRow[] matchingRows = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
             {
                 (string)GetLookupValue(23922),
                 GetKeyValueItemKey(settings).ToString(),
@@ -143,36 +143,36 @@ namespace VelnoVik
                 ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
                 (string)GetLookupValue(84)
             }));
-            if (mFyW9Eyvh.Length != 0)
-                pbD7dlMDJ = mFyW9Eyvh[0];
+            if (matchingRows.Length != 0)
+                pageRow = matchingRows[0];
 
-            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24104), ConvertToInt(GetSelectedValue(pageComboBox)));
-            SetDataRowValue(pbD7dlMDJ, GetLookupValue(20044), GetKeyValueItemKey(settings));
-            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24016), GetCheckBoxChecked(VisibleCheckBox));
-            SetDataRowValue(pbD7dlMDJ, GetLookupValue(20152), GetControlText(searchTextBox));
+            SetDataRowValue(pageRow, GetLookupValue(24104), ConvertToInt(GetSelectedValue(pageComboBox)));
+            SetDataRowValue(pageRow, GetLookupValue(20044), GetKeyValueItemKey(settings));
+            SetDataRowValue(pageRow, GetLookupValue(24016), GetCheckBoxChecked(VisibleCheckBox));
+            SetDataRowValue(pageRow, GetLookupValue(20152), GetControlText(searchTextBox));
             string pageName = "";
             messagesByCode.TryGetValue(GetKeyValueItemKey(settings), out pageName);
-            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24120), pageName);
-            SetDataRowValue(pbD7dlMDJ, GetLookupValue(24004), GetControlText(categoryCombo2));
-            SetDataRowValue(pbD7dlMDJ, GetLookupValue(23972), SerializeToJson(bBFA59CnG, Formatting.None));
+            SetDataRowValue(pageRow, GetLookupValue(24120), pageName);
+            SetDataRowValue(pageRow, GetLookupValue(24004), GetControlText(categoryCombo2));
+            SetDataRowValue(pageRow, GetLookupValue(23972), SerializeToJson(permissions, Formatting.None));
 
-            if (mFyW9Eyvh.Length == 0)
-                AddDataRow(GetDataRows(pageTable), pbD7dlMDJ);
+            if (matchingRows.Length == 0)
+                AddDataRow(GetDataRows(pageTable), pageRow);
             else
                 AcceptTableChanges(pageTable);
 
             RunDatabaseCommand(dataService, ConcatStrings(GetLookupValue(24140), ConvertToInt(GetSelectedValue(pageComboBox)).ToString()), null);
 
-            ArrayList mJTBIJCPNMojWRrlKYV = new ArrayList();
+            ArrayList parameters = new ArrayList();
             for (int rowIndex = 0; rowIndex < GetCollectionCount2(GetDataRows(pageTable)); rowIndex++)
             {
-                ClearArrayList(mJTBIJCPNMojWRrlKYV);
+                ClearArrayList(parameters);
                 for (int columnIndex = 0; columnIndex < GetCollectionCount2(GetTableColumns(pageTable)); columnIndex++)
                 {
                     if (IsTextDifferent(GetDataRowValue(GetDataRowAt(GetDataRows(pageTable), rowIndex), GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex))).ToString(), ""))
-                        AddQueryParams(dataService, mJTBIJCPNMojWRrlKYV, GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex)), GetDataRowValue(GetDataRowAt(GetDataRows(pageTable), rowIndex), GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex))));
+                        AddQueryParams(dataService, parameters, GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex)), GetDataRowValue(GetDataRowAt(GetDataRows(pageTable), rowIndex), GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex))));
                 }
-                InsertTableRows(dataService, GetLookupValue(17160), mJTBIJCPNMojWRrlKYV);
+                InsertTableRows(dataService, GetLookupValue(17160), parameters);
             }
         }
     }
