@@ -201,7 +201,7 @@ namespace VelnoVik
             return ((Control)control).BackColor;
         }
 
-        internal static void SetControlColors(object target, Color oldColor, Color newColor)
+        internal static void ReplaceImageColor(object target, Color oldColor, Color newColor)
         {
             ReplaceBitmapColor((Bitmap)target, oldColor, newColor);
         }

@@ -7,7 +7,7 @@ namespace VelnoVik
 {
     public partial class Form1 : Form
     {
-        private void InitializeMessages()
+        private void InitializeCategories()
         {
             categoryCombo.Items.Add(new AppSettings(301, (string)GetLookupValue(21498)));
             categoryCombo.Items.Add(new AppSettings(401, (string)GetLookupValue(21522)));
@@ -39,42 +39,42 @@ namespace VelnoVik
             categoryCombo.Items.Add(new AppSettings(99996, (string)GetLookupValue(22386)));
 
             // Transactions
-            messagesByCode.Add(301, "Transaction/Save");
-            messagesByCode.Add(302, "Transaction/SaveMulti");
-            messagesByCode.Add(303, "Transaction/Rollback");
-            messagesByCode.Add(304, "Transaction/SaveAll");
+            serviceNamesByCategory.Add(301, "Transaction/Save");
+            serviceNamesByCategory.Add(302, "Transaction/SaveMulti");
+            serviceNamesByCategory.Add(303, "Transaction/Rollback");
+            serviceNamesByCategory.Add(304, "Transaction/SaveAll");
 
-            messagesByCode.Add(325, "Media/Upload");
-            messagesByCode.Add(328, (string)GetLookupValue(22584));
+            serviceNamesByCategory.Add(325, "Media/Upload");
+            serviceNamesByCategory.Add(328, (string)GetLookupValue(22584));
 
-            messagesByCode.Add(315, "Content");
+            serviceNamesByCategory.Add(315, "Content");
 
             // Authentication
-            messagesByCode.Add(101, "RemoteDevice/Register");
-            messagesByCode.Add(102, "RemoteDevice/Activation");
-            messagesByCode.Add(103, "RemoteDevice/Register/Anonymous");
-            messagesByCode.Add(104, "RemoteDevice/Activation/Anonymous");
-            messagesByCode.Add(120, "User/LogoutAll");
-            messagesByCode.Add(111, "RemoteDevice/Users");
+            serviceNamesByCategory.Add(101, "RemoteDevice/Register");
+            serviceNamesByCategory.Add(102, "RemoteDevice/Activation");
+            serviceNamesByCategory.Add(103, "RemoteDevice/Register/Anonymous");
+            serviceNamesByCategory.Add(104, "RemoteDevice/Activation/Anonymous");
+            serviceNamesByCategory.Add(120, "User/LogoutAll");
+            serviceNamesByCategory.Add(111, "RemoteDevice/Users");
 
             // Application
-            messagesByCode.Add(201, "Application/Login");
-            messagesByCode.Add(202, "Application/Logout");
-            messagesByCode.Add(203, "Application/Refresh");
-            messagesByCode.Add(204, "Application/Error/Send");
-            messagesByCode.Add(220, (string)GetLookupValue(23058));
+            serviceNamesByCategory.Add(201, "Application/Login");
+            serviceNamesByCategory.Add(202, "Application/Logout");
+            serviceNamesByCategory.Add(203, "Application/Refresh");
+            serviceNamesByCategory.Add(204, "Application/Error/Send");
+            serviceNamesByCategory.Add(220, (string)GetLookupValue(23058));
 
-            messagesByCode.Add(401, "Print/LetterHead");
-            messagesByCode.Add(406, "Print/GetEmail");
-            messagesByCode.Add(605, "Report/Data");
-            messagesByCode.Add(403, "Print/GetPDF");
-            messagesByCode.Add(606, "Report/Result");
+            serviceNamesByCategory.Add(401, "Print/LetterHead");
+            serviceNamesByCategory.Add(406, "Print/GetEmail");
+            serviceNamesByCategory.Add(605, "Report/Data");
+            serviceNamesByCategory.Add(403, "Print/GetPDF");
+            serviceNamesByCategory.Add(606, "Report/Result");
 
-            messagesByCode.Add(99999, "Debug/Trace");
-            messagesByCode.Add(99998, "Debug/Exception");
-            messagesByCode.Add(99997, "Debug/Echo");
-            messagesByCode.Add(8092, (string)GetLookupValue(23322));
-            messagesByCode.Add(99996, "Debug/DateTime");
+            serviceNamesByCategory.Add(99999, "Debug/Trace");
+            serviceNamesByCategory.Add(99998, "Debug/Exception");
+            serviceNamesByCategory.Add(99997, "Debug/Echo");
+            serviceNamesByCategory.Add(8092, (string)GetLookupValue(23322));
+            serviceNamesByCategory.Add(99996, "Debug/DateTime");
         }
     }
 }

@@ -193,8 +193,8 @@ namespace VelnoVik
             exportSplitButton.DropDownItems.Add(MenuItem("Script Dosyası Çalıştır...", ImportFromFile));
             mainToolStrip.Items.AddRange(new ToolStripItem[]
             {
-                MenuItem("Bağlantı Ayarları...", OnColorDialogOk),
-                MenuItem("Veritabanı Scripti Çalıştır", ValidateAndSubmit),
+                MenuItem("Bağlantı Ayarları...", EditConnectionAndRestart),
+                MenuItem("Veritabanı Scripti Çalıştır", RunDatabaseScript),
                 exportSplitButton,
                 MenuItem("URL Oluşturucu...", OpenUrlGeneratorSettings)
             });
@@ -206,7 +206,7 @@ namespace VelnoVik
             SetToolStripItemText(statusLabel2, "");
             statusBar.Items.AddRange(new ToolStripItem[] { statusCaption, statusLabel2 });
             statusTimer.Interval = 1000;
-            statusTimer.Tick += RefreshStatusTimestamp;
+            statusTimer.Tick += RefreshStatusCode;
             statusTimer.Enabled = true;
 
             // Ana sekmeler: başlıkları Header* renkleriyle kendisi çizer
@@ -258,7 +258,7 @@ namespace VelnoVik
             AddComboSelectedIndexChangedHandler(pageComboBox, new EventHandler(LoadPageTable));
             Cell(homeLayout, Caption(regionLabel = new Label(), "regionLabel", "Sayfa"), 0, 0);
             Cell(homeLayout, pageComboBox, 1, 0);
-            Cell(homeLayout, Command(new Button(), "nextButton", "İleri >", ApplyColumnFilters), 2, 0);
+            Cell(homeLayout, Command(new Button(), "nextButton", "İleri >", OpenPagePermissions), 2, 0);
             AddControlToCollection(GetControls(homeTab), homeLayout);
 
             // Adım 1: seçilen sayfanın kategori yetkileri (categoryCombo, Rapor Tanımları sekmesinde detailPanel'e taşınır)
@@ -267,7 +267,7 @@ namespace VelnoVik
             SetControlDock(categoryCombo, DockStyle.Fill);
             SetComboDropDownStyle(categoryCombo, ComboBoxStyle.DropDownList);
             SetListFormattingEnabled(categoryCombo, true);
-            AddComboSelectedIndexChangedHandler(categoryCombo, new EventHandler(OnSearchClick));
+            AddComboSelectedIndexChangedHandler(categoryCombo, new EventHandler(OnCategoryChanged));
             Init(searchTextBox, "searchTextBox", new Size(300, 25));
             SetControlDock(searchTextBox, DockStyle.Fill);
             Init(ColumnList, "ColumnList", new Size(300, 144));
@@ -292,7 +292,7 @@ namespace VelnoVik
                 "settings", "printer", "camera", "message", "phone", "home", "search", "sync", "logout"
             });
             // seçilen logo önce web sitesinden indirilir, sonra seçili renkle gösterilir ("Tümünü Getir" her birini seçer)
-            AddComboSelectedIndexChangedHandler(categoryCombo2, new EventHandler((sender, e) => FetchRecordsFromWeb()));
+            AddComboSelectedIndexChangedHandler(categoryCombo2, new EventHandler((sender, e) => FetchLogoFromWeb()));
             AddComboSelectedIndexChangedHandler(categoryCombo2, new EventHandler(RefreshLogoImage));
             Init(logoPictureBox, "logoPictureBox", new Size(96, 96));
             logoPictureBox.BorderStyle = BorderStyle.FixedSingle;
@@ -314,13 +314,13 @@ namespace VelnoVik
             Cell(headerPanel2, Command(pickColorButton, "pickColorButton", "Renk Seç...", PickColorAndApply), 2, 4);
             Cell(headerPanel2, Caption(exportLabel = new Label(), "exportLabel", "Logo"), 0, 5);
             Cell(headerPanel2, categoryCombo2, 1, 5);
-            Cell(headerPanel2, Command(new Button(), "fetchAllButton", "Tümünü Getir", PopulateCategoryCombo), 2, 5);
+            Cell(headerPanel2, Command(new Button(), "fetchAllButton", "Tümünü Getir", FetchAllLogos), 2, 5);
             Cell(headerPanel2, logoPictureBox, 1, 6);
             Cell(headerPanel2, VisibleCheckBox, 1, 7);
             Cell(headerPanel2, Buttons("permissionButtons",
                 Command(saveButton, "saveButton", "Kaydet", OnSaveClick),
-                Command(deleteButton, "deleteButton", "Sil", ExportPageRows),
-                Command(new Button(), "copyButton", "Diğer Sayfalara Kopyala...", ShowStatusTab),
+                Command(deleteButton, "deleteButton", "Sil", DeletePageRow),
+                Command(new Button(), "copyButton", "Diğer Sayfalara Kopyala...", ShowCopyStep),
                 Command(new Button(), "backButton", "< Geri", SelectPreviousTab)), 0, 8, 3);
             AddControlToCollection(GetControls(reportTab), headerPanel2);
 
@@ -331,18 +331,18 @@ namespace VelnoVik
                 Column(new DataGridViewTextBoxColumn(), "logoColumn", "Logo", 24004, 30F));
             mainGrid.ContextMenuStrip = gridContextMenu;
             mainGrid.CellClick += SaveCellEdit;
-            // SaveFormSettings: metni GetLookupValue(24762) olan öğe işaretler, öteki kaldırır; menünün sahibi ızgaraysa sayfa bayraklarını, değilse yetki listesini
+            // SetAllChecked: metni GetLookupValue(24762) olan öğe işaretler, öteki kaldırır; menünün sahibi ızgaraysa sayfa bayraklarını, değilse yetki listesini
             gridContextMenu.Items.AddRange(new ToolStripItem[]
             {
-                MenuItem(GetLookupValue(24762), SaveFormSettings),
-                MenuItem("Tümünü Kaldır", SaveFormSettings),
+                MenuItem(GetLookupValue(24762), SetAllChecked),
+                MenuItem("Tümünü Kaldır", SetAllChecked),
                 new ToolStripSeparator(),
-                MenuItem("Satırları Tabloya Ekle", SendFilteredRows)
+                MenuItem("Satırları Tabloya Ekle", InsertPageRows)
             });
             rowContextMenu.Items.AddRange(new ToolStripItem[]
             {
-                MenuItem(GetLookupValue(24762), SaveFormSettings),
-                MenuItem("Tümünü Kaldır", SaveFormSettings)
+                MenuItem(GetLookupValue(24762), SetAllChecked),
+                MenuItem("Tümünü Kaldır", SetAllChecked)
             });
 
             // Adım 2: yetkileri diğer sayfalara kopyalama (liste, süzme kutusuna göre)
@@ -354,7 +354,7 @@ namespace VelnoVik
             SetControlDock(filterPanel, DockStyle.Top);
             Init(filterBox, "filterBox", new Size(300, 25));
             SetControlLocation(filterBox, new Point(60, 3));
-            filterBox.TextChanged += MoveSelectedUsers;
+            filterBox.TextChanged += FilterPageList;
             Label filterLabel = Caption(new Label(), "filterLabel", "Süz:");
             SetControlDock(filterLabel, DockStyle.None);
             SetControlLocation(filterLabel, new Point(0, 2));
@@ -365,7 +365,7 @@ namespace VelnoVik
             SetControlDock(columnListBox, DockStyle.Fill);
             columnListBox.CheckOnClick = true;
             FlowLayoutPanel copyButtons = Buttons("copyButtons",
-                Command(new Button(), "applyCopyButton", "Seçili Sayfalara Kopyala", ImportPagesFromText),
+                Command(new Button(), "applyCopyButton", "Seçili Sayfalara Kopyala", CopyPermissionsToPages),
                 Command(new Button(), "copyBackButton", "< Geri", SelectPreviousTab));
             SetControlDock(copyButtons, DockStyle.Bottom);
             AddControlToCollection(GetControls(detailTab), columnListBox);
@@ -388,15 +388,15 @@ namespace VelnoVik
             Command(editButton, "editButton", "Tasarla", RunReportClick);
             SetControlName(editButton, GetLookupValue(29590));   // RunReportClick bu adla tasarımcıyı açar
             Cell(detailPanel, Buttons("reportButtons",
-                Command(new Button(), "reportSaveButton", "Kaydet", LoadGridData),
-                Command(new Button(), "reportDeleteButton", "Sil", ConfirmAndReloadUsers),
-                Command(new Button(), "unAuthUsersButton", "Yetkisiz Kullanıcılar...", LoadUnauthorizedUsers),
+                Command(new Button(), "reportSaveButton", "Kaydet", SaveReportDefinition),
+                Command(new Button(), "reportDeleteButton", "Sil", DeleteReportDefinition),
+                Command(new Button(), "unAuthUsersButton", "Yetkisiz Kullanıcılar...", ShowUnauthorizedUsers),
                 Command(printButton, "printButton", "Göster", RunReportClick),
                 editButton), 0, 2, 4);
             Grid(DataGrid, "DataGrid",
                 Column(nameColumn, "nameColumn", "Rapor Adı", 20152, 80F),
                 Column(activeColumn, "activeColumn", "Aktif", 25220, 20F));
-            DataGrid.CellClick += UserGridCellClick;
+            DataGrid.CellClick += ReportGridCellClick;
             AddControlToCollection(GetControls(secondTab), DataGrid);
             AddControlToCollection(GetControls(secondTab), detailPanel);
 
@@ -408,7 +408,7 @@ namespace VelnoVik
             Page(chartTab, "chartTab", "Bilgiler", 1);
             Page(logTab, "logTab", "Liste", 2);
             dataTabs.TabPages.AddRange(new TabPage[] { gridTab, chartTab, logTab });
-            FlowLayoutPanel optionButtons = Buttons("optionButtons", Command(applyButton, "applyButton", "Kaydet", BuildReportParameters));
+            FlowLayoutPanel optionButtons = Buttons("optionButtons", Command(applyButton, "applyButton", "Kaydet", SaveInstallSettings));
             SetControlDock(optionButtons, DockStyle.Bottom);
             optionButtons.FlowDirection = FlowDirection.RightToLeft;
             AddControlToCollection(GetControls(optionsTab), dataTabs);
@@ -484,7 +484,7 @@ namespace VelnoVik
             SetControlDock(topPanel, DockStyle.Top);
             Init(filePathTextBox, "filePathTextBox", new Size(320, 25));
             SetControlLocation(filePathTextBox, new Point(70, 4));
-            Command(addButton, "addButton", "Ekle", SearchRecords);
+            Command(addButton, "addButton", "Ekle", AddAppPage);
             SetControlLocation(addButton, new Point(396, 1));
             Label entryLabel = Caption(fileLabel = new Label(), "fileLabel", "Kayıt");
             SetControlDock(entryLabel, DockStyle.None);
@@ -494,7 +494,7 @@ namespace VelnoVik
             AddControlToCollection(GetControls(topPanel), addButton);
             AddControlToCollection(GetControls(topPanel), entryLabel);
             Grid(detailGrid, "detailGrid",
-                Column(idColumn, GetLookupValue(31824), "No", 31824, 10F),   // OnGridCellClick silinecek kaydı bu adla okur
+                Column(idColumn, GetLookupValue(31824), "No", 31824, 10F),   // DeleteAppPage silinecek kaydı bu adla okur
                 Column(messageColumn, "messageColumn", "Kayıt", 31808, 75F),
                 actionColumn);
             actionColumn.Name = "actionColumn";
@@ -502,7 +502,7 @@ namespace VelnoVik
             actionColumn.Text = "Sil";
             actionColumn.UseColumnTextForButtonValue = true;
             actionColumn.FillWeight = 15F;
-            detailGrid.CellClick += OnGridCellClick;
+            detailGrid.CellClick += DeleteAppPage;
             AddControlToCollection(GetControls(logTab), detailGrid);
             AddControlToCollection(GetControls(logTab), topPanel);
 

@@ -64,7 +64,7 @@ namespace VelnoVik
             return ((Stimulsoft.Report.Dictionary.StiVariable)param_0).Name;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetVariableName2(object param_0, object param_1)
+        internal static void SetRaportVariableName(object param_0, object param_1)
         {
             ((Form1.RaportVariables)param_0).Name = (string)param_1;
         }
@@ -74,7 +74,7 @@ namespace VelnoVik
             return ((Stimulsoft.Report.Dictionary.StiVariable)param_0).Alias;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetVariableAlias2(object param_0, object param_1)
+        internal static void SetRaportVariableAlias(object param_0, object param_1)
         {
             ((Form1.RaportVariables)param_0).Alias = (string)param_1;
         }

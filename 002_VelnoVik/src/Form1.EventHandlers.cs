@@ -12,21 +12,21 @@ namespace VelnoVik
 	public partial class Form1 : global::System.Windows.Forms.Form
 	{
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void UserGridCellClick(object sender, global::System.Windows.Forms.DataGridViewCellEventArgs e)
+		private void ReportGridCellClick(object sender, global::System.Windows.Forms.DataGridViewCellEventArgs e)
 		{
 			this.LockScreenHandle(this.dataService, this.Handle);
-			this.baseUrl = "";
+			this.reportLayout = "";
 			if (e.RowIndex > -1)
 			{
 				this.NameTextBox.Text = this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(20152)].ToString();
 				this.ActiveCheckBox.Checked = this.ConvertFieldToBool(this.dataService, this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(25220)]);
-				this.baseUrl = this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(29752)].ToString();
+				this.reportLayout = this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(29752)].ToString();
 			}
 			this.UnlockScreen(this.dataService);
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void ConfirmAndReloadUsers(object sender, global::System.EventArgs e)
+		private void DeleteReportDefinition(object sender, global::System.EventArgs e)
 		{
 			if (global::System.Windows.Forms.MessageBox.Show(string.Concat((string)this.GetLookupValue(29872), this.NameTextBox.Text, (string)this.GetLookupValue(15690)), (string)this.GetLookupValue(29938), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) == global::System.Windows.Forms.DialogResult.Yes)
 			{
@@ -49,7 +49,7 @@ namespace VelnoVik
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void PopulateCategoryCombo(object sender, global::System.EventArgs e)
+		private void FetchAllLogos(object sender, global::System.EventArgs e)
 		{
 			for (int i = 0; i < this.categoryCombo2.Items.Count; i++)
 			{
@@ -96,7 +96,7 @@ namespace VelnoVik
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void MoveSelectedUsers(object sender, global::System.EventArgs e)
+		private void FilterPageList(object sender, global::System.EventArgs e)
 		{
 			List<string> list = Enumerable.ToList<string>(Enumerable.Cast<string>(this.filterListBox.Items));
 			this.columnListBox.BeginUpdate();
@@ -121,7 +121,7 @@ namespace VelnoVik
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OnColorDialogOk(object sender, global::System.EventArgs e)
+		private void EditConnectionAndRestart(object sender, global::System.EventArgs e)
 		{
 			if (this.ShowConnectionDialog() == global::System.Windows.Forms.DialogResult.OK)
 			{
@@ -130,7 +130,7 @@ namespace VelnoVik
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void ValidateAndSubmit(object sender, global::System.EventArgs e)
+		private void RunDatabaseScript(object sender, global::System.EventArgs e)
 		{
 			string text = "";
 			text = (string)this.ConcatStrings(this.GetLookupValue(30086), this.GetNewLine());
@@ -156,7 +156,7 @@ namespace VelnoVik
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void RefreshStatusTimestamp(object sender, global::System.EventArgs e)
+		private void RefreshStatusCode(object sender, global::System.EventArgs e)
 		{
 			DateTime dateTime = DateTime.Now;
 			string text = dateTime.ToString((string)this.GetLookupValue(30688));
@@ -170,7 +170,7 @@ namespace VelnoVik
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void LoadUnauthorizedUsers(object sender, global::System.EventArgs e)
+		private void ShowUnauthorizedUsers(object sender, global::System.EventArgs e)
 		{
 			global::System.Data.DataTable sqlRows = (global::System.Data.DataTable)this.GetDataTableByName(this.dataService, this.ConcatThreeStrings(this.GetLookupValue(30724), this.NameTextBox.Text.Replace("'", "''"), this.GetLookupValue(84)));
 			try

@@ -10,13 +10,13 @@ namespace VelnoVik
 	public partial class Form1 : Form
 	{
         [MethodImpl(MethodImplOptions.NoInlining)]
-		private void ExportPageRows(object o, EventArgs p)
+		private void DeletePageRow(object o, EventArgs p)
 		{
 			if (GetDataRows(this.pageTable) == null)
 			{
 				return;
 			}
-			if (GetCollectionCount2(GetDataRows(this.pageTable)) <= 0)
+			if (GetDataCollectionCount(GetDataRows(this.pageTable)) <= 0)
 			{
 				return;
 			}
@@ -27,10 +27,10 @@ namespace VelnoVik
 			RemoveDataRowAt(GetDataRows(this.pageTable), GetBandIndex(GetGridCurrentRow(this.mainGrid)));
 			RunDatabaseCommand(this.dataService, ConcatStrings(GetLookupValue(24140), ConvertToInt(GetSelectedValue(this.pageComboBox)).ToString()), null);
 			ArrayList arrayList = new ArrayList();
-			for (int i = 0; i < GetCollectionCount2(GetDataRows(this.pageTable)); i++)
+			for (int i = 0; i < GetDataCollectionCount(GetDataRows(this.pageTable)); i++)
 			{
 				ClearArrayList(arrayList);
-				for (int j = 0; j < GetCollectionCount2(GetTableColumns(this.pageTable)); j++)
+				for (int j = 0; j < GetDataCollectionCount(GetTableColumns(this.pageTable)); j++)
 				{
 					if (IsTextDifferent(GetDataRowValue(GetDataRowAt(GetDataRows(this.pageTable), i), GetColumnName(GetColumnAt(GetTableColumns(this.pageTable), j))).ToString(), ""))
 					{
@@ -48,13 +48,13 @@ namespace VelnoVik
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-		private void SendFilteredRows(object o, EventArgs p)
+		private void InsertPageRows(object o, EventArgs p)
 		{
 			ArrayList arrayList = new ArrayList();
-			for (int i = 0; i < GetCollectionCount2(GetDataRows(this.pageTable)); i++)
+			for (int i = 0; i < GetDataCollectionCount(GetDataRows(this.pageTable)); i++)
 			{
 				ClearArrayList(arrayList);
-				for (int j = 0; j < GetCollectionCount2(GetTableColumns(this.pageTable)); j++)
+				for (int j = 0; j < GetDataCollectionCount(GetTableColumns(this.pageTable)); j++)
 				{
 					if (IsTextDifferent(GetDataRowValue(GetDataRowAt(GetDataRows(this.pageTable), i), GetColumnName(GetColumnAt(GetTableColumns(this.pageTable), j))).ToString(), ""))
 					{
@@ -109,7 +109,7 @@ namespace VelnoVik
 						if (ConvertFieldToInt(this.dataService, GetDataRowValue(GetDataRowAt(GetDataRows(this.pageTable), GetCellRowIndex(p)), GetLookupValue(20044))) == key)
 						{
 							this.SetListSelectedIndex(this.categoryCombo, i);
-							this.OnSearchClick(this.categoryCombo, p);
+							this.OnCategoryChanged(this.categoryCombo, p);
 							break;
 						}
 					}
@@ -128,7 +128,7 @@ namespace VelnoVik
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-		private void ApplyColumnFilters(object o, EventArgs p)
+		private void OpenPagePermissions(object o, EventArgs p)
 		{
 			if (!this.dataLoaded)
 			{
@@ -141,7 +141,7 @@ namespace VelnoVik
 				if (RecordExists(this.dataService, dataTable))
 				{
 					ClearListItems(GetCheckedListItems(this.columnListBox));
-					for (int i = 0; i < GetCollectionCount2(GetDataRows(dataTable)); i++)
+					for (int i = 0; i < GetDataCollectionCount(GetDataRows(dataTable)); i++)
 					{
 						AddListItem(GetCheckedListItems(this.columnListBox), ConcatThreeStrings(GetDataRowValue(GetDataRowAt(GetDataRows(dataTable), i), GetLookupValue(24604)).ToString(), GetLookupValue(226), GetDataRowValue(GetDataRowAt(GetDataRows(dataTable), i), GetLookupValue(24624)).ToString()));
 					}
@@ -153,7 +153,7 @@ namespace VelnoVik
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-		private void ShowStatusTab(object o, EventArgs p)
+		private void ShowCopyStep(object o, EventArgs p)
 		{
 			this.SetTabSelectedIndex(this.mainTabs, 2);
 			this.SetControlText(this.noteLabel, ConcatStrings(GetControlText(this.pageComboBox), GetLookupValue(24640)));
@@ -166,7 +166,7 @@ namespace VelnoVik
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-		private void ImportPagesFromText(object o, EventArgs p)
+		private void CopyPermissionsToPages(object o, EventArgs p)
 		{
 			for (int i = 0; i < GetListItemCount(GetCheckedListItems(this.columnListBox)); i++)
 			{
@@ -177,16 +177,16 @@ namespace VelnoVik
 					{
 						'='
 					}))[1]);
-					for (int j = 0; j < GetCollectionCount2(GetDataRows(dataTable)); j++)
+					for (int j = 0; j < GetDataCollectionCount(GetDataRows(dataTable)); j++)
 					{
 						SetDataRowValue(GetDataRowAt(GetDataRows(dataTable), j), GetLookupValue(24104), value);
 					}
 					RunDatabaseCommand(this.dataService, ConcatStrings(GetLookupValue(24140), ToInt32Value(value).ToString()), null);
 					ArrayList arrayList = new ArrayList();
-					for (int k = 0; k < GetCollectionCount2(GetDataRows(dataTable)); k++)
+					for (int k = 0; k < GetDataCollectionCount(GetDataRows(dataTable)); k++)
 					{
 						ClearArrayList(arrayList);
-						for (int m = 0; m < GetCollectionCount2(GetTableColumns(dataTable)); m++)
+						for (int m = 0; m < GetDataCollectionCount(GetTableColumns(dataTable)); m++)
 						{
 							if (IsTextDifferent(GetDataRowValue(GetDataRowAt(GetDataRows(dataTable), k), GetColumnName(GetColumnAt(GetTableColumns(dataTable), m))).ToString(), ""))
 							{

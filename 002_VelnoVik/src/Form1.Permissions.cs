@@ -9,7 +9,7 @@ namespace VelnoVik
 {
     public partial class Form1 : Form
     {
-        private void OnSearchClick(object o, EventArgs p)
+        private void OnCategoryChanged(object o, EventArgs p)
         {
             try
             {
@@ -35,14 +35,14 @@ namespace VelnoVik
                     }
                 }
 
-                string message = "";
-                messagesByCode.TryGetValue(GetKeyValueItemKey(settings), out message);
+                string serviceName = "";
+                serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(settings), out serviceName);
 
                 ClearListItems(GetCheckedListItems(ColumnList));
                 AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23620));
                 AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23632));
                 AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23642));
-                if (TextContains(message, GetLookupValue(23660)))
+                if (TextContains(serviceName, GetLookupValue(23660)))
                 {
                     AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23690));
                     AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23730));
@@ -93,7 +93,7 @@ namespace VelnoVik
                     SetCheckedListItem(ColumnList, 3, GetUserBuyPriceView(currentUser));
                 if (GetKeyValueItemKey(settings) == 401)
                     SetCheckedListItem(ColumnList, 3, GetUserActRemView(currentUser));
-                if (TextContains(message, GetLookupValue(23660)))
+                if (TextContains(serviceName, GetLookupValue(23660)))
                 {
                     SetCheckedListItem(ColumnList, 3, GetUserCanDiscount(currentUser));
                     SetCheckedListItem(ColumnList, 4, GetUserCanChangePrice(currentUser));
@@ -119,9 +119,9 @@ namespace VelnoVik
             if (GetControlTag(colorPanel) != null)
                 SetUserButtonHtmlColor(permissions, GetControlTag(colorPanel).ToString());
 
-            string page = "";
-            messagesByCode.TryGetValue(GetKeyValueItemKey(settings), out page);
-            if (TextContains(page, GetLookupValue(23660)))
+            string serviceName = "";
+            serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(settings), out serviceName);
+            if (TextContains(serviceName, GetLookupValue(23660)))
             {
                 SetUserCanDiscount(permissions, IsCheckedListItemChecked(ColumnList, 3));
                 SetUserCanChangePrice(permissions, IsCheckedListItemChecked(ColumnList, 4));
@@ -150,9 +150,9 @@ namespace VelnoVik
             SetDataRowValue(pageRow, GetLookupValue(20044), GetKeyValueItemKey(settings));
             SetDataRowValue(pageRow, GetLookupValue(24016), GetCheckBoxChecked(VisibleCheckBox));
             SetDataRowValue(pageRow, GetLookupValue(20152), GetControlText(searchTextBox));
-            string pageName = "";
-            messagesByCode.TryGetValue(GetKeyValueItemKey(settings), out pageName);
-            SetDataRowValue(pageRow, GetLookupValue(24120), pageName);
+            string serviceNameValue = "";
+            serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(settings), out serviceNameValue);
+            SetDataRowValue(pageRow, GetLookupValue(24120), serviceNameValue);
             SetDataRowValue(pageRow, GetLookupValue(24004), GetControlText(categoryCombo2));
             SetDataRowValue(pageRow, GetLookupValue(23972), SerializeToJson(permissions, Formatting.None));
 
@@ -164,10 +164,10 @@ namespace VelnoVik
             RunDatabaseCommand(dataService, ConcatStrings(GetLookupValue(24140), ConvertToInt(GetSelectedValue(pageComboBox)).ToString()), null);
 
             ArrayList parameters = new ArrayList();
-            for (int rowIndex = 0; rowIndex < GetCollectionCount2(GetDataRows(pageTable)); rowIndex++)
+            for (int rowIndex = 0; rowIndex < GetDataCollectionCount(GetDataRows(pageTable)); rowIndex++)
             {
                 ClearArrayList(parameters);
-                for (int columnIndex = 0; columnIndex < GetCollectionCount2(GetTableColumns(pageTable)); columnIndex++)
+                for (int columnIndex = 0; columnIndex < GetDataCollectionCount(GetTableColumns(pageTable)); columnIndex++)
                 {
                     if (IsTextDifferent(GetDataRowValue(GetDataRowAt(GetDataRows(pageTable), rowIndex), GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex))).ToString(), ""))
                         AddQueryParams(dataService, parameters, GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex)), GetDataRowValue(GetDataRowAt(GetDataRows(pageTable), rowIndex), GetColumnName(GetColumnAt(GetTableColumns(pageTable), columnIndex))));

@@ -204,7 +204,7 @@ namespace VelnoVik
             ((GlbLibSrv)o).AddParams((System.Collections.ArrayList)p, (string)v, w);
         }
 
-        internal static int GetCollectionCount2(object o)
+        internal static int GetDataCollectionCount(object o)
         {
             return ((System.Data.InternalDataCollectionBase)o).Count;
         }

@@ -7,7 +7,7 @@ namespace VelnoVik
 {
     public partial class Form1 : Form
     {
-        private void LoadGridData(object sender, EventArgs e)
+        private void SaveReportDefinition(object sender, EventArgs e)
         {
             ArrayList parameters;
             DataTable existingUser;
@@ -90,7 +90,7 @@ namespace VelnoVik
             return sifreliMetin;
         }
 
-        private string GetErrorMessage(int errorCode)
+        private string GetDocumentType(int errorCode)
         {
             string message = null;
             switch (errorCode)
@@ -152,7 +152,7 @@ namespace VelnoVik
             return message;
         }
 
-        private void BuildReportParameters(object sender, EventArgs e)
+        private void SaveInstallSettings(object sender, EventArgs e)
         {
             ArrayList parameters;
             parameters = new ArrayList();
@@ -197,7 +197,7 @@ namespace VelnoVik
             ShowMessageWithButtons(GetLookupValue(24950), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
         }
 
-        private void SaveFormSettings(object sender, EventArgs e)
+        private void SetAllChecked(object sender, EventArgs e)
         {
             ToolStripItem menuItem = null;
             System.Windows.Forms.Control sourceControl = null;
@@ -216,7 +216,7 @@ namespace VelnoVik
 
             if (sourceControl != null && AreStringsEqual(GetMemberName(sourceControl.GetType()), GetLookupValue(24786)))
             {
-                for (int rowIndex = 0; rowIndex < GetCollectionCount2(GetDataRows(pageTable)); rowIndex++)
+                for (int rowIndex = 0; rowIndex < GetDataCollectionCount(GetDataRows(pageTable)); rowIndex++)
                 {
                     var row = GetDataRowAt(GetDataRows(pageTable), rowIndex);
 

@@ -19,7 +19,7 @@ namespace VelnoVik
 				ShowMessage(GetLookupValue(25924));
 				return;
 			}
-			string documentType = GetErrorMessage(GetKeyValueItemKey(settings));
+			string documentType = GetDocumentType(GetKeyValueItemKey(settings));
 			string keyField = (string)GetLookupValue(8546);
 			if (AreStringsEqual(documentType, GetLookupValue(25394)))
 			{
@@ -30,9 +30,9 @@ namespace VelnoVik
 			SetCultureName(GetLookupValue(26030));
 			LoadLocalizationFile(GetLookupValue(26066));
 			StiReport stiReport = new StiReport();
-			if (IsTextDifferent(baseUrl, ""))
+			if (IsTextDifferent(reportLayout, ""))
 			{
-				LoadReportFromJson(stiReport, Base64Decode(baseUrl));
+				LoadReportFromJson(stiReport, Base64Decode(reportLayout));
 				ClearReportStates(stiReport);
 				SetReportCacheAllData(stiReport, false);
 			}

@@ -34,8 +34,8 @@ namespace VelnoVik
             {
                 object variable = GetVariableAt(variables, i);
                 RaportVariables item = new RaportVariables();
-                SetVariableName2(item, GetVariableName(variable));
-                SetVariableAlias2(item, GetVariableAlias(variable));
+                SetRaportVariableName(item, GetVariableName(variable));
+                SetRaportVariableAlias(item, GetVariableAlias(variable));
                 SetVariableTypeName(item, GetVariableType(variable).Name);
                 SetVariableValue(item, GetExpressionValue(variable));
                 object dialogInfo = GetVariableDialogInfo(variable);
@@ -61,9 +61,9 @@ namespace VelnoVik
                 reportvd.dataSources.Add(item);
             }
 
-            baseUrl = Base64Encode((string)ReportToJson(report));
+            reportLayout = Base64Encode((string)ReportToJson(report));
             RunDatabaseCommand(dataService, string.Concat(new string[] {
-                "UPDATE ", GetLookupValue(7568), " SET ", GetLookupValue(29752), " = '", baseUrl, "', ", GetLookupValue(20486), " = '",
+                "UPDATE ", GetLookupValue(7568), " SET ", GetLookupValue(29752), " = '", reportLayout, "', ", GetLookupValue(20486), " = '",
                 ((string)SerializeToJson(reportvd)).Replace("'", "''"), "' WHERE ", GetLookupValue(20044), " = ", GetKeyValueItemKey(settings).ToString(),
                 " AND ", GetLookupValue(20152), " = '", NameTextBox.Text.Replace("'", "''"), "'" }), null);
             userTable = (DataTable)GetDataTableByName(dataService, string.Concat(GetLookupValue(23466), GetKeyValueItemKey(settings).ToString(), GetLookupValue(25254)));

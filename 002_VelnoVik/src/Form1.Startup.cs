@@ -128,7 +128,7 @@ namespace VelnoVik
             detailGrid.AutoGenerateColumns = false;
             detailGrid.DataSource = detailTable;
 
-            InitializeMessages();
+            InitializeCategories();
         }
 
         private void AddTableColumns(int tableKey, int[,] columns)

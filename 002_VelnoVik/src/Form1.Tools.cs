@@ -125,7 +125,7 @@ namespace VelnoVik
 		private void HandlePlaceholderClick(object o, System.EventArgs p)
 		{
 		}
-		private void SearchRecords(object o, System.EventArgs p)
+		private void AddAppPage(object o, System.EventArgs p)
 		{
 			if (filePathTextBox.Text.Length == 0)
 				return;
@@ -148,7 +148,7 @@ namespace VelnoVik
 					tbl.Dispose();
 			}
 		}
-		private void OnGridCellClick(object o, DataGridViewCellEventArgs p)
+		private void DeleteAppPage(object o, DataGridViewCellEventArgs p)
 		{
 			if (p.RowIndex < 0)
 				return;

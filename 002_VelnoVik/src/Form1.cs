@@ -25,11 +25,11 @@ namespace VelnoVik
         private GlbLibSrv dataService = new GlbLibSrv();
         private UserAutModel currentUser;
         private bool dataLoaded;
-        private string baseUrl = "";
+        private string reportLayout = "";
         private DataTable pageTable;
         private DataTable userTable;
         private DataTable detailTable = new DataTable();
-        private Dictionary<int, string> messagesByCode = new Dictionary<int, string>();
+        private Dictionary<int, string> serviceNamesByCategory = new Dictionary<int, string>();
         private AppSettings settings;
         private int retryCount;
         private IContainer components;
@@ -192,7 +192,7 @@ namespace VelnoVik
             Obj.UnlockBits();
         }
 
-        private void FetchRecordsFromWeb()
+        private void FetchLogoFromWeb()
         {
             string bannerDirectory = GetStartupPath() + GetLookupValue(15792);
             if (!Directory.Exists(bannerDirectory)) {

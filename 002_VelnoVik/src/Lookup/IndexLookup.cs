@@ -8,7 +8,7 @@ namespace Lookup
         private static readonly Dictionary<int, string> Table = new Dictionary<int, string>
         {
             { 84, "'" }, // açılan tırnağı kapatır
-            { 226, " = " }, // kopyalama listesi öğesi: "sayfa adı = sayfa no" (ImportPagesFromText '=' ile böler)
+            { 226, " = " }, // kopyalama listesi öğesi: "sayfa adı = sayfa no" (CopyPermissionsToPages '=' ile böler)
             { 498, "BRNO" }, // belge no
             { 688, "0" },
             { 694, "0" },

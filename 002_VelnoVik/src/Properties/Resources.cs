@@ -47,7 +47,7 @@ namespace VelnoVik.Properties
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string GetResourceString()
         {
-            return ((string)(GetLocalizedString(GetResourceManager(), BoxInt(65510), resourceCulture)));
+            return ((string)(GetLocalizedString(GetResourceManager(), GetLookupString(65510), resourceCulture)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -69,7 +69,7 @@ namespace VelnoVik.Properties
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object BoxInt(int o)
+        internal static object GetLookupString(int o)
         {
             return Lookup.IndexLookup.GetString(o);
         }
