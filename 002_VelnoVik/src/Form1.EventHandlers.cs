@@ -18,9 +18,9 @@ namespace VelnoVik
 			this.reportLayout = "";
 			if (e.RowIndex > -1)
 			{
-				this.NameTextBox.Text = this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(20152)].ToString();
-				this.ActiveCheckBox.Checked = this.ConvertFieldToBool(this.dataService, this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(25220)]);
-				this.reportLayout = this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(29752)].ToString();
+				this.NameTextBox.Text = this.userTable.Rows[e.RowIndex][this.GetLookupValue(20152)].ToString();
+				this.ActiveCheckBox.Checked = this.ConvertFieldToBool(this.dataService, this.userTable.Rows[e.RowIndex][this.GetLookupValue(25220)]);
+				this.reportLayout = this.userTable.Rows[e.RowIndex][this.GetLookupValue(29752)].ToString();
 			}
 			this.UnlockScreen(this.dataService);
 		}
@@ -28,17 +28,17 @@ namespace VelnoVik
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void DeleteReportDefinition(object sender, global::System.EventArgs e)
 		{
-			if (global::System.Windows.Forms.MessageBox.Show(string.Concat((string)this.GetLookupValue(29872), this.NameTextBox.Text, (string)this.GetLookupValue(15690)), (string)this.GetLookupValue(29938), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) == global::System.Windows.Forms.DialogResult.Yes)
+			if (global::System.Windows.Forms.MessageBox.Show(string.Concat(this.GetLookupValue(29872), this.NameTextBox.Text, this.GetLookupValue(15690)), this.GetLookupValue(29938), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) == global::System.Windows.Forms.DialogResult.Yes)
 			{
 				this.RunDatabaseCommand(this.dataService, string.Concat(new string[]
 				{
-					(string)this.GetLookupValue(29950),
+					this.GetLookupValue(29950),
 					this.GetKeyValueItemKey(this.settings).ToString(),
-					(string)this.GetLookupValue(30028),
+					this.GetLookupValue(30028),
 					this.NameTextBox.Text.Replace("'", "''"),
-					(string)this.GetLookupValue(84)
+					this.GetLookupValue(84)
 				}), null);
-				this.userTable = (DataTable)this.GetDataTableByName(this.dataService, string.Concat((string)this.GetLookupValue(23466), this.GetKeyValueItemKey(this.settings).ToString(), (string)this.GetLookupValue(25254)));
+				this.userTable = (DataTable)this.GetDataTableByName(this.dataService, string.Concat(this.GetLookupValue(23466), this.GetKeyValueItemKey(this.settings).ToString(), this.GetLookupValue(25254)));
 				this.DataGrid.DataSource = this.userTable;
 			}
 		}
@@ -137,21 +137,21 @@ namespace VelnoVik
 			text = (string)this.ConcatThreeStrings(text, this.GetLookupValue(30142), this.GetNewLine());
 			text = (string)this.ConcatThreeStrings(text, this.GetLookupValue(30200), this.GetNewLine());
 			text = (string)this.ConcatStrings(text, this.GetResourceValue());
-			if (global::System.Windows.Forms.MessageBox.Show((string)this.GetLookupValue(30250), (string)this.GetLookupValue(30372), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) != global::System.Windows.Forms.DialogResult.Yes)
+			if (global::System.Windows.Forms.MessageBox.Show(this.GetLookupValue(30250), this.GetLookupValue(30372), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) != global::System.Windows.Forms.DialogResult.Yes)
 			{
 				return;
 			}
-			if (global::System.Windows.Forms.MessageBox.Show((string)this.GetLookupValue(30420), (string)this.GetLookupValue(30372), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) != global::System.Windows.Forms.DialogResult.Yes)
+			if (global::System.Windows.Forms.MessageBox.Show(this.GetLookupValue(30420), this.GetLookupValue(30372), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) != global::System.Windows.Forms.DialogResult.Yes)
 			{
 				return;
 			}
 			if (this.AreStringsEqual(this.RunDatabaseCommand(this.dataService, text, null), this.GetLookupValue(7472)))
 			{
-				global::System.Windows.Forms.MessageBox.Show((string)this.GetLookupValue(30564), (string)this.GetLookupValue(23452), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
+				global::System.Windows.Forms.MessageBox.Show(this.GetLookupValue(30564), this.GetLookupValue(23452), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
 			}
 			else
 			{
-				global::System.Windows.Forms.MessageBox.Show((string)this.GetLookupValue(30618), (string)this.GetLookupValue(23452), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Hand);
+				global::System.Windows.Forms.MessageBox.Show(this.GetLookupValue(30618), this.GetLookupValue(23452), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Hand);
 			}
 		}
 
@@ -159,13 +159,13 @@ namespace VelnoVik
 		private void RefreshStatusCode(object sender, global::System.EventArgs e)
 		{
 			DateTime dateTime = DateTime.Now;
-			string text = dateTime.ToString((string)this.GetLookupValue(30688));
+			string text = dateTime.ToString(this.GetLookupValue(30688));
 			dateTime = DateTime.Now;
-			string text2 = dateTime.ToString((string)this.GetLookupValue(30696));
+			string text2 = dateTime.ToString(this.GetLookupValue(30696));
 			dateTime = DateTime.Now;
-			string text3 = dateTime.ToString((string)this.GetLookupValue(30708));
+			string text3 = dateTime.ToString(this.GetLookupValue(30708));
 			dateTime = DateTime.Now;
-			double num = this.ParseDouble(this.ConcatFourStrings(text, text2, text3, dateTime.ToString((string)this.GetLookupValue(30716)))) / 8739.0;
+			double num = this.ParseDouble(this.ConcatFourStrings(text, text2, text3, dateTime.ToString(this.GetLookupValue(30716)))) / 8739.0;
 			this.statusLabel2.Text = this.RoundDouble(num, 0).ToString();
 		}
 
@@ -177,7 +177,7 @@ namespace VelnoVik
 			{
 				if (this.RecordExists(this.dataService, sqlRows))
 				{
-					string text = sqlRows.Rows[0][(string)this.GetLookupValue(30824)].ToString();
+					string text = sqlRows.Rows[0][this.GetLookupValue(30824)].ToString();
 					Form1.ModelUnAutUser modelUnAutUser = JsonConvert.DeserializeObject<Form1.ModelUnAutUser>(this.Base64Decode(text));
 					frmUnAutUsers frmUnAutUsers = new frmUnAutUsers();
 					try
@@ -227,7 +227,7 @@ namespace VelnoVik
 							}
 						}
 						string text3 = JsonConvert.SerializeObject(modelUnAutUser, Formatting.None);
-						this.RunDatabaseCommand(this.dataService, this.ConcatFourStrings(this.GetLookupValue(30848), this.Base64Encode(text3), this.GetLookupValue(30926), sqlRows.Rows[0][(string)this.GetLookupValue(30954)].ToString()), null);
+						this.RunDatabaseCommand(this.dataService, this.ConcatFourStrings(this.GetLookupValue(30848), this.Base64Encode(text3), this.GetLookupValue(30926), sqlRows.Rows[0][this.GetLookupValue(30954)].ToString()), null);
 					}
 					finally
 					{

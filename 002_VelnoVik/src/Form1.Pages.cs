@@ -92,11 +92,11 @@ namespace VelnoVik
 					SetDataRowValue(GetDataRowAt(GetDataRows(this.pageTable), GetCellRowIndex(p)), GetLookupValue(24016), flag);
 					RunDatabaseCommand(this.dataService, ConcatStringArray(new string[]
 					{
-						(string)GetLookupValue(24296),
+						GetLookupValue(24296),
 						(flag ? 1 : 0).ToString(),
-						(string)GetLookupValue(24364),
+						GetLookupValue(24364),
 						GetDataRowValue(GetDataRowAt(GetDataRows(this.pageTable), GetCellRowIndex(p)), GetLookupValue(24104)).ToString(),
-						(string)GetLookupValue(24398),
+						GetLookupValue(24398),
 						GetDataRowValue(GetDataRowAt(GetDataRows(this.pageTable), GetCellRowIndex(p)), GetLookupValue(20044)).ToString()
 					}), null);
 				}

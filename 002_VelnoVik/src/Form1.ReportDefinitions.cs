@@ -20,11 +20,11 @@ namespace VelnoVik
 
             existingUser = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[]
             {
-                (string)GetLookupValue(25090),
+                GetLookupValue(25090),
                 GetKeyValueItemKey(settings).ToString(),
-                (string)GetLookupValue(25176),
+                GetLookupValue(25176),
                 NameTextBox.Text.Replace("'", "''"),
-                (string)GetLookupValue(84)
+                GetLookupValue(84)
             }));
 
             try
@@ -41,11 +41,11 @@ namespace VelnoVik
                 {
                     UpdateTableRows(dataService, GetLookupValue(7568), parameters, ConcatStringArray(new string[]
                     {
-                        (string)GetLookupValue(25236),
+                        GetLookupValue(25236),
                         GetKeyValueItemKey(settings).ToString(),
-                        (string)GetLookupValue(25176),
+                        GetLookupValue(25176),
                         NameTextBox.Text.Replace("'", "''"),
-                        (string)GetLookupValue(84)
+                        GetLookupValue(84)
                     }));
                 }
                 else
@@ -99,51 +99,51 @@ namespace VelnoVik
                 case 104:
                 case 201:
                 case 204:
-                    message = (string)GetLookupValue(25318);
+                    message = GetLookupValue(25318);
                     break;
                 case 102:
                 case 120:
                 case 202:
                 case 220:
-                    message = (string)GetLookupValue(25282);
+                    message = GetLookupValue(25282);
                     break;
                 case 103:
                 case 203:
-                    message = (string)GetLookupValue(25302);
+                    message = GetLookupValue(25302);
                     break;
                 case 111:
-                    message = (string)GetLookupValue(25508);
+                    message = GetLookupValue(25508);
                     break;
                 case 301:
                 case 328:
-                    message = (string)GetLookupValue(14624);
+                    message = GetLookupValue(14624);
                     break;
                 case 302:
                 case 303:
-                    message = (string)GetLookupValue(25336);
+                    message = GetLookupValue(25336);
                     break;
                 case 304:
-                    message = (string)GetLookupValue(25364);
+                    message = GetLookupValue(25364);
                     break;
                 case 315:
-                    message = (string)GetLookupValue(25442);
+                    message = GetLookupValue(25442);
                     break;
                 case 325:
-                    message = (string)GetLookupValue(25394);
+                    message = GetLookupValue(25394);
                     break;
                 case 401:
-                    message = (string)GetLookupValue(7918);
+                    message = GetLookupValue(7918);
                     break;
                 case 403:
                 case 406:
-                    message = (string)GetLookupValue(25418);
+                    message = GetLookupValue(25418);
                     break;
                 case 605:
                 case 606:
-                    message = (string)GetLookupValue(25462);
+                    message = GetLookupValue(25462);
                     break;
                 case 99998:
-                    message = (string)GetLookupValue(25488);
+                    message = GetLookupValue(25488);
                     break;
                 default:
                     message = "";
@@ -224,11 +224,11 @@ namespace VelnoVik
 
                     RunDatabaseCommand(dataService, ConcatStringArray(new string[]
                     {
-                        (string)GetLookupValue(24296),
+                        GetLookupValue(24296),
                         (isChecked ? 1 : 0).ToString(),
-                        (string)GetLookupValue(24364),
+                        GetLookupValue(24364),
                         GetDataRowValue(row, GetLookupValue(24104)).ToString(),
-                        (string)GetLookupValue(24398),
+                        GetLookupValue(24398),
                         GetDataRowValue(row, GetLookupValue(20044)).ToString()
                     }), null);
                 }

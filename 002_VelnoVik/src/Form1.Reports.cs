@@ -20,10 +20,10 @@ namespace VelnoVik
 				return;
 			}
 			string documentType = GetDocumentType(GetKeyValueItemKey(settings));
-			string keyField = (string)GetLookupValue(8546);
+			string keyField = GetLookupValue(8546);
 			if (AreStringsEqual(documentType, GetLookupValue(25394)))
 			{
-				keyField = (string)GetLookupValue(26002);
+				keyField = GetLookupValue(26002);
 			}
 			SetLocalizationFile(GetLookupValue(26030));
 			SetLocalizationDirectory(GetLookupValue(26038));
@@ -39,9 +39,9 @@ namespace VelnoVik
 			DataSet dset = new DataSet();
 			if (IsTextDifferent(documentType, GetLookupValue(25488)) && IsTextDifferent(documentType, GetLookupValue(7918)) && IsTextDifferent(documentType, GetLookupValue(14624)) && IsTextDifferent(documentType, ""))
 			{
-				string recordValue = (string)GetLookupValue(688);
-				string relatedValue = (string)GetLookupValue(688);
-				DataTable dataTable = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[] { (string)GetLookupValue(26108), documentType, (string)GetLookupValue(26152), keyField, (string)GetLookupValue(26176) }));
+				string recordValue = GetLookupValue(688);
+				string relatedValue = GetLookupValue(688);
+				DataTable dataTable = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[] { GetLookupValue(26108), documentType, GetLookupValue(26152), keyField, GetLookupValue(26176) }));
 				SetTableName(dataTable, GetLookupValue(26190));
 				if (RecordExists(dataService, dataTable))
 				{
@@ -64,7 +64,7 @@ namespace VelnoVik
 					SetTableName(dataTable, GetLookupValue(26578));
 					AddDataTable(GetDataSetTables(dset), CopyTable(dataTable));
 				}
-				dataTable = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[] { (string)GetLookupValue(26596), documentType, (string)GetLookupValue(26752), keyField, (string)GetLookupValue(26778), recordValue }));
+				dataTable = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[] { GetLookupValue(26596), documentType, GetLookupValue(26752), keyField, GetLookupValue(26778), recordValue }));
 				SetTableName(dataTable, GetLookupValue(26786));
 				AddDataTable(GetDataSetTables(dset), CopyTable(dataTable));
 				if (IsTextDifferent(documentType, GetLookupValue(25364)) && IsTextDifferent(documentType, GetLookupValue(25394)) && IsTextDifferent(documentType, GetLookupValue(25462)))
@@ -87,7 +87,7 @@ namespace VelnoVik
 				}
 				if (IsTextDifferent(documentType, GetLookupValue(25418)) && IsTextDifferent(documentType, GetLookupValue(25462)) && IsTextDifferent(documentType, GetLookupValue(7918)))
 				{
-					dataTable = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[] { (string)GetLookupValue(27382), documentType, (string)GetLookupValue(26752), keyField, (string)GetLookupValue(7562), recordValue, (string)GetLookupValue(7804) }));
+					dataTable = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[] { GetLookupValue(27382), documentType, GetLookupValue(26752), keyField, GetLookupValue(7562), recordValue, GetLookupValue(7804) }));
 					SetTableName(dataTable, GetLookupValue(27500));
 					AddDataTable(GetDataSetTables(dset), CopyTable(dataTable));
 					dataTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(27516));
@@ -152,7 +152,7 @@ namespace VelnoVik
 			else
 			{
 				ClearCollection(GetDictionaryDatabases(GetReportDictionary(stiReport)));
-				AddDatabase(GetDictionaryDatabases(GetReportDictionary(stiReport)), new StiSqlDatabase((string)GetLookupValue(29298), dataService.strcon));
+				AddDatabase(GetDictionaryDatabases(GetReportDictionary(stiReport)), new StiSqlDatabase(GetLookupValue(29298), dataService.strcon));
 				StiVariable stiVariable = new StiVariable();
 				SetVariableAlias(stiVariable, GetLookupValue(29330));
 				SetVariableName(stiVariable, GetLookupValue(29352));

@@ -66,13 +66,13 @@ namespace VelnoVik
 
                 if (!CheckTableExists(dataService, GetLookupValue(17160)))
                 {
-                    query = (string)GetLookupValue(17184);
+                    query = GetLookupValue(17184);
                     RunDatabaseCommand(dataService, query, null);
                 }
 
                 if (!CheckTableExists(dataService, GetLookupValue(17474)))
                 {
-                    query = (string)GetLookupValue(17514);
+                    query = GetLookupValue(17514);
                     RunDatabaseCommand(dataService, query, null);
                 }
 
@@ -82,7 +82,7 @@ namespace VelnoVik
                 }
                 else
                 {
-                    query = (string)GetLookupValue(17700);
+                    query = GetLookupValue(17700);
                     RunDatabaseCommand(dataService, query, null);
                 }
 
@@ -92,7 +92,7 @@ namespace VelnoVik
                 }
                 else
                 {
-                    query = (string)GetLookupValue(19532);
+                    query = GetLookupValue(19532);
                     RunDatabaseCommand(dataService, query, null);
                 }
 
@@ -102,7 +102,7 @@ namespace VelnoVik
                 }
                 else
                 {
-                    query = (string)GetLookupValue(20192);
+                    query = GetLookupValue(20192);
                     RunDatabaseCommand(dataService, query, null);
                 }
 
@@ -114,7 +114,7 @@ namespace VelnoVik
                 }
                 else
                 {
-                    query = (string)GetLookupValue(20742);
+                    query = GetLookupValue(20742);
                     RunDatabaseCommand(dataService, query, null);
                 }
             }
@@ -145,7 +145,7 @@ namespace VelnoVik
 
             dlg = new DataConnectionDialog();
             dlg.DataSources.Add(DataSource.SqlDataSource);
-            dlg.Text = (string)GetLookupValue(21326);
+            dlg.Text = GetLookupValue(21326);
             dlg.ControlBox = true;
             dlg.Icon = Icon;
             SetAcceptButtonText(dlg, GetLookupValue(21396));

@@ -59,7 +59,7 @@ namespace VelnoVik
 
         private static string LookupString(int id)
         {
-            return (string)Lookup.IndexLookup.GetString(id);
+            return Lookup.IndexLookup.GetString(id);
         }
 
         private void cmdsaveset_Click(object sender, EventArgs e)
