@@ -111,19 +111,19 @@ namespace VelnoVik
             mainToolStrip = new ToolStrip();
             exportSplitButton = new ToolStripSplitButton();
             statusBar = new StatusStrip();
-            statusLabel2 = new ToolStripStatusLabel();
+            statusCodeLabel = new ToolStripStatusLabel();
             tabExtender = new TabControlExtender();
-            firstTab = new TabPage();
-            secondTab = new TabPage();
-            optionsTab = new TabPage();
+            permissionsTab = new TabPage();
+            reportDefinitionsTab = new TabPage();
+            settingsTab = new TabPage();
             mainSplitter = new SplitContainer();
             mainTabs = new TabControl();
-            homeTab = new TabPage();
-            reportTab = new TabPage();
-            detailTab = new TabPage();
+            pageStepTab = new TabPage();
+            permissionsStepTab = new TabPage();
+            copyStepTab = new TabPage();
             homeLayout = new TableLayoutPanel();
-            headerPanel2 = new TableLayoutPanel();
-            detailPanel = new TableLayoutPanel();
+            permissionsLayout = new TableLayoutPanel();
+            reportDefinitionLayout = new TableLayoutPanel();
             pageComboBox = new ComboBox();
             categoryCombo = new ComboBox();
             categoryCombo2 = new ComboBox();
@@ -137,53 +137,53 @@ namespace VelnoVik
             saveButton = new Button();
             deleteButton = new Button();
             mainGrid = new DataGridView();
-            descriptionColumn = new DataGridViewTextBoxColumn();
-            selectedColumn = new DataGridViewCheckBoxColumn();
-            idColumn = new DataGridViewTextBoxColumn();
+            categoryColumn = new DataGridViewTextBoxColumn();
+            visibleColumn = new DataGridViewCheckBoxColumn();
+            pageIdColumn = new DataGridViewTextBoxColumn();
             gridContextMenu = new ContextMenuStrip(components);
             rowContextMenu = new ContextMenuStrip(components);
             noteLabel = new Label();
             filterPanel = new Panel();
             filterBox = new TextBox();
-            columnListBox = new CheckedListBox();
+            pageListBox = new CheckedListBox();
             NameTextBox = new TextBox();
             ActiveCheckBox = new CheckBox();
-            printButton = new Button();
-            editButton = new Button();
+            showReportButton = new Button();
+            designButton = new Button();
             DataGrid = new DataGridView();
             nameColumn = new DataGridViewTextBoxColumn();
             activeColumn = new DataGridViewCheckBoxColumn();
-            dataTabs = new TabControl();
-            gridTab = new TabPage();
-            chartTab = new TabPage();
-            logTab = new TabPage();
+            settingsTabs = new TabControl();
+            generalTab = new TabPage();
+            infoTab = new TabPage();
+            appPagesTab = new TabPage();
             applyButton = new Button();
-            filePathTextBox = new TextBox();
-            addButton = new Button();
-            detailGrid = new DataGridView();
-            messageColumn = new DataGridViewTextBoxColumn();
-            actionColumn = new DataGridViewButtonColumn();
+            appPageTextBox = new TextBox();
+            addPageButton = new Button();
+            appPageGrid = new DataGridView();
+            pageNameColumn = new DataGridViewTextBoxColumn();
+            deleteColumn = new DataGridViewButtonColumn();
             Timer statusTimer = new Timer(components);
 
             SuspendControlLayout(mainToolStrip);
             SuspendControlLayout(statusBar);
             SuspendControlLayout(tabExtender);
-            SuspendControlLayout(firstTab);
-            SuspendControlLayout(secondTab);
-            SuspendControlLayout(optionsTab);
+            SuspendControlLayout(permissionsTab);
+            SuspendControlLayout(reportDefinitionsTab);
+            SuspendControlLayout(settingsTab);
             BeginComponentInit(mainSplitter);
             SuspendLayoutForControl(GetSplitPanel1(mainSplitter));
             SuspendLayoutForControl(GetSplitPanel2(mainSplitter));
             SuspendLayoutForControl(mainSplitter);
             SuspendControlLayout(mainTabs);
             SuspendControlLayout(homeLayout);
-            SuspendControlLayout(headerPanel2);
-            SuspendControlLayout(detailPanel);
-            SuspendControlLayout(dataTabs);
+            SuspendControlLayout(permissionsLayout);
+            SuspendControlLayout(reportDefinitionLayout);
+            SuspendControlLayout(settingsTabs);
             BeginComponentInit(logoPictureBox);
             BeginComponentInit(mainGrid);
             BeginComponentInit(DataGrid);
-            BeginComponentInit(detailGrid);
+            BeginComponentInit(appPageGrid);
             SuspendLayout();
 
             // Araç çubuğu: bağlantı, veritabanı scripti, dışa aktarma / script çalıştırma, URL oluşturucu
@@ -203,8 +203,8 @@ namespace VelnoVik
             SetControlName(statusBar, "statusBar");
             ToolStripStatusLabel statusCaption = new ToolStripStatusLabel();
             SetToolStripItemText(statusCaption, "Durum Kodu:");
-            SetToolStripItemText(statusLabel2, "");
-            statusBar.Items.AddRange(new ToolStripItem[] { statusCaption, statusLabel2 });
+            SetToolStripItemText(statusCodeLabel, "");
+            statusBar.Items.AddRange(new ToolStripItem[] { statusCaption, statusCodeLabel });
             statusTimer.Interval = 1000;
             statusTimer.Tick += RefreshStatusCode;
             statusTimer.Enabled = true;
@@ -222,10 +222,10 @@ namespace VelnoVik
             SetExtenderHeaderForeColor(tabExtender, GetWhiteColor());
             SetExtenderSelectedHeaderBackColor(tabExtender, CreateColorFromRgb(0, 122, 204));
             AddTabSelectedIndexChangedHandler(tabExtender, new EventHandler(LoadFormData));
-            Page(firstTab, "firstTab", "Sayfa Yetkileri", 0);
-            Page(secondTab, "secondTab", "Rapor Tanımları", 1);
-            Page(optionsTab, "optionsTab", "Ayarlar", 2);
-            tabExtender.TabPages.AddRange(new TabPage[] { firstTab, secondTab, optionsTab });
+            Page(permissionsTab, "permissionsTab", "Sayfa Yetkileri", 0);
+            Page(reportDefinitionsTab, "reportDefinitionsTab", "Rapor Tanımları", 1);
+            Page(settingsTab, "settingsTab", "Ayarlar", 2);
+            tabExtender.TabPages.AddRange(new TabPage[] { permissionsTab, reportDefinitionsTab, settingsTab });
 
             // --- Sekme 0: Sayfa Yetkileri ---
             SetControlName(mainSplitter, "mainSplitter");
@@ -235,7 +235,7 @@ namespace VelnoVik
             SetSplitPanel2Collapsed(mainSplitter, true);
             AddControlToCollection(GetControls(GetSplitPanel1(mainSplitter)), mainTabs);
             AddControlToCollection(GetControls(GetSplitPanel2(mainSplitter)), mainGrid);
-            AddControlToCollection(GetControls(firstTab), mainSplitter);
+            AddControlToCollection(GetControls(permissionsTab), mainSplitter);
 
             Init(mainTabs, "mainTabs", new Size(560, 590));
             SetControlDock(mainTabs, DockStyle.Fill);
@@ -244,10 +244,10 @@ namespace VelnoVik
             SetTabSizeMode(mainTabs, TabSizeMode.Fixed);
             SetTabMultiline(mainTabs, true);
             AddTabSelectedIndexChangedHandler(mainTabs, new EventHandler(UpdateSplitterState));
-            Page(homeTab, "homeTab", "Sayfa", 0);
-            Page(reportTab, "reportTab", "Yetkiler", 1);
-            Page(detailTab, "detailTab", "Kopyala", 2);
-            mainTabs.TabPages.AddRange(new TabPage[] { homeTab, reportTab, detailTab });
+            Page(pageStepTab, "pageStepTab", "Sayfa", 0);
+            Page(permissionsStepTab, "permissionsStepTab", "Yetkiler", 1);
+            Page(copyStepTab, "copyStepTab", "Kopyala", 2);
+            mainTabs.TabPages.AddRange(new TabPage[] { pageStepTab, permissionsStepTab, copyStepTab });
 
             // Adım 0: sayfa seçimi
             Table(homeLayout, "homeLayout", new float[] { 120F, 360F, -1F, 0F }, new float[] { 40F, 0F });
@@ -256,13 +256,13 @@ namespace VelnoVik
             SetComboDropDownStyle(pageComboBox, ComboBoxStyle.DropDownList);
             SetListFormattingEnabled(pageComboBox, true);
             AddComboSelectedIndexChangedHandler(pageComboBox, new EventHandler(LoadPageTable));
-            Cell(homeLayout, Caption(regionLabel = new Label(), "regionLabel", "Sayfa"), 0, 0);
+            Cell(homeLayout, Caption(pageLabel = new Label(), "pageLabel", "Sayfa"), 0, 0);
             Cell(homeLayout, pageComboBox, 1, 0);
             Cell(homeLayout, Command(new Button(), "nextButton", "İleri >", OpenPagePermissions), 2, 0);
-            AddControlToCollection(GetControls(homeTab), homeLayout);
+            AddControlToCollection(GetControls(pageStepTab), homeLayout);
 
-            // Adım 1: seçilen sayfanın kategori yetkileri (categoryCombo, Rapor Tanımları sekmesinde detailPanel'e taşınır)
-            Table(headerPanel2, "headerPanel2", new float[] { 120F, 0F, -1F }, new float[] { 36F, 32F, 150F, 32F, 36F, 36F, 104F, 30F, 42F, 0F });
+            // Adım 1: seçilen sayfanın kategori yetkileri (categoryCombo, Rapor Tanımları sekmesinde reportDefinitionLayout'e taşınır)
+            Table(permissionsLayout, "permissionsLayout", new float[] { 120F, 0F, -1F }, new float[] { 36F, 32F, 150F, 32F, 36F, 36F, 104F, 30F, 42F, 0F });
             Init(categoryCombo, "categoryCombo", new Size(300, 25));
             SetControlDock(categoryCombo, DockStyle.Fill);
             SetComboDropDownStyle(categoryCombo, ComboBoxStyle.DropDownList);
@@ -301,33 +301,33 @@ namespace VelnoVik
             AddControlClickHandler(logoPictureBox, new EventHandler(ToggleColorPreview));
             Init(VisibleCheckBox, "VisibleCheckBox", new Size(300, 24));
             SetControlText(VisibleCheckBox, "Sayfa uygulamada görünsün");
-            Cell(headerPanel2, Caption(reportTitleLabel = new Label(), "reportTitleLabel", "Kategori"), 0, 0);
-            Cell(headerPanel2, categoryCombo, 1, 0);
-            Cell(headerPanel2, Caption(periodLabel = new Label(), "periodLabel", "Görünen Ad"), 0, 1);
-            Cell(headerPanel2, searchTextBox, 1, 1);
-            Cell(headerPanel2, Caption(userLabel = new Label(), "userLabel", "Yetkiler"), 0, 2);
-            Cell(headerPanel2, ColumnList, 1, 2);
-            Cell(headerPanel2, Caption(pathLabel = new Label(), "pathLabel", "Klasör"), 0, 3);
-            Cell(headerPanel2, departmentComboBox, 1, 3);
-            Cell(headerPanel2, Caption(colorLabel = new Label(), "colorLabel", "Buton Rengi"), 0, 4);
-            Cell(headerPanel2, colorPanel, 1, 4);
-            Cell(headerPanel2, Command(pickColorButton, "pickColorButton", "Renk Seç...", PickColorAndApply), 2, 4);
-            Cell(headerPanel2, Caption(exportLabel = new Label(), "exportLabel", "Logo"), 0, 5);
-            Cell(headerPanel2, categoryCombo2, 1, 5);
-            Cell(headerPanel2, Command(new Button(), "fetchAllButton", "Tümünü Getir", FetchAllLogos), 2, 5);
-            Cell(headerPanel2, logoPictureBox, 1, 6);
-            Cell(headerPanel2, VisibleCheckBox, 1, 7);
-            Cell(headerPanel2, Buttons("permissionButtons",
+            Cell(permissionsLayout, Caption(categoryCaptionLabel = new Label(), "categoryCaptionLabel", "Kategori"), 0, 0);
+            Cell(permissionsLayout, categoryCombo, 1, 0);
+            Cell(permissionsLayout, Caption(displayNameLabel = new Label(), "displayNameLabel", "Görünen Ad"), 0, 1);
+            Cell(permissionsLayout, searchTextBox, 1, 1);
+            Cell(permissionsLayout, Caption(permissionsLabel = new Label(), "permissionsLabel", "Yetkiler"), 0, 2);
+            Cell(permissionsLayout, ColumnList, 1, 2);
+            Cell(permissionsLayout, Caption(folderLabel = new Label(), "folderLabel", "Klasör"), 0, 3);
+            Cell(permissionsLayout, departmentComboBox, 1, 3);
+            Cell(permissionsLayout, Caption(colorLabel = new Label(), "colorLabel", "Buton Rengi"), 0, 4);
+            Cell(permissionsLayout, colorPanel, 1, 4);
+            Cell(permissionsLayout, Command(pickColorButton, "pickColorButton", "Renk Seç...", PickColorAndApply), 2, 4);
+            Cell(permissionsLayout, Caption(logoLabel = new Label(), "logoLabel", "Logo"), 0, 5);
+            Cell(permissionsLayout, categoryCombo2, 1, 5);
+            Cell(permissionsLayout, Command(new Button(), "fetchAllButton", "Tümünü Getir", FetchAllLogos), 2, 5);
+            Cell(permissionsLayout, logoPictureBox, 1, 6);
+            Cell(permissionsLayout, VisibleCheckBox, 1, 7);
+            Cell(permissionsLayout, Buttons("permissionButtons",
                 Command(saveButton, "saveButton", "Kaydet", OnSaveClick),
                 Command(deleteButton, "deleteButton", "Sil", DeletePageRow),
                 Command(new Button(), "copyButton", "Diğer Sayfalara Kopyala...", ShowCopyStep),
                 Command(new Button(), "backButton", "< Geri", SelectPreviousTab)), 0, 8, 3);
-            AddControlToCollection(GetControls(reportTab), headerPanel2);
+            AddControlToCollection(GetControls(permissionsStepTab), permissionsLayout);
 
             // Sayfanın kategori satırları: 2. sütun (index 1) tıklanınca sayfanın görünürlüğü değişir, satır tıklanınca kategori seçilir
             Grid(mainGrid, "mainGrid",
-                Column(descriptionColumn, "descriptionColumn", "Kategori", 20152, 60F),
-                Column(selectedColumn, "selectedColumn", "Görünür", 24016, 20F),
+                Column(categoryColumn, "categoryColumn", "Kategori", 20152, 60F),
+                Column(visibleColumn, "visibleColumn", "Görünür", 24016, 20F),
                 Column(new DataGridViewTextBoxColumn(), "logoColumn", "Logo", 24004, 30F));
             mainGrid.ContextMenuStrip = gridContextMenu;
             mainGrid.CellClick += SaveCellEdit;
@@ -361,66 +361,66 @@ namespace VelnoVik
             SetControlSize(filterLabel, new Size(56, 26));
             AddControlToCollection(GetControls(filterPanel), filterBox);
             AddControlToCollection(GetControls(filterPanel), filterLabel);
-            Init(columnListBox, "columnListBox", new Size(540, 400));
-            SetControlDock(columnListBox, DockStyle.Fill);
-            columnListBox.CheckOnClick = true;
+            Init(pageListBox, "pageListBox", new Size(540, 400));
+            SetControlDock(pageListBox, DockStyle.Fill);
+            pageListBox.CheckOnClick = true;
             FlowLayoutPanel copyButtons = Buttons("copyButtons",
                 Command(new Button(), "applyCopyButton", "Seçili Sayfalara Kopyala", CopyPermissionsToPages),
                 Command(new Button(), "copyBackButton", "< Geri", SelectPreviousTab));
             SetControlDock(copyButtons, DockStyle.Bottom);
-            AddControlToCollection(GetControls(detailTab), columnListBox);
-            AddControlToCollection(GetControls(detailTab), filterPanel);
-            AddControlToCollection(GetControls(detailTab), noteLabel);
-            AddControlToCollection(GetControls(detailTab), copyButtons);
+            AddControlToCollection(GetControls(copyStepTab), pageListBox);
+            AddControlToCollection(GetControls(copyStepTab), filterPanel);
+            AddControlToCollection(GetControls(copyStepTab), noteLabel);
+            AddControlToCollection(GetControls(copyStepTab), copyButtons);
 
             // --- Sekme 1: Rapor Tanımları (kategori başına) ---
-            Table(detailPanel, "detailPanel", new float[] { 120F, 400F, -1F, 0F }, new float[] { 36F, 34F, 42F });
-            SetControlDock(detailPanel, DockStyle.Top);
-            SetControlSize(detailPanel, new Size(1080, 114));
+            Table(reportDefinitionLayout, "reportDefinitionLayout", new float[] { 120F, 400F, -1F, 0F }, new float[] { 36F, 34F, 42F });
+            SetControlDock(reportDefinitionLayout, DockStyle.Top);
+            SetControlSize(reportDefinitionLayout, new Size(1080, 114));
             Init(NameTextBox, "NameTextBox", new Size(300, 25));
             SetControlDock(NameTextBox, DockStyle.Fill);
             Init(ActiveCheckBox, "ActiveCheckBox", new Size(90, 24));
             SetControlText(ActiveCheckBox, "Aktif");
-            Cell(detailPanel, Caption(new Label(), "categoryLabel", "Kategori"), 0, 0);
-            Cell(detailPanel, Caption(nameLabel = new Label(), "nameLabel", "Rapor Adı"), 0, 1);
-            Cell(detailPanel, NameTextBox, 1, 1);
-            Cell(detailPanel, ActiveCheckBox, 2, 1);
-            Command(editButton, "editButton", "Tasarla", RunReportClick);
-            SetControlName(editButton, GetLookupValue(29590));   // RunReportClick bu adla tasarımcıyı açar
-            Cell(detailPanel, Buttons("reportButtons",
+            Cell(reportDefinitionLayout, Caption(new Label(), "categoryLabel", "Kategori"), 0, 0);
+            Cell(reportDefinitionLayout, Caption(nameLabel = new Label(), "nameLabel", "Rapor Adı"), 0, 1);
+            Cell(reportDefinitionLayout, NameTextBox, 1, 1);
+            Cell(reportDefinitionLayout, ActiveCheckBox, 2, 1);
+            Command(designButton, "designButton", "Tasarla", RunReportClick);
+            SetControlName(designButton, GetLookupValue(29590));   // RunReportClick bu adla tasarımcıyı açar
+            Cell(reportDefinitionLayout, Buttons("reportButtons",
                 Command(new Button(), "reportSaveButton", "Kaydet", SaveReportDefinition),
                 Command(new Button(), "reportDeleteButton", "Sil", DeleteReportDefinition),
                 Command(new Button(), "unAuthUsersButton", "Yetkisiz Kullanıcılar...", ShowUnauthorizedUsers),
-                Command(printButton, "printButton", "Göster", RunReportClick),
-                editButton), 0, 2, 4);
+                Command(showReportButton, "showReportButton", "Göster", RunReportClick),
+                designButton), 0, 2, 4);
             Grid(DataGrid, "DataGrid",
                 Column(nameColumn, "nameColumn", "Rapor Adı", 20152, 80F),
                 Column(activeColumn, "activeColumn", "Aktif", 25220, 20F));
             DataGrid.CellClick += ReportGridCellClick;
-            AddControlToCollection(GetControls(secondTab), DataGrid);
-            AddControlToCollection(GetControls(secondTab), detailPanel);
+            AddControlToCollection(GetControls(reportDefinitionsTab), DataGrid);
+            AddControlToCollection(GetControls(reportDefinitionsTab), reportDefinitionLayout);
 
             // --- Sekme 2: Ayarlar (kurulum parametreleri, başlık, ayrıntı listesi) ---
-            Init(dataTabs, "dataTabs", new Size(1080, 540));
-            SetControlDock(dataTabs, DockStyle.Fill);
-            AddTabSelectedIndexChangedHandler(dataTabs, new EventHandler(UpdateButtonState));
-            Page(gridTab, "gridTab", "Genel", 0);
-            Page(chartTab, "chartTab", "Bilgiler", 1);
-            Page(logTab, "logTab", "Liste", 2);
-            dataTabs.TabPages.AddRange(new TabPage[] { gridTab, chartTab, logTab });
+            Init(settingsTabs, "settingsTabs", new Size(1080, 540));
+            SetControlDock(settingsTabs, DockStyle.Fill);
+            AddTabSelectedIndexChangedHandler(settingsTabs, new EventHandler(UpdateButtonState));
+            Page(generalTab, "generalTab", "Genel", 0);
+            Page(infoTab, "infoTab", "Bilgiler", 1);
+            Page(appPagesTab, "appPagesTab", "Liste", 2);
+            settingsTabs.TabPages.AddRange(new TabPage[] { generalTab, infoTab, appPagesTab });
             FlowLayoutPanel optionButtons = Buttons("optionButtons", Command(applyButton, "applyButton", "Kaydet", SaveInstallSettings));
             SetControlDock(optionButtons, DockStyle.Bottom);
             optionButtons.FlowDirection = FlowDirection.RightToLeft;
-            AddControlToCollection(GetControls(optionsTab), dataTabs);
-            AddControlToCollection(GetControls(optionsTab), optionButtons);
+            AddControlToCollection(GetControls(settingsTab), settingsTabs);
+            AddControlToCollection(GetControls(settingsTab), optionButtons);
 
             Label titleCaption = Caption(titleLabel = new Label(), "titleLabel", "Program Başlığı");
             SetControlDock(titleCaption, DockStyle.None);
             SetControlLocation(titleCaption, new Point(16, 16));
             Init(TitleTextBox = new TextBox(), "TitleTextBox", new Size(480, 25));
             SetControlLocation(TitleTextBox, new Point(140, 16));
-            AddControlToCollection(GetControls(gridTab), titleCaption);
-            AddControlToCollection(GetControls(gridTab), TitleTextBox);
+            AddControlToCollection(GetControls(generalTab), titleCaption);
+            AddControlToCollection(GetControls(generalTab), TitleTextBox);
             var flags = new (CheckBox box, string name, string text)[]
             {
                 (SummaryCheckBox = new CheckBox(), nameof(SummaryCheckBox), "Özet"),
@@ -444,7 +444,7 @@ namespace VelnoVik
                 Init(flags[i].box, flags[i].name, new Size(220, 24));
                 SetControlText(flags[i].box, flags[i].text);
                 SetControlLocation(flags[i].box, new Point(16 + i / 5 * 240, 60 + i % 5 * 32));
-                AddControlToCollection(GetControls(gridTab), flags[i].box);
+                AddControlToCollection(GetControls(generalTab), flags[i].box);
             }
 
             Init(TypeComboBox = new ComboBox(), nameof(TypeComboBox), new Size(260, 25));
@@ -475,36 +475,36 @@ namespace VelnoVik
                 SetControlLocation(label, at);
                 Init(fields[i].box, fields[i].name, new Size(260, 25));
                 SetControlLocation(fields[i].box, new Point(at.X + 124, at.Y));
-                AddControlToCollection(GetControls(chartTab), label);
-                AddControlToCollection(GetControls(chartTab), fields[i].box);
+                AddControlToCollection(GetControls(infoTab), label);
+                AddControlToCollection(GetControls(infoTab), fields[i].box);
             }
 
             // Ayrıntı listesi: kayıt eklenir, "Sil"e (satıra) tıklanınca silinir
             Init(topPanel = new Panel(), "topPanel", new Size(1060, 36));
             SetControlDock(topPanel, DockStyle.Top);
-            Init(filePathTextBox, "filePathTextBox", new Size(320, 25));
-            SetControlLocation(filePathTextBox, new Point(70, 4));
-            Command(addButton, "addButton", "Ekle", AddAppPage);
-            SetControlLocation(addButton, new Point(396, 1));
-            Label entryLabel = Caption(fileLabel = new Label(), "fileLabel", "Kayıt");
+            Init(appPageTextBox, "appPageTextBox", new Size(320, 25));
+            SetControlLocation(appPageTextBox, new Point(70, 4));
+            Command(addPageButton, "addPageButton", "Ekle", AddAppPage);
+            SetControlLocation(addPageButton, new Point(396, 1));
+            Label entryLabel = Caption(appPageLabel = new Label(), "appPageLabel", "Kayıt");
             SetControlDock(entryLabel, DockStyle.None);
             SetControlLocation(entryLabel, new Point(0, 3));
             SetControlSize(entryLabel, new Size(64, 26));
-            AddControlToCollection(GetControls(topPanel), filePathTextBox);
-            AddControlToCollection(GetControls(topPanel), addButton);
+            AddControlToCollection(GetControls(topPanel), appPageTextBox);
+            AddControlToCollection(GetControls(topPanel), addPageButton);
             AddControlToCollection(GetControls(topPanel), entryLabel);
-            Grid(detailGrid, "detailGrid",
-                Column(idColumn, GetLookupValue(31824), "No", 31824, 10F),   // DeleteAppPage silinecek kaydı bu adla okur
-                Column(messageColumn, "messageColumn", "Kayıt", 31808, 75F),
-                actionColumn);
-            actionColumn.Name = "actionColumn";
-            actionColumn.HeaderText = "Sil";
-            actionColumn.Text = "Sil";
-            actionColumn.UseColumnTextForButtonValue = true;
-            actionColumn.FillWeight = 15F;
-            detailGrid.CellClick += DeleteAppPage;
-            AddControlToCollection(GetControls(logTab), detailGrid);
-            AddControlToCollection(GetControls(logTab), topPanel);
+            Grid(appPageGrid, "appPageGrid",
+                Column(pageIdColumn, GetLookupValue(31824), "No", 31824, 10F),   // DeleteAppPage silinecek kaydı bu adla okur
+                Column(pageNameColumn, "pageNameColumn", "Kayıt", 31808, 75F),
+                deleteColumn);
+            deleteColumn.Name = "deleteColumn";
+            deleteColumn.HeaderText = "Sil";
+            deleteColumn.Text = "Sil";
+            deleteColumn.UseColumnTextForButtonValue = true;
+            deleteColumn.FillWeight = 15F;
+            appPageGrid.CellClick += DeleteAppPage;
+            AddControlToCollection(GetControls(appPagesTab), appPageGrid);
+            AddControlToCollection(GetControls(appPagesTab), topPanel);
 
             // Form
             SetControlName(this, "Form1");
@@ -519,22 +519,22 @@ namespace VelnoVik
             Load += HandleFormLoad;
             Shown += MarkDataLoaded;
 
-            ((ISupportInitialize)detailGrid).EndInit();
+            ((ISupportInitialize)appPageGrid).EndInit();
             ((ISupportInitialize)DataGrid).EndInit();
             ((ISupportInitialize)mainGrid).EndInit();
             ((ISupportInitialize)logoPictureBox).EndInit();
-            dataTabs.ResumeLayout(false);
-            detailPanel.ResumeLayout(false);
-            headerPanel2.ResumeLayout(false);
+            settingsTabs.ResumeLayout(false);
+            reportDefinitionLayout.ResumeLayout(false);
+            permissionsLayout.ResumeLayout(false);
             homeLayout.ResumeLayout(false);
             mainTabs.ResumeLayout(false);
             mainSplitter.Panel1.ResumeLayout(false);
             mainSplitter.Panel2.ResumeLayout(false);
             ((ISupportInitialize)mainSplitter).EndInit();
             mainSplitter.ResumeLayout(false);
-            optionsTab.ResumeLayout(false);
-            secondTab.ResumeLayout(false);
-            firstTab.ResumeLayout(false);
+            settingsTab.ResumeLayout(false);
+            reportDefinitionsTab.ResumeLayout(false);
+            permissionsTab.ResumeLayout(false);
             tabExtender.ResumeLayout(false);
             statusBar.ResumeLayout(false);
             statusBar.PerformLayout();

@@ -99,13 +99,13 @@ namespace VelnoVik
 		private void FilterPageList(object sender, global::System.EventArgs e)
 		{
 			List<string> list = Enumerable.ToList<string>(Enumerable.Cast<string>(this.filterListBox.Items));
-			this.columnListBox.BeginUpdate();
-			this.columnListBox.Items.Clear();
+			this.pageListBox.BeginUpdate();
+			this.pageListBox.Items.Clear();
 			if (string.IsNullOrEmpty(this.filterBox.Text))
 			{
-				this.columnListBox.Items.Clear();
+				this.pageListBox.Items.Clear();
 				object[] array = Enumerable.ToList<string>(Enumerable.Cast<string>(this.filterListBox.Items)).ToArray();
-				this.columnListBox.Items.AddRange(array);
+				this.pageListBox.Items.AddRange(array);
 			}
 			else
 			{
@@ -113,11 +113,11 @@ namespace VelnoVik
 				{
 					if (this.TextContains(key, this.filterBox.Text))
 					{
-						this.columnListBox.Items.Add(key);
+						this.pageListBox.Items.Add(key);
 					}
 				}
 			}
-			this.columnListBox.EndUpdate();
+			this.pageListBox.EndUpdate();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -166,7 +166,7 @@ namespace VelnoVik
 			string text3 = dateTime.ToString(this.GetLookupValue(30708));
 			dateTime = DateTime.Now;
 			double num = this.ParseDouble(this.ConcatFourStrings(text, text2, text3, dateTime.ToString(this.GetLookupValue(30716)))) / 8739.0;
-			this.statusLabel2.Text = this.RoundDouble(num, 0).ToString();
+			this.statusCodeLabel.Text = this.RoundDouble(num, 0).ToString();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

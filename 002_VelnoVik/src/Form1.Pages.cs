@@ -140,16 +140,16 @@ namespace VelnoVik
 			{
 				if (RecordExists(this.dataService, dataTable))
 				{
-					ClearListItems(GetCheckedListItems(this.columnListBox));
+					ClearListItems(GetCheckedListItems(this.pageListBox));
 					for (int i = 0; i < GetDataCollectionCount(GetDataRows(dataTable)); i++)
 					{
-						AddListItem(GetCheckedListItems(this.columnListBox), ConcatThreeStrings(GetDataRowValue(GetDataRowAt(GetDataRows(dataTable), i), GetLookupValue(24604)).ToString(), GetLookupValue(226), GetDataRowValue(GetDataRowAt(GetDataRows(dataTable), i), GetLookupValue(24624)).ToString()));
+						AddListItem(GetCheckedListItems(this.pageListBox), ConcatThreeStrings(GetDataRowValue(GetDataRowAt(GetDataRows(dataTable), i), GetLookupValue(24604)).ToString(), GetLookupValue(226), GetDataRowValue(GetDataRowAt(GetDataRows(dataTable), i), GetLookupValue(24624)).ToString()));
 					}
 				}
 			}
 			this.SetTabSelectedIndex(this.mainTabs, 1);
 			ClearListItems(GetCheckedListItems(this.filterListBox));
-			AddListItems(GetCheckedListItems(this.filterListBox), ToStringArray(((IEnumerable)GetCheckedListItems(this.columnListBox)).Cast<string>().ToList()));
+			AddListItems(GetCheckedListItems(this.filterListBox), ToStringArray(((IEnumerable)GetCheckedListItems(this.pageListBox)).Cast<string>().ToList()));
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -168,12 +168,12 @@ namespace VelnoVik
         [MethodImpl(MethodImplOptions.NoInlining)]
 		private void CopyPermissionsToPages(object o, EventArgs p)
 		{
-			for (int i = 0; i < GetListItemCount(GetCheckedListItems(this.columnListBox)); i++)
+			for (int i = 0; i < GetListItemCount(GetCheckedListItems(this.pageListBox)); i++)
 			{
-				if (IsCheckedListItemChecked(this.columnListBox, i))
+				if (IsCheckedListItemChecked(this.pageListBox, i))
 				{
 					DataTable dataTable = this.pageTable.Copy();
-					string value = (string)TrimString(((object[])SplitText(GetListItemText(this.columnListBox, GetListItemAt(GetCheckedListItems(this.columnListBox), i)), new char[]
+					string value = (string)TrimString(((object[])SplitText(GetListItemText(this.pageListBox, GetListItemAt(GetCheckedListItems(this.pageListBox), i)), new char[]
 					{
 						'='
 					}))[1]);

@@ -66,13 +66,13 @@ namespace VelnoVik
 
             if (GetSelectedTabIndex(tabExtender) == 1)
             {
-                SetControlParent(categoryCombo, detailPanel);
+                SetControlParent(categoryCombo, reportDefinitionLayout);
                 SetListSelectedIndex(categoryCombo, 0);
             }
 
             if (GetSelectedTabIndex(tabExtender) == 0)
             {
-                SetControlParent(categoryCombo, headerPanel2);
+                SetControlParent(categoryCombo, permissionsLayout);
                 SetListSelectedIndex(categoryCombo, 0);
             }
         }

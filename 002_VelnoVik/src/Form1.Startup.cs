@@ -125,8 +125,8 @@ namespace VelnoVik
 
             mainGrid.AutoGenerateColumns = false;
             mainGrid.DataSource = pageTable;
-            detailGrid.AutoGenerateColumns = false;
-            detailGrid.DataSource = detailTable;
+            appPageGrid.AutoGenerateColumns = false;
+            appPageGrid.DataSource = detailTable;
 
             InitializeCategories();
         }

@@ -127,20 +127,20 @@ namespace VelnoVik
 		}
 		private void AddAppPage(object o, System.EventArgs p)
 		{
-			if (filePathTextBox.Text.Length == 0)
+			if (appPageTextBox.Text.Length == 0)
 				return;
 			ArrayList pageParams = new ArrayList();
-			AddQueryParams(dataService, pageParams, GetLookupValue(31808), filePathTextBox.Text);
+			AddQueryParams(dataService, pageParams, GetLookupValue(31808), appPageTextBox.Text);
 			DataTable tbl = dataService.GetDataTableParam(GetLookupValue(31708), pageParams);
 			try
 			{
 				ArrayList parameters = new ArrayList();
-				AddQueryParams(dataService, parameters, GetLookupValue(31808), filePathTextBox.Text);
+				AddQueryParams(dataService, parameters, GetLookupValue(31808), appPageTextBox.Text);
 				if (RecordExists(dataService, tbl))
 					return;
 				InsertTableRows(dataService, GetLookupValue(17474), parameters);
 				detailTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(21224));
-				detailGrid.DataSource = detailTable;
+				appPageGrid.DataSource = detailTable;
 			}
 			finally
 			{
@@ -152,16 +152,16 @@ namespace VelnoVik
 		{
 			if (p.RowIndex < 0)
 				return;
-			string code = detailGrid.Rows[p.RowIndex].Cells[GetLookupValue(31824)].Value.ToString();
+			string code = appPageGrid.Rows[p.RowIndex].Cells[GetLookupValue(31824)].Value.ToString();
 			ArrayList parameters = new ArrayList();
 			AddQueryParams(dataService, parameters, GetLookupValue(30954), code);
 			RunDatabaseCommand(dataService, GetLookupValue(31844), parameters);
 			detailTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(21224));
-			detailGrid.DataSource = detailTable;
+			appPageGrid.DataSource = detailTable;
 		}
 		private void UpdateButtonState(object o, System.EventArgs p)
 		{
-			applyButton.Visible = !(dataTabs.SelectedIndex == 2);
+			applyButton.Visible = !(settingsTabs.SelectedIndex == 2);
 		}
 		private void OnFormLoadPlaceholder(object o, System.EventArgs p)
 		{

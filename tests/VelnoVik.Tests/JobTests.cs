@@ -184,7 +184,7 @@ public class JobTests
             OpenPage(ui, "Satış");
             ui.Click("copyButton");
             Assert.Equal("Satış sayfasının yetkilerinin kopyalanacağı sayfaları seçin.", ui.Find<Label>("noteLabel").Text);
-            CheckedListBox pages = ui.Find<CheckedListBox>("columnListBox");
+            CheckedListBox pages = ui.Find<CheckedListBox>("pageListBox");
             Assert.Equal(new[] { "Cari = 3", "Stok = 2", "Stok Sayım = 4" }, pages.Items.Cast<string>());
             TextBox filter = ui.Find<TextBox>("filterBox");
             filter.Text = "Stok";
@@ -330,7 +330,7 @@ public class JobTests
             DataGridView grid = ui.Find<DataGridView>("DataGrid");
             Ui.CellClick(grid, 0, 0);
 
-            ui.Click("printButton");
+            ui.Click("showReportButton");
             Form viewer = Viewer();
             Assert.Equal("Rapor - Fatura", viewer.Text);
             Assert.Equal("Belge:1 Firma:1 Parametre:1 KdvOzet:2 Baslik:1 Cari:1 Eleman:1 CariHareketler:0 Tahsilatlar:0 Detay:2 Stoklar:2 Banka:1 FisTurleri:1", Tables(viewer));
@@ -365,7 +365,7 @@ public class JobTests
                 + "\"BindingSQL\":\"SELECT ID, BRNO FROM INVOICE WHERE ID = {FisNo}\",\"AddOn\":\"\"}],\"dataSources\":[{\"Name\":\"Belgeler\",\"SQL\":\"SELECT ID, BRNO FROM INVOICE WHERE ID = {FisNo}\"}]}",
                 (string)ui.Scalar("SELECT ReportVd FROM MobilRaporlar WHERE Type = 101 AND Description = N'Fatura'"));
 
-            ui.Click("printButton");
+            ui.Click("showReportButton");
             viewer = Viewer();
             Assert.EndsWith("Belgeler:- Değişkenler:1", Tables(viewer));
             viewer.Dispose();
@@ -582,14 +582,14 @@ public class JobTests
         {
             ui.Start(Pages);
             ui.Tab(2);
-            ui.Find<TabControl>("dataTabs").SelectedIndex = 2;
+            ui.Find<TabControl>("settingsTabs").SelectedIndex = 2;
             Assert.False(ui.Find<Button>("applyButton").Visible);
-            DataGridView grid = ui.Find<DataGridView>("detailGrid");
+            DataGridView grid = ui.Find<DataGridView>("appPageGrid");
             Assert.Equal(4, grid.Rows.Count);
-            ui.Find<TextBox>("filePathTextBox").Text = "Ayşe'nin Notları";
-            ui.Click("addButton");
-            ui.Click("addButton");
-            Assert.Equal(new[] { "Satış", "Stok", "Cari", "Stok Sayım", "Ayşe'nin Notları" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["messageColumn"].Value));
+            ui.Find<TextBox>("appPageTextBox").Text = "Ayşe'nin Notları";
+            ui.Click("addPageButton");
+            ui.Click("addPageButton");
+            Assert.Equal(new[] { "Satış", "Stok", "Cari", "Stok Sayım", "Ayşe'nin Notları" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["pageNameColumn"].Value));
             Assert.Equal(5, (int)ui.Scalar("SELECT COUNT(*) FROM MobilSayfalar"));
             Ui.CellClick(grid, 2, 1);
             Assert.Equal(new object[] { 1, 3, 4, 5 }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["PageId"].Value));

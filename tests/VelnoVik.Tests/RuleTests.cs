@@ -102,7 +102,7 @@ public class RuleTests
                 ui.Find<TextBox>("NameTextBox").Text = name;
                 ui.Click("reportSaveButton");
                 Ui.CellClick(ui.Find<DataGridView>("DataGrid"), 0, 0);
-                ui.Click("printButton");
+                ui.Click("showReportButton");
                 Form viewer = JobTests.Viewer();
                 Assert.Equal("Rapor - " + name, viewer.Text);
                 viewer.Dispose();
