@@ -126,7 +126,7 @@ namespace VelnoVik
             reportDefinitionLayout = new TableLayoutPanel();
             pageComboBox = new ComboBox();
             categoryCombo = new ComboBox();
-            categoryCombo2 = new ComboBox();
+            logoComboBox = new ComboBox();
             departmentComboBox = new ComboBox();
             searchTextBox = new TextBox();
             ColumnList = new CheckedListBox();
@@ -281,19 +281,19 @@ namespace VelnoVik
             colorPanel.BorderStyle = BorderStyle.FixedSingle;
             SetControlMargin(colorPanel, new Padding(3, 5, 3, 5));
             SetControlDock(colorPanel, DockStyle.Left);
-            Init(categoryCombo2, "categoryCombo2", new Size(300, 25));
-            SetControlDock(categoryCombo2, DockStyle.Fill);
-            SetComboDropDownStyle(categoryCombo2, ComboBoxStyle.DropDownList);
-            SetListFormattingEnabled(categoryCombo2, true);
-            AddComboItemRange(GetComboBoxItems(categoryCombo2), new object[]
+            Init(logoComboBox, "logoComboBox", new Size(300, 25));
+            SetControlDock(logoComboBox, DockStyle.Fill);
+            SetComboDropDownStyle(logoComboBox, ComboBoxStyle.DropDownList);
+            SetListFormattingEnabled(logoComboBox, true);
+            AddComboItemRange(GetComboBoxItems(logoComboBox), new object[]
             {
                 "shopping cart", "delivery truck", "money", "wallet", "credit card", "invoice", "barcode", "box",
                 "warehouse", "price tag", "user", "users", "calendar", "map marker", "report", "chart",
                 "settings", "printer", "camera", "message", "phone", "home", "search", "sync", "logout"
             });
             // seçilen logo önce web sitesinden indirilir, sonra seçili renkle gösterilir ("Tümünü Getir" her birini seçer)
-            AddComboSelectedIndexChangedHandler(categoryCombo2, new EventHandler((sender, e) => FetchLogoFromWeb()));
-            AddComboSelectedIndexChangedHandler(categoryCombo2, new EventHandler(RefreshLogoImage));
+            AddComboSelectedIndexChangedHandler(logoComboBox, new EventHandler((sender, e) => FetchLogoFromWeb()));
+            AddComboSelectedIndexChangedHandler(logoComboBox, new EventHandler(RefreshLogoImage));
             Init(logoPictureBox, "logoPictureBox", new Size(96, 96));
             logoPictureBox.BorderStyle = BorderStyle.FixedSingle;
             logoPictureBox.SizeMode = PictureBoxSizeMode.Zoom;
@@ -313,7 +313,7 @@ namespace VelnoVik
             Cell(permissionsLayout, colorPanel, 1, 4);
             Cell(permissionsLayout, Command(pickColorButton, "pickColorButton", "Renk Seç...", PickColorAndApply), 2, 4);
             Cell(permissionsLayout, Caption(logoLabel = new Label(), "logoLabel", "Logo"), 0, 5);
-            Cell(permissionsLayout, categoryCombo2, 1, 5);
+            Cell(permissionsLayout, logoComboBox, 1, 5);
             Cell(permissionsLayout, Command(new Button(), "fetchAllButton", "Tümünü Getir", FetchAllLogos), 2, 5);
             Cell(permissionsLayout, logoPictureBox, 1, 6);
             Cell(permissionsLayout, VisibleCheckBox, 1, 7);

@@ -51,9 +51,9 @@ namespace VelnoVik
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void FetchAllLogos(object sender, global::System.EventArgs e)
 		{
-			for (int i = 0; i < this.categoryCombo2.Items.Count; i++)
+			for (int i = 0; i < this.logoComboBox.Items.Count; i++)
 			{
-				this.categoryCombo2.SelectedIndex = i;
+				this.logoComboBox.SelectedIndex = i;
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace VelnoVik
 			{
 				this.colorPanel.BackColor = colorDialog.Color;
 				this.colorPanel.Tag = ColorTranslator.ToHtml(colorDialog.Color);
-				this.RefreshLogoImage(this.categoryCombo2, e);
+				this.RefreshLogoImage(this.logoComboBox, e);
 			}
 		}
 

@@ -99,14 +99,14 @@ namespace VelnoVik
                     SetCheckedListItem(ColumnList, 4, GetUserCanChangePrice(currentUser));
                 }
 
-                SetControlText(categoryCombo2, GetDataRowValue(matchingRows[0], GetLookupValue(24004)).ToString());
+                SetControlText(logoComboBox, GetDataRowValue(matchingRows[0], GetLookupValue(24004)).ToString());
                 SetCheckBoxChecked(VisibleCheckBox, ConvertFieldToBool(dataService, GetDataRowValue(matchingRows[0], GetLookupValue(24016))));
             }
             catch { }
         }
         private void OnSaveClick(object o, EventArgs p)
         {
-            if (GetListSelectedIndex(categoryCombo2) == -1)
+            if (GetListSelectedIndex(logoComboBox) == -1)
             {
                 ShowMessage(GetLookupValue(24036));
                 return;
@@ -153,7 +153,7 @@ namespace VelnoVik
             string serviceNameValue = "";
             serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(settings), out serviceNameValue);
             SetDataRowValue(pageRow, GetLookupValue(24120), serviceNameValue);
-            SetDataRowValue(pageRow, GetLookupValue(24004), GetControlText(categoryCombo2));
+            SetDataRowValue(pageRow, GetLookupValue(24004), GetControlText(logoComboBox));
             SetDataRowValue(pageRow, GetLookupValue(23972), SerializeToJson(permissions, Formatting.None));
 
             if (matchingRows.Length == 0)

@@ -52,7 +52,7 @@ namespace VelnoVik
         private Label logoLabel;
         private Button refreshButton;
         private Label displayNameLabel;
-        private ComboBox categoryCombo2;
+        private ComboBox logoComboBox;
         private Label statusLabel;
         private ComboBox categoryCombo;
         private TextBox searchTextBox;
@@ -202,7 +202,7 @@ namespace VelnoVik
             try {
                 client = new WebClient();
                 string html = client.DownloadString(GetLookupValue(15806)
-                    + categoryCombo2.Text.Replace(GetLookupValue(15872), GetLookupValue(4382)));
+                    + logoComboBox.Text.Replace(GetLookupValue(15872), GetLookupValue(4382)));
 
                 HtmlAgilityPack.HtmlDocument document = new HtmlAgilityPack.HtmlDocument();
                 document.LoadHtml(html);
@@ -214,7 +214,7 @@ namespace VelnoVik
                     foreach (var node in documentNode.SelectNodes(GetLookupValue(15952))) {
                         var url = node.InnerHtml.Split('=');
                         client.DownloadFile(url[1].Replace(GetLookupValue(15964), "").Replace(GetLookupValue(15970), "")
-                            , GetStartupPath() + GetLookupValue(15976) + categoryCombo2.Text + GetLookupValue(15992));
+                            , GetStartupPath() + GetLookupValue(15976) + logoComboBox.Text + GetLookupValue(15992));
                         return;
                     }
                 }
@@ -228,7 +228,7 @@ namespace VelnoVik
         {
             Bitmap logo = null;
             try {
-                logo = new Bitmap(GetStartupPath() + GetLookupValue(15976) + categoryCombo2.Text + GetLookupValue(15992));
+                logo = new Bitmap(GetStartupPath() + GetLookupValue(15976) + logoComboBox.Text + GetLookupValue(15992));
                 ReplaceBitmapColor(logo, Color.FromArgb(0, 0, 0, 0), GetControlBackColor(colorPanel));
                 Image oldLogo = logoPictureBox.Image;
                 logoPictureBox.Image = logo;

@@ -118,7 +118,7 @@ public class JobTests
             rights.SetItemChecked(2, true);
             rights.SetItemChecked(3, true);
             folder.Text = "Depo";
-            Ui.Select(ui.Find<ComboBox>("categoryCombo2"), "box");
+            Ui.Select(ui.Find<ComboBox>("logoComboBox"), "box");
             visible.Checked = true;
             ui.Click("saveButton");
             DataRow row = ui.Query("SELECT * FROM MobilYetki").Rows.Cast<DataRow>().Single();
@@ -137,13 +137,13 @@ public class JobTests
             Assert.Equal(new[] { true, false, true, true }, Checks(rights));
             Assert.Equal("Depo", folder.Text);
             Assert.True(visible.Checked);
-            Assert.Equal("box", ui.Find<ComboBox>("categoryCombo2").Text);
+            Assert.Equal("box", ui.Find<ComboBox>("logoComboBox").Text);
             Assert.Equal(ColorTranslator.FromHtml("#1E88E5").ToArgb(), ui.Find<Panel>("colorPanel").BackColor.ToArgb());
 
             // a second category, then the page's flag toggled in the grid (column 1)
             Ui.Select(category, "Cari Kartı");
             rights.SetItemChecked(3, true);
-            Ui.Select(ui.Find<ComboBox>("categoryCombo2"), "user");
+            Ui.Select(ui.Find<ComboBox>("logoComboBox"), "user");
             ui.Click("saveButton");
             Assert.Equal(2, (int)ui.Scalar("SELECT COUNT(*) FROM MobilYetki WHERE PageId = 1"));
             DataGridView grid = ui.Find<DataGridView>("mainGrid");
@@ -417,7 +417,7 @@ public class JobTests
         {
             ui.Start(Pages);
             OpenPage(ui, "Satış");
-            ComboBox logo = ui.Find<ComboBox>("categoryCombo2");
+            ComboBox logo = ui.Find<ComboBox>("logoComboBox");
             PictureBox picture = ui.Find<PictureBox>("logoPictureBox");
             Panel colour = ui.Find<Panel>("colorPanel");
             string dir = Path.Combine(Application.StartupPath, "Logo");
