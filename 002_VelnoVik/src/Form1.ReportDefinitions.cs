@@ -10,7 +10,7 @@ namespace VelnoVik
         private void SaveReportDefinition(object sender, EventArgs e)
         {
             ArrayList parameters;
-            DataTable existingUser;
+            DataTable existingReport;
 
             if (IsNullOrEmptyString(NameTextBox.Text))
             {
@@ -18,7 +18,7 @@ namespace VelnoVik
                 return;
             }
 
-            existingUser = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[]
+            existingReport = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[]
             {
                 GetLookupValue(25090),
                 GetKeyValueItemKey(settings).ToString(),
@@ -37,7 +37,7 @@ namespace VelnoVik
                 AddQueryParams(dataService, parameters, GetLookupValue(25220), ActiveCheckBox.Checked);
                 AddQueryParams(dataService, parameters, GetLookupValue(20152), NameTextBox.Text);
 
-                if (RecordExists(dataService, existingUser))
+                if (RecordExists(dataService, existingReport))
                 {
                     UpdateTableRows(dataService, GetLookupValue(7568), parameters, ConcatStringArray(new string[]
                     {
@@ -55,8 +55,8 @@ namespace VelnoVik
             }
             finally
             {
-                if (existingUser != null)
-                    DisposeObject(existingUser);
+                if (existingReport != null)
+                    DisposeObject(existingReport);
             }
 
             userTable = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(settings).ToString(), GetLookupValue(25254)));

@@ -28,7 +28,7 @@ namespace VelnoVik
             { 20152, 20122 }, { 20178, 13370 }
         };
 
-        private static readonly int[,] pageColumns =
+        private static readonly int[,] reportColumns =
         {
             { 20486, 20510 }, { 20524, 20510 }
         };
@@ -98,7 +98,7 @@ namespace VelnoVik
 
                 if (CheckTableExists(dataService, GetLookupValue(7568)))
                 {
-                    AddTableColumns(7568, pageColumns);
+                    AddTableColumns(7568, reportColumns);
                 }
                 else
                 {

@@ -11,70 +11,70 @@ namespace VelnoVik
 	{
 		private void ExportAllTables(object o, System.EventArgs p)
 		{
-			string insv = "";
-			string insvclient = "";
-			string insvpoints = "";
+			string reportInserts = "";
+			string permissionInserts = "";
+			string parameterInserts = "";
 			DateTime d1 = System.DateTime.Now;
 			string datestr = d1.ToString().Replace(GetLookupValue(4388), "").Replace(GetLookupValue(12960), "") + GetLookupValue(30962);
 			int i;
-			List<string> columnNames = null;
+			List<string> inserts = null;
 
-			DataTable tbl2 = (DataTable)GetDataTableByName(dataService, GetLookupValue(31000));
+			DataTable reportTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(31000));
 			try
 			{
-				tbl2.TableName = GetLookupValue(7568);
-				columnNames = SqlHelper_.GenerateInsert(tbl2, null, null, null);
-				for (i = 0; i < columnNames.Count; i++)
+				reportTable.TableName = GetLookupValue(7568);
+				inserts = SqlHelper_.GenerateInsert(reportTable, null, null, null);
+				for (i = 0; i < inserts.Count; i++)
 				{
-					insv = insv + columnNames[i];
+					reportInserts = reportInserts + inserts[i];
 				}
-				insv = Environment.NewLine + GetLookupValue(31060) + Environment.NewLine + insv;
+				reportInserts = Environment.NewLine + GetLookupValue(31060) + Environment.NewLine + reportInserts;
 			}
 			finally
 			{
-				if (tbl2 != null)
-					tbl2.Dispose();
+				if (reportTable != null)
+					reportTable.Dispose();
 			}
 
-			DataTable tbl = (DataTable)GetDataTableByName(dataService, GetLookupValue(31136));
+			DataTable permissionTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(31136));
 			try
 			{
-				tbl.TableName = GetLookupValue(17160);
-				columnNames = SqlHelper_.GenerateInsert(tbl, null, null, null);
-				for (i = 0; i < columnNames.Count; i++)
+				permissionTable.TableName = GetLookupValue(17160);
+				inserts = SqlHelper_.GenerateInsert(permissionTable, null, null, null);
+				for (i = 0; i < inserts.Count; i++)
 				{
-					insvclient = insvclient + columnNames[i];
-				}
-			}
-			finally
-			{
-				if (tbl != null)
-					tbl.Dispose();
-			}
-
-			DataTable tbl2point = (DataTable)GetDataTableByName(dataService, GetLookupValue(31190));
-			try
-			{
-				tbl2point.TableName = GetLookupValue(17668);
-				columnNames = SqlHelper_.GenerateInsert(tbl2point, null, null, null);
-				for (i = 0; i < columnNames.Count; i++)
-				{
-					insvpoints = insvpoints + columnNames[i];
+					permissionInserts = permissionInserts + inserts[i];
 				}
 			}
 			finally
 			{
-				if (tbl2point != null)
-					tbl2point.Dispose();
+				if (permissionTable != null)
+					permissionTable.Dispose();
+			}
+
+			DataTable parameterTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(31190));
+			try
+			{
+				parameterTable.TableName = GetLookupValue(17668);
+				inserts = SqlHelper_.GenerateInsert(parameterTable, null, null, null);
+				for (i = 0; i < inserts.Count; i++)
+				{
+					parameterInserts = parameterInserts + inserts[i];
+				}
+			}
+			finally
+			{
+				if (parameterTable != null)
+					parameterTable.Dispose();
 			}
 
 			if (!Directory.Exists(Application.StartupPath + GetLookupValue(31252)))
 			{
 				Directory.CreateDirectory(Application.StartupPath + GetLookupValue(31252));
 			}
-			WriteTextFile(Application.StartupPath + GetLookupValue(31272) + datestr, insv);
-			WriteTextFile(Application.StartupPath + GetLookupValue(31320) + datestr, insvpoints);
-			WriteTextFile(Application.StartupPath + GetLookupValue(31370) + datestr, insvclient);
+			WriteTextFile(Application.StartupPath + GetLookupValue(31272) + datestr, reportInserts);
+			WriteTextFile(Application.StartupPath + GetLookupValue(31320) + datestr, parameterInserts);
+			WriteTextFile(Application.StartupPath + GetLookupValue(31370) + datestr, permissionInserts);
 			MessageBox.Show(GetLookupValue(31412) + Application.StartupPath + GetLookupValue(31454));
 		}
 		private void ImportFromFile(object o, System.EventArgs p)

@@ -10,7 +10,7 @@ namespace VelnoVik
     public class frmurlgenetor : Form
     {
         public GlbLibSrv SrvLib;
-        private bool FCounting;
+        private bool loading;
         private IContainer components;
         private GroupBox compgroup;
         private Label label2ACTId;
@@ -101,14 +101,14 @@ namespace VelnoVik
             MessageBox.Show("Dist URL:\r\n" + result + "\r\n", LookupString(64564), MessageBoxButtons.OK);
         }
 
-        private void checkbordid(object sender, EventArgs e)
+        private void ActIdInput_TextChanged(object sender, EventArgs e)
         {
             this.cmdcopyurlclipborad.Visible = (this.ActIdInput.Text.Length > 0);
         }
 
         private void frmurlgenetor_Load(object sender, EventArgs e)
         {
-            this.FCounting = true;
+            this.loading = true;
             try
             {
                 string company = this.edtcompany.Text.Replace("'", "''");
@@ -157,13 +157,13 @@ namespace VelnoVik
             }
             finally
             {
-                this.FCounting = false;
+                this.loading = false;
             }
         }
 
         private void cmbfirmalist_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!this.FCounting)
+            if (!this.loading)
             {
                 this.ActIdInput.Text = this.SrvLib.FieldToInt(this.cmbfirmalist.SelectedValue).ToString();
             }
@@ -261,7 +261,7 @@ namespace VelnoVik
             this.ActIdInput.Size = new Size(462, 29);
             this.ActIdInput.TabIndex = 27;
             this.ActIdInput.Visible = false;
-            this.ActIdInput.TextChanged += this.checkbordid;
+            this.ActIdInput.TextChanged += this.ActIdInput_TextChanged;
 
             this.label2ACTId.AutoSize = true;
             this.label2ACTId.Location = new Point(9, 145);

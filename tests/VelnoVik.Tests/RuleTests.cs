@@ -141,7 +141,7 @@ public class RuleTests
             Assert.Empty(missing(S(17668), added("installationColumns").Concat(new[] { 24870, 24892, 18438, 18510, 18380, 18416, 18532, 18604, 18640, 18796,
                 18834, 18930, 18956, 19010, 19054, 19102, 19164, 19206, 19238, 19268, 19298, 19326, 19408, 19368, 19444, 18866, 31994 }).ToArray()));
             Assert.Empty(missing(S(19500), added("deviceColumns").Concat(new[] { 26002 }).ToArray()));
-            Assert.Empty(missing(S(7568), added("pageColumns").Concat(new[] { 20044, 25220, 20152, 29752, 30824, 30954 }).ToArray()));
+            Assert.Empty(missing(S(7568), added("reportColumns").Concat(new[] { 20044, 25220, 20152, 29752, 30824, 30954 }).ToArray()));
             Assert.Empty(missing(S(20694), added("detailColumns")));
 
             // the whole statements and the ones the handlers put together, with sample values
