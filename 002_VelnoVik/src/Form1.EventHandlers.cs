@@ -77,22 +77,14 @@ namespace VelnoVik
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void ToggleColorPreview(object sender, global::System.EventArgs e)
 		{
-			global::System.Windows.Forms.PictureBox pictureBox = this.logoPictureBox;
-			bool v = this.AreColorsEqual(this.logoPictureBox.BackColor, this.ParseHtmlColor(this.GetLookupValue(30068)));
-			global::System.Drawing.Color backColor;
-			if (!v)
+			if (!this.AreColorsEqual(this.logoPictureBox.BackColor, this.ParseHtmlColor(this.GetLookupValue(30068))))
 			{
-				global::System.Drawing.Color color = this.ParseHtmlColor(this.GetLookupValue(30068));
-				this.logoPictureBox.BackColor = color;
-				backColor = color;
+				this.logoPictureBox.BackColor = this.ParseHtmlColor(this.GetLookupValue(30068));
 			}
 			else
 			{
-				System.Drawing.Color color2 = this.GetBlackColor();
-				this.logoPictureBox.BackColor = color2;
-				backColor = color2;
+				this.logoPictureBox.BackColor = this.GetBlackColor();
 			}
-			pictureBox.BackColor = backColor;
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
