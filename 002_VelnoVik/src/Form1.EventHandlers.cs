@@ -189,7 +189,7 @@ namespace VelnoVik
 								{
 									'='
 								});
-								key.searc = array[1].Trim();
+								key.userId = array[1].Trim();
 								if (modelUnAutUser.UnAutUserList.Find(new Predicate<Form1.UnAutUser>(key.Matches)) != null)
 								{
 									frmUnAutUsers.chkDestUserList.SetItemChecked(num, false);

@@ -22,11 +22,11 @@ namespace VelnoVik
         // Yetkisiz kullanıcı listesinde kullanıcı numarasını arar.
         public class UserIdFilter
         {
-            public string searc;
+            public string userId;
 
             public bool Matches(UnAutUser user)
             {
-                return user.UserId == searc;
+                return user.UserId == userId;
             }
         }
 
