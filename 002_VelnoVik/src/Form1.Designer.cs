@@ -400,7 +400,7 @@ namespace VelnoVik
             AddControlToCollection(GetControls(reportDefinitionsTab), DataGrid);
             AddControlToCollection(GetControls(reportDefinitionsTab), reportDefinitionLayout);
 
-            // --- Sekme 2: Ayarlar (kurulum parametreleri, başlık, ayrıntı listesi) ---
+            // --- Sekme 2: Ayarlar (kurulum parametreleri, başlık, uygulama sayfaları) ---
             Init(settingsTabs, "settingsTabs", new Size(1080, 540));
             SetControlDock(settingsTabs, DockStyle.Fill);
             AddTabSelectedIndexChangedHandler(settingsTabs, new EventHandler(UpdateButtonState));
@@ -479,7 +479,7 @@ namespace VelnoVik
                 AddControlToCollection(GetControls(infoTab), fields[i].box);
             }
 
-            // Ayrıntı listesi: kayıt eklenir, "Sil"e (satıra) tıklanınca silinir
+            // Uygulama sayfaları (MobilSayfalar): sayfa eklenir, "Sil"e (satıra) tıklanınca silinir
             Init(topPanel = new Panel(), "topPanel", new Size(1060, 36));
             SetControlDock(topPanel, DockStyle.Top);
             Init(appPageTextBox, "appPageTextBox", new Size(320, 25));
