@@ -25,46 +25,46 @@ namespace VelnoVik
         private GlbLibSrv dataService = new GlbLibSrv();
         private UserAutModel currentUser;
         private bool dataLoaded;
-        private string baseUrl = "";
+        private string reportLayout = "";
         private DataTable pageTable;
         private DataTable userTable;
         private DataTable detailTable = new DataTable();
-        private Dictionary<int, string> messagesByCode = new Dictionary<int, string>();
+        private Dictionary<int, string> serviceNamesByCategory = new Dictionary<int, string>();
         private AppSettings settings;
         private int retryCount;
         private IContainer components;
         private TabControlExtender tabExtender;
-        private TabPage firstTab;
-        private TabPage secondTab;
+        private TabPage permissionsTab;
+        private TabPage reportDefinitionsTab;
         private StatusStrip statusBar;
         private SplitContainer mainSplitter;
         private CheckedListBox ColumnList;
         private TabControl mainTabs;
-        private TabPage homeTab;
+        private TabPage pageStepTab;
         private TableLayoutPanel homeLayout;
         private ComboBox pageComboBox;
-        private Label regionLabel;
-        private TabPage reportTab;
-        private TableLayoutPanel headerPanel2;
-        private Label reportTitleLabel;
+        private Label pageLabel;
+        private TabPage permissionsStepTab;
+        private TableLayoutPanel permissionsLayout;
+        private Label categoryCaptionLabel;
         private DataGridView mainGrid;
         private Button exportButton;
-        private Label exportLabel;
+        private Label logoLabel;
         private Button refreshButton;
-        private Label periodLabel;
-        private ComboBox categoryCombo2;
+        private Label displayNameLabel;
+        private ComboBox logoComboBox;
         private Label statusLabel;
         private ComboBox categoryCombo;
         private TextBox searchTextBox;
         private CheckBox extraCheckBox;
-        private TabPage detailTab;
-        private Button addButton;
-        private Button editButton;
+        private TabPage copyStepTab;
+        private Button addPageButton;
+        private Button designButton;
         private Button deleteButton;
         private Button saveButton;
         private Label detailLabel;
         private Button closeButton;
-        private CheckedListBox columnListBox;
+        private CheckedListBox pageListBox;
         private Label noteLabel;
         private Panel topPanel;
         private Panel middlePanel;
@@ -73,11 +73,11 @@ namespace VelnoVik
         private ToolStripMenuItem rowCopyItem;
         private Panel filterPanel;
         private ComboBox departmentComboBox;
-        private TabPage optionsTab;
+        private TabPage settingsTab;
         private CheckBox DetailsCheckBox;
         private CheckBox SummaryCheckBox;
         private Button applyButton;
-        private TableLayoutPanel detailPanel;
+        private TableLayoutPanel reportDefinitionLayout;
         private Panel logoPanel;
         private TextBox NameTextBox;
         private Button browseButton;
@@ -96,20 +96,20 @@ namespace VelnoVik
         private Panel footerPanel;
         private Button pickColorButton;
         private TextBox filterBox;
-        private Label pathLabel;
-        private Label userLabel;
+        private Label folderLabel;
+        private Label permissionsLabel;
         private ComboBox TypeComboBox;
         private ToolStripSplitButton exportSplitButton;
         private DataGridViewTextBoxColumn nameColumn;
         private DataGridViewCheckBoxColumn activeColumn;
-        private Button printButton;
-        private ToolStripStatusLabel statusLabel2;
+        private Button showReportButton;
+        private ToolStripStatusLabel statusCodeLabel;
         private ToolStrip mainToolStrip;
         private ContextMenuStrip gridContextMenu;
         private ToolStripMenuItem copyMenuItem;
-        private DataGridViewTextBoxColumn idColumn;
-        private DataGridViewTextBoxColumn descriptionColumn;
-        private DataGridViewCheckBoxColumn selectedColumn;
+        private DataGridViewTextBoxColumn pageIdColumn;
+        private DataGridViewTextBoxColumn categoryColumn;
+        private DataGridViewCheckBoxColumn visibleColumn;
         private CheckBox PrintCheckBox;
         private Label titleLabel;
         private TextBox TitleTextBox;
@@ -130,18 +130,18 @@ namespace VelnoVik
         private CheckBox ArchiveCheckBox;
         private CheckBox LockCheckBox;
         private CheckBox NotifyCheckBox;
-        private TabControl dataTabs;
-        private TabPage gridTab;
-        private TabPage chartTab;
-        private TabPage logTab;
-        private DataGridView detailGrid;
+        private TabControl settingsTabs;
+        private TabPage generalTab;
+        private TabPage infoTab;
+        private TabPage appPagesTab;
+        private DataGridView appPageGrid;
         private DataGridViewTextBoxColumn timeColumn;
-        private DataGridViewTextBoxColumn messageColumn;
-        private DataGridViewButtonColumn actionColumn;
+        private DataGridViewTextBoxColumn pageNameColumn;
+        private DataGridViewButtonColumn deleteColumn;
         private Button exportLogButton;
-        private TextBox filePathTextBox;
+        private TextBox appPageTextBox;
         private CheckBox HiddenCheckBox;
-        private Label fileLabel;
+        private Label appPageLabel;
         private TextBox AmountTextBox;
         private TabPage aboutTab;
         private TextBox DateTextBox;
@@ -192,7 +192,7 @@ namespace VelnoVik
             Obj.UnlockBits();
         }
 
-        private void FetchRecordsFromWeb()
+        private void FetchLogoFromWeb()
         {
             string bannerDirectory = GetStartupPath() + GetLookupValue(15792);
             if (!Directory.Exists(bannerDirectory)) {
@@ -202,7 +202,7 @@ namespace VelnoVik
             try {
                 client = new WebClient();
                 string html = client.DownloadString(GetLookupValue(15806)
-                    + categoryCombo2.Text.Replace(GetLookupValue(15872), GetLookupValue(4382)));
+                    + logoComboBox.Text.Replace(GetLookupValue(15872), GetLookupValue(4382)));
 
                 HtmlAgilityPack.HtmlDocument document = new HtmlAgilityPack.HtmlDocument();
                 document.LoadHtml(html);
@@ -214,7 +214,7 @@ namespace VelnoVik
                     foreach (var node in documentNode.SelectNodes(GetLookupValue(15952))) {
                         var url = node.InnerHtml.Split('=');
                         client.DownloadFile(url[1].Replace(GetLookupValue(15964), "").Replace(GetLookupValue(15970), "")
-                            , GetStartupPath() + GetLookupValue(15976) + categoryCombo2.Text + GetLookupValue(15992));
+                            , GetStartupPath() + GetLookupValue(15976) + logoComboBox.Text + GetLookupValue(15992));
                         return;
                     }
                 }
@@ -228,7 +228,7 @@ namespace VelnoVik
         {
             Bitmap logo = null;
             try {
-                logo = new Bitmap(GetStartupPath() + GetLookupValue(15976) + categoryCombo2.Text + GetLookupValue(15992));
+                logo = new Bitmap(GetStartupPath() + GetLookupValue(15976) + logoComboBox.Text + GetLookupValue(15992));
                 ReplaceBitmapColor(logo, Color.FromArgb(0, 0, 0, 0), GetControlBackColor(colorPanel));
                 Image oldLogo = logoPictureBox.Image;
                 logoPictureBox.Image = logo;

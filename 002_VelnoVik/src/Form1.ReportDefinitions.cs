@@ -7,10 +7,10 @@ namespace VelnoVik
 {
     public partial class Form1 : Form
     {
-        private void LoadGridData(object sender, EventArgs e)
+        private void SaveReportDefinition(object sender, EventArgs e)
         {
             ArrayList parameters;
-            DataTable existingUser;
+            DataTable existingReport;
 
             if (IsNullOrEmptyString(NameTextBox.Text))
             {
@@ -18,13 +18,13 @@ namespace VelnoVik
                 return;
             }
 
-            existingUser = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[]
+            existingReport = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[]
             {
-                (string)GetLookupValue(25090),
+                GetLookupValue(25090),
                 GetKeyValueItemKey(settings).ToString(),
-                (string)GetLookupValue(25176),
+                GetLookupValue(25176),
                 NameTextBox.Text.Replace("'", "''"),
-                (string)GetLookupValue(84)
+                GetLookupValue(84)
             }));
 
             try
@@ -37,15 +37,15 @@ namespace VelnoVik
                 AddQueryParams(dataService, parameters, GetLookupValue(25220), ActiveCheckBox.Checked);
                 AddQueryParams(dataService, parameters, GetLookupValue(20152), NameTextBox.Text);
 
-                if (RecordExists(dataService, existingUser))
+                if (RecordExists(dataService, existingReport))
                 {
                     UpdateTableRows(dataService, GetLookupValue(7568), parameters, ConcatStringArray(new string[]
                     {
-                        (string)GetLookupValue(25236),
+                        GetLookupValue(25236),
                         GetKeyValueItemKey(settings).ToString(),
-                        (string)GetLookupValue(25176),
+                        GetLookupValue(25176),
                         NameTextBox.Text.Replace("'", "''"),
-                        (string)GetLookupValue(84)
+                        GetLookupValue(84)
                     }));
                 }
                 else
@@ -55,8 +55,8 @@ namespace VelnoVik
             }
             finally
             {
-                if (existingUser != null)
-                    DisposeObject(existingUser);
+                if (existingReport != null)
+                    DisposeObject(existingReport);
             }
 
             userTable = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(settings).ToString(), GetLookupValue(25254)));
@@ -90,7 +90,7 @@ namespace VelnoVik
             return sifreliMetin;
         }
 
-        private string GetErrorMessage(int errorCode)
+        private string GetDocumentType(int errorCode)
         {
             string message = null;
             switch (errorCode)
@@ -99,51 +99,51 @@ namespace VelnoVik
                 case 104:
                 case 201:
                 case 204:
-                    message = (string)GetLookupValue(25318);
+                    message = GetLookupValue(25318);
                     break;
                 case 102:
                 case 120:
                 case 202:
                 case 220:
-                    message = (string)GetLookupValue(25282);
+                    message = GetLookupValue(25282);
                     break;
                 case 103:
                 case 203:
-                    message = (string)GetLookupValue(25302);
+                    message = GetLookupValue(25302);
                     break;
                 case 111:
-                    message = (string)GetLookupValue(25508);
+                    message = GetLookupValue(25508);
                     break;
                 case 301:
                 case 328:
-                    message = (string)GetLookupValue(14624);
+                    message = GetLookupValue(14624);
                     break;
                 case 302:
                 case 303:
-                    message = (string)GetLookupValue(25336);
+                    message = GetLookupValue(25336);
                     break;
                 case 304:
-                    message = (string)GetLookupValue(25364);
+                    message = GetLookupValue(25364);
                     break;
                 case 315:
-                    message = (string)GetLookupValue(25442);
+                    message = GetLookupValue(25442);
                     break;
                 case 325:
-                    message = (string)GetLookupValue(25394);
+                    message = GetLookupValue(25394);
                     break;
                 case 401:
-                    message = (string)GetLookupValue(7918);
+                    message = GetLookupValue(7918);
                     break;
                 case 403:
                 case 406:
-                    message = (string)GetLookupValue(25418);
+                    message = GetLookupValue(25418);
                     break;
                 case 605:
                 case 606:
-                    message = (string)GetLookupValue(25462);
+                    message = GetLookupValue(25462);
                     break;
                 case 99998:
-                    message = (string)GetLookupValue(25488);
+                    message = GetLookupValue(25488);
                     break;
                 default:
                     message = "";
@@ -152,7 +152,7 @@ namespace VelnoVik
             return message;
         }
 
-        private void BuildReportParameters(object sender, EventArgs e)
+        private void SaveInstallSettings(object sender, EventArgs e)
         {
             ArrayList parameters;
             parameters = new ArrayList();
@@ -197,7 +197,7 @@ namespace VelnoVik
             ShowMessageWithButtons(GetLookupValue(24950), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
         }
 
-        private void SaveFormSettings(object sender, EventArgs e)
+        private void SetAllChecked(object sender, EventArgs e)
         {
             ToolStripItem menuItem = null;
             System.Windows.Forms.Control sourceControl = null;
@@ -216,7 +216,7 @@ namespace VelnoVik
 
             if (sourceControl != null && AreStringsEqual(GetMemberName(sourceControl.GetType()), GetLookupValue(24786)))
             {
-                for (int rowIndex = 0; rowIndex < GetCollectionCount2(GetDataRows(pageTable)); rowIndex++)
+                for (int rowIndex = 0; rowIndex < GetDataCollectionCount(GetDataRows(pageTable)); rowIndex++)
                 {
                     var row = GetDataRowAt(GetDataRows(pageTable), rowIndex);
 
@@ -224,11 +224,11 @@ namespace VelnoVik
 
                     RunDatabaseCommand(dataService, ConcatStringArray(new string[]
                     {
-                        (string)GetLookupValue(24296),
+                        GetLookupValue(24296),
                         (isChecked ? 1 : 0).ToString(),
-                        (string)GetLookupValue(24364),
+                        GetLookupValue(24364),
                         GetDataRowValue(row, GetLookupValue(24104)).ToString(),
-                        (string)GetLookupValue(24398),
+                        GetLookupValue(24398),
                         GetDataRowValue(row, GetLookupValue(20044)).ToString()
                     }), null);
                 }

@@ -12,33 +12,33 @@ namespace VelnoVik
 	public partial class Form1 : global::System.Windows.Forms.Form
 	{
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void UserGridCellClick(object sender, global::System.Windows.Forms.DataGridViewCellEventArgs e)
+		private void ReportGridCellClick(object sender, global::System.Windows.Forms.DataGridViewCellEventArgs e)
 		{
 			this.LockScreenHandle(this.dataService, this.Handle);
-			this.baseUrl = "";
+			this.reportLayout = "";
 			if (e.RowIndex > -1)
 			{
-				this.NameTextBox.Text = this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(20152)].ToString();
-				this.ActiveCheckBox.Checked = this.ConvertFieldToBool(this.dataService, this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(25220)]);
-				this.baseUrl = this.userTable.Rows[e.RowIndex][(string)this.GetLookupValue(29752)].ToString();
+				this.NameTextBox.Text = this.userTable.Rows[e.RowIndex][this.GetLookupValue(20152)].ToString();
+				this.ActiveCheckBox.Checked = this.ConvertFieldToBool(this.dataService, this.userTable.Rows[e.RowIndex][this.GetLookupValue(25220)]);
+				this.reportLayout = this.userTable.Rows[e.RowIndex][this.GetLookupValue(29752)].ToString();
 			}
 			this.UnlockScreen(this.dataService);
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void ConfirmAndReloadUsers(object sender, global::System.EventArgs e)
+		private void DeleteReportDefinition(object sender, global::System.EventArgs e)
 		{
-			if (global::System.Windows.Forms.MessageBox.Show(string.Concat((string)this.GetLookupValue(29872), this.NameTextBox.Text, (string)this.GetLookupValue(15690)), (string)this.GetLookupValue(29938), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) == global::System.Windows.Forms.DialogResult.Yes)
+			if (global::System.Windows.Forms.MessageBox.Show(string.Concat(this.GetLookupValue(29872), this.NameTextBox.Text, this.GetLookupValue(15690)), this.GetLookupValue(29938), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) == global::System.Windows.Forms.DialogResult.Yes)
 			{
 				this.RunDatabaseCommand(this.dataService, string.Concat(new string[]
 				{
-					(string)this.GetLookupValue(29950),
+					this.GetLookupValue(29950),
 					this.GetKeyValueItemKey(this.settings).ToString(),
-					(string)this.GetLookupValue(30028),
+					this.GetLookupValue(30028),
 					this.NameTextBox.Text.Replace("'", "''"),
-					(string)this.GetLookupValue(84)
+					this.GetLookupValue(84)
 				}), null);
-				this.userTable = (DataTable)this.GetDataTableByName(this.dataService, string.Concat((string)this.GetLookupValue(23466), this.GetKeyValueItemKey(this.settings).ToString(), (string)this.GetLookupValue(25254)));
+				this.userTable = (DataTable)this.GetDataTableByName(this.dataService, string.Concat(this.GetLookupValue(23466), this.GetKeyValueItemKey(this.settings).ToString(), this.GetLookupValue(25254)));
 				this.DataGrid.DataSource = this.userTable;
 			}
 		}
@@ -49,11 +49,11 @@ namespace VelnoVik
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void PopulateCategoryCombo(object sender, global::System.EventArgs e)
+		private void FetchAllLogos(object sender, global::System.EventArgs e)
 		{
-			for (int i = 0; i < this.categoryCombo2.Items.Count; i++)
+			for (int i = 0; i < this.logoComboBox.Items.Count; i++)
 			{
-				this.categoryCombo2.SelectedIndex = i;
+				this.logoComboBox.SelectedIndex = i;
 			}
 		}
 
@@ -70,42 +70,34 @@ namespace VelnoVik
 			{
 				this.colorPanel.BackColor = colorDialog.Color;
 				this.colorPanel.Tag = ColorTranslator.ToHtml(colorDialog.Color);
-				this.RefreshLogoImage(this.categoryCombo2, e);
+				this.RefreshLogoImage(this.logoComboBox, e);
 			}
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void ToggleColorPreview(object sender, global::System.EventArgs e)
 		{
-			global::System.Windows.Forms.PictureBox pictureBox = this.logoPictureBox;
-			bool v = this.AreColorsEqual(this.logoPictureBox.BackColor, this.ParseHtmlColor(this.GetLookupValue(30068)));
-			global::System.Drawing.Color backColor;
-			if (!v)
+			if (!this.AreColorsEqual(this.logoPictureBox.BackColor, this.ParseHtmlColor(this.GetLookupValue(30068))))
 			{
-				global::System.Drawing.Color color = this.ParseHtmlColor(this.GetLookupValue(30068));
-				this.logoPictureBox.BackColor = color;
-				backColor = color;
+				this.logoPictureBox.BackColor = this.ParseHtmlColor(this.GetLookupValue(30068));
 			}
 			else
 			{
-				System.Drawing.Color color2 = this.GetBlackColor();
-				this.logoPictureBox.BackColor = color2;
-				backColor = color2;
+				this.logoPictureBox.BackColor = this.GetBlackColor();
 			}
-			pictureBox.BackColor = backColor;
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void MoveSelectedUsers(object sender, global::System.EventArgs e)
+		private void FilterPageList(object sender, global::System.EventArgs e)
 		{
 			List<string> list = Enumerable.ToList<string>(Enumerable.Cast<string>(this.filterListBox.Items));
-			this.columnListBox.BeginUpdate();
-			this.columnListBox.Items.Clear();
+			this.pageListBox.BeginUpdate();
+			this.pageListBox.Items.Clear();
 			if (string.IsNullOrEmpty(this.filterBox.Text))
 			{
-				this.columnListBox.Items.Clear();
+				this.pageListBox.Items.Clear();
 				object[] array = Enumerable.ToList<string>(Enumerable.Cast<string>(this.filterListBox.Items)).ToArray();
-				this.columnListBox.Items.AddRange(array);
+				this.pageListBox.Items.AddRange(array);
 			}
 			else
 			{
@@ -113,15 +105,15 @@ namespace VelnoVik
 				{
 					if (this.TextContains(key, this.filterBox.Text))
 					{
-						this.columnListBox.Items.Add(key);
+						this.pageListBox.Items.Add(key);
 					}
 				}
 			}
-			this.columnListBox.EndUpdate();
+			this.pageListBox.EndUpdate();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OnColorDialogOk(object sender, global::System.EventArgs e)
+		private void EditConnectionAndRestart(object sender, global::System.EventArgs e)
 		{
 			if (this.ShowConnectionDialog() == global::System.Windows.Forms.DialogResult.OK)
 			{
@@ -130,54 +122,54 @@ namespace VelnoVik
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void ValidateAndSubmit(object sender, global::System.EventArgs e)
+		private void RunDatabaseScript(object sender, global::System.EventArgs e)
 		{
 			string text = "";
 			text = (string)this.ConcatStrings(this.GetLookupValue(30086), this.GetNewLine());
 			text = (string)this.ConcatThreeStrings(text, this.GetLookupValue(30142), this.GetNewLine());
 			text = (string)this.ConcatThreeStrings(text, this.GetLookupValue(30200), this.GetNewLine());
 			text = (string)this.ConcatStrings(text, this.GetResourceValue());
-			if (global::System.Windows.Forms.MessageBox.Show((string)this.GetLookupValue(30250), (string)this.GetLookupValue(30372), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) != global::System.Windows.Forms.DialogResult.Yes)
+			if (global::System.Windows.Forms.MessageBox.Show(this.GetLookupValue(30250), this.GetLookupValue(30372), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) != global::System.Windows.Forms.DialogResult.Yes)
 			{
 				return;
 			}
-			if (global::System.Windows.Forms.MessageBox.Show((string)this.GetLookupValue(30420), (string)this.GetLookupValue(30372), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) != global::System.Windows.Forms.DialogResult.Yes)
+			if (global::System.Windows.Forms.MessageBox.Show(this.GetLookupValue(30420), this.GetLookupValue(30372), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Question) != global::System.Windows.Forms.DialogResult.Yes)
 			{
 				return;
 			}
 			if (this.AreStringsEqual(this.RunDatabaseCommand(this.dataService, text, null), this.GetLookupValue(7472)))
 			{
-				global::System.Windows.Forms.MessageBox.Show((string)this.GetLookupValue(30564), (string)this.GetLookupValue(23452), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
+				global::System.Windows.Forms.MessageBox.Show(this.GetLookupValue(30564), this.GetLookupValue(23452), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Asterisk);
 			}
 			else
 			{
-				global::System.Windows.Forms.MessageBox.Show((string)this.GetLookupValue(30618), (string)this.GetLookupValue(23452), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Hand);
+				global::System.Windows.Forms.MessageBox.Show(this.GetLookupValue(30618), this.GetLookupValue(23452), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Hand);
 			}
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void RefreshStatusTimestamp(object sender, global::System.EventArgs e)
+		private void RefreshStatusCode(object sender, global::System.EventArgs e)
 		{
 			DateTime dateTime = DateTime.Now;
-			string text = dateTime.ToString((string)this.GetLookupValue(30688));
+			string text = dateTime.ToString(this.GetLookupValue(30688));
 			dateTime = DateTime.Now;
-			string text2 = dateTime.ToString((string)this.GetLookupValue(30696));
+			string text2 = dateTime.ToString(this.GetLookupValue(30696));
 			dateTime = DateTime.Now;
-			string text3 = dateTime.ToString((string)this.GetLookupValue(30708));
+			string text3 = dateTime.ToString(this.GetLookupValue(30708));
 			dateTime = DateTime.Now;
-			double num = this.ParseDouble(this.ConcatFourStrings(text, text2, text3, dateTime.ToString((string)this.GetLookupValue(30716)))) / 8739.0;
-			this.statusLabel2.Text = this.RoundDouble(num, 0).ToString();
+			double num = this.ParseDouble(this.ConcatFourStrings(text, text2, text3, dateTime.ToString(this.GetLookupValue(30716)))) / 8739.0;
+			this.statusCodeLabel.Text = this.RoundDouble(num, 0).ToString();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void LoadUnauthorizedUsers(object sender, global::System.EventArgs e)
+		private void ShowUnauthorizedUsers(object sender, global::System.EventArgs e)
 		{
 			global::System.Data.DataTable sqlRows = (global::System.Data.DataTable)this.GetDataTableByName(this.dataService, this.ConcatThreeStrings(this.GetLookupValue(30724), this.NameTextBox.Text.Replace("'", "''"), this.GetLookupValue(84)));
 			try
 			{
 				if (this.RecordExists(this.dataService, sqlRows))
 				{
-					string text = sqlRows.Rows[0][(string)this.GetLookupValue(30824)].ToString();
+					string text = sqlRows.Rows[0][this.GetLookupValue(30824)].ToString();
 					Form1.ModelUnAutUser modelUnAutUser = JsonConvert.DeserializeObject<Form1.ModelUnAutUser>(this.Base64Decode(text));
 					frmUnAutUsers frmUnAutUsers = new frmUnAutUsers();
 					try
@@ -197,7 +189,7 @@ namespace VelnoVik
 								{
 									'='
 								});
-								key.searc = array[1].Trim();
+								key.userId = array[1].Trim();
 								if (modelUnAutUser.UnAutUserList.Find(new Predicate<Form1.UnAutUser>(key.Matches)) != null)
 								{
 									frmUnAutUsers.chkDestUserList.SetItemChecked(num, false);
@@ -227,7 +219,7 @@ namespace VelnoVik
 							}
 						}
 						string text3 = JsonConvert.SerializeObject(modelUnAutUser, Formatting.None);
-						this.RunDatabaseCommand(this.dataService, this.ConcatFourStrings(this.GetLookupValue(30848), this.Base64Encode(text3), this.GetLookupValue(30926), sqlRows.Rows[0][(string)this.GetLookupValue(30954)].ToString()), null);
+						this.RunDatabaseCommand(this.dataService, this.ConcatFourStrings(this.GetLookupValue(30848), this.Base64Encode(text3), this.GetLookupValue(30926), sqlRows.Rows[0][this.GetLookupValue(30954)].ToString()), null);
 					}
 					finally
 					{

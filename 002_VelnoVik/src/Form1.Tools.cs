@@ -11,70 +11,70 @@ namespace VelnoVik
 	{
 		private void ExportAllTables(object o, System.EventArgs p)
 		{
-			string insv = "";
-			string insvclient = "";
-			string insvpoints = "";
+			string reportInserts = "";
+			string permissionInserts = "";
+			string parameterInserts = "";
 			DateTime d1 = System.DateTime.Now;
 			string datestr = d1.ToString().Replace(GetLookupValue(4388), "").Replace(GetLookupValue(12960), "") + GetLookupValue(30962);
 			int i;
-			List<string> columnNames = null;
+			List<string> inserts = null;
 
-			DataTable tbl2 = (DataTable)GetDataTableByName(dataService, GetLookupValue(31000));
+			DataTable reportTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(31000));
 			try
 			{
-				tbl2.TableName = GetLookupValue(7568);
-				columnNames = SqlHelper_.GenerateInsert(tbl2, null, null, null);
-				for (i = 0; i < columnNames.Count; i++)
+				reportTable.TableName = GetLookupValue(7568);
+				inserts = SqlHelper_.GenerateInsert(reportTable, null, null, null);
+				for (i = 0; i < inserts.Count; i++)
 				{
-					insv = insv + columnNames[i];
+					reportInserts = reportInserts + inserts[i];
 				}
-				insv = Environment.NewLine + GetLookupValue(31060) + Environment.NewLine + insv;
+				reportInserts = Environment.NewLine + GetLookupValue(31060) + Environment.NewLine + reportInserts;
 			}
 			finally
 			{
-				if (tbl2 != null)
-					tbl2.Dispose();
+				if (reportTable != null)
+					reportTable.Dispose();
 			}
 
-			DataTable tbl = (DataTable)GetDataTableByName(dataService, GetLookupValue(31136));
+			DataTable permissionTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(31136));
 			try
 			{
-				tbl.TableName = GetLookupValue(17160);
-				columnNames = SqlHelper_.GenerateInsert(tbl, null, null, null);
-				for (i = 0; i < columnNames.Count; i++)
+				permissionTable.TableName = GetLookupValue(17160);
+				inserts = SqlHelper_.GenerateInsert(permissionTable, null, null, null);
+				for (i = 0; i < inserts.Count; i++)
 				{
-					insvclient = insvclient + columnNames[i];
-				}
-			}
-			finally
-			{
-				if (tbl != null)
-					tbl.Dispose();
-			}
-
-			DataTable tbl2point = (DataTable)GetDataTableByName(dataService, GetLookupValue(31190));
-			try
-			{
-				tbl2point.TableName = GetLookupValue(17668);
-				columnNames = SqlHelper_.GenerateInsert(tbl2point, null, null, null);
-				for (i = 0; i < columnNames.Count; i++)
-				{
-					insvpoints = insvpoints + columnNames[i];
+					permissionInserts = permissionInserts + inserts[i];
 				}
 			}
 			finally
 			{
-				if (tbl2point != null)
-					tbl2point.Dispose();
+				if (permissionTable != null)
+					permissionTable.Dispose();
+			}
+
+			DataTable parameterTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(31190));
+			try
+			{
+				parameterTable.TableName = GetLookupValue(17668);
+				inserts = SqlHelper_.GenerateInsert(parameterTable, null, null, null);
+				for (i = 0; i < inserts.Count; i++)
+				{
+					parameterInserts = parameterInserts + inserts[i];
+				}
+			}
+			finally
+			{
+				if (parameterTable != null)
+					parameterTable.Dispose();
 			}
 
 			if (!Directory.Exists(Application.StartupPath + GetLookupValue(31252)))
 			{
 				Directory.CreateDirectory(Application.StartupPath + GetLookupValue(31252));
 			}
-			WriteTextFile(Application.StartupPath + GetLookupValue(31272) + datestr, insv);
-			WriteTextFile(Application.StartupPath + GetLookupValue(31320) + datestr, insvpoints);
-			WriteTextFile(Application.StartupPath + GetLookupValue(31370) + datestr, insvclient);
+			WriteTextFile(Application.StartupPath + GetLookupValue(31272) + datestr, reportInserts);
+			WriteTextFile(Application.StartupPath + GetLookupValue(31320) + datestr, parameterInserts);
+			WriteTextFile(Application.StartupPath + GetLookupValue(31370) + datestr, permissionInserts);
 			MessageBox.Show(GetLookupValue(31412) + Application.StartupPath + GetLookupValue(31454));
 		}
 		private void ImportFromFile(object o, System.EventArgs p)
@@ -125,22 +125,22 @@ namespace VelnoVik
 		private void HandlePlaceholderClick(object o, System.EventArgs p)
 		{
 		}
-		private void SearchRecords(object o, System.EventArgs p)
+		private void AddAppPage(object o, System.EventArgs p)
 		{
-			if (filePathTextBox.Text.Length == 0)
+			if (appPageTextBox.Text.Length == 0)
 				return;
 			ArrayList pageParams = new ArrayList();
-			AddQueryParams(dataService, pageParams, GetLookupValue(31808), filePathTextBox.Text);
+			AddQueryParams(dataService, pageParams, GetLookupValue(31808), appPageTextBox.Text);
 			DataTable tbl = dataService.GetDataTableParam(GetLookupValue(31708), pageParams);
 			try
 			{
 				ArrayList parameters = new ArrayList();
-				AddQueryParams(dataService, parameters, GetLookupValue(31808), filePathTextBox.Text);
+				AddQueryParams(dataService, parameters, GetLookupValue(31808), appPageTextBox.Text);
 				if (RecordExists(dataService, tbl))
 					return;
 				InsertTableRows(dataService, GetLookupValue(17474), parameters);
 				detailTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(21224));
-				detailGrid.DataSource = detailTable;
+				appPageGrid.DataSource = detailTable;
 			}
 			finally
 			{
@@ -148,20 +148,20 @@ namespace VelnoVik
 					tbl.Dispose();
 			}
 		}
-		private void OnGridCellClick(object o, DataGridViewCellEventArgs p)
+		private void DeleteAppPage(object o, DataGridViewCellEventArgs p)
 		{
 			if (p.RowIndex < 0)
 				return;
-			string code = detailGrid.Rows[p.RowIndex].Cells[GetLookupValue(31824)].Value.ToString();
+			string code = appPageGrid.Rows[p.RowIndex].Cells[GetLookupValue(31824)].Value.ToString();
 			ArrayList parameters = new ArrayList();
 			AddQueryParams(dataService, parameters, GetLookupValue(30954), code);
 			RunDatabaseCommand(dataService, GetLookupValue(31844), parameters);
 			detailTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(21224));
-			detailGrid.DataSource = detailTable;
+			appPageGrid.DataSource = detailTable;
 		}
 		private void UpdateButtonState(object o, System.EventArgs p)
 		{
-			applyButton.Visible = !(dataTabs.SelectedIndex == 2);
+			applyButton.Visible = !(settingsTabs.SelectedIndex == 2);
 		}
 		private void OnFormLoadPlaceholder(object o, System.EventArgs p)
 		{
