@@ -1,12 +1,12 @@
 using System; using System.Data; using System.Data.SqlClient; using System.Collections; using System.IO; public partial class GlbLibSrv {
 	public bool getsystemini() {
 		readIniFile = new StreamReader((string)ConcatStrings(ProgramPath, LookupString(3704)));
-		ServerName = (string)ReadLine2(readIniFile);
-		DatabaseName = (string)ReadLine2(readIniFile);
-		Sqluser = (string)ReadLine2(readIniFile);
-		Sqlpass = (string)ReadLine2(readIniFile);
-		Companyid = StrToInt((string)ReadLine2(readIniFile));
-		Cperiodid = StrToInt((string)ReadLine2(readIniFile));
+		ServerName = (string)ReadLine(readIniFile);
+		DatabaseName = (string)ReadLine(readIniFile);
+		Sqluser = (string)ReadLine(readIniFile);
+		Sqlpass = (string)ReadLine(readIniFile);
+		Companyid = StrToInt((string)ReadLine(readIniFile));
+		Cperiodid = StrToInt((string)ReadLine(readIniFile));
 		return true;
 	}
 	// Methods

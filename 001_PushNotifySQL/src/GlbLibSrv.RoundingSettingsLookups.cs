@@ -93,13 +93,13 @@ public partial class GlbLibSrv
     public bool GetSystemIni()
     {
         Configuration.XmlSettingsStore store = new Configuration.XmlSettingsStore();
-        ServerName = (string)InvokeLookup(store, LookupString(2350), LookupString(2374));
-        DatabaseName = (string)InvokeLookup(store, LookupString(2350), LookupString(2398));
-        Sqluser = (string)InvokeLookup(store, LookupString(2350), LookupString(2418));
-        Sqlpass = (string)InvokeLookup(store, LookupString(2350), LookupString(2444));
-        ApiKey = (string)InvokeLookup(store, LookupString(2350), LookupString(2470));
-        xlspath = (string)InvokeLookup(store, LookupString(2350), LookupString(2486));
-        tema = (string)InvokeLookup(store, LookupString(2350), LookupString(2498));
+        ServerName = (string)ReadSetting(store, LookupString(2350), LookupString(2374));
+        DatabaseName = (string)ReadSetting(store, LookupString(2350), LookupString(2398));
+        Sqluser = (string)ReadSetting(store, LookupString(2350), LookupString(2418));
+        Sqlpass = (string)ReadSetting(store, LookupString(2350), LookupString(2444));
+        ApiKey = (string)ReadSetting(store, LookupString(2350), LookupString(2470));
+        xlspath = (string)ReadSetting(store, LookupString(2350), LookupString(2486));
+        tema = (string)ReadSetting(store, LookupString(2350), LookupString(2498));
         VCashID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2510)));
         VDepotID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2528)));
         Companyid = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2230)));

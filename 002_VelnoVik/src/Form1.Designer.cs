@@ -127,9 +127,9 @@ namespace VelnoVik
             pageComboBox = new ComboBox();
             categoryCombo = new ComboBox();
             logoComboBox = new ComboBox();
-            departmentComboBox = new ComboBox();
-            searchTextBox = new TextBox();
-            ColumnList = new CheckedListBox();
+            folderComboBox = new ComboBox();
+            displayNameTextBox = new TextBox();
+            permissionList = new CheckedListBox();
             colorPanel = new Panel();
             pickColorButton = new Button();
             logoPictureBox = new PictureBox();
@@ -150,7 +150,7 @@ namespace VelnoVik
             ActiveCheckBox = new CheckBox();
             showReportButton = new Button();
             designButton = new Button();
-            DataGrid = new DataGridView();
+            reportGrid = new DataGridView();
             nameColumn = new DataGridViewTextBoxColumn();
             activeColumn = new DataGridViewCheckBoxColumn();
             settingsTabs = new TabControl();
@@ -182,7 +182,7 @@ namespace VelnoVik
             SuspendControlLayout(settingsTabs);
             BeginComponentInit(logoPictureBox);
             BeginComponentInit(mainGrid);
-            BeginComponentInit(DataGrid);
+            BeginComponentInit(reportGrid);
             BeginComponentInit(appPageGrid);
             SuspendLayout();
 
@@ -268,15 +268,15 @@ namespace VelnoVik
             SetComboDropDownStyle(categoryCombo, ComboBoxStyle.DropDownList);
             SetListFormattingEnabled(categoryCombo, true);
             AddComboSelectedIndexChangedHandler(categoryCombo, new EventHandler(OnCategoryChanged));
-            Init(searchTextBox, "searchTextBox", new Size(300, 25));
-            SetControlDock(searchTextBox, DockStyle.Fill);
-            Init(ColumnList, "ColumnList", new Size(300, 144));
-            SetControlDock(ColumnList, DockStyle.Fill);
-            ColumnList.CheckOnClick = true;
-            ColumnList.ContextMenuStrip = rowContextMenu;
-            Init(departmentComboBox, "departmentComboBox", new Size(300, 25));
-            SetControlDock(departmentComboBox, DockStyle.Fill);
-            SetComboDropDownStyle(departmentComboBox, ComboBoxStyle.DropDown);
+            Init(displayNameTextBox, "displayNameTextBox", new Size(300, 25));
+            SetControlDock(displayNameTextBox, DockStyle.Fill);
+            Init(permissionList, "permissionList", new Size(300, 144));
+            SetControlDock(permissionList, DockStyle.Fill);
+            permissionList.CheckOnClick = true;
+            permissionList.ContextMenuStrip = rowContextMenu;
+            Init(folderComboBox, "folderComboBox", new Size(300, 25));
+            SetControlDock(folderComboBox, DockStyle.Fill);
+            SetComboDropDownStyle(folderComboBox, ComboBoxStyle.DropDown);
             Init(colorPanel, "colorPanel", new Size(80, 26));
             colorPanel.BorderStyle = BorderStyle.FixedSingle;
             SetControlMargin(colorPanel, new Padding(3, 5, 3, 5));
@@ -304,11 +304,11 @@ namespace VelnoVik
             Cell(permissionsLayout, Caption(categoryCaptionLabel = new Label(), "categoryCaptionLabel", "Kategori"), 0, 0);
             Cell(permissionsLayout, categoryCombo, 1, 0);
             Cell(permissionsLayout, Caption(displayNameLabel = new Label(), "displayNameLabel", "Görünen Ad"), 0, 1);
-            Cell(permissionsLayout, searchTextBox, 1, 1);
+            Cell(permissionsLayout, displayNameTextBox, 1, 1);
             Cell(permissionsLayout, Caption(permissionsLabel = new Label(), "permissionsLabel", "Yetkiler"), 0, 2);
-            Cell(permissionsLayout, ColumnList, 1, 2);
+            Cell(permissionsLayout, permissionList, 1, 2);
             Cell(permissionsLayout, Caption(folderLabel = new Label(), "folderLabel", "Klasör"), 0, 3);
-            Cell(permissionsLayout, departmentComboBox, 1, 3);
+            Cell(permissionsLayout, folderComboBox, 1, 3);
             Cell(permissionsLayout, Caption(colorLabel = new Label(), "colorLabel", "Buton Rengi"), 0, 4);
             Cell(permissionsLayout, colorPanel, 1, 4);
             Cell(permissionsLayout, Command(pickColorButton, "pickColorButton", "Renk Seç...", PickColorAndApply), 2, 4);
@@ -393,11 +393,11 @@ namespace VelnoVik
                 Command(new Button(), "unAuthUsersButton", "Yetkisiz Kullanıcılar...", ShowUnauthorizedUsers),
                 Command(showReportButton, "showReportButton", "Göster", RunReportClick),
                 designButton), 0, 2, 4);
-            Grid(DataGrid, "DataGrid",
+            Grid(reportGrid, "reportGrid",
                 Column(nameColumn, "nameColumn", "Rapor Adı", 20152, 80F),
                 Column(activeColumn, "activeColumn", "Aktif", 25220, 20F));
-            DataGrid.CellClick += ReportGridCellClick;
-            AddControlToCollection(GetControls(reportDefinitionsTab), DataGrid);
+            reportGrid.CellClick += ReportGridCellClick;
+            AddControlToCollection(GetControls(reportDefinitionsTab), reportGrid);
             AddControlToCollection(GetControls(reportDefinitionsTab), reportDefinitionLayout);
 
             // --- Sekme 2: Ayarlar (kurulum parametreleri, başlık, uygulama sayfaları) ---
@@ -520,7 +520,7 @@ namespace VelnoVik
             Shown += MarkDataLoaded;
 
             ((ISupportInitialize)appPageGrid).EndInit();
-            ((ISupportInitialize)DataGrid).EndInit();
+            ((ISupportInitialize)reportGrid).EndInit();
             ((ISupportInitialize)mainGrid).EndInit();
             ((ISupportInitialize)logoPictureBox).EndInit();
             settingsTabs.ResumeLayout(false);

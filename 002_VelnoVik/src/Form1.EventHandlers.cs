@@ -18,9 +18,9 @@ namespace VelnoVik
 			this.reportLayout = "";
 			if (e.RowIndex > -1)
 			{
-				this.NameTextBox.Text = this.userTable.Rows[e.RowIndex][this.GetLookupValue(20152)].ToString();
-				this.ActiveCheckBox.Checked = this.ConvertFieldToBool(this.dataService, this.userTable.Rows[e.RowIndex][this.GetLookupValue(25220)]);
-				this.reportLayout = this.userTable.Rows[e.RowIndex][this.GetLookupValue(29752)].ToString();
+				this.NameTextBox.Text = this.reportDefinitions.Rows[e.RowIndex][this.GetLookupValue(20152)].ToString();
+				this.ActiveCheckBox.Checked = this.ConvertFieldToBool(this.dataService, this.reportDefinitions.Rows[e.RowIndex][this.GetLookupValue(25220)]);
+				this.reportLayout = this.reportDefinitions.Rows[e.RowIndex][this.GetLookupValue(29752)].ToString();
 			}
 			this.UnlockScreen(this.dataService);
 		}
@@ -33,13 +33,13 @@ namespace VelnoVik
 				this.RunDatabaseCommand(this.dataService, string.Concat(new string[]
 				{
 					this.GetLookupValue(29950),
-					this.GetKeyValueItemKey(this.settings).ToString(),
+					this.GetKeyValueItemKey(this.selectedCategory).ToString(),
 					this.GetLookupValue(30028),
 					this.NameTextBox.Text.Replace("'", "''"),
 					this.GetLookupValue(84)
 				}), null);
-				this.userTable = (DataTable)this.GetDataTableByName(this.dataService, string.Concat(this.GetLookupValue(23466), this.GetKeyValueItemKey(this.settings).ToString(), this.GetLookupValue(25254)));
-				this.DataGrid.DataSource = this.userTable;
+				this.reportDefinitions = (DataTable)this.GetDataTableByName(this.dataService, string.Concat(this.GetLookupValue(23466), this.GetKeyValueItemKey(this.selectedCategory).ToString(), this.GetLookupValue(25254)));
+				this.reportGrid.DataSource = this.reportDefinitions;
 			}
 		}
 

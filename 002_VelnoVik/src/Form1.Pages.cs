@@ -105,7 +105,7 @@ namespace VelnoVik
 					for (int i = 0; i < GetComboItemCount(GetComboBoxItems(this.categoryCombo)); i++)
 					{
 						this.SetComboSelectedItem(this.categoryCombo, GetComboItemAt(GetComboBoxItems(this.categoryCombo), i));
-						int key = GetKeyValueItemKey(this.settings);
+						int key = GetKeyValueItemKey(this.selectedCategory);
 						if (ConvertFieldToInt(this.dataService, GetDataRowValue(GetDataRowAt(GetDataRows(this.pageTable), GetCellRowIndex(p)), GetLookupValue(20044))) == key)
 						{
 							this.SetListSelectedIndex(this.categoryCombo, i);

@@ -13,22 +13,22 @@ namespace VelnoVik
         {
             try
             {
-                settings = GetSelectedComboItem(categoryCombo) as AppSettings;
-                SetControlText(searchTextBox, GetKeyValueItemValue(settings));
+                selectedCategory = GetSelectedComboItem(categoryCombo) as AppSettings;
+                SetControlText(displayNameTextBox, GetKeyValueItemValue(selectedCategory));
                 if (GetSelectedTabIndex(tabExtender) == 1)
                 {
-                    if (GetKeyValueItemKey(settings) == 99999 || GetKeyValueItemKey(settings) == 8092)
+                    if (GetKeyValueItemKey(selectedCategory) == 99999 || GetKeyValueItemKey(selectedCategory) == 8092)
                     {
-                        ShowMessageWithButtons(ConcatStrings(GetKeyValueItemValue(settings), GetLookupValue(23382)), GetLookupValue(23452), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        ShowMessageWithButtons(ConcatStrings(GetKeyValueItemValue(selectedCategory), GetLookupValue(23382)), GetLookupValue(23452), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         SetListSelectedIndex(categoryCombo, 0);
                         return;
                     }
-                    SetAutoGenerateColumns(DataGrid, false);
-                    userTable = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(settings).ToString(), GetLookupValue(23548)));
-                    SetGridDataSource(DataGrid, userTable);
+                    SetAutoGenerateColumns(reportGrid, false);
+                    reportDefinitions = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(selectedCategory).ToString(), GetLookupValue(23548)));
+                    SetGridDataSource(reportGrid, reportDefinitions);
                     SetControlText(NameTextBox, "");
                     SetControlEnabled(NameTextBox, true);
-                    if (GetKeyValueItemKey(settings) == 401)
+                    if (GetKeyValueItemKey(selectedCategory) == 401)
                     {
                         SetControlText(NameTextBox, GetLookupValue(23578));
                         SetControlEnabled(NameTextBox, false);
@@ -36,29 +36,29 @@ namespace VelnoVik
                 }
 
                 string serviceName = "";
-                serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(settings), out serviceName);
+                serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(selectedCategory), out serviceName);
 
-                ClearListItems(GetCheckedListItems(ColumnList));
-                AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23620));
-                AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23632));
-                AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23642));
+                ClearListItems(GetCheckedListItems(permissionList));
+                AddListItem(GetCheckedListItems(permissionList), GetLookupValue(23620));
+                AddListItem(GetCheckedListItems(permissionList), GetLookupValue(23632));
+                AddListItem(GetCheckedListItems(permissionList), GetLookupValue(23642));
                 if (TextContains(serviceName, GetLookupValue(23660)))
                 {
-                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23690));
-                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23730));
+                    AddListItem(GetCheckedListItems(permissionList), GetLookupValue(23690));
+                    AddListItem(GetCheckedListItems(permissionList), GetLookupValue(23730));
                 }
-                if (GetKeyValueItemKey(settings) == 99999)
-                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23776));
-                if (GetKeyValueItemKey(settings) == 301)
-                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23832));
-                if (GetKeyValueItemKey(settings) == 401)
-                    AddListItem(GetCheckedListItems(ColumnList), GetLookupValue(23882));
+                if (GetKeyValueItemKey(selectedCategory) == 99999)
+                    AddListItem(GetCheckedListItems(permissionList), GetLookupValue(23776));
+                if (GetKeyValueItemKey(selectedCategory) == 301)
+                    AddListItem(GetCheckedListItems(permissionList), GetLookupValue(23832));
+                if (GetKeyValueItemKey(selectedCategory) == 401)
+                    AddListItem(GetCheckedListItems(permissionList), GetLookupValue(23882));
 
                 CreateDataRow(pageTable);
                 DataRow[] matchingRows = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
                 {
                     (string)GetLookupValue(23922),
-                    GetKeyValueItemKey(settings).ToString(),
+                    GetKeyValueItemKey(selectedCategory).ToString(),
                     (string)GetLookupValue(23938),
                     ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
                     (string)GetLookupValue(84)
@@ -70,16 +70,16 @@ namespace VelnoVik
                 SetBandSelected(GetGridRowAt(GetGridRows(mainGrid), rowIndex), true);
                 SetFirstDisplayedRowIndex(mainGrid, GetBandIndex(GetSelectedGridRowAt(GetSelectedGridRows(mainGrid), 0)));
 
-                currentUser = JsonConvert.DeserializeObject<UserAutModel>(GetDataRowValue(matchingRows[0], GetLookupValue(23972)).ToString());
-                SetCheckedListItem(ColumnList, 0, CanAddUser(currentUser));
-                SetCheckedListItem(ColumnList, 1, CanDeleteUser(currentUser));
-                SetCheckedListItem(ColumnList, 2, CanEditUser(currentUser));
-                SetControlText(departmentComboBox, GetUserFolder(currentUser));
+                pagePermissions = JsonConvert.DeserializeObject<UserAutModel>(GetDataRowValue(matchingRows[0], GetLookupValue(23972)).ToString());
+                SetCheckedListItem(permissionList, 0, CanAddUser(pagePermissions));
+                SetCheckedListItem(permissionList, 1, CanDeleteUser(pagePermissions));
+                SetCheckedListItem(permissionList, 2, CanEditUser(pagePermissions));
+                SetControlText(folderComboBox, GetUserFolder(pagePermissions));
 
-                if (GetUserButtonHtmlColor(currentUser) != null && IsTextDifferent(GetUserButtonHtmlColor(currentUser), ""))
+                if (GetUserButtonHtmlColor(pagePermissions) != null && IsTextDifferent(GetUserButtonHtmlColor(pagePermissions), ""))
                 {
-                    SetControlBackColor(colorPanel, ParseHtmlColor(GetUserButtonHtmlColor(currentUser)));
-                    SetControlTag(colorPanel, GetUserButtonHtmlColor(currentUser));
+                    SetControlBackColor(colorPanel, ParseHtmlColor(GetUserButtonHtmlColor(pagePermissions)));
+                    SetControlTag(colorPanel, GetUserButtonHtmlColor(pagePermissions));
                 }
                 else
                 {
@@ -87,16 +87,16 @@ namespace VelnoVik
                     SetControlTag(colorPanel, GetLookupValue(23982));
                 }
 
-                if (GetKeyValueItemKey(settings) == 99999)
-                    SetCheckedListItem(ColumnList, 3, GetUserCrmAllAct(currentUser));
-                if (GetKeyValueItemKey(settings) == 301)
-                    SetCheckedListItem(ColumnList, 3, GetUserBuyPriceView(currentUser));
-                if (GetKeyValueItemKey(settings) == 401)
-                    SetCheckedListItem(ColumnList, 3, GetUserActRemView(currentUser));
+                if (GetKeyValueItemKey(selectedCategory) == 99999)
+                    SetCheckedListItem(permissionList, 3, GetUserCrmAllAct(pagePermissions));
+                if (GetKeyValueItemKey(selectedCategory) == 301)
+                    SetCheckedListItem(permissionList, 3, GetUserBuyPriceView(pagePermissions));
+                if (GetKeyValueItemKey(selectedCategory) == 401)
+                    SetCheckedListItem(permissionList, 3, GetUserActRemView(pagePermissions));
                 if (TextContains(serviceName, GetLookupValue(23660)))
                 {
-                    SetCheckedListItem(ColumnList, 3, GetUserCanDiscount(currentUser));
-                    SetCheckedListItem(ColumnList, 4, GetUserCanChangePrice(currentUser));
+                    SetCheckedListItem(permissionList, 3, GetUserCanDiscount(pagePermissions));
+                    SetCheckedListItem(permissionList, 4, GetUserCanChangePrice(pagePermissions));
                 }
 
                 SetControlText(logoComboBox, GetDataRowValue(matchingRows[0], GetLookupValue(24004)).ToString());
@@ -113,32 +113,32 @@ namespace VelnoVik
             }
 
             UserAutModel permissions = new UserAutModel();
-            SetUserAddAllowed(permissions, IsCheckedListItemChecked(ColumnList, 0));
-            SetUserDeleteAllowed(permissions, IsCheckedListItemChecked(ColumnList, 1));
-            SetUserEditAllowed(permissions, IsCheckedListItemChecked(ColumnList, 2));
+            SetUserAddAllowed(permissions, IsCheckedListItemChecked(permissionList, 0));
+            SetUserDeleteAllowed(permissions, IsCheckedListItemChecked(permissionList, 1));
+            SetUserEditAllowed(permissions, IsCheckedListItemChecked(permissionList, 2));
             if (GetControlTag(colorPanel) != null)
                 SetUserButtonHtmlColor(permissions, GetControlTag(colorPanel).ToString());
 
             string serviceName = "";
-            serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(settings), out serviceName);
+            serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(selectedCategory), out serviceName);
             if (TextContains(serviceName, GetLookupValue(23660)))
             {
-                SetUserCanDiscount(permissions, IsCheckedListItemChecked(ColumnList, 3));
-                SetUserCanChangePrice(permissions, IsCheckedListItemChecked(ColumnList, 4));
+                SetUserCanDiscount(permissions, IsCheckedListItemChecked(permissionList, 3));
+                SetUserCanChangePrice(permissions, IsCheckedListItemChecked(permissionList, 4));
             }
-            if (GetKeyValueItemKey(settings) == 99999)
-                SetUserCrmAllAct(permissions, IsCheckedListItemChecked(ColumnList, 3));
-            if (GetKeyValueItemKey(settings) == 301)
-                SetUserBuyPriceView(permissions, IsCheckedListItemChecked(ColumnList, 3));
-            if (GetKeyValueItemKey(settings) == 401)
-                SetUserActRemView(permissions, IsCheckedListItemChecked(ColumnList, 3));
-            SetUserFolder(permissions, GetControlText(departmentComboBox));
+            if (GetKeyValueItemKey(selectedCategory) == 99999)
+                SetUserCrmAllAct(permissions, IsCheckedListItemChecked(permissionList, 3));
+            if (GetKeyValueItemKey(selectedCategory) == 301)
+                SetUserBuyPriceView(permissions, IsCheckedListItemChecked(permissionList, 3));
+            if (GetKeyValueItemKey(selectedCategory) == 401)
+                SetUserActRemView(permissions, IsCheckedListItemChecked(permissionList, 3));
+            SetUserFolder(permissions, GetControlText(folderComboBox));
 
             DataRow pageRow = (DataRow)CreateDataRow(pageTable);
             DataRow[] matchingRows = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
             {
                 (string)GetLookupValue(23922),
-                GetKeyValueItemKey(settings).ToString(),
+                GetKeyValueItemKey(selectedCategory).ToString(),
                 (string)GetLookupValue(23938),
                 ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
                 (string)GetLookupValue(84)
@@ -147,11 +147,11 @@ namespace VelnoVik
                 pageRow = matchingRows[0];
 
             SetDataRowValue(pageRow, GetLookupValue(24104), ConvertToInt(GetSelectedValue(pageComboBox)));
-            SetDataRowValue(pageRow, GetLookupValue(20044), GetKeyValueItemKey(settings));
+            SetDataRowValue(pageRow, GetLookupValue(20044), GetKeyValueItemKey(selectedCategory));
             SetDataRowValue(pageRow, GetLookupValue(24016), GetCheckBoxChecked(VisibleCheckBox));
-            SetDataRowValue(pageRow, GetLookupValue(20152), GetControlText(searchTextBox));
+            SetDataRowValue(pageRow, GetLookupValue(20152), GetControlText(displayNameTextBox));
             string serviceNameValue = "";
-            serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(settings), out serviceNameValue);
+            serviceNamesByCategory.TryGetValue(GetKeyValueItemKey(selectedCategory), out serviceNameValue);
             SetDataRowValue(pageRow, GetLookupValue(24120), serviceNameValue);
             SetDataRowValue(pageRow, GetLookupValue(24004), GetControlText(logoComboBox));
             SetDataRowValue(pageRow, GetLookupValue(23972), SerializeToJson(permissions, Formatting.None));

@@ -21,7 +21,7 @@ namespace VelnoVik
             existingReport = (DataTable)GetDataTableByName(dataService, ConcatStringArray(new string[]
             {
                 GetLookupValue(25090),
-                GetKeyValueItemKey(settings).ToString(),
+                GetKeyValueItemKey(selectedCategory).ToString(),
                 GetLookupValue(25176),
                 NameTextBox.Text.Replace("'", "''"),
                 GetLookupValue(84)
@@ -33,7 +33,7 @@ namespace VelnoVik
 
                 ClearArrayList(parameters);
 
-                AddQueryParams(dataService, parameters, GetLookupValue(20044), GetKeyValueItemKey(settings));
+                AddQueryParams(dataService, parameters, GetLookupValue(20044), GetKeyValueItemKey(selectedCategory));
                 AddQueryParams(dataService, parameters, GetLookupValue(25220), ActiveCheckBox.Checked);
                 AddQueryParams(dataService, parameters, GetLookupValue(20152), NameTextBox.Text);
 
@@ -42,7 +42,7 @@ namespace VelnoVik
                     UpdateTableRows(dataService, GetLookupValue(7568), parameters, ConcatStringArray(new string[]
                     {
                         GetLookupValue(25236),
-                        GetKeyValueItemKey(settings).ToString(),
+                        GetKeyValueItemKey(selectedCategory).ToString(),
                         GetLookupValue(25176),
                         NameTextBox.Text.Replace("'", "''"),
                         GetLookupValue(84)
@@ -59,9 +59,9 @@ namespace VelnoVik
                     DisposeObject(existingReport);
             }
 
-            userTable = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(settings).ToString(), GetLookupValue(25254)));
+            reportDefinitions = (DataTable)GetDataTableByName(dataService, ConcatThreeStrings(GetLookupValue(23466), GetKeyValueItemKey(selectedCategory).ToString(), GetLookupValue(25254)));
 
-            SetGridDataSource(DataGrid, userTable);
+            SetGridDataSource(reportGrid, reportDefinitions);
         }
 
         public string Base64Encode(string metin)
@@ -235,9 +235,9 @@ namespace VelnoVik
                 return;
             }
 
-            for (int itemIndex = 0; itemIndex < GetListItemCount(GetCheckedListItems(ColumnList)); itemIndex++)
+            for (int itemIndex = 0; itemIndex < GetListItemCount(GetCheckedListItems(permissionList)); itemIndex++)
             {
-                SetCheckedListItem(ColumnList, itemIndex, isChecked);
+                SetCheckedListItem(permissionList, itemIndex, isChecked);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace VelnoVik
 				ShowMessage(GetLookupValue(25924));
 				return;
 			}
-			string documentType = GetDocumentType(GetKeyValueItemKey(settings));
+			string documentType = GetDocumentType(GetKeyValueItemKey(selectedCategory));
 			string keyField = GetLookupValue(8546);
 			if (AreStringsEqual(documentType, GetLookupValue(25394)))
 			{

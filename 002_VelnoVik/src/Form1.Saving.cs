@@ -64,10 +64,10 @@ namespace VelnoVik
             reportLayout = Base64Encode((string)ReportToJson(report));
             RunDatabaseCommand(dataService, string.Concat(new string[] {
                 "UPDATE ", GetLookupValue(7568), " SET ", GetLookupValue(29752), " = '", reportLayout, "', ", GetLookupValue(20486), " = '",
-                ((string)SerializeToJson(reportvd)).Replace("'", "''"), "' WHERE ", GetLookupValue(20044), " = ", GetKeyValueItemKey(settings).ToString(),
+                ((string)SerializeToJson(reportvd)).Replace("'", "''"), "' WHERE ", GetLookupValue(20044), " = ", GetKeyValueItemKey(selectedCategory).ToString(),
                 " AND ", GetLookupValue(20152), " = '", NameTextBox.Text.Replace("'", "''"), "'" }), null);
-            userTable = (DataTable)GetDataTableByName(dataService, string.Concat(GetLookupValue(23466), GetKeyValueItemKey(settings).ToString(), GetLookupValue(25254)));
-            DataGrid.DataSource = userTable;
+            reportDefinitions = (DataTable)GetDataTableByName(dataService, string.Concat(GetLookupValue(23466), GetKeyValueItemKey(selectedCategory).ToString(), GetLookupValue(25254)));
+            reportGrid.DataSource = reportDefinitions;
             SetSavingProcessed(e, true);
         }
     }

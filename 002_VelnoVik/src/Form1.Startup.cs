@@ -120,7 +120,7 @@ namespace VelnoVik
             }
 
             pageTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(21074));
-            userTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(21146));
+            reportDefinitions = (DataTable)GetDataTableByName(dataService, GetLookupValue(21146));
             detailTable = (DataTable)GetDataTableByName(dataService, GetLookupValue(21224));
 
             mainGrid.AutoGenerateColumns = false;
@@ -160,13 +160,13 @@ namespace VelnoVik
 
             if (DataConnectionDialog.Show(dlg) == DialogResult.OK)
             {
-                XmlSettingsStore settings = new XmlSettingsStore();
+                XmlSettingsStore selectedCategory = new XmlSettingsStore();
                 SqlConnectionStringBuilder sqlConnectionSb = new SqlConnectionStringBuilder(dlg.ConnectionString);
 
-                StoreConfigValue(settings, GetLookupValue(2002), GetLookupValue(2026), sqlConnectionSb.DataSource);
-                StoreConfigValue(settings, GetLookupValue(2002), GetLookupValue(2050), sqlConnectionSb.InitialCatalog);
-                StoreConfigValue(settings, GetLookupValue(2002), GetLookupValue(2070), sqlConnectionSb.UserID);
-                StoreConfigValue(settings, GetLookupValue(2002), GetLookupValue(2096), sqlConnectionSb.Password);
+                StoreConfigValue(selectedCategory, GetLookupValue(2002), GetLookupValue(2026), sqlConnectionSb.DataSource);
+                StoreConfigValue(selectedCategory, GetLookupValue(2002), GetLookupValue(2050), sqlConnectionSb.InitialCatalog);
+                StoreConfigValue(selectedCategory, GetLookupValue(2002), GetLookupValue(2070), sqlConnectionSb.UserID);
+                StoreConfigValue(selectedCategory, GetLookupValue(2002), GetLookupValue(2096), sqlConnectionSb.Password);
 
                 dlg.Dispose();
                 return DialogResult.OK;

@@ -102,24 +102,24 @@ namespace VelnoVik
 		}
 		private void OpenUrlGeneratorSettings(object o, System.EventArgs p)
 		{
-			frmurlgenetor frmVerification = new frmurlgenetor();
+			frmurlgenetor urlGenerator = new frmurlgenetor();
 			try
 			{
-				frmVerification.StartPosition = FormStartPosition.CenterScreen;
-				frmVerification.edtapikey.Text = (string)GetXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31622));
-				frmVerification.TdsIpInput.Text = (string)GetXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31644));
-				frmVerification.edtcompany.Text = (string)GetXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31680));
-				frmVerification.SrvLib = dataService;
-				if (frmVerification.ShowDialog() == DialogResult.OK)
+				urlGenerator.StartPosition = FormStartPosition.CenterScreen;
+				urlGenerator.edtapikey.Text = (string)GetXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31622));
+				urlGenerator.TdsIpInput.Text = (string)GetXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31644));
+				urlGenerator.edtcompany.Text = (string)GetXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31680));
+				urlGenerator.SrvLib = dataService;
+				if (urlGenerator.ShowDialog() == DialogResult.OK)
 				{
-					WriteXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31622), frmVerification.edtapikey.Text);
-					WriteXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31644), frmVerification.TdsIpInput.Text);
-					WriteXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31680), frmVerification.edtcompany.Text);
+					WriteXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31622), urlGenerator.edtapikey.Text);
+					WriteXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31644), urlGenerator.TdsIpInput.Text);
+					WriteXmlValue(dataService, GetLookupValue(2002), GetLookupValue(31680), urlGenerator.edtcompany.Text);
 				}
 			}
 			finally
 			{
-				frmVerification.Dispose();
+				urlGenerator.Dispose();
 			}
 		}
 		private void HandlePlaceholderClick(object o, System.EventArgs p)

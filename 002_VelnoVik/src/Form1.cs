@@ -23,14 +23,14 @@ namespace VelnoVik
     {
         private CheckedListBox filterListBox = new CheckedListBox();
         private GlbLibSrv dataService = new GlbLibSrv();
-        private UserAutModel currentUser;
+        private UserAutModel pagePermissions;
         private bool dataLoaded;
         private string reportLayout = "";
         private DataTable pageTable;
-        private DataTable userTable;
+        private DataTable reportDefinitions;
         private DataTable detailTable = new DataTable();
         private Dictionary<int, string> serviceNamesByCategory = new Dictionary<int, string>();
-        private AppSettings settings;
+        private AppSettings selectedCategory;
         private int retryCount;
         private IContainer components;
         private TabControlExtender tabExtender;
@@ -38,7 +38,7 @@ namespace VelnoVik
         private TabPage reportDefinitionsTab;
         private StatusStrip statusBar;
         private SplitContainer mainSplitter;
-        private CheckedListBox ColumnList;
+        private CheckedListBox permissionList;
         private TabControl mainTabs;
         private TabPage pageStepTab;
         private TableLayoutPanel homeLayout;
@@ -55,7 +55,7 @@ namespace VelnoVik
         private ComboBox logoComboBox;
         private Label statusLabel;
         private ComboBox categoryCombo;
-        private TextBox searchTextBox;
+        private TextBox displayNameTextBox;
         private CheckBox extraCheckBox;
         private TabPage copyStepTab;
         private Button addPageButton;
@@ -72,7 +72,7 @@ namespace VelnoVik
         private ContextMenuStrip rowContextMenu;
         private ToolStripMenuItem rowCopyItem;
         private Panel filterPanel;
-        private ComboBox departmentComboBox;
+        private ComboBox folderComboBox;
         private TabPage settingsTab;
         private CheckBox DetailsCheckBox;
         private CheckBox SummaryCheckBox;
@@ -81,7 +81,7 @@ namespace VelnoVik
         private Panel logoPanel;
         private TextBox NameTextBox;
         private Button browseButton;
-        private DataGridView DataGrid;
+        private DataGridView reportGrid;
         private Button clearButton;
         private Button testButton;
         private Label serverLabel;

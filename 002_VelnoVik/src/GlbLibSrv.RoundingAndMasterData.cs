@@ -107,13 +107,13 @@ public partial class GlbLibSrv
 		{
 			Configuration.XmlSettingsStore settings = new Configuration.XmlSettingsStore();
 
-			ServerName=(string)InvokeLookup(settings,"Ayarlar","ServerName");
-			DatabaseName=(string)InvokeLookup(settings,"Ayarlar","DatabaseName");
-			Sqluser=(string)InvokeLookup(settings,"Ayarlar","Sqluser");
-			Sqlpass=(string)InvokeLookup(settings,"Ayarlar","Sqlpass");
-			ApiKey=(string)InvokeLookup(settings,"Ayarlar","ApiKey");
-			xlspath=(string)InvokeLookup(settings,"Ayarlar","XlsPath");
-			tema=(string)InvokeLookup(settings,"Ayarlar","Tema");
+			ServerName=(string)ReadSetting(settings,"Ayarlar","ServerName");
+			DatabaseName=(string)ReadSetting(settings,"Ayarlar","DatabaseName");
+			Sqluser=(string)ReadSetting(settings,"Ayarlar","Sqluser");
+			Sqlpass=(string)ReadSetting(settings,"Ayarlar","Sqlpass");
+			ApiKey=(string)ReadSetting(settings,"Ayarlar","ApiKey");
+			xlspath=(string)ReadSetting(settings,"Ayarlar","XlsPath");
+			tema=(string)ReadSetting(settings,"Ayarlar","Tema");
 			VCashID=StrToInt(XmlDegerAl("Ayarlar","DefKasaID"));
 			VDepotID=StrToInt(XmlDegerAl("Ayarlar","DefDepoID"));
 			Companyid=StrToInt(XmlDegerAl("Ayarlar","CompanyId"));

@@ -164,7 +164,7 @@ public partial class GlbLibSrv
         return ((string)o).IndexOf((string)p);
     }
 
-    internal static object InvokeLookup(object o, object p, object v)
+    internal static object ReadSetting(object o, object p, object v)
     {
         return ((Configuration.XmlSettingsStore)o).ReadSetting((string)p, (string)v);
     }
@@ -194,7 +194,7 @@ public partial class GlbLibSrv
         return ((DataRow)o)[p];
     }
 
-    internal static object ReadLine2(object o)
+    internal static object ReadLine(object o)
     {
         return ((TextReader)o).ReadLine();
     }
@@ -334,7 +334,7 @@ public partial class GlbLibSrv
         return ((StackTrace)o).GetFrames();
     }
 
-    internal static object GetFileName2(object o)
+    internal static object GetFrameFileName(object o)
     {
         return ((StackFrame)o).GetFileName();
     }

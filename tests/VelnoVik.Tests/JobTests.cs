@@ -106,8 +106,8 @@ public class JobTests
             ui.Start(Pages);
             OpenPage(ui, "Satış");
             ComboBox category = ui.Find<ComboBox>("categoryCombo");
-            CheckedListBox rights = ui.Find<CheckedListBox>("ColumnList");
-            ComboBox folder = ui.Find<ComboBox>("departmentComboBox");
+            CheckedListBox rights = ui.Find<CheckedListBox>("permissionList");
+            ComboBox folder = ui.Find<ComboBox>("folderComboBox");
             CheckBox visible = ui.Find<CheckBox>("VisibleCheckBox");
             Ui.Select(category, "Stok Kartı");
             Assert.Equal(new[] { "Ekle", "Sil", "Düzelt", "Alış Fiyatını Görebilir" }, rights.Items.Cast<string>());
@@ -213,7 +213,7 @@ public class JobTests
             ComboBox category = ui.Find<ComboBox>("categoryCombo");
             TextBox name = ui.Find<TextBox>("NameTextBox");
             CheckBox active = ui.Find<CheckBox>("ActiveCheckBox");
-            DataGridView grid = ui.Find<DataGridView>("DataGrid");
+            DataGridView grid = ui.Find<DataGridView>("reportGrid");
             Ui.Select(category, "CRM");
             Assert.Equal("CRM için rapor tanımlanamaz.", ui.Messages.Last());
             Assert.Equal(0, category.SelectedIndex);
@@ -327,7 +327,7 @@ public class JobTests
             Ui.Select(ui.Find<ComboBox>("categoryCombo"), "Satış Faturası");
             ui.Find<TextBox>("NameTextBox").Text = "Fatura";
             ui.Click("reportSaveButton");
-            DataGridView grid = ui.Find<DataGridView>("DataGrid");
+            DataGridView grid = ui.Find<DataGridView>("reportGrid");
             Ui.CellClick(grid, 0, 0);
 
             ui.Click("showReportButton");

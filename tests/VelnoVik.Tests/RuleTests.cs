@@ -101,7 +101,7 @@ public class RuleTests
                 Ui.Select(ui.Find<ComboBox>("categoryCombo"), category);
                 ui.Find<TextBox>("NameTextBox").Text = name;
                 ui.Click("reportSaveButton");
-                Ui.CellClick(ui.Find<DataGridView>("DataGrid"), 0, 0);
+                Ui.CellClick(ui.Find<DataGridView>("reportGrid"), 0, 0);
                 ui.Click("showReportButton");
                 Form viewer = JobTests.Viewer();
                 Assert.Equal("Rapor - " + name, viewer.Text);
