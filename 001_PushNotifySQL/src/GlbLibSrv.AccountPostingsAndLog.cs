@@ -15,7 +15,7 @@ public partial class GlbLibSrv
 {
     public void CariHareketOlustur(DataRow dr, int VRoot, double Total, int VTransType)
     {
-        if (dr.Table.Columns.IndexOf((string)LookupString(4448)) > -1 && dr[(string)LookupString(4448)].ToString() == (string)LookupString(1060))
+        if (dr.Table.Columns.IndexOf(LookupString(4448)) > -1 && dr[LookupString(4448)].ToString() == LookupString(1060))
             return;
 
         ActTrans itm = new ActTrans();
@@ -28,7 +28,7 @@ public partial class GlbLibSrv
             itm.TransType = VTransType;
 
         if (VRoot == 852)
-            itm.ActId = StrToInt(dr[(string)LookupString(10470)].ToString());
+            itm.ActId = StrToInt(dr[LookupString(10470)].ToString());
         else
             itm.ActId = StrToInt(dr["ActId"].ToString());
         itm.TransDate = FieldToDateTime(dr["TransDate"]);
@@ -38,7 +38,7 @@ public partial class GlbLibSrv
         AddParams(SqlParams, "@PeriodId", Cperiodid);
         AddParams(SqlParams, "ActId", itm.ActId);
         AddParams(SqlParams, "TransDate", itm.TransDate);
-        dsTemp = GetDataTableForParams((string)LookupString(10486), SqlParams);
+        dsTemp = GetDataTableForParams(LookupString(10486), SqlParams);
 
         itm.ItemNo = StrToInt(dsTemp.Rows[0]["ItemNo"].ToString()) + 1;
 
@@ -48,8 +48,8 @@ public partial class GlbLibSrv
         itm.CurrDate = GetDate();
         itm.CurrExc = 1.0F;
         itm.DepotId = 0;
-        if (dr.Table.Columns.IndexOf((string)LookupString(10776)) > -1)
-            itm.DepotId = FieldToInt(dr[(string)LookupString(10776)]);
+        if (dr.Table.Columns.IndexOf(LookupString(10776)) > -1)
+            itm.DepotId = FieldToInt(dr[LookupString(10776)]);
 
         itm.CurrDebit = itm.Debit;
         itm.CurrCredit = itm.Credit;
@@ -57,14 +57,14 @@ public partial class GlbLibSrv
         itm.Root = FieldToInt(dr["TransType"]);
         if (VRoot == 852)
             itm.Root = VRoot;
-        itm.RootId = FieldToInt(dr[(string)LookupString(8778)]);
+        itm.RootId = FieldToInt(dr[LookupString(8778)]);
         itm.RootReceiptItemNo = 1;
-        if (dr.Table.Columns.IndexOf((string)LookupString(846)) > -1)
-            itm.RootReceiptNo = dr[(string)LookupString(846)].ToString();
-        else if (dr.Table.Columns.IndexOf((string)LookupString(10794)) > -1)
-            itm.RootReceiptNo = dr[(string)LookupString(10794)].ToString();
+        if (dr.Table.Columns.IndexOf(LookupString(846)) > -1)
+            itm.RootReceiptNo = dr[LookupString(846)].ToString();
+        else if (dr.Table.Columns.IndexOf(LookupString(10794)) > -1)
+            itm.RootReceiptNo = dr[LookupString(10794)].ToString();
         else
-            itm.RootReceiptNo = dr[(string)LookupString(8778)].ToString();
+            itm.RootReceiptNo = dr[LookupString(8778)].ToString();
 
         SaveTransaction(itm);
     }
@@ -145,18 +145,18 @@ public partial class GlbLibSrv
                 WriteIniFile = inf.CreateText();
             isWritingLog = true;
             if (dbGlobal != null && dbGlobal.State == ConnectionState.Open)
-                WriteIniFile.WriteLine(GetDateTime().ToString((string)LookupString(10910)) + ": " + msj);
+                WriteIniFile.WriteLine(GetDateTime().ToString(LookupString(10910)) + ": " + msj);
             else
-                WriteIniFile.WriteLine(DateTime.Now.ToString((string)LookupString(10910)) + ": " + msj);
+                WriteIniFile.WriteLine(DateTime.Now.ToString(LookupString(10910)) + ": " + msj);
             WriteIniFile.Flush();
             WriteIniFile.Close();
             isWritingLog = false;
-            if (msj.Contains((string)LookupString(10952)))
+            if (msj.Contains(LookupString(10952)))
             {
                 dbGlobal.Close();
                 Connectdb();
             }
-            if (msj.Contains((string)LookupString(11048)))
+            if (msj.Contains(LookupString(11048)))
             {
                 dbGlobal.Close();
                 Connectdb();
@@ -226,8 +226,8 @@ public partial class GlbLibSrv
         if (KayıtVarmi(ds))
         {
             cb.DataSource = ds;
-            cb.DisplayMember = (string)LookupString(11646);
-            cb.ValueMember = (string)LookupString(11654);
+            cb.DisplayMember = LookupString(11646);
+            cb.ValueMember = LookupString(11654);
         }
     }
 

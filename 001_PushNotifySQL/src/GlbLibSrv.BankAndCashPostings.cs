@@ -27,7 +27,7 @@ public string InsertTable(string tblname, ArrayList SqlParams)
             }
             SqlFields = "(" + SqlFields + ")";
             SqlValues = "(" + SqlValues + ")";
-            string Sql = "INSERT INTO " + tblname + (string)LookupString(496) + SqlFields + " values" + SqlValues;
+            string Sql = "INSERT INTO " + tblname + LookupString(496) + SqlFields + " values" + SqlValues;
             return RunCommand(Sql,SqlParams);            
         }
         catch (SqlException Ex)
@@ -69,7 +69,7 @@ public bool SetTransTypeDebitCredit(int VRoot, string KartName, ref int VTransTy
                 return true;
             case 503:
             case 511:
-                if (KartName == (string)LookupString(8150) || KartName == "Cash")
+                if (KartName == LookupString(8150) || KartName == "Cash")
                 {
                     if (VRoot == 503)
                     {
@@ -80,7 +80,7 @@ public bool SetTransTypeDebitCredit(int VRoot, string KartName, ref int VTransTy
                         VTransType = 3533;
                     }
 
-                    if (KartName != (string)LookupString(8150))
+                    if (KartName != LookupString(8150))
                     {
                         VDebit = Total;
                         VCredit = 0;
@@ -95,12 +95,12 @@ public bool SetTransTypeDebitCredit(int VRoot, string KartName, ref int VTransTy
                 break;
         }
 
-        ds = GetDataTable((string)LookupString(5288) + KartName + (string)LookupString(8172) + KartName + (string)LookupString(8198) + VRoot.ToString());
+        ds = GetDataTable(LookupString(5288) + KartName + LookupString(8172) + KartName + LookupString(8198) + VRoot.ToString());
         VTransType = FieldToInt(ds.Rows[0][KartName + "TransType"]);
         VDebit = 0;
         VCredit = 0;
 
-        if (ds.Rows[0][KartName + (string)LookupString(8288)].ToString() == (string)LookupString(8296))
+        if (ds.Rows[0][KartName + LookupString(8288)].ToString() == LookupString(8296))
         {
             VCredit = Total;
         }
@@ -109,7 +109,7 @@ public bool SetTransTypeDebitCredit(int VRoot, string KartName, ref int VTransTy
             VDebit = Total;
         }
 
-        return ds.Rows[0][KartName + (string)LookupString(8288)].ToString() != "";
+        return ds.Rows[0][KartName + LookupString(8288)].ToString() != "";
     }
     #endregion
 
@@ -120,15 +120,15 @@ public void BankaHareketOlustur(string VTableName, int VRoot, int VRootId)
     {
         double Total = 0;
 
-        dsTemp = GetDataTable((string)LookupString(8302) + VTableName + (string)LookupString(7942) + CompanyWhere() +
-            (string)LookupString(8334) + VRoot.ToString() + (string)LookupString(8372) + VRootId.ToString());
+        dsTemp = GetDataTable(LookupString(8302) + VTableName + LookupString(7942) + CompanyWhere() +
+            LookupString(8334) + VRoot.ToString() + LookupString(8372) + VRootId.ToString());
 
         DataRow dr = dsTemp.Rows[0];
-        Total = FieldToFloat(dr[(string)LookupString(1302)]);
+        Total = FieldToFloat(dr[LookupString(1302)]);
 
-        if (dsTemp.Columns.IndexOf((string)LookupString(8410)) > -1)
+        if (dsTemp.Columns.IndexOf(LookupString(8410)) > -1)
         {
-            Total = FieldToFloat(dr[(string)LookupString(8410)]);
+            Total = FieldToFloat(dr[LookupString(8410)]);
         }
 
         BankaHareketOlustur(dr, VRoot, Total);
@@ -145,7 +145,7 @@ public void BankaHareketOlustur(DataRow dr, int VRoot, double Total)
             return;
         }
 
-        if (dr[(string)LookupString(4448)].ToString() == (string)LookupString(1060))
+        if (dr[LookupString(4448)].ToString() == LookupString(1060))
         {
             return;
         }
@@ -222,21 +222,21 @@ public void BankaHareketOlustur(DataRow dr, int VRoot, double Total)
     {
         double Total = 0;
 
-        dsTemp = GetDataTable((string)LookupString(8302) + VTableName + (string)LookupString(7942) + CompanyWhere() +
-            (string)LookupString(8334) + VRoot.ToString() + (string)LookupString(8372) + VRootId.ToString());
+        dsTemp = GetDataTable(LookupString(8302) + VTableName + LookupString(7942) + CompanyWhere() +
+            LookupString(8334) + VRoot.ToString() + LookupString(8372) + VRootId.ToString());
 
         DataRow dr = dsTemp.Rows[0];
 
-        if (dr[(string)LookupString(4448)].ToString() == (string)LookupString(1060))
+        if (dr[LookupString(4448)].ToString() == LookupString(1060))
         {
             return;
         }
 
-        Total = FieldToFloat(dr[(string)LookupString(1302)]);
+        Total = FieldToFloat(dr[LookupString(1302)]);
 
-        if (dsTemp.Columns.IndexOf((string)LookupString(9044)) > -1)
+        if (dsTemp.Columns.IndexOf(LookupString(9044)) > -1)
         {
-            Total = FieldToFloat(dr[(string)LookupString(9044)]) - FieldToFloat(dr[(string)LookupString(9066)]);
+            Total = FieldToFloat(dr[LookupString(9044)]) - FieldToFloat(dr[LookupString(9066)]);
         }
 
         CashTrans cashTrans = new CashTrans();

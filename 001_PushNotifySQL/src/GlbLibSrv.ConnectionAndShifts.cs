@@ -8,22 +8,22 @@ public partial class GlbLibSrv
 
     private string ShiftDatePrefix
     {
-        get { return (string)LookupString(5220); }
+        get { return LookupString(5220); }
     }
 
     private string ShiftDayLimit
     {
-        get { return (string)LookupString(5246); }
+        get { return LookupString(5246); }
     }
 
     private string DurationSeparator
     {
-        get { return (string)LookupString(496); }
+        get { return LookupString(496); }
     }
 
     private string SecondSuffix
     {
-        get { return (string)LookupString(6204); }
+        get { return LookupString(6204); }
     }
 
     //Makine Durma Nedeninin adını getirir

@@ -13,37 +13,37 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 	public string GetTusName(int KeyValue) {
 		string result = "";
 		if ((KeyValue == 112))//F1
-			result = (string)LookupString(3728);
+			result = LookupString(3728);
 		else if ((KeyValue == 113))//F2
-			result = (string)LookupString(3742);
+			result = LookupString(3742);
 		else if ((KeyValue == 114))//F3
-			result = (string)LookupString(3756);
+			result = LookupString(3756);
 		else if ((KeyValue == 115))//F4
-			result = (string)LookupString(3770);
+			result = LookupString(3770);
 		else if ((KeyValue == 116))//F5
-			result = (string)LookupString(3784);
+			result = LookupString(3784);
 		else if ((KeyValue == 117))//F6
-			result = (string)LookupString(3798);
+			result = LookupString(3798);
 		else if ((KeyValue == 118))//F7
-			result = (string)LookupString(3812);
+			result = LookupString(3812);
 		else if ((KeyValue == 119))//F8
-			result = (string)LookupString(3826);
+			result = LookupString(3826);
 		else if ((KeyValue == 120))//F9
-			result = (string)LookupString(3840);
+			result = LookupString(3840);
 		else if ((KeyValue == 13)) {
-			result = (string)LookupString(3854);
+			result = LookupString(3854);
 		}
 		else if ((KeyValue == 27)) {
-			result = (string)LookupString(3874);
+			result = LookupString(3874);
 		}
 		else if ((KeyValue == 37))//leftarrow
-			result = (string)LookupString(3890);
+			result = LookupString(3890);
 		else if ((KeyValue == 38))//uparrow
-			result = (string)LookupString(3908);
+			result = LookupString(3908);
 		else if ((KeyValue == 39))//rightarrow
-			result = (string)LookupString(3922);
+			result = LookupString(3922);
 		else if ((KeyValue == 40))//downarrow
-			result = (string)LookupString(3942);
+			result = LookupString(3942);
 		return result;
 	}
 
@@ -82,7 +82,7 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 
 		try
 		{
-			result = ParseInt((FieldToFloat(dt)).ToString((string)LookupString(3984)));
+			result = ParseInt((FieldToFloat(dt)).ToString(LookupString(3984)));
 		}
 		catch
 		{
@@ -113,26 +113,26 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 
 			if (GetCount(GetRows(dt)) > 0)
 			{
-				int id = GetTableMaxValue((string)LookupString(4358), (string)LookupString(4382), "");
+				int id = GetTableMaxValue(LookupString(4358), LookupString(4382), "");
 				ClearList(alParams);
-				AddParams(alParams, (string)LookupString(2230), Companyid);
-				AddParams(alParams, (string)LookupString(4382), id);
-				AddParams(alParams, (string)LookupString(4404), Mesaj);
-				AddParams(alParams, (string)LookupString(4422), 0);
-				AddParams(alParams, (string)LookupString(4448), 2);
-				AddParams(alParams, (string)LookupString(4464), GetCurrentTime());
-				InsertTable((string)LookupString(4488), alParams);
+				AddParams(alParams, LookupString(2230), Companyid);
+				AddParams(alParams, LookupString(4382), id);
+				AddParams(alParams, LookupString(4404), Mesaj);
+				AddParams(alParams, LookupString(4422), 0);
+				AddParams(alParams, LookupString(4448), 2);
+				AddParams(alParams, LookupString(4464), GetCurrentTime());
+				InsertTable(LookupString(4488), alParams);
 
 				ClearList(alParams);
-				AddParams(alParams, (string)LookupString(2230), Companyid);
-				AddParams(alParams, (string)LookupString(4382), id);
-				AddParams(alParams, (string)LookupString(4506), StrToInt(GetRowValue(GetRowAt(GetRows(dt), 0), LookupString(4506)).ToString()));
-				AddParams(alParams, (string)LookupString(4448), 2);
-				AddParams(alParams, (string)LookupString(4526), 0);
-				AddParams(alParams, (string)LookupString(4542), pid);
-				AddParams(alParams, (string)LookupString(4552), PidRefresh);
-				AddParams(alParams, (string)LookupString(4464), GetCurrentTime());
-				InsertTable((string)LookupString(4576), alParams);
+				AddParams(alParams, LookupString(2230), Companyid);
+				AddParams(alParams, LookupString(4382), id);
+				AddParams(alParams, LookupString(4506), StrToInt(GetRowValue(GetRowAt(GetRows(dt), 0), LookupString(4506)).ToString()));
+				AddParams(alParams, LookupString(4448), 2);
+				AddParams(alParams, LookupString(4526), 0);
+				AddParams(alParams, LookupString(4542), pid);
+				AddParams(alParams, LookupString(4552), PidRefresh);
+				AddParams(alParams, LookupString(4464), GetCurrentTime());
+				InsertTable(LookupString(4576), alParams);
 				return true;
 			}
 			return false;
@@ -162,18 +162,18 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 
 		try
 		{
-			if (Saat != (string)LookupString(4690))
+			if (Saat != LookupString(4690))
 			{
 				ParseDateTime(Saat);
 				sResult = Saat;
 			}
 			else {
-				sResult = (string)LookupString(4710);
+				sResult = LookupString(4710);
 			}
 		}
 		catch
 		{
-			sResult = (string)LookupString(4646);
+			sResult = LookupString(4646);
 		}
 		return sResult;
 	}
@@ -181,18 +181,18 @@ using System; using System.Data; using System.Data.SqlClient; using System.Colle
 		string sResult = "";
 		try
 		{
-			if (Saat != (string)LookupString(4646))
+			if (Saat != LookupString(4646))
 			{
 				ParseDateTime(Saat);
 				sResult = Saat;
 			}
 			else {
-				sResult = (string)LookupString(4710);
+				sResult = LookupString(4710);
 			}
 		}
 		catch
 		{
-			sResult = (string)LookupString(4646);
+			sResult = LookupString(4646);
 		}
 		return sResult;
 	}

@@ -36,7 +36,7 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal double RoundMoney(double value)
     {
-        return RoundByFormat(value, (string)LookupString(2124));
+        return RoundByFormat(value, LookupString(2124));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -51,9 +51,9 @@ public partial class GlbLibSrv
         }
         catch (Exception)
         {
-            text = (string)LookupString(1036);
+            text = LookupString(1036);
         }
-        if (format == (string)LookupString(2124))
+        if (format == LookupString(2124))
         {
             num *= 100.0;
             if (Frac(num) >= 0.49999)
@@ -77,15 +77,15 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetServerPeriodID()
     {
-        dsTemp = GetDataTable((string)LookupString(2132) + Companyid);
+        dsTemp = GetDataTable(LookupString(2132) + Companyid);
         if (KayıtVarmi(dsTemp))
         {
-            Cperiodid = FieldToInt(dsTemp.Rows[0][(string)LookupString(2230)]);
+            Cperiodid = FieldToInt(dsTemp.Rows[0][LookupString(2230)]);
         }
-        dsTemp = GetDataTable((string)LookupString(2252) + Companyid);
+        dsTemp = GetDataTable(LookupString(2252) + Companyid);
         if (KayıtVarmi(dsTemp))
         {
-            SystemDoviz = dsTemp.Rows[0][(string)LookupString(1282)].ToString();
+            SystemDoviz = dsTemp.Rows[0][LookupString(1282)].ToString();
         }
     }
 
@@ -100,31 +100,31 @@ public partial class GlbLibSrv
         ApiKey = (string)ReadSetting(store, LookupString(2350), LookupString(2470));
         xlspath = (string)ReadSetting(store, LookupString(2350), LookupString(2486));
         tema = (string)ReadSetting(store, LookupString(2350), LookupString(2498));
-        VCashID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2510)));
-        VDepotID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2528)));
-        Companyid = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2230)));
+        VCashID = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2510)));
+        VDepotID = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2528)));
+        Companyid = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2230)));
         return true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetSystemIni1()
     {
-        ServerName = XmlDegerAl((string)LookupString(2350), (string)LookupString(2374));
-        DatabaseName = XmlDegerAl((string)LookupString(2350), (string)LookupString(2398));
-        Sqluser = XmlDegerAl((string)LookupString(2350), (string)LookupString(2418));
-        Sqlpass = XmlDegerAl((string)LookupString(2350), (string)LookupString(2444));
-        ApiKey = XmlDegerAl((string)LookupString(2350), (string)LookupString(2470));
-        xlspath = XmlDegerAl((string)LookupString(2350), (string)LookupString(2486));
-        tema = XmlDegerAl((string)LookupString(2350), (string)LookupString(2498));
-        VCashID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2510)));
-        VDepotID = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2528)));
-        Companyid = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2230)));
-        RECEIPTYPETUBORG = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2548)));
-        RECEIPTYPEULUDAG = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2584)));
-        RECEIPTYPENESTLE = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2620)));
-        RECEIPTYPETAHSILAT = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2656)));
-        RECEIPTYPEIADE = StrToInt(XmlDegerAl((string)LookupString(2350), (string)LookupString(2696)));
-        if (XmlDegerAl((string)LookupString(2350), (string)LookupString(2728)) == (string)LookupString(2742))
+        ServerName = XmlDegerAl(LookupString(2350), LookupString(2374));
+        DatabaseName = XmlDegerAl(LookupString(2350), LookupString(2398));
+        Sqluser = XmlDegerAl(LookupString(2350), LookupString(2418));
+        Sqlpass = XmlDegerAl(LookupString(2350), LookupString(2444));
+        ApiKey = XmlDegerAl(LookupString(2350), LookupString(2470));
+        xlspath = XmlDegerAl(LookupString(2350), LookupString(2486));
+        tema = XmlDegerAl(LookupString(2350), LookupString(2498));
+        VCashID = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2510)));
+        VDepotID = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2528)));
+        Companyid = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2230)));
+        RECEIPTYPETUBORG = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2548)));
+        RECEIPTYPEULUDAG = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2584)));
+        RECEIPTYPENESTLE = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2620)));
+        RECEIPTYPETAHSILAT = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2656)));
+        RECEIPTYPEIADE = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2696)));
+        if (XmlDegerAl(LookupString(2350), LookupString(2728)) == LookupString(2742))
         {
             VRoot = 103;
         }
@@ -235,13 +235,13 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int GetActId(string VActNo)
     {
-        DataTable dataTable = GetDataTable((string)LookupString(2760) + CompanyWhere() + (string)LookupString(2842) + EscapeSqlText(VActNo) + (string)LookupString(68));
+        DataTable dataTable = GetDataTable(LookupString(2760) + CompanyWhere() + LookupString(2842) + EscapeSqlText(VActNo) + LookupString(68));
         try
         {
             int result = 0;
             if (KayıtVarmi(dataTable))
             {
-                result = FieldToInt(dataTable.Rows[0][(string)LookupString(2872)].ToString());
+                result = FieldToInt(dataTable.Rows[0][LookupString(2872)].ToString());
             }
             return result;
         }
@@ -257,13 +257,13 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int GetBankId(string VBankName)
     {
-        DataTable dataTable = GetDataTable((string)LookupString(2886) + CompanyWhere() + (string)LookupString(2950) + EscapeSqlText(VBankName) + (string)LookupString(68));
+        DataTable dataTable = GetDataTable(LookupString(2886) + CompanyWhere() + LookupString(2950) + EscapeSqlText(VBankName) + LookupString(68));
         try
         {
             int result = 0;
             if (KayıtVarmi(dataTable))
             {
-                result = FieldToInt(dataTable.Rows[0][(string)LookupString(2988)].ToString());
+                result = FieldToInt(dataTable.Rows[0][LookupString(2988)].ToString());
             }
             return result;
         }
@@ -279,13 +279,13 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public string GetEmployeeNO(string VEmployeName)
     {
-        DataTable dataTable = GetDataTable((string)LookupString(3004) + CompanyWhere() + (string)LookupString(3084) + EscapeSqlText(VEmployeName) + (string)LookupString(68));
+        DataTable dataTable = GetDataTable(LookupString(3004) + CompanyWhere() + LookupString(3084) + EscapeSqlText(VEmployeName) + LookupString(68));
         try
         {
             string result = "";
             if (KayıtVarmi(dataTable))
             {
-                result = dataTable.Rows[0][(string)LookupString(3130)].ToString();
+                result = dataTable.Rows[0][LookupString(3130)].ToString();
             }
             return result;
         }
@@ -301,13 +301,13 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int GetStockId(string VStokNo)
     {
-        DataTable dataTable = GetDataTable((string)LookupString(3154) + CompanyWhere() + (string)LookupString(3222) + EscapeSqlText(VStokNo) + (string)LookupString(68));
+        DataTable dataTable = GetDataTable(LookupString(3154) + CompanyWhere() + LookupString(3222) + EscapeSqlText(VStokNo) + LookupString(68));
         try
         {
             int result = 0;
             if (KayıtVarmi(dataTable))
             {
-                result = FieldToInt(dataTable.Rows[0][(string)LookupString(3258)].ToString());
+                result = FieldToInt(dataTable.Rows[0][LookupString(3258)].ToString());
             }
             return result;
         }
@@ -323,18 +323,18 @@ public partial class GlbLibSrv
     [MethodImpl(MethodImplOptions.NoInlining)]
     private string LookupCompanyValue(string key)
     {
-        DataTable dataTable = GetDataTable((string)LookupString(3276) + Companyid + (string)LookupString(3526) + EscapeSqlText(key));
+        DataTable dataTable = GetDataTable(LookupString(3276) + Companyid + LookupString(3526) + EscapeSqlText(key));
         if (KayıtVarmi(dataTable))
         {
-            return dataTable.Rows[0][(string)LookupString(3564)].ToString();
+            return dataTable.Rows[0][LookupString(3564)].ToString();
         }
-        return (string)LookupString(3584);
+        return LookupString(3584);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int GetUnitId(int StockID)
     {
-        DataTable dataTable = GetDataTable((string)LookupString(3592) + StockID + (string)LookupString(3690) + CompanyWhere());
+        DataTable dataTable = GetDataTable(LookupString(3592) + StockID + LookupString(3690) + CompanyWhere());
         if (dataTable.Rows.Count > 0)
         {
             return FieldToInt(dataTable.Rows[0][0]);

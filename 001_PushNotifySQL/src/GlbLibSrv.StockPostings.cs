@@ -48,27 +48,27 @@ public partial class GlbLibSrv
             RootTable = GetDataTable("SELECT * FROM ROOT WHERE ROOT=" + VRoot);
             Giris = FieldToBoolean(RootTable.Rows[0]["NOTTRANSFER"]);
         }
-        dsTemp = GetDataTable((string)LookupString(13988) + VRoot);
-        ColumnList = dsTemp.Rows[0][(string)LookupString(14086)].ToString();
-        Where = ColumnList + (string)LookupString(14112);
+        dsTemp = GetDataTable(LookupString(13988) + VRoot);
+        ColumnList = dsTemp.Rows[0][LookupString(14086)].ToString();
+        Where = ColumnList + LookupString(14112);
         if (VRoot == rootList.StokTransfer_304) {
-            MasterTable = (string)LookupString(14124);
+            MasterTable = LookupString(14124);
         } else {
-            MasterTable = (string)LookupString(14190);
+            MasterTable = LookupString(14190);
         }
-        dsTemp = GetDataTable((string)LookupString(14278) + MasterTable + (string)LookupString(5306) + ColumnList + (string)LookupString(9494) + Where + (string)LookupString(14550) + Companyid + (string)LookupString(9748) + Cperiodid + (string)LookupString(9790) + VRoot + (string)LookupString(9832) + VRootId + (string)LookupString(14788) + VRootItemNo);
+        dsTemp = GetDataTable(LookupString(14278) + MasterTable + LookupString(5306) + ColumnList + LookupString(9494) + Where + LookupString(14550) + Companyid + LookupString(9748) + Cperiodid + LookupString(9790) + VRoot + LookupString(9832) + VRootId + LookupString(14788) + VRootItemNo);
 
         StT = new GlbLibSrv.StockTrans();
-        if (!SetTransTypeDebitCredit(VRoot, (string)LookupString(14824), ref StT.TransType, ref StT.Debit, ref StT.Credit, -1)) {
+        if (!SetTransTypeDebitCredit(VRoot, LookupString(14824), ref StT.TransType, ref StT.Debit, ref StT.Credit, -1)) {
             return;
         }
         for (i = 0; i < dsTemp.Rows.Count; i++) {
-            if (dsTemp.Rows[i][(string)LookupString(4448)].ToString() == (string)LookupString(1060)) {
+            if (dsTemp.Rows[i][LookupString(4448)].ToString() == LookupString(1060)) {
                 return;
             }
             DR = dsTemp.Rows[i];
             StT.StockId = StrToInt(DR["STOCKID"].ToString());
-            StT.ActId = StrToInt(DR[(string)LookupString(2872)].ToString());
+            StT.ActId = StrToInt(DR[LookupString(2872)].ToString());
             StT.TransDate = FieldToDateTime(DR["TRANSDATE"].ToString());
 
             ALTemp = new ArrayList();
@@ -76,20 +76,20 @@ public partial class GlbLibSrv
             AddParams(ALTemp, "CPERIODID", Cperiodid);
             AddParams(ALTemp, "STOCKID", StT.StockId);
             AddParams(ALTemp, "TRANSDATE", StT.TransDate);
-            ItemNoTable = GetDataTableForParams((string)LookupString(14838), ALTemp);
+            ItemNoTable = GetDataTableForParams(LookupString(14838), ALTemp);
             StT.ItemNo = StrToInt(ItemNoTable.Rows[0]["ITEMNO"].ToString()) + 1;
 
             StT.Description = DR["DESCRIPTION"].ToString();
             StT.EmployeeId = StrToInt(DR["EMPLOYEEID"].ToString());
             StT.Root = VRoot;
-            StT.RootId = StrToInt(DR[(string)LookupString(8778)].ToString());
-            StT.RootReceiptNo = DR[(string)LookupString(846)].ToString();
+            StT.RootId = StrToInt(DR[LookupString(8778)].ToString());
+            StT.RootReceiptNo = DR[LookupString(846)].ToString();
             StT.RootReceiptItemNo = VRootItemNo;
             if (VRoot == rootList.StokTransfer_304 & Giris) {
-                StT.DepotId = StrToInt(DR[(string)LookupString(15140)].ToString());
+                StT.DepotId = StrToInt(DR[LookupString(15140)].ToString());
                 StT.TransType = 3549;
             } else if (VRoot == rootList.StokTransfer_304 & !Giris) {
-                StT.DepotId = StrToInt(DR[(string)LookupString(15168)].ToString());
+                StT.DepotId = StrToInt(DR[LookupString(15168)].ToString());
                 StT.TransType = 3550;
             } else {
                 StT.DepotId = StrToInt(DR["DEPOTID"].ToString());
@@ -97,9 +97,9 @@ public partial class GlbLibSrv
             if (VRoot == rootList.StokTransfer_304) {
                 StT.Price = StrToFloat(DR["PRICE"].ToString());
             } else {
-                StT.Price = StrToFloat(DR[(string)LookupString(1632)].ToString());
+                StT.Price = StrToFloat(DR[LookupString(1632)].ToString());
             }
-            StT.Total = StT.Price * StrToFloat(DR[(string)LookupString(1592)].ToString());
+            StT.Total = StT.Price * StrToFloat(DR[LookupString(1592)].ToString());
             StT.CurrPrice = StT.Price;
             StT.CurrCode = SystemDoviz;
             StT.CurrExc = 1;
@@ -118,23 +118,23 @@ public partial class GlbLibSrv
             StT.QExit = 0;
             StT.Credit = 0;
             if (Giris) {
-                StT.QEntry = StrToFloat(DR[(string)LookupString(1592)].ToString());
+                StT.QEntry = StrToFloat(DR[LookupString(1592)].ToString());
                 StT.Debit = StT.QEntry * StT.Price;
             } else {
-                StT.QExit = StrToFloat(DR[(string)LookupString(1592)].ToString());
+                StT.QExit = StrToFloat(DR[LookupString(1592)].ToString());
                 StT.Credit = StT.QExit * StT.Price;
             }
             StT.CurrTotal = StT.Debit + StT.Credit;
 
-            LotsTable = GetDataTable((string)LookupString(15194) + CompanyWhere() + (string)LookupString(15308) + VRoot + (string)LookupString(15336) + VRootId + (string)LookupString(15368) + StT.StockId);
+            LotsTable = GetDataTable(LookupString(15194) + CompanyWhere() + LookupString(15308) + VRoot + LookupString(15336) + VRootId + LookupString(15368) + StT.StockId);
             for (j = 0; j < LotsTable.Rows.Count; j++) {
                 DR = LotsTable.Rows[j];
                 StT.StockLotsId = StrToInt(DR["STOCKLOTSID"].ToString());
                 if (Giris) {
-                    StT.QEntry = StrToFloat(DR[(string)LookupString(1592)].ToString());
+                    StT.QEntry = StrToFloat(DR[LookupString(1592)].ToString());
                     StT.Debit = StT.QEntry * StT.Price;
                 } else {
-                    StT.QExit = StrToFloat(DR[(string)LookupString(1592)].ToString());
+                    StT.QExit = StrToFloat(DR[LookupString(1592)].ToString());
                     StT.Credit = StT.QExit * StT.Price;
                 }
                 StT.Total = StT.CurrTotal = StT.Debit + StT.Credit;
@@ -154,7 +154,7 @@ public partial class GlbLibSrv
         AddParams(p, "COMPANYID", Companyid);
         AddParams(p, "CPERIODID", Cperiodid);
         AddParams(p, "STOCKID", o.StockId);
-        AddParams(p, (string)LookupString(2872), o.ActId);
+        AddParams(p, LookupString(2872), o.ActId);
         AddParams(p, "TRANSDATE", o.TransDate);
         AddParams(p, "ITEMNO", o.ItemNo);
         AddParams(p, "TRANSTYPE", o.TransType);
@@ -181,7 +181,7 @@ public partial class GlbLibSrv
         AddParams(p, "CURRTOTAL", o.CurrTotal);
         AddParams(p, "CURRCODE", o.CurrCode);
         AddParams(p, "CURREXC", o.CurrExc);
-        AddParams(p, (string)LookupString(8800), o.CurrDate);
+        AddParams(p, LookupString(8800), o.CurrDate);
         InsertTable("STOCKTRANS", p);
     }
 }

@@ -102,7 +102,7 @@ public partial class GlbLibSrv
         }
         try
         {
-            if (string.Compare(str, ".") == 0 || string.Compare(str, (string)LookupString(6350)) == 0)
+            if (string.Compare(str, ".") == 0 || string.Compare(str, LookupString(6350)) == 0)
             {
                 str = "0.0";
             }
@@ -176,11 +176,11 @@ public partial class GlbLibSrv
 
             AddParams(_arrData, "GRADEID", result);
 
-            AddParams(_arrData, (string)LookupString(6598), GradeName);
+            AddParams(_arrData, LookupString(6598), GradeName);
 
-            AddParams(_arrData, (string)LookupString(6620), -8);
+            AddParams(_arrData, LookupString(6620), -8);
 
-            AddParams(_arrData, (string)LookupString(4464), DateTime.Now);
+            AddParams(_arrData, LookupString(4464), DateTime.Now);
 
             this.InsertTable("GRADE", _arrData);
         }
@@ -201,11 +201,11 @@ public partial class GlbLibSrv
 
             AddParams(_arrData, "GRADEID", result);
 
-            AddParams(_arrData, (string)LookupString(6836), 0);
+            AddParams(_arrData, LookupString(6836), 0);
 
-            AddParams(_arrData, (string)LookupString(6620), -8);
+            AddParams(_arrData, LookupString(6620), -8);
 
-            AddParams(_arrData, (string)LookupString(4464), DateTime.Now);
+            AddParams(_arrData, LookupString(4464), DateTime.Now);
 
             this.InsertTable("GRGRADE", _arrData);
         }
@@ -253,7 +253,7 @@ public partial class GlbLibSrv
 
                 AddParams(_arrData, "MAINSTOCKID", "");
 
-                AddParams(_arrData, (string)LookupString(7136), "");
+                AddParams(_arrData, LookupString(7136), "");
 
                 this.AddParams(_arrData, "ENTRYDATE", EntryDate);
 
@@ -277,9 +277,9 @@ public partial class GlbLibSrv
 
                 this.AddParams(_arrData, "NEWAMOUNT", 0);
 
-                this.AddParams(_arrData, (string)LookupString(6620), -8);
+                this.AddParams(_arrData, LookupString(6620), -8);
 
-                this.AddParams(_arrData, (string)LookupString(4464), DateTime.Now);
+                this.AddParams(_arrData, LookupString(4464), DateTime.Now);
 
                 this.AddParams(_arrData, "AFFECTSTOCK", 0);
 
@@ -360,7 +360,7 @@ public partial class GlbLibSrv
         {
             StackFrame stackFrame = frames[i];
             num++;
-            text = string.Concat(new string[] { "Line ", num.ToString(), " - Previous Calling Class : ", stackFrame.GetFileName(), " - Method Name : ", stackFrame.GetMethod().Name, " - LineNumber : ", stackFrame.GetFileLineNumber().ToString(), (string)LookupString(7600), stackFrame.GetFileColumnNumber().ToString() });
+            text = string.Concat(new string[] { "Line ", num.ToString(), " - Previous Calling Class : ", stackFrame.GetFileName(), " - Method Name : ", stackFrame.GetMethod().Name, " - LineNumber : ", stackFrame.GetFileLineNumber().ToString(), LookupString(7600), stackFrame.GetFileColumnNumber().ToString() });
             this.WriteLog("Error: " + ex.Message + " - " + text);
         }
     }
@@ -378,7 +378,7 @@ public partial class GlbLibSrv
         {
             StackFrame stackFrame = frames[i];
             num++;
-            text = string.Concat(new string[] { "Line ", num.ToString(), " - Previous Calling Class : ", stackFrame.GetFileName(), " - Method Name : ", stackFrame.GetMethod().Name, " - LineNumber : ", stackFrame.GetFileLineNumber().ToString(), (string)LookupString(7600), stackFrame.GetFileColumnNumber().ToString() });
+            text = string.Concat(new string[] { "Line ", num.ToString(), " - Previous Calling Class : ", stackFrame.GetFileName(), " - Method Name : ", stackFrame.GetMethod().Name, " - LineNumber : ", stackFrame.GetFileLineNumber().ToString(), LookupString(7600), stackFrame.GetFileColumnNumber().ToString() });
             this.WriteLog("Error: " + ex.Message + " - " + text);
         }
     }

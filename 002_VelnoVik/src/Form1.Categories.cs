@@ -9,34 +9,34 @@ namespace VelnoVik
     {
         private void InitializeCategories()
         {
-            categoryCombo.Items.Add(new AppSettings(301, (string)GetLookupValue(21498)));
-            categoryCombo.Items.Add(new AppSettings(401, (string)GetLookupValue(21522)));
-            categoryCombo.Items.Add(new AppSettings(302, (string)GetLookupValue(21546)));
-            categoryCombo.Items.Add(new AppSettings(303, (string)GetLookupValue(21580)));
-            categoryCombo.Items.Add(new AppSettings(304, (string)GetLookupValue(21614)));
-            categoryCombo.Items.Add(new AppSettings(325, (string)GetLookupValue(21654)));
-            categoryCombo.Items.Add(new AppSettings(315, (string)GetLookupValue(21698)));
-            categoryCombo.Items.Add(new AppSettings(101, (string)GetLookupValue(21736)));
-            categoryCombo.Items.Add(new AppSettings(102, (string)GetLookupValue(21768)));
-            categoryCombo.Items.Add(new AppSettings(103, (string)GetLookupValue(21804)));
-            categoryCombo.Items.Add(new AppSettings(104, (string)GetLookupValue(21836)));
-            categoryCombo.Items.Add(new AppSettings(120, (string)GetLookupValue(21860)));
-            categoryCombo.Items.Add(new AppSettings(111, (string)GetLookupValue(21906)));
-            categoryCombo.Items.Add(new AppSettings(99997, (string)GetLookupValue(21936)));
-            categoryCombo.Items.Add(new AppSettings(201, (string)GetLookupValue(21970)));
-            categoryCombo.Items.Add(new AppSettings(202, (string)GetLookupValue(22010)));
-            categoryCombo.Items.Add(new AppSettings(203, (string)GetLookupValue(22050)));
-            categoryCombo.Items.Add(new AppSettings(204, (string)GetLookupValue(22088)));
-            categoryCombo.Items.Add(new AppSettings(220, (string)GetLookupValue(22120)));
-            categoryCombo.Items.Add(new AppSettings(328, (string)GetLookupValue(22174)));
-            categoryCombo.Items.Add(new AppSettings(99999, (string)GetLookupValue(22198)));
-            categoryCombo.Items.Add(new AppSettings(99998, (string)GetLookupValue(22208)));
-            categoryCombo.Items.Add(new AppSettings(406, (string)GetLookupValue(22228)));
-            categoryCombo.Items.Add(new AppSettings(605, (string)GetLookupValue(22260)));
-            categoryCombo.Items.Add(new AppSettings(403, (string)GetLookupValue(22296)));
-            categoryCombo.Items.Add(new AppSettings(606, (string)GetLookupValue(22322)));
-            categoryCombo.Items.Add(new AppSettings(8092, (string)GetLookupValue(22352)));
-            categoryCombo.Items.Add(new AppSettings(99996, (string)GetLookupValue(22386)));
+            categoryCombo.Items.Add(new AppSettings(301, GetLookupValue(21498)));
+            categoryCombo.Items.Add(new AppSettings(401, GetLookupValue(21522)));
+            categoryCombo.Items.Add(new AppSettings(302, GetLookupValue(21546)));
+            categoryCombo.Items.Add(new AppSettings(303, GetLookupValue(21580)));
+            categoryCombo.Items.Add(new AppSettings(304, GetLookupValue(21614)));
+            categoryCombo.Items.Add(new AppSettings(325, GetLookupValue(21654)));
+            categoryCombo.Items.Add(new AppSettings(315, GetLookupValue(21698)));
+            categoryCombo.Items.Add(new AppSettings(101, GetLookupValue(21736)));
+            categoryCombo.Items.Add(new AppSettings(102, GetLookupValue(21768)));
+            categoryCombo.Items.Add(new AppSettings(103, GetLookupValue(21804)));
+            categoryCombo.Items.Add(new AppSettings(104, GetLookupValue(21836)));
+            categoryCombo.Items.Add(new AppSettings(120, GetLookupValue(21860)));
+            categoryCombo.Items.Add(new AppSettings(111, GetLookupValue(21906)));
+            categoryCombo.Items.Add(new AppSettings(99997, GetLookupValue(21936)));
+            categoryCombo.Items.Add(new AppSettings(201, GetLookupValue(21970)));
+            categoryCombo.Items.Add(new AppSettings(202, GetLookupValue(22010)));
+            categoryCombo.Items.Add(new AppSettings(203, GetLookupValue(22050)));
+            categoryCombo.Items.Add(new AppSettings(204, GetLookupValue(22088)));
+            categoryCombo.Items.Add(new AppSettings(220, GetLookupValue(22120)));
+            categoryCombo.Items.Add(new AppSettings(328, GetLookupValue(22174)));
+            categoryCombo.Items.Add(new AppSettings(99999, GetLookupValue(22198)));
+            categoryCombo.Items.Add(new AppSettings(99998, GetLookupValue(22208)));
+            categoryCombo.Items.Add(new AppSettings(406, GetLookupValue(22228)));
+            categoryCombo.Items.Add(new AppSettings(605, GetLookupValue(22260)));
+            categoryCombo.Items.Add(new AppSettings(403, GetLookupValue(22296)));
+            categoryCombo.Items.Add(new AppSettings(606, GetLookupValue(22322)));
+            categoryCombo.Items.Add(new AppSettings(8092, GetLookupValue(22352)));
+            categoryCombo.Items.Add(new AppSettings(99996, GetLookupValue(22386)));
 
             // Transactions
             serviceNamesByCategory.Add(301, "Transaction/Save");
@@ -45,7 +45,7 @@ namespace VelnoVik
             serviceNamesByCategory.Add(304, "Transaction/SaveAll");
 
             serviceNamesByCategory.Add(325, "Media/Upload");
-            serviceNamesByCategory.Add(328, (string)GetLookupValue(22584));
+            serviceNamesByCategory.Add(328, GetLookupValue(22584));
 
             serviceNamesByCategory.Add(315, "Content");
 
@@ -62,7 +62,7 @@ namespace VelnoVik
             serviceNamesByCategory.Add(202, "Application/Logout");
             serviceNamesByCategory.Add(203, "Application/Refresh");
             serviceNamesByCategory.Add(204, "Application/Error/Send");
-            serviceNamesByCategory.Add(220, (string)GetLookupValue(23058));
+            serviceNamesByCategory.Add(220, GetLookupValue(23058));
 
             serviceNamesByCategory.Add(401, "Print/LetterHead");
             serviceNamesByCategory.Add(406, "Print/GetEmail");
@@ -73,7 +73,7 @@ namespace VelnoVik
             serviceNamesByCategory.Add(99999, "Debug/Trace");
             serviceNamesByCategory.Add(99998, "Debug/Exception");
             serviceNamesByCategory.Add(99997, "Debug/Echo");
-            serviceNamesByCategory.Add(8092, (string)GetLookupValue(23322));
+            serviceNamesByCategory.Add(8092, GetLookupValue(23322));
             serviceNamesByCategory.Add(99996, "Debug/DateTime");
         }
     }

@@ -57,11 +57,11 @@ namespace VelnoVik
                 CreateDataRow(pageTable);
                 DataRow[] matchingRows = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
                 {
-                    (string)GetLookupValue(23922),
+                    GetLookupValue(23922),
                     GetKeyValueItemKey(selectedCategory).ToString(),
-                    (string)GetLookupValue(23938),
+                    GetLookupValue(23938),
                     ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
-                    (string)GetLookupValue(84)
+                    GetLookupValue(84)
                 }));
                 if (matchingRows.Length == 0)
                     return;
@@ -137,11 +137,11 @@ namespace VelnoVik
             DataRow pageRow = (DataRow)CreateDataRow(pageTable);
             DataRow[] matchingRows = (DataRow[])SelectDataRows(pageTable, ConcatStringArray(new string[]
             {
-                (string)GetLookupValue(23922),
+                GetLookupValue(23922),
                 GetKeyValueItemKey(selectedCategory).ToString(),
-                (string)GetLookupValue(23938),
+                GetLookupValue(23938),
                 ConvertToInt(GetSelectedValue(pageComboBox)).ToString(),
-                (string)GetLookupValue(84)
+                GetLookupValue(84)
             }));
             if (matchingRows.Length != 0)
                 pageRow = matchingRows[0];
