@@ -126,7 +126,7 @@ public partial class GlbLibSrv
         RECEIPTYPEIADE = StrToInt(XmlDegerAl(LookupString(2350), LookupString(2696)));
         if (XmlDegerAl(LookupString(2350), LookupString(2728)) == LookupString(2742))
         {
-            VRoot = 103;
+            VRoot = rootList.SatisSiparis_103;
         }
         else
         {
