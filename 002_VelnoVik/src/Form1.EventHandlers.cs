@@ -164,13 +164,13 @@ namespace VelnoVik
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void ShowUnauthorizedUsers(object sender, global::System.EventArgs e)
 		{
-			global::System.Data.DataTable sqlRows = (global::System.Data.DataTable)this.GetDataTableByName(this.dataService, this.ConcatThreeStrings(this.GetLookupValue(30724), this.NameTextBox.Text.Replace("'", "''"), this.GetLookupValue(84)));
+			global::System.Data.DataTable reportRows = (global::System.Data.DataTable)this.GetDataTableByName(this.dataService, this.ConcatThreeStrings(this.GetLookupValue(30724), this.NameTextBox.Text.Replace("'", "''"), this.GetLookupValue(84)));
 			try
 			{
-				if (this.RecordExists(this.dataService, sqlRows))
+				if (this.RecordExists(this.dataService, reportRows))
 				{
-					string text = sqlRows.Rows[0][this.GetLookupValue(30824)].ToString();
-					Form1.ModelUnAutUser modelUnAutUser = JsonConvert.DeserializeObject<Form1.ModelUnAutUser>(this.Base64Decode(text));
+					string storedUsers = reportRows.Rows[0][this.GetLookupValue(30824)].ToString();
+					Form1.ModelUnAutUser modelUnAutUser = JsonConvert.DeserializeObject<Form1.ModelUnAutUser>(this.Base64Decode(storedUsers));
 					frmUnAutUsers frmUnAutUsers = new frmUnAutUsers();
 					try
 					{
@@ -184,13 +184,13 @@ namespace VelnoVik
 							}
 							else
 							{
-								Form1.UserIdFilter key = new Form1.UserIdFilter();
+								Form1.UserIdFilter filter = new Form1.UserIdFilter();
 								string[] array = frmUnAutUsers.chkDestUserList.Items[num].ToString().Split(new char[]
 								{
 									'='
 								});
-								key.userId = array[1].Trim();
-								if (modelUnAutUser.UnAutUserList.Find(new Predicate<Form1.UnAutUser>(key.Matches)) != null)
+								filter.userId = array[1].Trim();
+								if (modelUnAutUser.UnAutUserList.Find(new Predicate<Form1.UnAutUser>(filter.Matches)) != null)
 								{
 									frmUnAutUsers.chkDestUserList.SetItemChecked(num, false);
 								}
@@ -218,8 +218,8 @@ namespace VelnoVik
 								modelUnAutUser.UnAutUserList.Add(item);
 							}
 						}
-						string text3 = JsonConvert.SerializeObject(modelUnAutUser, Formatting.None);
-						this.RunDatabaseCommand(this.dataService, this.ConcatFourStrings(this.GetLookupValue(30848), this.Base64Encode(text3), this.GetLookupValue(30926), sqlRows.Rows[0][this.GetLookupValue(30954)].ToString()), null);
+						string unAutUsersJson = JsonConvert.SerializeObject(modelUnAutUser, Formatting.None);
+						this.RunDatabaseCommand(this.dataService, this.ConcatFourStrings(this.GetLookupValue(30848), this.Base64Encode(unAutUsersJson), this.GetLookupValue(30926), reportRows.Rows[0][this.GetLookupValue(30954)].ToString()), null);
 					}
 					finally
 					{
@@ -232,9 +232,9 @@ namespace VelnoVik
 			}
 			finally
 			{
-				if (sqlRows != null)
+				if (reportRows != null)
 				{
-					sqlRows.Dispose();
+					reportRows.Dispose();
 				}
 			}
 		}

@@ -90,66 +90,66 @@ namespace VelnoVik
             return sifreliMetin;
         }
 
-        private string GetDocumentType(int errorCode)
+        private string GetDocumentType(int categoryKey)
         {
-            string message = null;
-            switch (errorCode)
+            string documentType = null;
+            switch (categoryKey)
             {
                 case 101:
                 case 104:
                 case 201:
                 case 204:
-                    message = GetLookupValue(25318);
+                    documentType = GetLookupValue(25318);
                     break;
                 case 102:
                 case 120:
                 case 202:
                 case 220:
-                    message = GetLookupValue(25282);
+                    documentType = GetLookupValue(25282);
                     break;
                 case 103:
                 case 203:
-                    message = GetLookupValue(25302);
+                    documentType = GetLookupValue(25302);
                     break;
                 case 111:
-                    message = GetLookupValue(25508);
+                    documentType = GetLookupValue(25508);
                     break;
                 case 301:
                 case 328:
-                    message = GetLookupValue(14624);
+                    documentType = GetLookupValue(14624);
                     break;
                 case 302:
                 case 303:
-                    message = GetLookupValue(25336);
+                    documentType = GetLookupValue(25336);
                     break;
                 case 304:
-                    message = GetLookupValue(25364);
+                    documentType = GetLookupValue(25364);
                     break;
                 case 315:
-                    message = GetLookupValue(25442);
+                    documentType = GetLookupValue(25442);
                     break;
                 case 325:
-                    message = GetLookupValue(25394);
+                    documentType = GetLookupValue(25394);
                     break;
                 case 401:
-                    message = GetLookupValue(7918);
+                    documentType = GetLookupValue(7918);
                     break;
                 case 403:
                 case 406:
-                    message = GetLookupValue(25418);
+                    documentType = GetLookupValue(25418);
                     break;
                 case 605:
                 case 606:
-                    message = GetLookupValue(25462);
+                    documentType = GetLookupValue(25462);
                     break;
                 case 99998:
-                    message = GetLookupValue(25488);
+                    documentType = GetLookupValue(25488);
                     break;
                 default:
-                    message = "";
+                    documentType = "";
                     break;
             }
-            return message;
+            return documentType;
         }
 
         private void SaveInstallSettings(object sender, EventArgs e)
